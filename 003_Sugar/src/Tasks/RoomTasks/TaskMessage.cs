@@ -1,0 +1,10 @@
+namespace Sugar.Tasks.RoomTasks
+{
+	/// <summary>
+	/// A single room task message.
+	/// </summary>
+	public enum TaskMessage
+	{
+		RoomObjectiveMet
+	}
+}

@@ -1,0 +1,12 @@
+namespace Sugar.Tutorial
+{
+    /// <summary>
+    /// Values for the tutorial animation type.
+    /// </summary>
+    public enum AnimationTypeEnum
+    {
+        Solid,
+        Flashing,
+        Bounce
+    }
+}

@@ -1,0 +1,11 @@
+namespace Sugar.WorldObjects.Navigation
+{
+    /// <summary>
+    /// How a path waypoint is traversed.
+    /// </summary>
+    public enum WaypointType
+    {
+        Walk,
+        Teleport
+    }
+}
