@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using SQLite4Unity3d;
 using Sugar.Services;
-using JsonFx.Json;
 using System.Collections;
 using Sugar.Common;
 using Sugar.WorldObjects;

@@ -5,7 +5,6 @@ using UnityEngine;
 using Sugar.Common;
 using Sugar.Services.Visit;
 using Sugar.Services.Engine;
-using Assets.Scripts.UI.Windows;
 using Sugar.Services.CloudMine.Transport;
 using Sugar.UI.MyKingdom;
 using Sugar.UI;

@@ -1,6 +1,5 @@
 using Sugar.AbstractObjects;
 using Sugar.WorldObjects;
-using Sugar.WorldObjects.HousingUnits;
 using Sugar.WorldObjects.Items;
 using UnityEngine;
 

@@ -10,7 +10,6 @@ using Sugar.UI.Tutorial;
 using Sugar.Dialogs;
 using Sugar.Tasks;
 using Sugar.Quests;
-using Boomlagoon.JSON;
 
 namespace Sugar.Common
 {

@@ -1,8 +1,6 @@
 using SQLite;
 using System.IO;
 using Sugar.AbstractObjects;
-using Sugar.Toolbox;
-using Sugar.Utils;
 using Sugar.WorldObjects.Camps;
 using Sugar.WorldObjects.Floors;
 using Sugar.WorldObjects.Items.Specialty;
@@ -77,7 +75,7 @@ namespace Sugar.Data
             {   
                 // ReadWrite without Create, so the file at DatabasePath must already exist or
                 // opening throws.
-                SQLiteConnection = new SQLiteConnection( DatabasePath, SQLiteOpenFlags.ReadWrite, true );
+                SQLiteConnection = new SQLiteConnection( DatabasePath, SQLite.SQLiteOpenFlags.ReadWrite, true );
                 ConnectionOpen = true;
             }
         }

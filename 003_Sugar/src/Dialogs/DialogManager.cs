@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Sugar.Tutorial;
 using System.Linq;
-using Sugar.Dialogs.Actions;
 using Sugar.UI.Dialogs;
 
 namespace Sugar.Dialogs

@@ -3,7 +3,6 @@ using Sugar.Common;
 using Sugar.UI;
 using Sugar.WorldObjects.Items;
 using Sugar.WorldObjects.Items.Specialty;
-using Sugar.WorldObjects.Items.Top;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sugar.ControllerResources;
 
 
 namespace Sugar.Tutorial

@@ -1,5 +1,4 @@
 using System;
-using Sugar.TroopActions;
 using Sugar.WorldObjects.Camps;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugar.UI.Tutorial;
 using Sugar.UI;
-using Sugar.ControllerResources;
 
 
 namespace Sugar.Tutorial

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using Sugar.Common;
 
-using Assets.Scripts.Models;
 
 namespace Sugar.Tutorial
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sugar.UI.Tutorial;
-using Sugar.ControllerResources;
 
 
 namespace Sugar.Tutorial

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugar.UI;
 using Sugar.WorldObjects;
-using Sugar.WorldObjects.BuildMode.Spaces;
 using Sugar.UI.Tutorial;
 using DG.Tweening;
 

@@ -1,9 +1,6 @@
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.UI.Windows;
 using Sugar.Common;
 using Sugar.WorldObjects.Items;
 

@@ -2,12 +2,9 @@ using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Quests;
 using Sugar.Services.Engine;
 using Button = Sugar.UI.Button;
 using Sugar.Common;
-using Sugar.GameEditorCore.Controls;
 using Sugar.Quests;
 
 namespace Sugar.Tutorial

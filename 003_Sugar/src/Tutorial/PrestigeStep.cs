@@ -1,4 +1,3 @@
-using Sugar.WorldObjects.Goals;
 using UnityEngine;
 using DG.Tweening;
 

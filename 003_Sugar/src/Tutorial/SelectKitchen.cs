@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Sugar.Common;
 using Sugar.WorldObjects;
-using Sugar.WorldObjects.BuildMode.Spaces;
 using Sugar.UI;
 using Sugar.UI.SelectRoom;
 using Sugar.UI.Tutorial;

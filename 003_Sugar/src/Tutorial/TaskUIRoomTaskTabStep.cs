@@ -1,7 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Assets.Scripts.SpacesLogic;
-using Assets.Scripts.Models;
 using Sugar.Common;
 using Sugar.UI.Tasks;
 

@@ -1,8 +1,6 @@
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
-using Assets.Scripts.Models;
-using Assets.Scripts.Models.Quests;
 using Sugar.Quests;
 
 namespace Sugar.Tutorial

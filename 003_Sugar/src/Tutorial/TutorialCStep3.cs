@@ -7,7 +7,6 @@ using Sugar.UI.Quests;
 using System.Linq;
 using Sugar.WorldObjects.Spaces;
 using Sugar.UI.Tasks;
-using Sugar.UI.Stats;
 
 namespace Sugar.Tutorial
 {

@@ -6,7 +6,6 @@ using Sugar.UI;
 using Sugar.UI.Quests;
 using Sugar.WorldObjects.Spaces;
 using Sugar.UI.Tasks;
-using Sugar.UI.Stats;
 
 namespace Sugar.Tutorial
 {

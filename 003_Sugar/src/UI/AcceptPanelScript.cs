@@ -1,5 +1,5 @@
 using DG.Tweening;
-using Sugar.Enums;
+using static Sugar.Enums;
 using Sugar.WorldObjects;
 
 using UnityEngine;

@@ -2,14 +2,11 @@ using UnityEngine;
 using Sugar.WorldObjects;
 using UnityEngine.UI;
 using Sugar.WorldObjects.Items;
-using Sugar.WorldObjects.CollectionObjects;
-using Sugar.Services.Analytics.Tools;
 using Sugar.Tasks.RoomTasks;
 using Sugar.Effects;
 using System;
-using Sugar.Enums;
+using static Sugar.Enums;
 using Sugar.Common;
-using Sugar.WorldObjects.Rendered;
 
 namespace Sugar.UI
 {

@@ -4,10 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Sugar.UI.SellConfirmation;
-using Sugar.Enums;
+using static Sugar.Enums;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.Items;
-using Sugar.WorldObjects.Rendered;
 using Sugar.Common;
 
 namespace Sugar.UI

@@ -1,6 +1,5 @@
 using System;
 using Sugar.Services;
-using UI;
 using UnityEngine.UI;
 using UnityEngine;
 

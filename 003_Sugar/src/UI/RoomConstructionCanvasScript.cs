@@ -1,5 +1,4 @@
-using Sugar.Enums;
-using Sugar.Managers.BuildMode;
+using static Sugar.Enums;
 using Sugar.Services.Engine;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.BuildMode.Blueprints;

@@ -1,7 +1,6 @@
 using System;
 using Sugar.Services;
 using Sugar.Services.Startup;
-using UI;
 using UnityEngine.UI;
 using UnityEngine;
 using Sugar;

@@ -6,12 +6,7 @@ using Sugar.Common;
 using Sugar.AbstractObjects;
 using Sugar.AbstractObjects.Timers;
 using Sugar.Commands;
-using Sugar.Services.Input;
 using Sugar.WorldObjects.Items;
-using Sugar.WorldObjects.Items.HouseBorders;
-using Sugar.WorldObjects.Items.HouseParts;
-using Sugar.WorldObjects.Items.Specialty.McGuffins;
-using Sugar.WorldObjects.XRays;
 
 namespace Sugar.WorldObjects
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Sugar.Commands;
-using Sugar.UI.WorldEditor.Worlds;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.Items;
 using UnityEngine;

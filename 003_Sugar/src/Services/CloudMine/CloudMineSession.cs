@@ -10,7 +10,6 @@ using Sugar.Services.DeviceCache;
 using Sugar.Services.GameCenter;
 using Sugar.Services.Player;
 using Sugar.Common;
-using TransportLastUpdate = Sugar.Services.CloudMine.Transport.LastUpdate;
 using System;
 using System.Collections;
 using System.Collections.Generic;

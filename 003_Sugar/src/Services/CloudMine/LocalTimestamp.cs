@@ -1,5 +1,4 @@
 using Sugar.Common;
-using LastUpdate = Sugar.Services.CloudMine.Transport.LastUpdate;
 using CloudMineLastUpdate = Sugar.Services.CloudMine.CloudMineObjects.LastUpdate;
 
 using System.IO;

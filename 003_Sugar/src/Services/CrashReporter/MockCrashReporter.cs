@@ -1,4 +1,3 @@
-using Sugar.Common.Logging;
 
 namespace Sugar.Services.CrashReporter
 {

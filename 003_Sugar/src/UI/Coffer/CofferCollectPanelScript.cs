@@ -6,8 +6,6 @@ namespace Sugar.UI.Coffer
 	using System;
 	using Sugar.Common;
 	using Services;
-	using Services.Balancing;
-	using DTO;
 	using Sugar.WorldObjects.Items.Specialty;
 	using UI.ContextualItemPanel;
 	using System.Linq;

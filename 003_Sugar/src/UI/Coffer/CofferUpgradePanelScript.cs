@@ -7,7 +7,6 @@ namespace Sugar.UI.Coffer
 	
 	using Sugar.Common;
 	using Services;
-	using DTO;
 	using Sugar.WorldObjects.Items.Specialty;
 	using Sugar.UI.ContextualItemPanel;
 

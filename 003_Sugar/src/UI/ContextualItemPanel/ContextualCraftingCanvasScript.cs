@@ -2,13 +2,10 @@ using System;
 using Sugar.Services.Engine;
 using Sugar.WorldObjects;
 using UnityEngine;
-using Sugar.Services.Network.APIs.Events;
 using Sugar.WorldObjects.Items;
 using Sugar.WorldObjects.Spaces;
-using Sugar.Managers;
 using UnityEngine.UI;
 using Sugar.UI.InsufficientResources;
-using Sugar.WorldObjects.Room;
 
 namespace Sugar.UI.ContextualItemPanel
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Sugar.Services.IAPStore;
-using Sugar.UI.Design.Storage;
 using Sugar.UI.LevelUp;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using Sugar.Services.HeyZap;
 using Sugar.Services.IAPStore;
 using Sugar.Service.IAPStore;
-using Sugar.Services.SceneResource;
 using Sugar.UI.IAPStore;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using Sugar.Services.SceneResource;
-using Sugar.Enums;
 using UnityEngine;
 using UnityEngine.UI;
 

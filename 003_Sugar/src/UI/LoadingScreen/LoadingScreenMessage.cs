@@ -1,5 +1,4 @@
 using Sugar.Common;
-using Sugar.MessageCenter;
 using UnityEngine;
 using UnityEngine.UI;
 

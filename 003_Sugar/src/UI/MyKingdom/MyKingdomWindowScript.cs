@@ -1,5 +1,4 @@
-using Sugar.Enums;
-using Sugar.Services.SceneResource;
+using static Sugar.Enums;
 using Sugar.Services.Visit;
 using UnityEngine;
 using Sugar.Common;

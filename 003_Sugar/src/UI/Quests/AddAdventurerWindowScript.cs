@@ -2,7 +2,6 @@ using System;
 using Sugar.AbstractObjects;
 using UnityEngine;
 using Sugar.WorldObjects.Camps;
-using Sugar.Services.SceneResource;
 using Sugar.Services.IAPStore;
 
 namespace Sugar.UI.Quests

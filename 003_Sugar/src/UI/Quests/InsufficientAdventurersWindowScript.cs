@@ -1,4 +1,3 @@
-using Sugar.Services.SceneResource;
 using Sugar.WorldObjects.Items.Specialty.Npc;
 using Sugar.Quests;
 using UnityEngine;

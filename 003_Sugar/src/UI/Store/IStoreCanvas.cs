@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sugar.Marketplace;
 
 namespace Sugar.UI.Store
 {

@@ -1,22 +1,13 @@
-using Sugar.Services.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sugar.AbstractObjects.Items;
-using Sugar.Enums;
-using Sugar.Services.Audio;
+using static Sugar.Enums;
 using Sugar.Services.Engine;
-using Sugar.Services.UI;
 using Sugar.UI.Tasks;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.Items;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
-using Sugar.Services.Storage.Repository;
-using UnityEngine.Serialization;
-using Boomlagoon.JSON;
-using Sugar.Services.Global;
 
 namespace Sugar.UI.Store
 {

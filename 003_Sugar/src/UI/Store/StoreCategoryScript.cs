@@ -1,4 +1,3 @@
-using Sugar.Services.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

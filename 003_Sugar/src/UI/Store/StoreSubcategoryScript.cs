@@ -1,5 +1,4 @@
 using Sugar.Services.Engine;
-using Sugar.Services.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

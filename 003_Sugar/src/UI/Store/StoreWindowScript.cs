@@ -1,9 +1,5 @@
-using Sugar.Services.Audio;
 using Sugar.Services.Engine;
 using System.Linq;
-using Sugar.Services.Data;
-using Sugar.Services.Storage.Repository;
-using Sugar.Services.UI;
 using UnityEngine;
 
 namespace Sugar.UI.Store

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Sugar.Common;
-using Sugar.Common.AssetBundles;
-using Sugar.Common.State;
-using Sugar.Common.Utilities;
-using Sugar.UI.BuildMode.Store;
 using Sugar.WorldObjects.Items;
 using UnityEngine;
 using UnityEngine.UI;

@@ -7,7 +7,6 @@ using Sugar.WorldObjects.Spaces;
 using Sugar.Tasks;
 using Sugar.WorldObjects;
 using Sugar.Common;
-using CloudMine;
 using Newtonsoft.Json;
 
 namespace Sugar.UI.Tasks

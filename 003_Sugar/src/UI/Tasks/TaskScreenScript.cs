@@ -1,4 +1,4 @@
-using Sugar.Enums;
+using static Sugar.Enums;
 using UnityEngine;
 
 namespace Sugar.UI.Tasks

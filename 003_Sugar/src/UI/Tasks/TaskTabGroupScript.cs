@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sugar.Common;
-using Sugar.Common.State;
 
 namespace Sugar.UI.Tasks {
 	public class TaskTabGroupScript : TabGroupScript {

@@ -1,6 +1,4 @@
 using Sugar.Common;
-using Sugar.Common.State;
-using Sugar.Common.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugar.AbstractObjects;
 using Sugar.WorldObjects.BuildMode.Partitions;
-using Sugar.MessageCenter;
 using Sugar.UI;
 using Sugar.Common;
 

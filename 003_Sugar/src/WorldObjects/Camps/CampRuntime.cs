@@ -1,7 +1,6 @@
 using System;
 using Sugar.AbstractObjects;
 using Sugar.WorldObjects.BuildMode.Rooms;
-using Sugar.WorldObjects.BuildMode.Rooms.Templates;
 using Sugar.WorldObjects.Items;
 using UnityEngine;
 

@@ -6,10 +6,7 @@ using System.Linq;
 
 using Sugar.AbstractObjects;
 using Sugar.Common;
-using Sugar.Persistence;
-using Sugar.WorldObjects.Agency;
 using Sugar.WorldObjects.Items;
-using Sugar.WorldObjects.Items.Agents;
 using Sugar.WorldObjects.Items.Specialty;
 using Sugar.WorldObjects.Items.Specialty.TextureItem;
 using Sugar.WorldObjects.Worlds;

@@ -1,7 +1,4 @@
 using Sugar.AbstractObjects;
-using Sugar.Controllers;
-using Sugar.Controllers.InputHandlers;
-using Sugar.Render.InputHandlers;
 using Sugar.WorldObjects.Items;
 using UnityEngine;
 using UnityEngine.EventSystems;

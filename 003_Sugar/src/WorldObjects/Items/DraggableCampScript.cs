@@ -1,5 +1,5 @@
 using UnityEngine;
-using Sugar.Common.Rectangle;
+using static Sugar.Common.Rectangle;
 using Sugar.WorldObjects.Camps;
 
 

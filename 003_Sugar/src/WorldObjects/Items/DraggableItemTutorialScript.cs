@@ -2,7 +2,6 @@ using UnityEngine;
 using Sugar.Services;
 using Sugar.Common;
 using Sugar.Tasks;
-using Spine;
 using Sugar.WorldObjects.Items.Specialty;
 using Sugar.WorldObjects.Worlds;
 

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Sugar.Common.Rectangle;
+using static Sugar.Common.Rectangle;
 using Sugar.WorldObjects.Items.Specialty;
 
 

@@ -1,8 +1,5 @@
 using Sugar.AbstractObjects;
 using Sugar.Common;
-using Sugar.Common.Extensions;
-using Sugar.WorldObjects.Dynamics;
-using Sugar.WorldObjects.Exceptions;
 using Sugar.WorldObjects.Items.Behavior;
 using Sugar.WorldObjects.Items.Components;
 using Sugar.WorldObjects.Items.Specialty.Npc;

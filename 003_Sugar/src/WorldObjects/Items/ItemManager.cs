@@ -5,9 +5,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Sugar.Common;
-using Sugar.Init;
-using Sugar.Persistence;
-using Sugar.AbstractObjects.Components;
 using Sugar.AbstractObjects.Storages;
 using Sugar.Tutorial;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts;
 using Sugar.Common;
 using Result = Sugar.Common.Placement.Result;
-using Sugar.GlobalData;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.Floors;
 using Sugar.WorldObjects.Items;

@@ -8,16 +8,11 @@ namespace Sugar.WorldObjects.Plots
     using Sugar.AbstractObjects;
     using Sugar.Balancing;
     using Sugar.Common;
-    using Sugar.Dao.GameData.Controllers;
-    using Sugar.Dao.GameData.Core;
     using Sugar.UI;
     using Sugar.UI.Plots;
     using Sugar.WorldObjects.Camps;
-    using Sugar.WorldObjects.Information;
     using Sugar.WorldObjects.Items;
-    using Sugar.WorldObjects.LuckServices;
     using Sugar.WorldObjects.Plots;
-    using Sugar.WorldObjects.Rooms;
     using Sugar.WorldObjects.Spaces;
 
     using UnityEngine;

@@ -1,5 +1,4 @@
 using Sugar.AbstractObjects;
-using Sugar.WorldObjects.Core;
 using UnityEngine;
 
 namespace Sugar.WorldObjects.Spaces

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using MultiMFAS.Application;
 using Sugar.Common;
 using Sugar.Common.GizmoDefinitions;
 

@@ -2,8 +2,6 @@ namespace Sugar.WorldObjects.Spaces
 {
     using Sugar.AbstractObjects;
     using Sugar.Common;
-    using Sugar.Dao.GameData.Controllers;
-    using Sugar.Dao.GameData.Core;
     using Sugar.Tasks.RoomTasks;
     using Sugar.WorldObjects.Items;
     using Sugar.WorldObjects.Walls;

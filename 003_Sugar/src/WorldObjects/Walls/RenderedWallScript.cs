@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Sugar.Common;
-using Sugar.Inspection;
-using Sugar.Menu;
 
 namespace Sugar.WorldObjects.Walls
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Sugar.Common;
 using Sugar.WorldObjects.Items;
-using Sugar.WorldObjects.Rendering;
 using UnityEngine;
 
 namespace Sugar.WorldObjects.Walls

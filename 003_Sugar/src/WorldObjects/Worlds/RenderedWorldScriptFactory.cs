@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sugar.AbstractObjects;
 using Sugar.Common;
-using Sugar.MessageCenter;
 using Sugar.WorldObjects.RenderOrderManager;
 using Sugar.WorldObjects.Plots;
 using Sugar.WorldObjects.Items;

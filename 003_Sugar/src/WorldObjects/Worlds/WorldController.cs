@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Sugar.WorldObjects.Items;
-using Sugar.Behaviors;
-using Sugar.States;
 using System;
 using Sugar.WorldObjects;
 using Sugar.Common;

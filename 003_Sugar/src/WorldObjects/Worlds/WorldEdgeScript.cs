@@ -1,5 +1,4 @@
 using Sugar.Common;
-using Sugar.Common.Extensions;
 using UnityEngine;
 
 using System.Collections.Generic;

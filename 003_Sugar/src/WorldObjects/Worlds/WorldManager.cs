@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Sugar.Common.Extensions;
 using Sugar.WorldObjects.Items;
-using Sugar.WorldObjects.Rendering;
 using UnityEngine;
 
 using System.Collections;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Sugar.WorldObjects.Plots;
 using Sugar.WorldObjects.Spaces;
 using Sugar.Common;
-using SQLite4Unity3d;
 
 namespace Sugar.WorldObjects.Worlds
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sugar.MessageCenter;
 using UnityEngine.UI;
 
 namespace Sugar.WorldObjects.BuildMode.Partitions

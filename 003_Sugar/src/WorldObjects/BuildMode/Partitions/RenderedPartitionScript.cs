@@ -5,7 +5,7 @@ using Sugar.Common;
 using Sugar.WorldObjects.Walls;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Application = Sugar.Common.Application;
+using Application = Sugar.Application;
 
 namespace Sugar.WorldObjects.BuildMode.Partitions
 {

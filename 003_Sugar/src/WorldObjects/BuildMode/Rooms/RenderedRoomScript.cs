@@ -1,5 +1,4 @@
 using Sugar.Common;
-using Sugar.GameControl;
 using Sugar.UI;
 using Sugar.WorldObjects.BuildMode.Partitions;
 using Sugar.WorldObjects.BuildMode.Rooms.Components;

@@ -1,4 +1,3 @@
-using CloudMineSDK;
 using Sugar;
 using Sugar.CameraControllers;
 using Sugar.Commands;

@@ -1,5 +1,4 @@
 using System;
-using Sugar.AbstractObjects.States;
 using Sugar.AbstractObjects.Delegates;
 using Sugar.WorldObjects.Items.Components;
 

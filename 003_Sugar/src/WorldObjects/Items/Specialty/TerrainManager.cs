@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 
-using Sugar.AbstractObjects.Camera;
 using Sugar.Commands;
 using Sugar.WorldObjects.Items;
 

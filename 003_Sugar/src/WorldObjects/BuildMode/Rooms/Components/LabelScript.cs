@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using UnityEngine;
-using Application = Sugar.Common.Application;
+using Application = Sugar.Application;
 
 namespace Sugar.WorldObjects.BuildMode.Rooms.Components
 {

@@ -1,6 +1,6 @@
 using Sugar.Common;
 using UnityEngine;
-using Application = Sugar.Common.Application;
+using Application = Sugar.Application;
 using Object = UnityEngine.Object;
 
 namespace Sugar.WorldObjects.BuildMode.Rooms.Components

@@ -1,7 +1,7 @@
 using Sugar.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Application = Sugar.Common.Application;
+using Application = Sugar.Application;
 
 namespace Sugar.WorldObjects.BuildMode.Rooms.Components
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Application = Sugar.Common.Application;
+using Application = Sugar.Application;
 
 namespace Sugar.WorldObjects.BuildMode.Rooms.Components
 {

@@ -9,11 +9,9 @@ using Sugar.UI.QuestComplete;
 using Sugar.WorldObjects.Camps;
 using Sugar.WorldObjects.Items.Behavior;
 using Sugar.WorldObjects.Items.Components;
-using Sugar.WorldObjects.Items.Factory;
-using Sugar.WorldObjects.SpecialPlots.Merchant;
 using Sugar.WorldObjects.Spaces;
 using UnityEngine;
-using Application = Sugar.Common.Application;
+using Application = Sugar.Application;
 
 namespace Sugar.WorldObjects.Items.Specialty.Npc
 {
