@@ -24,7 +24,7 @@ using System.Text;
 
 namespace Sugar
 {
-    public class Global
+    public class Global : IGlobalData
     {
         private readonly List<string> completedTasks = new List<string>();
 

@@ -83,7 +83,7 @@ namespace Sugar
         /// Removes the arrow tied to the last target; the null check covers closing after the
         /// system manager is gone.
         /// </summary>
-        public override void Close( bool allowAnimation )
+        public override void Close( bool allowAnimation = true )
         {
             if ( Application.SystemServices.SystemManager != null )
             {

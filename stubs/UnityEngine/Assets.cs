@@ -26,8 +26,6 @@ namespace UnityEngine
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(1f / w, 1f / h); } }
 
         internal void Resize(int width, int height)
         {
@@ -67,15 +65,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) { return w == 0 || h == 0 ? Color.clear : Pixels[Index(x, y)]; }
 
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float x = u * w - 0.5f, y = v * h - 0.5f;
-            int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
-            float fx = x - x0, fy = y - y0;
-            return Color.Lerp(Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx),
-                Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx), fy);
-        }
-
         public void SetPixel(int x, int y, Color c)
         {
             if (x >= 0 && y >= 0 && x < w && y < h)
@@ -95,19 +84,7 @@ namespace UnityEngine
             pixels = (Color[])colors.Clone();
         }
 
-        public Color32[] GetPixels32() { return Array.ConvertAll(Pixels, c => (Color32)c); }
-        public void SetPixels32(Color32[] colors) { SetPixels(Array.ConvertAll(colors, c => (Color)c)); }
-
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            Resize(width, height);
-            this.format = format;
-            return true;
-        }
 
         // Copies from RenderTexture.active; with no active target (the screen) there is nothing drawn to read.
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -144,8 +121,6 @@ namespace UnityEngine
             format = TextureFormat.RGBA32;
             return true;
         }
-
-        public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
 
         static int Be(byte[] d, int i, int n)
         {
@@ -209,9 +184,6 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public bool IsCreated() { return pixels != null; }
-        public bool Create() { pixels = Pixels; return true; }
-        public void Release() { pixels = null; }
         public void DiscardContents() { pixels = null; }
 
         internal void Clear(Color c)
@@ -228,7 +200,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
@@ -260,12 +231,10 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
         Shader() { }
 
         public int renderQueue { get { return 2000; } }
-        public bool isSupported { get { return true; } }
 
         public static Shader Find(string name)
         {
@@ -278,40 +247,23 @@ namespace UnityEngine
                 return s;
             }
         }
-
-        public static int PropertyToID(string name)
-        {
-            lock (ids)
-            {
-                if (!ids.TryGetValue(name, out int id))
-                {
-                    ids[name] = id = ids.Count + 1;
-                }
-                return id;
-            }
-        }
     }
 
-    // Property values by name; unset colours read white, unset texture scales (1, 1), other unset values zero/null.
+    // Property values by name; unset colours read white, unset texture scales (1, 1), other unset values 0/null.
     public class MaterialPropertyBlock
     {
         internal Dictionary<string, object> values = new Dictionary<string, object>();
 
         internal T Get<T>(string name, T unset) { return values.TryGetValue(name, out object v) && v is T t ? t : unset; }
 
-        public bool isEmpty { get { return values.Count == 0; } }
         public void Clear() { values.Clear(); }
         public void SetFloat(string name, float value) { values[name] = value; }
-        public void SetInt(string name, int value) { values[name] = (float)value; }
         public void SetColor(string name, Color value) { values[name] = value; }
         public void SetVector(string name, Vector4 value) { values[name] = value; }
         public void SetMatrix(string name, Matrix4x4 value) { values[name] = value; }
         public void SetTexture(string name, Texture value) { values[name] = value; }
         public float GetFloat(string name) { return Get(name, 0f); }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
         public Color GetColor(string name) { return Get(name, Color.white); }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
     }
 
@@ -346,30 +298,16 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
 
         public void CopyPropertiesFromMaterial(Material m) { props.values = new Dictionary<string, object>(m.props.values); }
-        public bool HasProperty(string name) { return props.values.ContainsKey(name); }
         public void SetFloat(string name, float value) { props.SetFloat(name, value); }
         public float GetFloat(string name) { return props.GetFloat(name); }
-        public void SetInt(string name, int value) { props.SetInt(name, value); }
-        public int GetInt(string name) { return props.GetInt(name); }
         public void SetColor(string name, Color value) { props.SetColor(name, value); }
         public Color GetColor(string name) { return props.GetColor(name); }
-        public void SetVector(string name, Vector4 value) { props.SetVector(name, value); }
-        public Vector4 GetVector(string name) { return props.GetVector(name); }
-        public void SetMatrix(string name, Matrix4x4 value) { props.SetMatrix(name, value); }
-        public Matrix4x4 GetMatrix(string name) { return props.GetMatrix(name); }
         public void SetTexture(string name, Texture value) { props.SetTexture(name, value); }
         public Texture GetTexture(string name) { return props.GetTexture(name); }
         public void SetTextureScale(string name, Vector2 value) { props.values[name + "\u0001scale"] = value; }
         public Vector2 GetTextureScale(string name) { return props.Get(name + "\u0001scale", Vector2.one); }
-        public void SetTextureOffset(string name, Vector2 value) { props.values[name + "\u0001offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return props.Get(name + "\u0001offset", Vector2.zero); }
 
         // No renderer: there is no pass to activate.
         public bool SetPass(int pass) { return shader != null; }
@@ -397,17 +335,9 @@ namespace UnityEngine
             set { c = value == null ? new Color[0] : Array.ConvertAll(value, x => (Color)x); }
         }
         public int[] triangles { get { return Copy(t); } set { t = Copy(value); } }
-        public int vertexCount { get { return v.Length; } }
-        public int subMeshCount { get { return 1; } set { } }
         public Bounds bounds { get; set; }
 
-        public int[] GetTriangles(int submesh) { return triangles; }
-        public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
-        public void MarkDynamic() { }
-
-        public void Clear() { Clear(true); }
-
-        public void Clear(bool keepVertexLayout)
+        public void Clear()
         {
             v = new Vector3[0];
             n = new Vector3[0];
@@ -482,6 +412,5 @@ namespace UnityEngine
         public AnimationClip() { name = ""; }
 
         public float length { get; set; }
-        public bool legacy { get; set; } = true;
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         MaterialPropertyBlock block;
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return false; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public bool receiveShadows { get; set; } = true;
@@ -69,11 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public void GetPropertyBlock(MaterialPropertyBlock dest)
-        {
-            dest.values = block == null ? new Dictionary<string, object>() : new Dictionary<string, object>(block.values);
-        }
-
         // World-space box around what this renderer draws.
         public Bounds bounds { get { return WorldBounds(transform, LocalBounds()); } }
 
@@ -109,8 +103,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         internal override Bounds LocalBounds() { return sprite != null ? sprite.bounds : default(Bounds); }
     }
@@ -152,32 +144,6 @@ namespace UnityEngine
         }
 
         internal virtual Bounds LocalBounds() { return default(Bounds); }
-
-        // A ray against this one collider's world box (no physics world is needed for that).
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default(RaycastHit);
-            Bounds b = bounds;
-            if (!enabled || !b.IntersectRay(ray, out float d) || d > maxDistance)
-            {
-                return false;
-            }
-            Vector3 p = ray.GetPoint(d), n = Vector3.zero, q = p - b.center, e = b.extents;
-            int axis = 0;
-            float best = -1f;
-            for (int i = 0; i < 3; i++)
-            {
-                float s = e[i] > 0f ? Mathf.Abs(q[i]) / e[i] : 1f;
-                if (s > best)
-                {
-                    best = s;
-                    axis = i;
-                }
-            }
-            n[axis] = Mathf.Sign(q[axis]);
-            hitInfo = new RaycastHit { point = p, normal = n, distance = d, collider = this };
-            return true;
-        }
     }
 
     public class BoxCollider : Collider
@@ -191,7 +157,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         internal override Bounds LocalBounds() { return sharedMesh != null ? sharedMesh.bounds : default(Bounds); }
     }
@@ -214,12 +179,10 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public bool hdr { get; set; }
-        public bool allowHDR { get { return hdr; } set { hdr = value; } }
         public RenderTexture targetTexture { get; set; }
 
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
-        public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
         public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
         // Half the view's height at the given distance in front of the camera.
@@ -260,28 +223,6 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
 
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation,
-                    Vector3.one).inverse;
-            }
-        }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (!orthographic)
-                {
-                    return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-                }
-                float h = orthographicSize, w = h * aspect;
-                return Matrix4x4.Ortho(-w, w, -h, h, nearClipPlane, farClipPlane);
-            }
-        }
-
         public void Render()
         {
             RenderTexture previous = RenderTexture.active;
@@ -317,14 +258,7 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public float planeDistance { get; set; } = 100f;
         public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public float referencePixelsPerUnit { get; set; } = 100f;
-
-        public bool isRootCanvas
-        {
-            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -332,19 +266,10 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public sealed class CanvasRenderer : Component
     {
-        Color color = Color.white;
-
-        public bool cull { get; set; }
-        public void SetColor(Color c) { color = c; }
-        public Color GetColor() { return color; }
-        public void SetAlpha(float a) { color.a = a; }
-        public float GetAlpha() { return color.a; }
-        public void Clear() { }
     }
 
     // No audio output: a clip "plays" for its length in real time (looping clips until stopped).
@@ -355,25 +280,13 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
         public float spatialBlend { get; set; }
 
         static float Now { get { return Time.realtimeSinceStartup; } }
 
         float Elapsed { get { return (paused ? pausedAt : Now) - start; } }
-
-        public float time
-        {
-            get
-            {
-                float len = clip != null ? clip.length : 0f;
-                return !playing || len <= 0f ? 0f : loop ? Elapsed % len : Mathf.Min(Elapsed, len);
-            }
-        }
 
         public bool isPlaying
         {
@@ -419,7 +332,6 @@ namespace UnityEngine
         float start;
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public bool isPlaying { get { return playing && clip != null && Time.time - start < clip.length; } }
 
@@ -457,38 +369,23 @@ namespace UnityEngine
             public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
             public float lifetime { get; set; }
-            public float remainingLifetime { get { return lifetime; } set { lifetime = value; } }
             public float startLifetime { get; set; }
             public float size { get; set; }
-            public float startSize { get { return size; } set { size = value; } }
-            public float rotation { get; set; }
             public Color32 color { get; set; }
-            public Color32 startColor { get { return color; } set { color = value; } }
         }
 
         public struct Burst
         {
-            public float time { get; set; }
-            public short minCount { get; set; }
-            public short maxCount { get; set; }
-
-            public Burst(float time, short count) : this(time, count, count) { }
-
-            public Burst(float time, short minCount, short maxCount)
-            {
-                this.time = time;
-                this.minCount = minCount;
-                this.maxCount = maxCount;
-            }
+            public float time;
+            public short minCount, maxCount;
         }
 
         List<Particle> live = new List<Particle>();
-        bool playing = true, paused;
+        bool playing = true;
         float t, last = Time.time, pending;
 
         public float duration { get; set; } = 5f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float emissionRate { get; set; } = 10f;
         public float startLifetime { get; set; } = 5f;
         public float startSpeed { get; set; } = 5f;
@@ -496,11 +393,9 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public int maxParticles { get; set; } = 1000;
 
-        public float time { get { Advance(); return t; } }
         public int particleCount { get { Advance(); return live.Count; } }
-        public bool isPlaying { get { Advance(); return playing && !paused; } }
-        public bool isPaused { get { Advance(); return paused; } }
-        public bool isStopped { get { Advance(); return !playing && !paused; } }
+        public bool isPlaying { get { Advance(); return playing; } }
+        public bool isStopped { get { Advance(); return !playing; } }
 
         bool Emitting { get { return playing && (loop || t < duration); } }
 
@@ -508,7 +403,7 @@ namespace UnityEngine
         {
             float now = Time.time, dt = now - last;
             last = now;
-            if (dt <= 0f || paused)
+            if (dt <= 0f)
             {
                 return;
             }
@@ -555,49 +450,27 @@ namespace UnityEngine
             }
         }
 
-        public bool IsAlive() { return IsAlive(true); }
-
-        public bool IsAlive(bool withChildren)
+        public bool IsAlive()
         {
             Advance();
-            return Emitting || paused || live.Count > 0;
+            return Emitting || live.Count > 0;
         }
 
-        public void Play() { Play(true); }
-
-        public void Play(bool withChildren)
+        public void Play()
         {
             Advance();
-            if (!playing || paused)
+            if (!playing)
             {
-                if (!paused)
-                {
-                    t = 0f;
-                }
+                t = 0f;
                 playing = true;
-                paused = false;
             }
         }
 
         // Stops emitting; living particles run out their lifetime.
-        public void Stop() { Stop(true); }
-
-        public void Stop(bool withChildren)
+        public void Stop()
         {
             Advance();
-            playing = paused = false;
-        }
-
-        public void Pause()
-        {
-            Advance();
-            paused = playing;
-        }
-
-        public void Clear()
-        {
-            Advance();
-            live.Clear();
+            playing = false;
         }
 
         public int GetParticles(Particle[] particles)
@@ -624,10 +497,5 @@ namespace UnityEngine
 
     public sealed class TextMesh : Component
     {
-        public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
-        public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
     }
 }

@@ -22,11 +22,6 @@ namespace UnityEngine
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
         public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
         public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
         public Vector2 center
@@ -44,8 +39,6 @@ namespace UnityEngine
 
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
         public bool Contains(Vector3 p) { return Contains((Vector2)p); }
-
-        public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
         public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
@@ -100,42 +93,6 @@ namespace UnityEngine
         {
             Encapsulate(b.min);
             Encapsulate(b.max);
-        }
-
-        public void Expand(float amount) { e += new Vector3(amount, amount, amount) * 0.5f; }
-        public void Expand(Vector3 amount) { e += amount * 0.5f; }
-
-        public Vector3 ClosestPoint(Vector3 p) { return Vector3.Max(min, Vector3.Min(max, p)); }
-        public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
-
-        public bool IntersectRay(Ray ray) { return IntersectRay(ray, out float d); }
-
-        // Slab test; the distance is 0 when the origin is inside.
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            float near = 0f, far = float.PositiveInfinity;
-            Vector3 o = ray.origin, d = ray.direction, a = min, b = max;
-            distance = 0f;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Mathf.Abs(d[i]) < 1e-12f)
-                {
-                    if (o[i] < a[i] || o[i] > b[i])
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (a[i] - o[i]) / d[i], t2 = (b[i] - o[i]) / d[i];
-                near = Mathf.Max(near, Mathf.Min(t1, t2));
-                far = Mathf.Min(far, Mathf.Max(t1, t2));
-                if (near > far)
-                {
-                    return false;
-                }
-            }
-            distance = near;
-            return true;
         }
 
         public static bool operator ==(Bounds a, Bounds b) { return a.c == b.c && a.e == b.e; }
@@ -197,6 +154,12 @@ namespace UnityEngine
             float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
+            int layerMask = DefaultRaycastLayers)
+        {
+            return false;
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity,

@@ -35,15 +35,6 @@ namespace UnityEngine
         }
 
         public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
-            }
-        }
     }
 
     public struct Keyframe
@@ -80,20 +71,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return k.Length; } }
-        public Keyframe this[int i] { get { return k[i]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            Keyframe[] n = new Keyframe[k.Length + 1];
-            k.CopyTo(n, 0);
-            n[k.Length] = key;
-            keys = n;
-            return Array.IndexOf(k, key);
-        }
-
         public float Evaluate(float t)
         {
             if (k.Length == 0)
@@ -122,22 +99,6 @@ namespace UnityEngine
             float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
             return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * a.outTangent * dt
                 + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * b.inTangent * dt;
-        }
-
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-        {
-            float d = t1 == t0 ? 0f : (v1 - v0) / (t1 - t0);
-            return new AnimationCurve(new Keyframe(t0, v0, 0f, d), new Keyframe(t1, v1, d, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1)
-        {
-            return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        }
-
-        public static AnimationCurve Constant(float t0, float t1, float v)
-        {
-            return new AnimationCurve(new Keyframe(t0, v), new Keyframe(t1, v));
         }
     }
 

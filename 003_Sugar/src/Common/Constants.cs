@@ -18,6 +18,7 @@ namespace Sugar.Common {
 		public const float PixelsPerMeter = 256;
 		
 		public const float  TilesPerMeter = 11;
+		public const float GRIDS_PER_METER = TilesPerMeter;
 		/// <summary>
 		/// These fields call ToMeters during static initialisation. The public properties recompute
 		/// the value on each read instead.

@@ -10,7 +10,7 @@ namespace Sugar.ContextualMessages
 	/// Picks a hint message from the current game state and sub-state. The same Message instances
 	/// are shared by all managers, so a collapsed flag set through one manager is seen by all.
 	/// </summary>
-	public class ContextualMessageManager
+	public class ContextualMessageManager : Sugar.Systems.Tutorial.IContextualMessageManager
 	{
 		public static Dictionary<string, Message> Messages { get; set; }
 

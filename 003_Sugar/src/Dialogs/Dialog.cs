@@ -28,7 +28,8 @@ namespace Sugar.Dialogs
         {
             NotSet,
             Left,
-            Right
+            Right,
+            Center
         }
 
         [ProtoContract]
@@ -36,7 +37,9 @@ namespace Sugar.Dialogs
         {
             Top,
             Middle,
-            Bottom
+            Bottom,
+            // The serializer's name for the middle row (wire 1).
+            Center = Middle
         }
 
         [ProtoContract]

@@ -11,7 +11,10 @@ namespace Sugar.Quests
         Seconds,
         Minutes,
         Hours,
-        Days
+        Days,
+        // The serializer writes Turns as the default, unwritten unit, so it shares 0 with Seconds.
+        Turns = 0,
+        Weeks = 4
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Sugar.Services.Engine;
-using Button = Sugar.UI.Button;
+using Button = UnityEngine.UI.Button;
 using Sugar.Common;
 using Sugar.Quests;
 

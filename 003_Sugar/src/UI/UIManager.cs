@@ -747,7 +747,7 @@ namespace Sugar.UI
       if (currentQueuedWindow == null)
       {
         currentQueuedWindow = canvas.GetWindow();
-        currentQueuedWindow.Open(isQueued:true);
+        currentQueuedWindow.Open(true);
       }
       else
       {
@@ -946,7 +946,7 @@ namespace Sugar.UI
             !(kvp.Value is LoadingScreenCanvasScript) &&
             !(kvp.Value is VisitingFailedCanvasScript))
         {
-          kvp.Value.GetWindow ().Close (force:false);
+          kvp.Value.GetWindow ().Close (false);
         }
       }
       
@@ -954,7 +954,7 @@ namespace Sugar.UI
       {
         // The current queued window closes last. Its WindowClosed call then finds the queue empty
         // and sets currentQueuedWindow to null.
-        currentQueuedWindow.Close (force:false);
+        currentQueuedWindow.Close (false);
       }
     }
 

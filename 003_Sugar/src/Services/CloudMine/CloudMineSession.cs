@@ -14,6 +14,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 using System.Text;
 using ServerVersion = Sugar.Services.CloudMine.CloudMineObjects.Version;
 
@@ -117,7 +118,7 @@ namespace Sugar.Services.CloudMine
 
 		private void GenerateCredentials(string userToken)
 		{
-			if (UnityEngine.Application.platform == RuntimePlatform.Android)
+			if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
 			{
 				username = string.Format("DORRIVIO-ANDROID-{0}", HashGenerator.GetHash(userToken, HashType.MD5));
 			}

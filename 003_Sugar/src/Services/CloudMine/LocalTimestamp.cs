@@ -2,6 +2,7 @@ using Sugar.Common;
 using CloudMineLastUpdate = Sugar.Services.CloudMine.CloudMineObjects.LastUpdate;
 
 using System.IO;
+using File = System.IO.File;
 
 namespace Sugar.Services.CloudMine
 {

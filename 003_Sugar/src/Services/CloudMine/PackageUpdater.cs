@@ -5,6 +5,7 @@ using CloudMineSDK.Services;
 using Sugar.Packages;
 using Sugar.Common;
 using System.IO;
+using File = System.IO.File;
 using System.Collections.Generic;
 using System.Linq;
 

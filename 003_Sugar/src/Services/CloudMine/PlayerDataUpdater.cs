@@ -6,6 +6,7 @@ using Sugar.Common;
 
 using System;
 using System.IO;
+using File = System.IO.File;
 
 namespace Sugar.Services.CloudMine
 {
@@ -53,7 +54,7 @@ namespace Sugar.Services.CloudMine
 					using (var intermediateStream = new MemoryStream())
 					{
 						dataStream.CopyTo(intermediateStream);
-						var path = string.Format("{0}/{1}", PathUtility.GetPlayerDatabaseFolder(), userData.SqlFilename);
+						var path = string.Format("{0}/{1}", PathUtility.GetPlayerDatabaseFolder(), userData.SqlFilename.Value);
 						using (var fileStream = File.Create(path))
 						{
 							var compressedBytes = intermediateStream.ToArray();

@@ -62,7 +62,7 @@ namespace Sugar.Services.IAPStore
             Messages.Post(MessageType.IAP, IAPMessage.TransactionStarted);
 
             // Start transaction
-            Application.SystemServices.IAPStoreService.PurchaseCurrencyProduct(ProductIdentifier);
+            Application.SystemServices.IAPStoreService.PurchaseCurrencyProduct(ProductIdentifier, 1);
         }
         
         /// <summary>

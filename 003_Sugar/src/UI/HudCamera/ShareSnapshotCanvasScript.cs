@@ -23,7 +23,7 @@ namespace Sugar.UI.HudCamera {
             Application.SystemServices.AnalyticsService.RecordShare();
             // The screenshot path comes from PathUtility, and it must point to where
             // "screenshot.png" was written.
-            Application.SystemServices.FacebookService.Share("http://get-castle.example/app", "Design This Castle", PathUtility.GetScreenshtoPath());
+            Application.SystemServices.FacebookService.Share("http://get-castle.example/app", "Design This Castle", PathUtility.GetScreenshtoPath(), string.Empty, string.Empty);
             Window.Close();
         }
         
@@ -39,7 +39,7 @@ namespace Sugar.UI.HudCamera {
             string message = "Hey!\r\n\r\nCheck out the castle I've been building in the mobile game, Design This Castle!\r\n\r\nWant to make your own? Download for free: http://get-castle.example/app/";
             // The e-mail attachment is sent as png under the name screenshot.png, with an empty
             // recipient.
-            Application.SystemServices.EmailService.ShowComposerWithAttachment(PathUtility.GetScreenshtoPath(), "png", "screenshot.png", string.Empty, subject, message);
+            Application.SystemServices.EmailService.ShowComposerWithAttachment(PathUtility.GetScreenshtoPath(), "png", "screenshot.png", string.Empty, subject, message, false);
             Window.Close();
         }
     }

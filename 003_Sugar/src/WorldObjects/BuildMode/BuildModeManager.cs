@@ -2,7 +2,6 @@ using System.Linq;
 using Sugar.Balancing;
 using Sugar.Commands;
 using Sugar.Common;
-using Sugar.Common.Placement;
 using Sugar.Common.Serialization;
 using Sugar.WorldObjects.BuildMode.Blueprints;
 using Sugar.WorldObjects.BuildMode.Partitions;

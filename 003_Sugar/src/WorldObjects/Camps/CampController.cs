@@ -8,6 +8,7 @@ namespace Sugar.WorldObjects.Camps
     using Sugar.UI.Camps;
     using Sugar.WorldObjects.Items;
     using UnityEngine;
+    using Application = Sugar.Application;
     using UnityEngine.EventSystems;
 
     /// <summary>

@@ -697,7 +697,7 @@ namespace Sugar.WorldObjects.Items
             {
                 var grid = Controller.Parent.RenderedObject.LocalGrid;
                 var isWithinBounds = grid.CheckAgainstBounds(BoxCollider.bounds);
-                if (isWithinBounds != Rectangle.BoundsCheck.InBounds)
+                if (isWithinBounds != Rectangle.BoundsCheck.Inside)
                 {
                     isInvalid = true;
                 }

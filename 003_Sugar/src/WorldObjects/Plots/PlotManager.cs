@@ -16,6 +16,7 @@ namespace Sugar.WorldObjects.Plots
     using Sugar.WorldObjects.Spaces;
 
     using UnityEngine;
+    using Application = Sugar.Application;
 
     using Random = UnityEngine.Random;
 

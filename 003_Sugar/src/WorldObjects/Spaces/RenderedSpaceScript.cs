@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Sugar.Common;
-using Sugar.Common.GizmoDefinitions;
 
 namespace Sugar.WorldObjects.Spaces
 {

@@ -12,6 +12,7 @@ namespace Sugar.WorldObjects.Spaces
     using System.Linq;
 
     using UnityEngine;
+    using Application = Sugar.Application;
     using Floors;
 
     /// <summary>

@@ -4,6 +4,7 @@ using Sugar.Services.CloudMine.Transport;
 using Sugar.Services.Player;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 
 namespace Sugar.Services.Visit.Downloader
 {

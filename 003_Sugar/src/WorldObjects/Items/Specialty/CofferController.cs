@@ -1,6 +1,5 @@
 using Sugar.AbstractObjects;
 using Sugar.Balancing;
-using Sugar.CameraControllers;
 using Sugar.Commands;
 using Sugar.Common;
 using Sugar.Effects;
@@ -189,7 +188,7 @@ namespace Sugar.WorldObjects.Items.Specialty
         private void ConfigureAsSelected() {
             IndicatorCanvasScript uIManager = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
             if (Application.SystemServices.GlobalData.GameState.Current != "Design") {
-                CofferRotatePanelScript script2 = uIManager.CreateControl<CofferRotatePanelScript>(this);
+                CofferRotatePanelScript script2 = (CofferRotatePanelScript)uIManager.CreateControl<CofferRotatePanelScript>(this);
                 script2.Hide();
                 // Levels 5 and above show no upgrade panel.
                 if (this.Level < 5) {

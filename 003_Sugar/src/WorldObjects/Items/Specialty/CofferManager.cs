@@ -1,5 +1,4 @@
 using Sugar;
-using Sugar.CameraControllers;
 using Sugar.Commands;
 using Sugar.Common;
 using Sugar.UI.Coffer;

@@ -12,6 +12,7 @@ namespace Sugar.WorldObjects.Items.Specialty
     using Sugar.UI.SelectedTree;
     using Sugar.WorldObjects.Items.Specialty.Tree;
     using UnityEngine;
+    using Application = Sugar.Application;
 
     public class TreeManager : BaseControllerManager, ICameraOrientation
     {

@@ -1,0 +1,228 @@
+using System.Linq;
+using DG.Tweening;
+using Sugar.Commands;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Sugar
+{
+    /// <summary>
+    /// The world camera: an orthographic camera looking down 30 degrees from a rig (Root) whose position is
+    /// the point looked at and whose yaw is the orientation in quarter turns. Zoom scales the view size.
+    /// </summary>
+    public class WorldCameraScript : MonoBehaviour, ICamera
+    {
+        public const float MinZoom = 0.5f;
+        public const float MaxZoom = 3f;
+        private const float BaseSize = 4f;
+        private const float Distance = 100f;
+        private const float Pitch = 30f;
+        private const float DefaultPanSpeed = 10f;
+        private const float DefaultZoomDuration = 0.5f;
+
+        private Camera unityCamera;
+        private PhysicsRaycaster raycaster;
+        private ICommand orientationChangedCommand;
+        private float zoom = 1f;
+
+        public GameObject UnityGameObject { get { return gameObject; } }
+
+        public GameObject Root
+        {
+            get
+            {
+                if (transform.parent == null)
+                {
+                    var root = new GameObject("WorldCameraRoot");
+                    root.transform.eulerAngles = new Vector3(0, 45, 0);
+                    transform.SetParent(root.transform, false);
+                    transform.localRotation = Quaternion.Euler(Pitch, 0, 0);
+                    transform.localPosition = transform.localRotation * new Vector3(0, 0, -Distance);
+                }
+                return transform.parent.gameObject;
+            }
+        }
+
+        public Camera Camera
+        {
+            get
+            {
+                if (unityCamera == null)
+                {
+                    unityCamera = GetComponent<Camera>() ?? gameObject.AddComponent<Camera>();
+                    unityCamera.orthographic = true;
+                    unityCamera.orthographicSize = BaseSize * zoom;
+                }
+                return unityCamera;
+            }
+        }
+
+        public PhysicsRaycaster Raycaster
+        {
+            get { return raycaster ?? (raycaster = GetComponent<PhysicsRaycaster>() ?? gameObject.AddComponent<PhysicsRaycaster>()); }
+        }
+
+        public ICommand OrientationChangedCommand
+        {
+            get { return orientationChangedCommand ?? (orientationChangedCommand = new Command(this)); }
+        }
+
+        public Vector3 Position
+        {
+            get { return Root.transform.position; }
+            set { Root.transform.position = value; }
+        }
+
+        /// <summary>
+        /// Quarter turns of the rig, 0 to 3 (the rig's yaw is 45 degrees more, for the isometric view).
+        /// </summary>
+        public int Orientation
+        {
+            get { return ((Mathf.RoundToInt((Root.transform.eulerAngles.y - 45f) / 90f) % 4) + 4) % 4; }
+            set
+            {
+                Root.transform.eulerAngles = new Vector3(0, (((value % 4) + 4) % 4) * 90f + 45f, 0);
+                OrientationChangedCommand.Execute();
+            }
+        }
+
+        public float Zoom
+        {
+            get { return zoom; }
+            set
+            {
+                zoom = Mathf.Clamp(value, MinZoom, MaxZoom);
+                Camera.orthographicSize = BaseSize * zoom;
+            }
+        }
+
+        public float ZoomRatio { get { return zoom / MaxZoom; } }
+
+        private void Awake()
+        {
+            Root.name = "WorldCameraRoot";
+            Camera.orthographicSize = BaseSize * zoom;
+            Raycaster.eventMask = Camera.cullingMask;
+        }
+
+        public void RotateRoot(float degrees)
+        {
+            Root.transform.Rotate(0, degrees, 0, Space.World);
+            OrientationChangedCommand.Execute();
+        }
+
+        public void Translate(Vector3 delta, Space space)
+        {
+            Root.transform.Translate(delta, space);
+        }
+
+        /// <summary>
+        /// The world move along a plane (through the looked-at point, with the given normal) that follows a
+        /// screen move of screenDelta pixels.
+        /// </summary>
+        public Vector3 ScreenDeltaToWorldDelta(Vector2 screenDelta, Vector3 movementNormal)
+        {
+            float unitsPerPixel = 2f * Camera.orthographicSize / Mathf.Max(1, Camera.pixelHeight);
+            Vector3 delta = (transform.right * screenDelta.x + transform.up * screenDelta.y) * unitsPerPixel;
+            Vector3 forward = transform.forward;
+            float along = Vector3.Dot(forward, movementNormal);
+            if (Mathf.Abs(along) < 0.0001f)
+            {
+                return delta;
+            }
+            return delta - forward * (Vector3.Dot(delta, movementNormal) / along);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 worldPoint)
+        {
+            return Camera.WorldToScreenPoint(worldPoint);
+        }
+
+        public Tween PanTo(Vector3 location)
+        {
+            return PanTo(location, DefaultPanSpeed);
+        }
+
+        public Tween PanTo(Vector3 location, float speed)
+        {
+            return PanTo(location, speed, Ease.InOutSine);
+        }
+
+        /// <summary>
+        /// Speed is in world units a second.
+        /// </summary>
+        public Tween PanTo(Vector3 location, float speed, Ease easeType)
+        {
+            return DOTween.To(() => Position, v => Position = v, location, PanDuration(location, speed)).SetEase(easeType);
+        }
+
+        public Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, Ease zoomEase)
+        {
+            float duration = PanDuration(location, speed);
+            return DOTween.Sequence()
+                .Insert(0, PanTo(location, speed, easeType))
+                .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom, duration).SetEase(zoomEase));
+        }
+
+        /// <summary>
+        /// The zoom reaches zoom * zoomOvershoot at zoomMidpoint (a fraction of the pan's time) and settles on
+        /// zoom at the end.
+        /// </summary>
+        public Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, float zoomOvershoot, float zoomMidpoint)
+        {
+            float duration = PanDuration(location, speed);
+            float peak = duration * Mathf.Clamp01(zoomMidpoint);
+            return DOTween.Sequence()
+                .Insert(0, PanTo(location, speed, easeType))
+                .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom * zoomOvershoot, peak).SetEase(Ease.OutSine))
+                .Insert(peak, DOTween.To(() => Zoom, z => Zoom = z, zoom, duration - peak).SetEase(Ease.InOutSine));
+        }
+
+        public Tween ZoomOut(float z)
+        {
+            return ZoomOut(z, DefaultZoomDuration);
+        }
+
+        public Tween ZoomOut(float z, float speed)
+        {
+            return ZoomOut(z, speed, Ease.InOutQuad);
+        }
+
+        /// <summary>
+        /// Speed is the zoom's duration in seconds.
+        /// </summary>
+        public Tween ZoomOut(float z, float speed, Ease easeType)
+        {
+            return DOTween.To(() => Zoom, v => Zoom = v, z, speed).SetEase(easeType);
+        }
+
+        /// <summary>
+        /// Applies the saved camera row, if the save has one.
+        /// </summary>
+        public void LoadCamera()
+        {
+            var data = Application.SystemServices.SystemManager.GameDataManager.FindAll<CameraRuntime>().FirstOrDefault();
+            if (data != null)
+            {
+                Position = new Vector3(data.X, data.Y, data.Z);
+                Zoom = data.Zoom;
+                Orientation = data.Orientation;
+            }
+        }
+
+        /// <summary>
+        /// Stores position, zoom and orientation in the save's one camera row.
+        /// </summary>
+        public void SaveCamera()
+        {
+            var p = Position;
+            var data = new CameraRuntime { Id = 1, X = p.x, Y = p.y, Z = p.z, Zoom = Zoom, Orientation = Orientation };
+            Application.SystemServices.SystemManager.GameDataManager.Save(data);
+        }
+
+        private float PanDuration(Vector3 location, float speed)
+        {
+            return Mathf.Max(0.1f, Vector3.Distance(Position, location) / Mathf.Max(0.01f, speed));
+        }
+    }
+}

@@ -1,0 +1,73 @@
+// The host example: does Unity's part for the game. It sets the engine stand-in's paths, creates the scene
+// root object with the start component, runs frames in real time, and reads input lines from standard input:
+//   wait <seconds> | press <ComponentType> <Method> [args...] | pause | resume | quit
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+    const float FrameSeconds = 1f / 30f;
+
+    static void Main()
+    {
+        var repo = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(repo, "003_Sugar"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+        var save = Path.Combine(Environment.CurrentDirectory, "save");
+        SetDefault("UNITY_DATA_PATH", Path.Combine(repo, "003_Sugar"));
+        SetDefault("UNITY_PERSISTENT_DATA_PATH", Path.Combine(save, "Persistent"));
+        SetDefault("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(save, "Cache"));
+        SetDefault("CLOUDMINE_DATA_PATH", Path.Combine(save, "CloudMineServer"));
+
+        var input = new BlockingCollection<string>();
+        new Thread(() => { string line; while ((line = Console.ReadLine()) != null) input.Add(line); input.Add("quit"); }) { IsBackground = true }.Start();
+
+        new GameObject("SystemServices").AddComponent<Sugar.SystemServicesScript>();
+        var clock = Stopwatch.StartNew();
+        double last = 0, waitUntil = 0;
+        while (!Engine.QuitRequested)
+        {
+            Thread.Sleep(TimeSpan.FromSeconds(FrameSeconds));
+            var now = clock.Elapsed.TotalSeconds;
+            Engine.RunFrame((float)(now - last));
+            last = now;
+            if (now < waitUntil || !input.TryTake(out var command)) continue;
+            var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            Console.WriteLine("> " + command);
+            switch (words[0])
+            {
+                case "wait": waitUntil = now + double.Parse(words[1]); break;
+                case "press": Press(words[1], words[2], words.Skip(3).ToArray()); break;
+                case "pause": Engine.SendApplicationPause(true); break;
+                case "resume": Engine.SendApplicationPause(false); break;
+                case "quit": return;
+                default: Console.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+    }
+
+    static void SetDefault(string name, string value)
+    {
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(name))) Environment.SetEnvironmentVariable(name, value);
+    }
+
+    /// <summary>Calls a public handler on an active object of that type, as a prefab-wired button would.</summary>
+    static void Press(string typeName, string methodName, string[] args)
+    {
+        var type = typeof(Sugar.SystemServicesScript).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+        var target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+        var method = type?.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+        if (target == null || method == null)
+        {
+            Console.WriteLine(string.Format("press: no active {0} with {1}", typeName, methodName));
+            return;
+        }
+        var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+        method.Invoke(target, values);
+    }
+}
