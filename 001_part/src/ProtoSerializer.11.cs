@@ -9,6 +9,7 @@ using Sugar.Tasks;
 using Sugar.Tasks.GeneralTasks;
 using Sugar.Tasks.RoomTasks;
 using Sugar.UI;
+using Database = Sugar.Packages.Database;
 using Sugar.WorldObjects.Items;
 using ProtoBuf;
 using ProtoBuf.Meta;

@@ -636,10 +636,10 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 				ProtoBuf.ProtoWriter.ThrowEnumException(b, verticalAlignment);
 				break;
 			case Sugar.Dialogs.Dialog.VerticalAlignment.Center:
-				ProtoBuf.ProtoWriter.WriteInt32(0, b);
+				ProtoBuf.ProtoWriter.WriteInt32(1, b);
 				break;
 			case Sugar.Dialogs.Dialog.VerticalAlignment.Top:
-				ProtoBuf.ProtoWriter.WriteInt32(1, b);
+				ProtoBuf.ProtoWriter.WriteInt32(0, b);
 				break;
 			case Sugar.Dialogs.Dialog.VerticalAlignment.Bottom:
 				ProtoBuf.ProtoWriter.WriteInt32(2, b);
@@ -656,10 +656,10 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 				ProtoBuf.ProtoWriter.ThrowEnumException(b, horizontalAlignment);
 				break;
 			case Sugar.Dialogs.Dialog.HorizontalAlignment.Center:
-				ProtoBuf.ProtoWriter.WriteInt32(0, b);
+				ProtoBuf.ProtoWriter.WriteInt32(1, b);
 				break;
 			case Sugar.Dialogs.Dialog.HorizontalAlignment.Left:
-				ProtoBuf.ProtoWriter.WriteInt32(1, b);
+				ProtoBuf.ProtoWriter.WriteInt32(0, b);
 				break;
 			case Sugar.Dialogs.Dialog.HorizontalAlignment.Right:
 				ProtoBuf.ProtoWriter.WriteInt32(2, b);

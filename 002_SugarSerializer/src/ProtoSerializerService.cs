@@ -4,6 +4,7 @@ using ProtoBuf;
 using ProtoBuf.Meta;
 using Sugar.Common;
 using Sugar.Packages;
+using File = System.IO.File;
 
 namespace Sugar.Serializer
 {

@@ -5,6 +5,7 @@ using Sugar.Common;
 using Sugar.Effects;
 using Sugar.Systems.Tutorial;
 using Sugar.Tasks;
+using GeneralTasks = Sugar.Tasks.GeneralTasks;
 using Sugar.UI;
 using Sugar.UI.InsufficientResources;
 using Sugar.UI.SelectRoom;
@@ -1179,7 +1180,7 @@ namespace Sugar
         {
             int earnedPrestige = ConvertQualityToPrestige(quality);
             Prestige += earnedPrestige;
-            Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(GeneralTasks.DecorationsQuality);
+            Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(GeneralTasks.GeneralTriggerTypes.PlayerPrestige);
             return earnedPrestige;
         }
 
@@ -1192,7 +1193,7 @@ namespace Sugar
             int earnedPrestige = ConvertQualityToPrestige(quality);
             // This goes through the Prestige setter, so prestigeText is reformatted as well.
             Prestige -= earnedPrestige;
-            Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(GeneralTasks.DecorationsQuality);
+            Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(GeneralTasks.GeneralTriggerTypes.PlayerPrestige);
             return earnedPrestige;
         }
 
@@ -1242,7 +1243,7 @@ namespace Sugar
             unlockedPlotCount++;
             _ = Application.SystemServices.SceneResources.UIManager.PlotUnlockedBannerCanvas;
             TaskManager tasks = Application.SystemServices.SystemManager.TasksManager;
-            tasks.ActivateGeneralTasks(GeneralTasks.PlotUnlocked);
+            tasks.ActivateGeneralTasks(GeneralTasks.GeneralTriggerTypes.PlotsUnlocked);
             GeneralTasks.GeneralObjectiveEvalArgs evalArgs = new GeneralTasks.GeneralObjectiveEvalArgs();
             // The task check gets the new count. For example, the first unlock evaluates with
             // PlotUnlocked = 1.

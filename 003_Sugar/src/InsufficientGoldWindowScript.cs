@@ -10,6 +10,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using Environment = System.Environment;
 
 namespace Sugar
 {

@@ -5,6 +5,7 @@ using Sugar.AbstractObjects.Timers;
 using Sugar.Audio;
 using Sugar.Common;
 using Sugar.Packages;
+using Sugar.Serializer;
 using Sugar.Service.IAPStore;
 using Sugar.Service.PushNotification;
 using Sugar.Service.Social;

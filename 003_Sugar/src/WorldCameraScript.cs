@@ -1,4 +1,3 @@
-using System.Linq;
 using DG.Tweening;
 using Sugar.Commands;
 using UnityEngine;
@@ -194,30 +193,6 @@ namespace Sugar
         public Tween ZoomOut(float z, float speed, Ease easeType)
         {
             return DOTween.To(() => Zoom, v => Zoom = v, z, speed).SetEase(easeType);
-        }
-
-        /// <summary>
-        /// Applies the saved camera row, if the save has one.
-        /// </summary>
-        public void LoadCamera()
-        {
-            var data = Application.SystemServices.SystemManager.GameDataManager.FindAll<CameraRuntime>().FirstOrDefault();
-            if (data != null)
-            {
-                Position = new Vector3(data.X, data.Y, data.Z);
-                Zoom = data.Zoom;
-                Orientation = data.Orientation;
-            }
-        }
-
-        /// <summary>
-        /// Stores position, zoom and orientation in the save's one camera row.
-        /// </summary>
-        public void SaveCamera()
-        {
-            var p = Position;
-            var data = new CameraRuntime { Id = 1, X = p.x, Y = p.y, Z = p.z, Zoom = Zoom, Orientation = Orientation };
-            Application.SystemServices.SystemManager.GameDataManager.Save(data);
         }
 
         private float PanDuration(Vector3 location, float speed)

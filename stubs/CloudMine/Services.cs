@@ -174,29 +174,4 @@ namespace CloudMineSDK.Scripts.Services
             rest.Request(HTTPMethod.POST, "device", body, new CMRequestOptions(user), raw => callback?.Invoke(raw));
         }
     }
-
-    // How many version parts a comparison looks at (Third: major.minor.build).
-    public enum ComparisonType
-    {
-        First = 1,
-        Second,
-        Third,
-        Fourth
-    }
-
-    public static class VersionExtensions
-    {
-        public static int CompareTo(this Version version, Version other, ComparisonType parts)
-        {
-            if (other == null) { return 1; }
-            int[] a = { version.Major, version.Minor, version.Build, version.Revision };
-            int[] b = { other.Major, other.Minor, other.Build, other.Revision };
-            for (var i = 0; i < (int)parts; i++)
-            {
-                var diff = Math.Max(a[i], 0).CompareTo(Math.Max(b[i], 0));
-                if (diff != 0) { return diff; }
-            }
-            return 0;
-        }
-    }
 }

@@ -304,6 +304,7 @@ namespace UnityEngine
         public float GetFloat(string name) { return props.GetFloat(name); }
         public void SetColor(string name, Color value) { props.SetColor(name, value); }
         public Color GetColor(string name) { return props.GetColor(name); }
+        public void SetVector(string name, Vector4 value) { props.SetVector(name, value); }
         public void SetTexture(string name, Texture value) { props.SetTexture(name, value); }
         public Texture GetTexture(string name) { return props.GetTexture(name); }
         public void SetTextureScale(string name, Vector2 value) { props.values[name + "\u0001scale"] = value; }

@@ -55,7 +55,7 @@ namespace Sugar.Common
 		{
 			if (!IsTutorialRunning())
 			{
-				if (UnityEngine.Application.platform == RuntimePlatform.Android || UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
+				if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android || UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 				{
 					TouchZoom();
 				}
@@ -234,7 +234,7 @@ namespace Sugar.Common
 
 				// Desktop snaps after each step; touch platforms defer the snap to TouchZoom once
 				// all fingers lift.
-				if (UnityEngine.Application.platform != RuntimePlatform.Android && UnityEngine.Application.platform != RuntimePlatform.IPhonePlayer)
+				if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.Android && UnityEngine.Application.platform != UnityEngine.RuntimePlatform.IPhonePlayer)
 				{
 					ActivateZoomSnap();
 				}
@@ -250,7 +250,7 @@ namespace Sugar.Common
 				var worldCamera = Application.SystemServices.SceneResources.WorldCamera;
 				worldCamera.Zoom = zoom;
 
-				if (UnityEngine.Application.platform != RuntimePlatform.Android && UnityEngine.Application.platform != RuntimePlatform.IPhonePlayer)
+				if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.Android && UnityEngine.Application.platform != UnityEngine.RuntimePlatform.IPhonePlayer)
 				{
 					ActivateZoomSnap();
 				}

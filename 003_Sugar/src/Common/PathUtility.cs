@@ -213,7 +213,7 @@ namespace Sugar.Common
 			
 			string path = PathUtility.GetItemRepositoryPath();
 		
-			File.WriteAllBytes(path, bytes);
+			System.IO.File.WriteAllBytes(path, bytes);
 		}
 		
 		/// <summary>
@@ -233,7 +233,7 @@ namespace Sugar.Common
 			
 			// File.Delete does not throw when the file is absent, and the repositories folder
 			// exists because building the path created it.
-			File.Delete(path);
+			System.IO.File.Delete(path);
 		
 		}
 		
@@ -241,7 +241,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetItemRepositoryPath();
 			
-			return File.Exists(path);
+			return System.IO.File.Exists(path);
 		}
 		
 		public static string GetTaskRepositoryPath()
@@ -256,7 +256,7 @@ namespace Sugar.Common
 			
 			string path = PathUtility.GetTaskRepositoryPath();
 			
-			File.WriteAllBytes(path, bytes);
+			System.IO.File.WriteAllBytes(path, bytes);
 		}
 		
 		public static List<TaskData> ReadTaskRepository()
@@ -270,7 +270,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetTaskRepositoryPath();
 			
-			File.Delete(path);
+			System.IO.File.Delete(path);
 		}
 		
 		
@@ -286,7 +286,7 @@ namespace Sugar.Common
 			
 			string path = PathUtility.GetQuestgRepositoryPath();
 			
-			File.WriteAllBytes(path, bytes);
+			System.IO.File.WriteAllBytes(path, bytes);
 		}
 		
 		public static List<Quest> ReadQuestRepository()
@@ -300,7 +300,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetQuestgRepositoryPath();
 			
-			File.Delete(path);
+			System.IO.File.Delete(path);
 		}
 		
 		
@@ -316,7 +316,7 @@ namespace Sugar.Common
 			
 			string path = PathUtility.GetDialogRepositoryPath();
 			
-			File.WriteAllBytes(path, bytes);
+			System.IO.File.WriteAllBytes(path, bytes);
 		}
 		
 		public static List<Dialog> ReadDialogRepository()
@@ -330,7 +330,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetDialogRepositoryPath();
 			
-			File.Delete(path);
+			System.IO.File.Delete(path);
 		}
 		
 		
@@ -346,7 +346,7 @@ namespace Sugar.Common
 			
 			string path = PathUtility.GetSpeakerRepositoryPath();
 			
-			File.WriteAllBytes(path, bytes);
+			System.IO.File.WriteAllBytes(path, bytes);
 		}
 		
 		public static List<Speaker> ReadSpeakerRepository()
@@ -360,7 +360,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetSpeakerRepositoryPath();
 			
-			File.Delete(path);
+			System.IO.File.Delete(path);
 		}
 		
 		
@@ -373,7 +373,7 @@ namespace Sugar.Common
 		public static bool PortraitsExists()
 		{
 			var path = GetPortraitRepositoryPath();
-			return File.Exists(path);
+			return System.IO.File.Exists(path);
 		}
 		
 		public static void SavePortraits(List<Portrait> data)
@@ -382,7 +382,7 @@ namespace Sugar.Common
 			
 			string path = PathUtility.GetPortraitRepositoryPath();
 
-			File.WriteAllBytes(path, bytes);
+			System.IO.File.WriteAllBytes(path, bytes);
 		}
 		
 		public static List<Portrait> ReadPortraits()
@@ -396,7 +396,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetPortraitRepositoryPath();
 			
-			File.Delete(path);
+			System.IO.File.Delete(path);
 		}
 		
 		public static string GetBalancingRepositoryPath()
@@ -411,7 +411,7 @@ namespace Sugar.Common
 
 			string path = PathUtility.GetBalancingRepositoryPath();
 
-			File.WriteAllBytes (path, bytes);
+			System.IO.File.WriteAllBytes (path, bytes);
 		}
 
 		public static BalancingData ReadBalancingData ()
@@ -424,7 +424,7 @@ namespace Sugar.Common
 		{
 			string path = PathUtility.GetBalancingRepositoryPath();
 
-			File.Delete (path);
+			System.IO.File.Delete (path);
 		}
 #region Assets Repository		
 		public static string GetAssetsRepositoryPath()
@@ -437,7 +437,7 @@ namespace Sugar.Common
 		{		
 			string path= PathUtility.GetAssetsRepositoryPath();			
 			
-			File.Delete(path);		
+			System.IO.File.Delete(path);		
 		}
 		
 		public static void DeletePackageDirectory()
@@ -466,7 +466,7 @@ namespace Sugar.Common
 			
 			// OpenOrCreate makes a missing manifest read as an empty string and leaves an empty
 			// file behind.
-			using(FileStream stream = File.Open(path, FileMode.OpenOrCreate))
+			using(FileStream stream = System.IO.File.Open(path, FileMode.OpenOrCreate))
 			{
 				using(StreamReader reader = new StreamReader(stream))
 				{
@@ -483,7 +483,7 @@ namespace Sugar.Common
 			PathUtility.GetPackagesDirectory();
 			string path = PathUtility.GetManifestDirectory();
 			
-			using(FileStream stream = File.Open(path, FileMode.Append))
+			using(FileStream stream = System.IO.File.Open(path, FileMode.Append))
 			{
 				using(StreamWriter writer = new StreamWriter(stream))
 				{
@@ -495,7 +495,7 @@ namespace Sugar.Common
 		public static void DeletePackageManifest()
 		{
 			PathUtility.GetPackagesDirectory();
-			File.Delete(PathUtility.GetManifestDirectory());
+			System.IO.File.Delete(PathUtility.GetManifestDirectory());
 		}
 		
 		/// <summary>

@@ -5,6 +5,7 @@ using Sugar.WorldObjects.Items;
 using Sugar.WorldObjects.Items.Specialty;
 using UnityEngine;
 using UnityEngine.UI;
+using Image = UnityEngine.UI.Image;
 
 namespace Sugar.Effects
 {

@@ -1,12 +1,13 @@
 namespace Sugar.Quests
 {
     using UnityEngine;
+    using Application = Sugar.Application;
 
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
-    using Assets.JsonClassLibrary;
+    using GeneralTasks = Sugar.Tasks.GeneralTasks;
 
     using Sugar.UI;
     using Sugar.UI.ContextualItemPanel;
@@ -21,6 +22,7 @@ namespace Sugar.Quests
     using Sugar.Tasks;
     using Sugar.WorldObjects;
     using Sugar.WorldObjects.Items;
+    using Sugar.WorldObjects.Camps;
     using Sugar.WorldObjects.Items.Specialty.TextureItem;
     using Sugar.WorldObjects.Items.Specialty.Npc;
     using Sugar.WorldObjects.Spaces;
@@ -359,7 +361,7 @@ namespace Sugar.Quests
                     indicatorCanvasScript.Remove<CampMoneyBagPanelScript>(Application.SystemServices.SystemManager.CampManager.GetMerchantCamp().RenderedObject);
                     indicatorCanvasScript.Remove<CampTreasureChestPanelScript>(Application.SystemServices.SystemManager.CampManager.GetKnightCamp().RenderedObject);
                     CheckGeneralTasks();
-                    Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(this, Context.OnClaimReward);
+                    Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(this, GeneralTasks.GeneralTriggerTypes.QuestCompleted);
                     // If this quest's replacement is available, this quest is retired instead of
                     // repeating.
                     foreach (QuestController quest in Application.SystemServices.SystemManager.QuestManager.QuestsAvailable)
@@ -1262,7 +1264,7 @@ namespace Sugar.Quests
             TaskManager tasksManager = Application.SystemServices.SystemManager.TasksManager;
             // The caller also runs ActivateGeneralTasks with the same context right after this
             // method, so activation happens twice per claim.
-            tasksManager.ActivateGeneralTasks(this, Context.OnClaimReward);
+            tasksManager.ActivateGeneralTasks(this, GeneralTasks.GeneralTriggerTypes.QuestCompleted);
             GeneralTasks.GeneralObjectiveEvalArgs generalArgs = new GeneralTasks.GeneralObjectiveEvalArgs();
             generalArgs.QuestCompleted = ToolData.QuestId;
             tasksManager.CheckForGeneralTaskCompletion(generalArgs);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Sugar.Common.Utility;
 using Sugar.Quests;
 using Sugar.Tasks.GeneralTasks;
 using Sugar.Tasks.RoomTasks;
@@ -139,7 +138,7 @@ namespace Sugar.Tasks
             }
             ActivateGeneralTasks(null, GeneralTriggerTypes.PlayerLevel);
             ActivateGeneralTasks(null, GeneralTriggerTypes.PlayerPrestige);
-            ActivateGeneralTasks(null, GeneralTriggerTypes.PlotUnlocked);
+            ActivateGeneralTasks(null, GeneralTriggerTypes.PlotsUnlocked);
             // Runs after every activation, so the space manager can attach completion handlers to
             // the final set of active tasks.
             Application.SystemServices.SystemManager.SpacesManager.AssignTaskCompleteHandlersToTasks();
@@ -546,7 +545,7 @@ namespace Sugar.Tasks
                 case GeneralTriggerTypes.PlayerPrestige:
                     triggerEvalArgs.PlayerPrestige = Application.SystemServices.GlobalData.Prestige;
                     break;
-                case GeneralTriggerTypes.PlotUnlocked:
+                case GeneralTriggerTypes.PlotsUnlocked:
                     triggerEvalArgs.PlotUnlocked = Application.SystemServices.GlobalData.UnlockedPlotCount;
                     break;
                 case GeneralTriggerTypes.QuestCompleted:

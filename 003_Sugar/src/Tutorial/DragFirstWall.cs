@@ -2,6 +2,7 @@ namespace Sugar.Tutorial
 {
     using System.Linq;
     using UnityEngine;
+    using Application = Sugar.Application;
     using DG.Tweening;
     using Sugar.UI.Tutorial;
     using Sugar.WorldObjects;

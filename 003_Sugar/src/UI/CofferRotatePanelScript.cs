@@ -3,6 +3,7 @@ using UnityEngine.UI;
 namespace Sugar.UI
 {
 	using UnityEngine;
+	using Application = Sugar.Application;
 	using Sugar.UI.Coffer;
 	using Sugar.WorldObjects.Items.Specialty;
 

@@ -1,3 +1,4 @@
+using RuntimePlatform = UnityEngine.RuntimePlatform;
 using UnityEngine;
 using UnityEngine.UI;
 using Sugar.Common;
@@ -68,7 +69,7 @@ namespace Sugar.UI
 				{
 					if(Application.SystemServices.SystemManager.TutorialManager != null)
 					{
-						Tutorial.TutorialManager tutorialManager = Application.SystemServices.SystemManager.TutorialManager;
+						Sugar.Tutorial.TutorialManager tutorialManager = Application.SystemServices.SystemManager.TutorialManager;
 						string uiLayerName;
 						if(tutorialManager.TutorialRunning)
 						{

@@ -96,13 +96,13 @@ namespace Sugar.UI
         public void OnMyKingdomPressed()
         {
             Application.SystemServices.AudioManager.PlaySound("uidefault");
-            Window.NextState(typeof(Enums.GameSubStates), Enums.GameSubStates.MyKingdom.ToString());
+            Window.NextState(typeof(Sugar.Enums.GameSubStates), Sugar.Enums.GameSubStates.MyKingdom.ToString());
         }
 
         public void OnTasksPressed()
         {
             Application.SystemServices.AudioManager.PlaySound("uidefault");
-            Window.NextState(typeof(Enums.GameSubStates), Enums.GameSubStates.Tasks.ToString());
+            Window.NextState(typeof(Sugar.Enums.GameSubStates), Sugar.Enums.GameSubStates.Tasks.ToString());
         }
 
         public void OnBuildPressed()
@@ -126,15 +126,15 @@ namespace Sugar.UI
 
             // The main state is set before the sub-state, and the sub-state is reset to NotSet so
             // no earlier sub-screen carries over.
-            Window.NextState(typeof(Enums.GameStates), Enums.GameStates.Build.ToString());
-            Window.NextState(typeof(Enums.GameSubStates), Enums.GameSubStates.NotSet.ToString());
+            Window.NextState(typeof(Sugar.Enums.GameStates), Sugar.Enums.GameStates.Build.ToString());
+            Window.NextState(typeof(Sugar.Enums.GameSubStates), Sugar.Enums.GameSubStates.NotSet.ToString());
         }
 
         public void OnDesignPressed()
         {
             Application.SystemServices.AudioManager.PlaySound("uidefault");
-            Window.NextState(typeof(Enums.GameStates), Enums.GameStates.Design.ToString());
-            Window.NextState(typeof(Enums.GameSubStates), Enums.GameSubStates.NotSet.ToString());
+            Window.NextState(typeof(Sugar.Enums.GameStates), Sugar.Enums.GameStates.Design.ToString());
+            Window.NextState(typeof(Sugar.Enums.GameSubStates), Sugar.Enums.GameSubStates.NotSet.ToString());
         }
 
         public void OnGoldPressed()

@@ -26,9 +26,9 @@ namespace Sugar.UI
 			{
 				PushNotificationPromptStatus status = (PushNotificationPromptStatus)Application.SystemServices.Config.PushNotificationPrompt;
 				
-				if ( status == PushNotificationPromptStatus.NeverBeenPrompted )
+				if ( status == PushNotificationPromptStatus.NotShown )
 				{
-					Application.SystemServices.Config.SetPushNotificationPrompt((int)PushNotificationPromptStatus.Prompted);
+					Application.SystemServices.Config.SetPushNotificationPrompt((int)PushNotificationPromptStatus.Shown);
 				}
 			};
 

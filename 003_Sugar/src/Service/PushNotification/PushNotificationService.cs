@@ -38,7 +38,7 @@ namespace Sugar.Service.PushNotification
         private void Record(string request)
         {
             Requests.Add(request);
-            Application.DevLog("PushNotificationService: " + request);
+            UnityEngine.Debug.Log("PushNotificationService: " + request);
         }
     }
 }

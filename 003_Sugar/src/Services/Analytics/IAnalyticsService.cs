@@ -28,7 +28,7 @@ namespace Sugar.Services.Analytics
         void RecordPopUpDisplayed(string campaign);
         void RecordRateUs(int goldReward, int premiumReward);
         void RecordShare();
-        void RecordSocialButtonPress(string channel, int standardReward, int premiumReward);
+        void RecordSocialButtonPress(string channel, int standardReward = 0, int premiumReward = 0);
         void RecordSocialConnect();
         void RecordTaskComplete(string taskId, string taskName, int xpReward, int goldReward, int premiumReward);
         /// <summary>

@@ -18,7 +18,7 @@ namespace Sugar.Services.AndroidService
         public void OpenReviewPage()
         {
             OpenedPages.Add("review");
-            Application.DevLog("AndroidService: review page asked");
+            UnityEngine.Debug.Log("AndroidService: review page asked");
         }
 
         public void OpenFacebookPage(string facebookURL, string facebookPageId)

@@ -58,7 +58,7 @@ namespace Sugar.Services.CloudMine
 						using (var fileStream = File.Create(path))
 						{
 							var compressedBytes = intermediateStream.ToArray();
-							var decompressedBytes = compressedBytes.Decompress();
+							var decompressedBytes = Utility.Decompress(compressedBytes);
 							fileStream.Write(decompressedBytes, 0, decompressedBytes.Length);
 						}
 					}

@@ -1,3 +1,4 @@
+using RuntimePlatform = UnityEngine.RuntimePlatform;
 using Sugar.Common;
 using Sugar.Services.Background;
 using Sugar.Services.CloudMine;

@@ -20,6 +20,7 @@ namespace Sugar.Services.Startup
     #region UnityEngine
 
     using UnityEngine;
+    using Application = Sugar.Application;
 
     #endregion
 

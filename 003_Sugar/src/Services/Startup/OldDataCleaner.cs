@@ -1,6 +1,7 @@
 using Sugar.Common;
 using System;
 using System.IO;
+using File = System.IO.File;
 
 namespace Sugar.Services.Startup
 {

@@ -47,6 +47,7 @@ namespace Sugar.Services.Startup
     #region UnityEngine
 
     using UnityEngine;
+    using Application = Sugar.Application;
 
     #endregion
 

@@ -6,6 +6,7 @@ namespace Sugar.Services.Startup
 	using Audio;
 	using UI.LoadingScreen;
 	using UnityEngine;
+	using Application = Sugar.Application;
 
 	/// <summary>
 	/// Base for one startup step. Execute starts the routine as a coroutine, and ShutDown only sets

@@ -17,6 +17,10 @@ namespace Sugar.Tasks.GeneralTasks
         public const int PlotsUnlocked = 6;
         public const int QuestCompleted = 7;
         public const int RoomTaskCompleted = 8;
+        /// <summary>
+        /// Sets no trigger field: the triggers read the completed quests themselves.
+        /// </summary>
+        public const int QuestsCompleted = 9;
     }
 
 }

@@ -3,6 +3,7 @@ using DG.Tweening;
 namespace Sugar.UI.Coffer
 {
 	using UnityEngine;
+	using Application = Sugar.Application;
 	using Services;
 	using Sugar.Services.Engine;
 	using Sugar.WorldObjects.Items.Specialty;

@@ -3,6 +3,8 @@ using DG.Tweening;
 namespace Sugar.UI.Coffer
 {
 	using UnityEngine;
+	using Application = Sugar.Application;
+	using Object = UnityEngine.Object;
 	using System;
 	using Sugar.Common;
 	using Services;

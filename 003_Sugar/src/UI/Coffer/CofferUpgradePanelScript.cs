@@ -4,6 +4,7 @@ namespace Sugar.UI.Coffer
 {
 	using UnityEngine;
 	using Sugar;
+	using Application = Sugar.Application;
 	
 	using Sugar.Common;
 	using Services;

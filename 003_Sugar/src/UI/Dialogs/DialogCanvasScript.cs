@@ -42,7 +42,7 @@ namespace Sugar.UI.Dialogs
 		}
 
 		private void ReturnCanvas() {
-			Application.SystemServices.SceneResources.UIManager.ReturnCanvas(this);
+			Application.SystemServices.SceneResources.UIManager.ReturnCanvas<DialogCanvasScript>(this);
 		}
 
 		public void Show(string dialogName, Dialog.Message message, bool tutorial = false) {

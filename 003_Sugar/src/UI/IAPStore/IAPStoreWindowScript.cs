@@ -143,7 +143,7 @@ namespace Sugar.UI.IAPStore
                 button.SetCurrencyPurchase(iaps[i]);
 
                 // Wood packs stay non-interactable until tutorial A2 is completed.
-                if (iaps[i].Currency == IAPCurrency.Wood && Application.SystemServices.SystemManager.TutorialManager.IsCompleted(Tutorial.TutorialModeEnum.A2) != true)
+                if (iaps[i].Currency == IAPCurrency.Wood && Application.SystemServices.SystemManager.TutorialManager.IsCompleted(Sugar.Tutorial.TutorialModeEnum.A2) != true)
                 {
                     IAPButtons[i].gameObject.GetComponent<Button>().interactable = false;
                 }

@@ -60,7 +60,7 @@ namespace Sugar.UI.MyKingdom
             
             // Android opens the page through the native service; other platforms open the web
             // link.
-            if(UnityEngine.Application.platform == RuntimePlatform.Android)
+            if(UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
             {
                 Application.SystemServices.AndroidService.OpenFacebookPage("https://www.facebook.com/ExampleGamePage", "000000000000000");
             }

@@ -30,7 +30,7 @@ namespace Sugar.UI.MyKingdom
         void CompleteVisitRandomTask()
         {
             //Check active general tasks (if any) for the first visit RANDOM task and complete it
-            var args = new Tasks.GeneralTasks.GeneralObjectiveEvalArgs();
+            var args = new Sugar.Tasks.GeneralTasks.GeneralObjectiveEvalArgs();
             // args is filled in here but never used; completion depends only on the objective
             // flag.
             args.VisitRandomCastle = true;

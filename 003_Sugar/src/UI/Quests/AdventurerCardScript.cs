@@ -3,6 +3,7 @@ using Sugar.WorldObjects.Camps;
 namespace Sugar.UI.Quests
 {
     using UnityEngine;
+    using Application = Sugar.Application;
     using Sugar.Quests;
     using UnityEngine.UI;
 

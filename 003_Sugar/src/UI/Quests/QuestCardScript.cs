@@ -1,6 +1,7 @@
 namespace Sugar.UI.Quests
 {
     using UnityEngine;
+    using Application = Sugar.Application;
     using Sugar.WorldObjects.Camps;
     using Sugar.Quests;
     using UnityEngine.UI;

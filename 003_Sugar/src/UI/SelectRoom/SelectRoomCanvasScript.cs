@@ -109,7 +109,7 @@ namespace Sugar.UI.SelectRoom
 
         public void OnCloseButtonClicked()
         {
-            Window.NextState(typeof(Enums.GameSubStates), "NotSet");
+            Window.NextState(typeof(Sugar.Enums.GameSubStates), "NotSet");
         }
 
         /// <summary>

@@ -38,8 +38,8 @@ namespace Sugar.UI.Store
             // aspect ratio and are fitted to the parent rect.
             if (itemModel.AssetType.ToLower() != "wall" && itemModel.AssetType.ToLower() != "floor")
             {
-                var resultWidth = spriteWidth;
-                var resultHeight = spriteHeight;
+                float resultWidth = spriteWidth;
+                float resultHeight = spriteHeight;
                 // Example: a 200x100 sprite in a 150x150 box has ratio 2, shrinks to 150x75 by
                 // width, and the height check leaves it as is.
                 var ratio = Convert.ToSingle(atlasTexture.AtlasRect.w) / Convert.ToSingle(atlasTexture.AtlasRect.h);

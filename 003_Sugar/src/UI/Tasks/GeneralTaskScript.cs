@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sugar.Quests;
+using Sugar.Tasks;
 using Sugar.Tasks.GeneralTasks;
 using Sugar.UI.SelectRoom;
 using UnityEngine;

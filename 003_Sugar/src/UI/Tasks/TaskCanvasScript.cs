@@ -5,6 +5,7 @@ using Sugar.Tasks.RoomTasks;
 namespace Sugar.UI.Tasks
 {
     using UnityEngine;
+    using Application = Sugar.Application;
     using UnityEngine.UI;
     using System.Collections.Generic;
     using System;

@@ -1,3 +1,4 @@
+using RuntimePlatform = UnityEngine.RuntimePlatform;
 using UnityEngine;
 using Sugar.Common;
 using Sugar.Services.Engine;

@@ -1,4 +1,5 @@
 using Sugar;
+using static Sugar.Enums;
 using Sugar.WorldObjects.RenderOrderManager;
 using Sugar.WorldObjects.Camps.Components;
 using UnityEngine;
@@ -402,7 +403,7 @@ namespace Sugar.WorldObjects.Camps
 			var factory = Application.SystemServices.SystemManager.RenderOrderManager;
 			foreach (var item in this.CampController.Items) {
 				factory.RemoveObject2DNode (item.RenderedItem);
-				factory.AddObject2DNode (item.RenderedItem, layer);
+				factory.AddObject2DNode (item.RenderedItem, layer, item.ToolData.Rug);
 			}
 		}
 

@@ -240,7 +240,7 @@ namespace Sugar.WorldObjects.Walls
             Application.SystemServices.SystemManager.SetParentController(controller);
             renderObject.LocalPosition = data.LocalPosition;
             renderObject.SetDirection(data.Direction);
-            renderObject.UpdateImmediately(sendDataToCore: false);
+            renderObject.UpdateImmediately(false);
             renderObject.UpdateLocalGrids();
 
             

@@ -198,7 +198,7 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
 
                     IRenderedObject rObject = Application.SystemServices.SystemManager.WorldsManager.WorldController.RenderedObject;
                     Bounds plateBounds = UnityGameObject.GetComponent<BoxCollider>().bounds;
-                    if (rObject.LocalGrid.CheckAgainstBounds(plateBounds) != BoundsCheckType.NoCollision)
+                    if (rObject.LocalGrid.CheckAgainstBounds(plateBounds) != Rectangle.BoundsCheck.Inside)
                     {
                         result.ValidLocation = false;
                     }

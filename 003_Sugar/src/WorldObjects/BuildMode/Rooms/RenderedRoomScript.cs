@@ -2,6 +2,7 @@ using Sugar.Common;
 using Sugar.UI;
 using Sugar.WorldObjects.BuildMode.Partitions;
 using Sugar.WorldObjects.BuildMode.Rooms.Components;
+using Sugar.WorldObjects.Worlds;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -268,7 +268,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
                 var bounds = item.RenderedItem.BoxCollider.bounds;
                 // Floor items that no longer fit the floor grid are stored along with all their
                 // item children, so nothing is left attached to a stored parent.
-                if (space.Floor.RenderedObject.LocalGrid.CheckAgainstBounds(bounds) != Common.Rectangle.BoundsCheck.Valid)
+                if (space.Floor.RenderedObject.LocalGrid.CheckAgainstBounds(bounds) != Common.Rectangle.BoundsCheck.Inside)
                 {
                     var itemController = item as ItemController;
                     if (itemController != null)
@@ -330,7 +330,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
                 var check = wallGrid.CheckAgainstBounds(item.RenderedItem.Collider.bounds);
                 // An item is stored if it is out of bounds on that grid or collides with
                 // something.
-                if (check != Common.Rectangle.BoundsCheck.Valid || item.RenderedItem.InvalidLocationCheck.CheckForCollision() != null)
+                if (check != Common.Rectangle.BoundsCheck.Inside || item.RenderedItem.InvalidLocationCheck.CheckForCollision() != null)
                 {
                     invalidItems.Add(item);
                 }

@@ -53,7 +53,7 @@ namespace Sugar.WorldObjects.Items.Specialty
 			}
 
 			var gameState = Application.SystemServices.GlobalData.GameState.Current;
-			if (gameState == GameStates.Tool) {
+			if (gameState == Enums.GameStates.Tool) {
 				return true;
 			}
 
@@ -76,7 +76,7 @@ namespace Sugar.WorldObjects.Items.Specialty
 							as IndicatorCanvasScript;
 						RemoveTerrainItemWindowScript terrainItemOptionWindow = indicatorCanvas.CreateControl<RemoveTerrainItemWindowScript>(this) as RemoveTerrainItemWindowScript;
 						terrainItemOptionWindow.SetTerrainController(this);
-						terrainItemOptionWindow.Open(toggle: true);
+						terrainItemOptionWindow.Open(true);
 						break;
 					}
 				case InteractiveStateInfo.StateList.States.NotSelected:
@@ -153,7 +153,7 @@ namespace Sugar.WorldObjects.Items.Specialty
 			removalCanvas.SetTerrainController(this);
 			IndicatorCanvasControl removalWindow = removalCanvas.GetWindow() as IndicatorCanvasControl;
 			removalWindow.RenderedObject = this.RenderedObject;
-			removalWindow.Open(toggle: true);
+			removalWindow.Open(true);
 		}
 
 		/// <summary>

@@ -127,7 +127,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
         /// at a fixed point; knights and merchants spawn at their camps. An unknown type returns
         /// null and activates no tasks.
         /// </summary>
-        public NpcController CreateType(string typeEnum, SpaceController roomOwner)
+        public NpcController CreateType(string typeEnum, SpaceController roomOwner = null)
         {
             var campManager = Application.SystemServices.SystemManager.CampManager;
             NpcController controller = null;
@@ -183,7 +183,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
             }
 
             if (controller != null)
-                Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(controller);
+                Application.SystemServices.SystemManager.TasksManager.ActivateGeneralTasks(controller, GeneralTriggerTypes.NpcArrival);
 
             return controller;
         }
@@ -613,7 +613,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
         private void CheckGeneralTasks(NpcController npc)
         {
             var taskManager = Application.SystemServices.SystemManager.TasksManager;
-            taskManager.ActivateGeneralTasks(npc);
+            taskManager.ActivateGeneralTasks(npc, GeneralTriggerTypes.NpcArrival);
 
             var generalTaskEvalArgs = new GeneralObjectiveEvalArgs
             {
