@@ -28,13 +28,20 @@ static class Program
 
         new GameObject("SystemServices").AddComponent<Sugar.SystemServicesScript>();
         var clock = Stopwatch.StartNew();
-        double last = 0, waitUntil = 0;
+        double last = 0, waitUntil = 0, pressSince = 0;
+        string[] pressing = null;
         while (!Engine.QuitRequested)
         {
             Thread.Sleep(TimeSpan.FromSeconds(FrameSeconds));
             var now = clock.Elapsed.TotalSeconds;
             Engine.RunFrame((float)(now - last));
             last = now;
+            if (pressing != null)
+            {
+                // A player waits for the button to appear: the press is tried each frame, for up to 10 s.
+                if (Press(pressing[1], pressing[2], pressing.Skip(3).ToArray(), now - pressSince > 10)) pressing = null;
+                continue;
+            }
             if (now < waitUntil || !input.TryTake(out var command)) continue;
             var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
@@ -42,7 +49,7 @@ static class Program
             switch (words[0])
             {
                 case "wait": waitUntil = now + double.Parse(words[1]); break;
-                case "press": Press(words[1], words[2], words.Skip(3).ToArray()); break;
+                case "press": pressing = words; pressSince = now; break;
                 case "pause": Engine.SendApplicationPause(true); break;
                 case "resume": Engine.SendApplicationPause(false); break;
                 case "quit": return;
@@ -57,17 +64,18 @@ static class Program
     }
 
     /// <summary>Calls a public handler on an active object of that type, as a prefab-wired button would.</summary>
-    static void Press(string typeName, string methodName, string[] args)
+    static bool Press(string typeName, string methodName, string[] args, bool giveUp)
     {
         var type = typeof(Sugar.SystemServicesScript).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
         var target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
         var method = type?.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
         if (target == null || method == null)
         {
-            Console.WriteLine(string.Format("press: no active {0} with {1}", typeName, methodName));
-            return;
+            if (giveUp) Console.WriteLine(string.Format("press: no active {0} with {1}", typeName, methodName));
+            return giveUp;
         }
         var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
         method.Invoke(target, values);
+        return true;
     }
 }

@@ -625,8 +625,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			ProtoBuf.ProtoWriter.WriteString(response, b);
 		}
 		Sugar.Dialogs.Dialog.VerticalAlignment verticalAlignment = a.VerticalAlignment;
-		// As with speaker orientation, the member with underlying value 0 is skipped even when it
-		// is not the one mapped to wire 0.
+		// As with speaker orientation, the member with underlying value 0 (wire 0) is skipped.
 		if (verticalAlignment != 0)
 		{
 			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, b);

@@ -9,6 +9,17 @@ namespace Prime31.MessageKit
     public static class MessageKit
     {
         static readonly Dictionary<int, List<Action>> messageTable = new Dictionary<int, List<Action>>();
+        internal static event Action Clearing;
+
+        // Removes every observer of every message, with or without an argument.
+        public static void clearMessageTable()
+        {
+            messageTable.Clear();
+            if (Clearing != null)
+            {
+                Clearing();
+            }
+        }
 
         public static void addObserver(int messageType, Action handler)
         {
@@ -50,6 +61,11 @@ namespace Prime31.MessageKit
     public static class MessageKit<T>
     {
         static readonly Dictionary<int, List<Action<T>>> messageTable = new Dictionary<int, List<Action<T>>>();
+
+        static MessageKit()
+        {
+            MessageKit.Clearing += messageTable.Clear;
+        }
 
         public static void addObserver(int messageType, Action<T> handler)
         {

@@ -91,7 +91,8 @@ namespace Sugar.WorldObjects.Navigation
                 : (direction.z > 0 ? 0 : 2);
             var item = GetComponent<RenderedObject2DScript>();
             bool changed;
-            if (item != null && item.Controller != null && item.Controller.Parent != null && item.Controller.Parent.RenderedObject.LocalGrid != null)
+            if (item != null && item.Controller != null && item.Controller.Parent != null &&
+                item.Controller.Parent.RenderedObject != null && item.Controller.Parent.RenderedObject.LocalGrid != null)
             {
                 switch (orientation)
                 {

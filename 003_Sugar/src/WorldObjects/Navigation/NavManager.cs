@@ -105,7 +105,7 @@ namespace Sugar.WorldObjects.Navigation
             var gameObject = npc.RenderedObject.UnityGameObject;
             requests.RemoveAll(x => x.Nav != null && x.Nav.UnityGameObject == gameObject);
             var behavior = npc.RenderedItem.Behavior;
-            if (behavior != null && behavior.NavController != null)
+            if (behavior != null && behavior.CurrentCommand != null)
             {
                 behavior.StopWalking();
             }

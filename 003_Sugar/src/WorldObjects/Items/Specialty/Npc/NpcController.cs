@@ -143,15 +143,16 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
                     behavior.RegisterState(state);
                 }
             }
+            var idle = behavior.States.FirstOrDefault(x => x == "idle" || x == "default");
+            if (idle == null || item.CurrentDirection == null)
+            {
+                return;
+            }
             foreach (var direction in gameObject.GetComponentsInChildren<DirectionScript>(true))
             {
                 direction.AnimationComplete += behavior.HandleStateComplete;
             }
-            var idle = behavior.States.FirstOrDefault(x => x == "idle" || x == "default");
-            if (idle != null && item.CurrentDirection != null)
-            {
-                behavior.Initialize(idle);
-            }
+            behavior.Initialize(idle);
         }
     }
 }
