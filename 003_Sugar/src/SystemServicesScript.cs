@@ -75,6 +75,7 @@ namespace Sugar
             DontDestroyOnLoad(gameObject);
             CreateListeners();
 
+            Shaders.Init();
             Config = Sugar.Config.Load();
             RestWrapper = new LocalRestWrapper();
             ProtoSerializerService = new ProtoSerializerService();

@@ -2,6 +2,7 @@
 // Transform first), its own active flag and layer. Objects from Resources are assets ("live" false): they get no
 // messages until Instantiate clones them into the scene.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -173,7 +174,7 @@ namespace UnityEngine
                     c = p.go.Find(type);
                 }
             }
-            if (c != null || !create || !Creatable(type))
+            if (c != null || !create || (type = Concrete(type)) == null)
             {
                 return c;
             }
@@ -183,6 +184,17 @@ namespace UnityEngine
                 at = at.transform.par.go;
             }
             return at.AddComponent(type, true);
+        }
+
+        // The type a placeholder makes for a component type: itself, or for an abstract one the first
+        // concrete subclass its assembly defines (a prefab holds some concrete component); null if none.
+        internal static Type Concrete(Type type)
+        {
+            if (type.IsAbstract && typeof(Component).IsAssignableFrom(type))
+            {
+                type = type.Assembly.GetTypes().Where(t => type.IsAssignableFrom(t) && Creatable(t)).OrderBy(t => t.FullName).FirstOrDefault() ?? type;
+            }
+            return Creatable(type) ? type : null;
         }
 
         internal static bool Creatable(Type type)

@@ -7,8 +7,9 @@
 // on its clones, a component is created when the game's code first asks for it (GetComponent,
 // GetComponentInChildren, GetComponentInParent) and a missing child when it asks Transform.Find; a component
 // created so gets its serialized reference fields (public or [SerializeField], of a Component or GameObject type)
-// filled with blank child placeholder objects, three levels deep, before its Awake; its arrays and lists start
-// empty. Instantiate clones such a tree like any other (Object.cs). Loading is synchronous: LoadAsync is done at once.
+// filled with blank child placeholder objects, three levels deep, before its Awake (a field's component is the
+// concrete type whose name best matches the owner's, as the prefab would wire it), and its asset fields with
+// blank assets; its arrays and lists start empty. Instantiate clones such a tree like any other (Object.cs). Loading is synchronous: LoadAsync is done at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -182,13 +183,40 @@ namespace UnityEngine
                     {
                         f.SetValue(c, Activator.CreateInstance(ft));
                     }
-                    else if (g.depth < 3 && (ft == typeof(GameObject) || GameObject.Creatable(ft)))
+                    else if (g.depth < 3 && (ft == typeof(GameObject) || GameObject.Concrete(ft) != null))
                     {
                         GameObject k = BlankChild(g, f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name);
-                        f.SetValue(c, ft == typeof(GameObject) ? k : k.Get(ft, 0, false, true));
+                        f.SetValue(c, ft == typeof(GameObject) ? k : k.Get(Wired(ft, c.GetType()), 0, false, true));
+                    }
+                    else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
+                    {
+                        // An asset the prefab refers to (clip, sprite, material ...): missing art, a blank placeholder.
+                        f.SetValue(c, Blank(ft, f.Name));
                     }
                 }
             }
+        }
+
+        // The component a prefab wires into a field of this type on its owner: the concrete subclass whose name
+        // shares the longest start with the owner's (TaskCompleteCanvasScript's window: TaskCompleteWindowScript).
+        static Type Wired(Type fieldType, Type owner)
+        {
+            Type best = GameObject.Concrete(fieldType);
+            int bestLength = 2;
+            foreach (Type t in fieldType.Assembly.GetTypes().Where(t => fieldType.IsAssignableFrom(t) && GameObject.Creatable(t)))
+            {
+                int n = 0;
+                while (n < t.Name.Length && n < owner.Name.Length && t.Name[n] == owner.Name[n])
+                {
+                    n++;
+                }
+                if (n > bestLength)
+                {
+                    best = t;
+                    bestLength = n;
+                }
+            }
+            return best;
         }
 
         internal static GameObject BlankChild(GameObject parent, string name)

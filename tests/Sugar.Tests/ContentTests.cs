@@ -55,6 +55,8 @@ namespace Sugar.Tests
             Assert.NotEmpty(balancing.RushConfig.ItemRushCosts.Buckets);
             Assert.Equal(new[] { "Knight", "Merchant" }, meta.Quests.Select(q => q.Type));
             Assert.Equal(300, meta.Quests[1].Duration.Value);
+            // Empty requirements and chances still arrive as objects: the quest rules read them unchecked.
+            Assert.All(meta.Quests, q => Assert.True(q.Visible != null && q.Prereq != null && q.Rewards.Experience3 != null && q.Rewards.Item4 != null));
             Assert.Equal(new[] { "General", "Room" }, meta.Tasks.Select(t => t.Type).Distinct().OrderBy(t => t));
 
             // Item names are looked up lower-cased; every image and thumbnail names a shipped file.

@@ -9,6 +9,8 @@ using UnityEngine;
 using Xunit;
 using Environment = System.Environment;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Sugar.Tests
 {
     [CollectionDefinition("Game")]

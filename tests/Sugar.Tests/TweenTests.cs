@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Sugar.Tests
 {
+    [Collection("Game")]
     public class TweenTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "sugar-tween-" + Guid.NewGuid().ToString("N"));

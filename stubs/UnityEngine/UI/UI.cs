@@ -126,10 +126,10 @@ namespace UnityEngine.UI
 
         public bool interactable { get; set; } = true;
 
-        // The target image; unless one is set, the Image on the same object (as the editor wires it).
+        // The target image; unless one is set, the Image on the same object (as the editor wires it; a placeholder has one).
         public Image image
         {
-            get { return targetImage != null ? targetImage : (targetImage = GetComponent<Image>()); }
+            get { return targetImage != null ? targetImage : (targetImage = gameObject.Get<Image>(0, false, gameObject.placeholder)); }
             set { targetImage = value; }
         }
 
@@ -354,5 +354,11 @@ namespace UnityEngine.UI
         {
             Clear();
         }
+    }
+
+    // The outline effect of a text: its colour, plain state.
+    public class Outline : MonoBehaviour
+    {
+        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
     }
 }

@@ -85,13 +85,19 @@ namespace Sugar.WorldObjects.Items
             }
             item.ShaderSelector = new Object2DShaderSelector(item);
 
-            AddDirections(item, toolData);
+            var firstState = AddDirections(item, toolData);
             item.SetCameraOrientation(0);
+            // A new object shows its first image, as its prefab would.
+            if (firstState != null)
+            {
+                item.SetState(firstState);
+            }
             return item;
         }
 
-        private void AddDirections(RenderedObject2DScript item, ArtAssetObject toolData)
+        private string AddDirections(RenderedObject2DScript item, ArtAssetObject toolData)
         {
+            string firstState = null;
             var directions = new Dictionary<Direction, DirectionScript>();
             foreach (var image in toolData.Images ?? new List<Image>())
             {
@@ -114,8 +120,10 @@ namespace Sugar.WorldObjects.Items
                     sprite.Frame = image.Frame;
                     sprite.DisplayTime = image.DisplayTime;
                     direction.AddImage(image.State ?? "Normal", sprite);
+                    firstState = firstState ?? image.State ?? "Normal";
                 }
             }
+            return firstState;
         }
     }
 }
