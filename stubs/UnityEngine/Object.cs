@@ -126,7 +126,7 @@ namespace UnityEngine
                 return copy;
             }
             var pairs = new List<Component>();
-            GameObject root = CopyTree(src, map, pairs);
+            GameObject root = CopyTree(src, map, pairs, src.depth);
             for (int i = 0; i < pairs.Count; i += 2)
             {
                 CopyFields(pairs[i], pairs[i + 1], map);
@@ -143,11 +143,12 @@ namespace UnityEngine
             return (Object)map[original];
         }
 
-        static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<Component> pairs)
+        // A clone is a new instance: its placeholder depth counts from its own root.
+        static GameObject CopyTree(GameObject src, Dictionary<object, object> map, List<Component> pairs, int rootDepth)
         {
             var dst = new GameObject(src.name, true, src.transform is RectTransform)
             {
-                layer = src.layer, active = src.active, placeholder = src.placeholder, depth = src.depth
+                layer = src.layer, active = src.active, placeholder = src.placeholder, depth = src.depth - rootDepth
             };
             map[src] = dst;
             foreach (Component c in src.components)
@@ -168,7 +169,7 @@ namespace UnityEngine
             }
             foreach (Transform k in src.transform.kids)
             {
-                Transform kt = CopyTree(k.go, map, pairs).transform;
+                Transform kt = CopyTree(k.go, map, pairs, rootDepth).transform;
                 kt.par = dst.transform;
                 dst.transform.kids.Add(kt);
             }

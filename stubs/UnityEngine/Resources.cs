@@ -164,6 +164,7 @@ namespace UnityEngine
         internal static void Fill(Component c)
         {
             GameObject g = c.gameObject;
+            var wired = new List<KeyValuePair<Type, Component>>();
             for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 bool engine = t.Assembly == Engine.assembly;
@@ -183,10 +184,24 @@ namespace UnityEngine
                     {
                         f.SetValue(c, Activator.CreateInstance(ft));
                     }
+                    else if (wired.Any(w => w.Key != t && ft.IsInstanceOfType(w.Value)))
+                    {
+                        // A base class's field (a canvas's Window) holds the component a subclass's field already has.
+                        f.SetValue(c, wired.First(w => w.Key != t && ft.IsInstanceOfType(w.Value)).Value);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != Engine.assembly && Ancestor(g, ft) != null)
+                    {
+                        // A reference back to a game component of a parent in the prefab (a window's canvas).
+                        f.SetValue(c, Ancestor(g, ft));
+                    }
                     else if (g.depth < 3 && (ft == typeof(GameObject) || GameObject.Concrete(ft) != null))
                     {
                         GameObject k = BlankChild(g, f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name);
                         f.SetValue(c, ft == typeof(GameObject) ? k : k.Get(Wired(ft, c.GetType()), 0, false, true));
+                        if (ft != typeof(GameObject))
+                        {
+                            wired.Add(new KeyValuePair<Type, Component>(t, (Component)f.GetValue(c)));
+                        }
                     }
                     else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
                     {
@@ -197,26 +212,32 @@ namespace UnityEngine
             }
         }
 
-        // The component a prefab wires into a field of this type on its owner: the concrete subclass whose name
-        // shares the longest start with the owner's (TaskCompleteCanvasScript's window: TaskCompleteWindowScript).
+        // The component a prefab wires into a field of this type on its owner: the concrete subclass named as the
+        // owner is, but for its role (TaskCompleteCanvasScript's window: TaskCompleteWindowScript), else the
+        // field's own type.
         static Type Wired(Type fieldType, Type owner)
         {
-            Type best = GameObject.Concrete(fieldType);
-            int bestLength = 2;
-            foreach (Type t in fieldType.Assembly.GetTypes().Where(t => fieldType.IsAssignableFrom(t) && GameObject.Creatable(t)))
+            string stem = Stem(owner.Name);
+            return fieldType.Assembly.GetTypes().Where(t => fieldType.IsAssignableFrom(t) && GameObject.Creatable(t) && Stem(t.Name) == stem)
+                .OrderBy(t => t.FullName).FirstOrDefault() ?? GameObject.Concrete(fieldType);
+        }
+
+        static Component Ancestor(GameObject g, Type type)
+        {
+            for (Transform p = g.transform.parent; p != null; p = p.parent)
             {
-                int n = 0;
-                while (n < t.Name.Length && n < owner.Name.Length && t.Name[n] == owner.Name[n])
+                Component found = p.gameObject.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
+                if (found != null)
                 {
-                    n++;
-                }
-                if (n > bestLength)
-                {
-                    best = t;
-                    bestLength = n;
+                    return found;
                 }
             }
-            return best;
+            return null;
+        }
+
+        static string Stem(string name)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(name, "(Canvas|Window|Panel)?Script$", "");
         }
 
         internal static GameObject BlankChild(GameObject parent, string name)

@@ -7,6 +7,7 @@ using File = System.IO.File;
 using CloudMineSDK.Model;
 using CloudMineSDK.Scripts.Services;
 using CloudMineSDK.Services;
+using Prime31.MessageKit;
 using Sugar.Common;
 using Sugar.Services.CloudMine;
 using Sugar.Services.CloudMine.Transport;
@@ -14,8 +15,9 @@ using Xunit;
 
 namespace Sugar.Tests
 {
-    // The SDK services are built over the game's transport as CloudMineService builds them. CloudMineSession's
-    // log-in needs Application.SystemServices (UserCredentials, the device cache), which the scene root sets.
+    // The session's log-in, upload and restore run in the started game; the downloader and updater tests build the
+    // SDK services over the game's transport as CloudMineService builds them.
+    [Collection("Game")]
     public class CloudMineTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "sugar-cloud-" + Guid.NewGuid().ToString("N"));
@@ -35,13 +37,13 @@ namespace Sugar.Tests
             var application = new CMApplication("app", "key");
             users = new CMUserService(application, rest);
             app = new CMApplicationService(application, rest);
+            MessageKit.clearMessageTable();
             Messages.Listen(MessageType.CloudMine, CloudMineMessage.PlayerDataUpdateComplete, Completed);
         }
 
         public void Dispose()
         {
             Messages.Remove(MessageType.CloudMine, CloudMineMessage.PlayerDataUpdateComplete, Completed);
-            if (Directory.Exists(dir)) { Directory.Delete(dir, true); }
         }
 
         void Completed()
@@ -73,16 +75,25 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void PlayerDataDownloaderWritesBackTheUploadedBytes()
+        public void TheSessionCreatesItsUserOnceLogsItInOnRestartAndRestoresItsUploadedSave()
         {
-            var user = LogIn();
-            Upload(user, "dorrivio-test.dorrivio");
-            var path = Path.Combine(dir, "castle.dorrivio");
+            Game.Start();
+            var services = Application.SystemServices;
+            var id = services.CloudMineService.UserId;
+            var accounts = Path.Combine(Game.Folder, "CloudMineServer", "users");
+            Assert.Equal(new[] { Path.Combine(accounts, id + ".json") }, Directory.GetFiles(accounts));
 
-            new PlayerDataDownloader(user, users).Download("dorrivio-test.dorrivio", path);
+            var bytes = services.PlayerService.GetDatabaseBytes();
+            Messages.Post(MessageType.CloudMine, CloudMineMessage.UploadPlayerData);
+            var path = PathUtility.GetCurrentPlayerDatabasePath();
+            File.Delete(path);
+            File.Delete(PathUtility.GetTimeStampFilePath(id));
+            Messages.Post(MessageType.CloudMine, CloudMineMessage.UpdatePlayerData);
+            Assert.Equal(bytes, File.ReadAllBytes(path));
 
-            Assert.Equal(save, File.ReadAllBytes(path));
-            Assert.Equal(1, completed);
+            Game.Start(Game.Folder);
+            Assert.Equal(id, Application.SystemServices.CloudMineService.UserId);
+            Assert.Single(Directory.GetFiles(accounts));
         }
 
         [Fact]
