@@ -105,7 +105,7 @@ namespace Sugar
 
         /// <summary>
         /// Toggles following; clicks on the ShowcaseHost castle do nothing. Unfollowing also
-        /// removes the entry from the My Kingdom list, matched by alias.
+        /// removes the entry from the My Kingdom list, matched by id.
         /// </summary>
         public void OnFollowButton()
         {
@@ -123,7 +123,7 @@ namespace Sugar
                 {
                     Application.SystemServices.CloudMineService.RemoveFavorite(visit.VisitData.UserId, visit.VisitData.UserAlias);
                     MyKingdomCanvasScript mykCanvas = Application.SystemServices.SceneResources.UIManager.MyKingdomCanvas as MyKingdomCanvasScript;
-                    mykCanvas.RemoveFavorite(visit.VisitData.UserAlias);
+                    mykCanvas.RemoveFavorite(visit.VisitData.UserId);
                     Following = false;
                     FollowButton.SetState(Following,false);
                 }

@@ -53,6 +53,16 @@ namespace Sugar
             IsClosing = false;
             IsOpening = true;
             gameObject.SetActive(true);
+            // A canvas handed back to the UIManager's pool is hidden (ReturnCanvas): opening its window shows it.
+            for (Transform p = transform; p != null; p = p.parent)
+            {
+                // GetComponents: a lookup that makes no component on a placeholder object.
+                if (p.GetComponents<BaseCanvas>().Length > 0)
+                {
+                    p.gameObject.SetActive(true);
+                    break;
+                }
+            }
             if (BeginOpenAction != null)
             {
                 BeginOpenAction();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Rect, Bounds, Ray, RaycastHit, Physics and LayerMask: plain, only what the game
-// calls. Real geometry; there is no physics world, so raycasts hit nothing.
+// calls. Real geometry; raycasts test the enabled box colliders of active objects in the layer mask.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -131,7 +131,8 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
-    // No physics world: every cast hits nothing.
+    // Casts test every enabled BoxCollider of an active object whose layer is in the mask (in the box's own space,
+    // so rotation and scale count); hits come nearest first.
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
@@ -141,13 +142,14 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            var hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
+            return hits.Length > 0;
         }
 
         public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return false;
+            return RaycastAll(ray, maxDistance, layerMask).Length > 0;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo,
@@ -159,13 +161,47 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers)
         {
-            return false;
+            return Raycast(new Ray(origin, direction), maxDistance, layerMask);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers)
         {
-            return new RaycastHit[0];
+            var hits = new List<RaycastHit>();
+            foreach (BoxCollider box in Object.FindObjectsOfType(typeof(BoxCollider)))
+            {
+                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0)
+                {
+                    continue;
+                }
+                Matrix4x4 toLocal = box.transform.worldToLocalMatrix;
+                Vector3 o = toLocal.MultiplyPoint3x4(ray.origin), d = toLocal.MultiplyVector(ray.direction);
+                Vector3 min = box.center - box.size * 0.5f, max = box.center + box.size * 0.5f;
+                float near = 0f, far = maxDistance;
+                int axis = -1;
+                for (int i = 0; i < 3 && near <= far; i++)
+                {
+                    if (Mathf.Abs(d[i]) < 1e-8f)
+                    {
+                        if (o[i] < min[i] || o[i] > max[i]) near = far + 1;
+                        continue;
+                    }
+                    float a = (min[i] - o[i]) / d[i], b = (max[i] - o[i]) / d[i];
+                    if (a > b) { float t = a; a = b; b = t; }
+                    if (a > near) { near = a; axis = i; }
+                    far = Mathf.Min(far, b);
+                }
+                if (near > far)
+                {
+                    continue;
+                }
+                Vector3 n = Vector3.zero;
+                if (axis >= 0) n[axis] = -Mathf.Sign(d[axis]);
+                hits.Add(new RaycastHit { point = ray.GetPoint(near), distance = near, collider = box,
+                    normal = box.transform.localToWorldMatrix.MultiplyVector(n).normalized });
+            }
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+            return hits.ToArray();
         }
     }
 

@@ -164,7 +164,7 @@ namespace UnityEngine
         internal static void Fill(Component c)
         {
             GameObject g = c.gameObject;
-            var wired = new List<KeyValuePair<Type, Component>>();
+            var wired = new List<(Type Owner, Type Field, Component Value)>();
             for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 bool engine = t.Assembly == Engine.assembly;
@@ -178,29 +178,45 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (ft.IsArray)
                     {
-                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        // Empty, but parts a prefab lays out to the owner's MAX_ constant for the field (MAX_BUTTONS:
+                        // IAPButtons) are that many blank children.
+                        Type e = ft.GetElementType();
+                        int n = g.depth < 4 && (e == typeof(GameObject) || GameObject.Concrete(e) != null) ? Size(t, f.Name) : 0;
+                        Array a = Array.CreateInstance(e, n);
+                        for (int i = 0; i < n; i++)
+                        {
+                            GameObject k = BlankChild(g, f.Name + i);
+                            a.SetValue(e == typeof(GameObject) ? k : k.Get(GameObject.Concrete(e), 0, false, true), i);
+                        }
+                        f.SetValue(c, a);
                     }
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || !ft.IsAbstract && IsEvent(ft))
                     {
+                        // Lists start empty; an event (a toggle's OnStateChange) is an empty event, as the engine reads one.
                         f.SetValue(c, Activator.CreateInstance(ft));
                     }
-                    else if (wired.Any(w => w.Key != t && ft.IsInstanceOfType(w.Value)))
+                    else if (wired.Any(w => w.Owner != t && w.Field != ft && ft.IsAssignableFrom(w.Field)))
                     {
-                        // A base class's field (a canvas's Window) holds the component a subclass's field already has.
-                        f.SetValue(c, wired.First(w => w.Key != t && ft.IsInstanceOfType(w.Value)).Value);
+                        // A base class's field (a canvas's Window) holds the component a subclass's field of a narrower
+                        // type already has; fields of the same type (two Texts) are separate parts of the prefab.
+                        f.SetValue(c, wired.First(w => w.Owner != t && w.Field != ft && ft.IsAssignableFrom(w.Field)).Value);
                     }
                     else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != Engine.assembly && Ancestor(g, ft) != null)
                     {
                         // A reference back to a game component of a parent in the prefab (a window's canvas).
                         f.SetValue(c, Ancestor(g, ft));
                     }
-                    else if (g.depth < 3 && (ft == typeof(GameObject) || GameObject.Concrete(ft) != null))
+                    else if (g.depth < 4 && (ft == typeof(GameObject) || GameObject.Concrete(ft) != null))
                     {
-                        GameObject k = BlankChild(g, f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name);
-                        f.SetValue(c, ft == typeof(GameObject) ? k : k.Get(Wired(ft, c.GetType()), 0, false, true));
+                        // A shared part the owner reads as a subclass (AddAdventurerWindowScript on a hire canvas) sits
+                        // on the owner's own object, where that part looks its canvas up.
+                        Type w = ft == typeof(GameObject) ? null : Wired(ft, c.GetType());
+                        GameObject k = w != null && Shared(ft, c.GetType()) == w ? g
+                            : BlankChild(g, f.Name.StartsWith("<") ? f.Name.Substring(1, f.Name.IndexOf('>') - 1) : f.Name);
+                        f.SetValue(c, ft == typeof(GameObject) ? k : k.Get(w, 0, false, true));
                         if (ft != typeof(GameObject))
                         {
-                            wired.Add(new KeyValuePair<Type, Component>(t, (Component)f.GetValue(c)));
+                            wired.Add((t, ft, (Component)f.GetValue(c)));
                         }
                     }
                     else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
@@ -214,12 +230,43 @@ namespace UnityEngine
 
         // The component a prefab wires into a field of this type on its owner: the concrete subclass named as the
         // owner is, but for its role (TaskCompleteCanvasScript's window: TaskCompleteWindowScript), else the
-        // field's own type.
+        // field's own type; else the subclass the owner reads that part as (HireKnightCanvasScript's
+        // AddAdventurerWindow: Window as AddAdventurerWindowScript).
         static Type Wired(Type fieldType, Type owner)
+        {
+            return Role(fieldType, owner) ?? Shared(fieldType, owner) ?? GameObject.Concrete(fieldType);
+        }
+
+        static Type Role(Type fieldType, Type owner)
         {
             string stem = Stem(owner.Name);
             return fieldType.Assembly.GetTypes().Where(t => fieldType.IsAssignableFrom(t) && GameObject.Creatable(t) && Stem(t.Name) == stem)
-                .OrderBy(t => t.FullName).FirstOrDefault() ?? GameObject.Concrete(fieldType);
+                .OrderBy(t => t.FullName).FirstOrDefault();
+        }
+
+        static Type Shared(Type fieldType, Type owner)
+        {
+            return fieldType.Assembly == Engine.assembly || Role(fieldType, owner) != null ? null : owner.GetProperties()
+                .Select(p => p.PropertyType).FirstOrDefault(t => t != fieldType && fieldType.IsAssignableFrom(t) && GameObject.Creatable(t));
+        }
+
+        static bool IsEvent(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                if (t == typeof(Events.UnityEvent) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static int Size(Type owner, string field)
+        {
+            FieldInfo max = owner.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.IsLiteral
+                && m.FieldType == typeof(int) && m.Name.StartsWith("MAX_") && field.ToUpperInvariant().EndsWith(m.Name.Substring(4).Replace("_", "")));
+            return max == null ? 0 : (int)max.GetRawConstantValue();
         }
 
         static Component Ancestor(GameObject g, Type type)

@@ -1,129 +1,104 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using Environment = System.Environment;
 using File = System.IO.File;
 using CloudMineSDK.Model;
 using CloudMineSDK.Scripts.Services;
 using CloudMineSDK.Services;
+using Newtonsoft.Json.Linq;
 using Prime31.MessageKit;
 using Sugar.Common;
 using Sugar.Services.CloudMine;
-using Sugar.Services.CloudMine.Transport;
+using Sugar.UI;
+using Sugar.UI.Upgrade;
+using UnityEngine;
 using Xunit;
 
 namespace Sugar.Tests
 {
-    // The session's log-in, upload and restore run in the started game; the downloader and updater tests build the
-    // SDK services over the game's transport as CloudMineService builds them.
+    /// <summary>
+    /// The CloudMine session from the real start: save sync (job 5), the forced upgrade (job 34) and server
+    /// commands (job 35), with the server's state set in the stand-in server's own account files.
+    /// </summary>
     [Collection("Game")]
-    public class CloudMineTests : IDisposable
+    public class CloudMineTests
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "sugar-cloud-" + Guid.NewGuid().ToString("N"));
-        readonly CMUserService users;
-        readonly CMApplicationService app;
-        readonly byte[] save = Encoding.UTF8.GetBytes("SQLite format 3\0 castle rows");
-        int completed;
+        static Global G => Application.SystemServices.GlobalData;
 
-        public CloudMineTests()
+        // Server-side state as the server keeps it: a property of one of the player's objects in its account file.
+        static void SetOnServer(string objectName, string property, string value)
         {
-            Environment.SetEnvironmentVariable("CLOUDMINE_DATA_PATH", Path.Combine(dir, "server"));
-            foreach (var v in new[] { "UNITY_DATA_PATH", "UNITY_PERSISTENT_DATA_PATH", "UNITY_TEMPORARY_CACHE_PATH" })
-            {
-                Environment.SetEnvironmentVariable(v, Path.Combine(dir, v));
-            }
-            var rest = new LocalRestWrapper();
-            var application = new CMApplication("app", "key");
-            users = new CMUserService(application, rest);
-            app = new CMApplicationService(application, rest);
-            MessageKit.clearMessageTable();
-            Messages.Listen(MessageType.CloudMine, CloudMineMessage.PlayerDataUpdateComplete, Completed);
-        }
-
-        public void Dispose()
-        {
-            Messages.Remove(MessageType.CloudMine, CloudMineMessage.PlayerDataUpdateComplete, Completed);
-        }
-
-        void Completed()
-        {
-            completed++;
-        }
-
-        CMUser<DorrivioUserProfile> LogIn()
-        {
-            var user = new CMUser<DorrivioUserProfile>("DORRIVIO-test", "DORRIVIO-test@noemail.com", "secret", new DorrivioUserProfile());
-            users.Create(user, null, null);
-            users.Login(user, null);
-            return user;
-        }
-
-        CloudMineUserData InitializeAccount(CMUser<DorrivioUserProfile> user)
-        {
-            CloudMineUserData data = null;
-            var parameters = new Dictionary<string, string> { { "userid", user.UserID }, { "alias", "Tester" }, { "session", user.Session }, { "version", "1.2.0" } };
-            app.Run("dorrivioInitializeAccount", r => data = new CloudMineUserData(CloudMineDeserializer.Deserialize<DorrivioInitializeAccount>(r, true)), HTTPMethod.POST, parameters, null);
-            return data;
-        }
-
-        // As CloudMineSession.SavePlayerData sends it: compressed, with the snippet that stamps lastUpdate.
-        void Upload(CMUser<DorrivioUserProfile> user, string name)
-        {
-            var options = new CMRequestOptions(user) { ContentType = "application/octet-stream", Snippet = "dorrivioUpdateLastUpdate", SnippetResultOnly = true };
-            users.Upload(name, new MemoryStream(save.Compress()), user, null, options);
+            var file = Path.Combine(Game.Folder, "CloudMineServer", "users", Application.SystemServices.CloudMineService.UserId + ".json");
+            var account = JObject.Parse(File.ReadAllText(file));
+            account["Objects"][objectName] = new JObject { [property] = value };
+            File.WriteAllText(file, account.ToString());
         }
 
         [Fact]
-        public void TheSessionCreatesItsUserOnceLogsItInOnRestartAndRestoresItsUploadedSave()
+        public void APeriodicSaveIsUploadedAndAStartWithoutTheLocalCopyDownloadsIt()
         {
             Game.Start();
-            var services = Application.SystemServices;
-            var id = services.CloudMineService.UserId;
-            var accounts = Path.Combine(Game.Folder, "CloudMineServer", "users");
-            Assert.Equal(new[] { Path.Combine(accounts, id + ".json") }, Directory.GetFiles(accounts));
+            var id = Application.SystemServices.CloudMineService.UserId;
+            G.Bank1.Balance += 21;
+            int uploaded = G.Bank1.Balance;
+            Game.Frames(250, 1f);
+            var name = Application.SystemServices.CloudMineService.GetUserDataFilename();
+            Assert.True(File.Exists(Path.Combine(Game.Folder, "CloudMineServer", "files", id, name)));
 
-            var bytes = services.PlayerService.GetDatabaseBytes();
-            Messages.Post(MessageType.CloudMine, CloudMineMessage.UploadPlayerData);
-            var path = PathUtility.GetCurrentPlayerDatabasePath();
-            File.Delete(path);
+            File.Delete(PathUtility.GetCurrentPlayerDatabasePath());
             File.Delete(PathUtility.GetTimeStampFilePath(id));
-            Messages.Post(MessageType.CloudMine, CloudMineMessage.UpdatePlayerData);
-            Assert.Equal(bytes, File.ReadAllBytes(path));
-
-            Game.Start(Game.Folder);
+            Game.Start(Game.Folder, acceptTerms: false);
             Assert.Equal(id, Application.SystemServices.CloudMineService.UserId);
-            Assert.Single(Directory.GetFiles(accounts));
+            Assert.Single(Directory.GetFiles(Path.Combine(Game.Folder, "CloudMineServer", "users")));
+            Assert.Equal(uploaded, G.Bank1.Balance);
         }
 
         [Fact]
         public void PlayerDataDownloaderWithoutACloudFileWritesNothingButCompletes()
         {
+            var dir = Path.Combine(Path.GetTempPath(), "sugar-cloud-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("CLOUDMINE_DATA_PATH", dir);
+            MessageKit.clearMessageTable();
+            int completed = 0;
+            Messages.Listen(MessageType.CloudMine, CloudMineMessage.PlayerDataUpdateComplete, () => completed++);
+            var users = new CMUserService(new CMApplication("app", "key"), new LocalRestWrapper());
+            var user = new CMUser<DorrivioUserProfile>("DORRIVIO-test", "DORRIVIO-test@noemail.com", "secret", new DorrivioUserProfile());
+            users.Create(user, null, null);
+            users.Login(user, null);
             var path = Path.Combine(dir, "castle.dorrivio");
 
-            new PlayerDataDownloader(LogIn(), users).Download("dorrivio-none.dorrivio", path);
+            new PlayerDataDownloader(user, users).Download("dorrivio-none.dorrivio", path);
 
             Assert.False(File.Exists(path));
             Assert.Equal(1, completed);
         }
 
         [Fact]
-        public void PlayerDataUpdaterDownloadsOnlyWhenTheCloudSaveIsNewerThanTheLocalStamp()
+        public void AServerThatHoldsANewerClientVersionOpensTheUpgradeCanvasWhoseButtonEndsTheApp()
         {
-            var user = LogIn();
-            var filename = InitializeAccount(user).SqlFilename.Value;
-            Upload(user, filename);
-            var data = InitializeAccount(user);
-            var path = Path.Combine(PathUtility.GetPlayerDatabaseFolder(), filename);
+            Game.Start();
+            SetOnServer("_dorrivio_version", "version", "99.0.0");
+            Assert.ThrowsAny<Exception>(() => Game.Start(Game.Folder, false, frames: 300));
+            var upgrade = Game.Press<UpgradeCanvasScript>();
+            Assert.False(Engine.QuitRequested);
+            upgrade.GoToAppStoreClick();
+            Assert.True(Engine.QuitRequested);
+        }
 
-            new PlayerDataUpdater(user, users, data).Update();
-            Assert.Equal(save, File.ReadAllBytes(path));
-
-            File.Delete(path);
-            File.WriteAllText(PathUtility.GetTimeStampFilePath(user.UserID), data.LastUpdate.Value);
-            new PlayerDataUpdater(user, users, data).Update();
-            Assert.False(File.Exists(path));
-            Assert.Equal(2, completed);
+        [Fact]
+        public void CommandsOnTheServerRunOnceAtTheNextStartAndShowTheirMessage()
+        {
+            Game.Start();
+            var before = new[] { G.Bank1.Balance + 100, G.Bank2.Balance + 5, G.Prestige + 10 };
+            SetOnServer("_dorrivio_cloudCommands", "commands", new JArray(
+                new JObject { ["CommandType"] = "AddCurrency", ["Body"] = "{\"Gold\":100,\"Jewels\":5,\"Message\":\"A gift\"}" },
+                new JObject { ["CommandType"] = "addprestige", ["Body"] = "{\"Prestige\":10}" }).ToString());
+            Game.Start(Game.Folder, acceptTerms: false);
+            Assert.Equal(before, new[] { G.Bank1.Balance, G.Bank2.Balance, G.Prestige });
+            Assert.Equal("A gift", Game.Press<CommandCanvasScript>().Message.text);
+            Game.Frames(250, 1f);
+            Game.Start(Game.Folder, acceptTerms: false);
+            Assert.Equal(before, new[] { G.Bank1.Balance, G.Bank2.Balance, G.Prestige });
         }
     }
 }

@@ -1,105 +1,108 @@
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using Sugar.AbstractObjects;
-using Sugar.AbstractObjects.Levels;
-using Sugar.AbstractObjects.Storages;
-using Sugar.Balancing;
-using Sugar.Data;
+using Sugar.Common;
+using Sugar.Services.Startup;
+using Sugar.Services.Engine;
+using UnityEngine;
 using Xunit;
+using File = System.IO.File;
 
 namespace Sugar.Tests
 {
     /// <summary>
-    /// Save and load through GameDataManager on a save opened by PlayerDatabaseConnection. The scene root that
-    /// sets Application.SystemServices is not there yet, so a proxy answers the few services these paths read.
+    /// The player's save (job 3) and the trip to the background and back (job 29), from the real start.
     /// </summary>
-    [Collection("Application.SystemServices")]
+    [Collection("Game")]
     public class GameDataTests
     {
-        public class Services : DispatchProxy
-        {
-            public Dictionary<string, object> Answers;
-            protected override object Invoke(MethodInfo method, object[] args) { return Answers[method.Name.Replace("get_", "")]; }
-        }
+        static Global G => Application.SystemServices.GlobalData;
 
-        static ISystemServices Fake(Dictionary<string, object> answers)
+        [Fact]
+        public void PeriodicSaveKeepsBanksPrestigeAndLevelForTheNextStart()
         {
-            ISystemServices services = DispatchProxy.Create<ISystemServices, Services>();
-            ((Services)(object)services).Answers = answers;
-            return services;
-        }
+            Game.Start();
+            G.Bank1.Balance += 77;
+            G.Prestige += 5;
+            G.Level.AddExperience(3);
+            var saved = new[] { G.Bank1.Balance, G.Bank2.Balance, G.Prestige, G.Level.CurrentLevel, G.Level.CurrentExperience };
+            Game.Frames(250, 1f);
 
-        static string NewSave()
-        {
-            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".db");
-            System.IO.File.WriteAllBytes(path, new byte[0]);
-            return path;
+            Game.Start(Game.Folder, acceptTerms: false);
+            Assert.Equal(saved, new[] { G.Bank1.Balance, G.Bank2.Balance, G.Prestige, G.Level.CurrentLevel, G.Level.CurrentExperience });
         }
 
         [Fact]
-        public void GlobalsLevelBanksAndGlobalDataComeBackFromTheSave()
+        public void PeriodicSaveWaitsWhileBuildingAndComesWhenTheGameIsBackToNormal()
         {
-            string path = NewSave();
-            var db = new PlayerDatabaseConnection(path);
-            var levels = new List<ExpLevel> { new ExpLevel { Number = 2, XP = 50 }, new ExpLevel { Number = 3, XP = 100 }, new ExpLevel { Number = 4, XP = 200 } };
-            Application.SystemServices = Fake(new Dictionary<string, object> { ["Repositories"] = new Repositories { Balancing = new BalancingData { ExpLevels = levels } } });
-            var data = new GameDataManager(() => db.SQLiteConnection);
-            // What Global.Save writes: the level's data, the three banks, the GlobalData row.
-            data.Save(new LevelController(new LevelRuntime { Id = db.GenerateId(), Current = 3, CurrentExperience = 40 }).GetData());
-            var banks = new[] { new Bank("bank1", 120), new Bank("bank2", 5), new Bank("bank3", 9) };
-            foreach (Bank bank in banks) { bank.Id = db.GenerateId(); data.Save(bank); }
-            data.Save(new GlobalData { Id = db.GenerateId(), Prestige = 250, WallState = "Up", TutorialAStep = "4", CompletedTasks = "a|b" });
-            banks[0].Balance = 80;
-            data.Save(banks[0]);
-            db.CloseConnection();
+            Game.Start();
+            int gold = G.Bank1.Balance;
+            G.Bank1.Balance += 77;
+            G.GameState.Set("Build");
+            Game.Frames(250, 1f);
+            Game.Start(Game.Folder, acceptTerms: false);
+            Assert.Equal(gold, G.Bank1.Balance);
 
-            db = new PlayerDatabaseConnection(path);
-            // What Global.Load reads back: the first level row into a LevelController, banks in stored order.
-            var level = new LevelController(data.FindAll<LevelRuntime>().Single());
-            Assert.Equal(new[] { 3, 40, 200 }, new[] { level.CurrentLevel, level.CurrentExperience, level.RequiredXP });
-            Assert.Equal(new[] { "bank1:80", "bank2:5", "bank3:9" }, data.FindAll<Bank>().Select(b => b.BankName + ":" + b.BankBalance));
-            GlobalData row = data.FindAll<GlobalData>().Single();
-            Assert.Equal(new object[] { 250, "Up", "4", "a|b" }, new object[] { row.Prestige, row.WallState, row.TutorialAStep, row.CompletedTasks });
-            Assert.Equal(row.Id, data.Get<GlobalData>(row.Id).Id);
-            Assert.Null(data.Find<GlobalData>(row.Id + 100));
-            db.CloseConnection();
+            G.Bank1.Balance += 77;
+            G.GameState.Set("Build");
+            Game.Frames(250, 1f);
+            G.GameState.Set("Normal");
+            Game.Start(Game.Folder, acceptTerms: false);
+            Assert.Equal(gold + 77, G.Bank1.Balance);
+        }
+
+        // The player comes back an hour later (the stop time set back by the hour the clock cannot pass here).
+        static void PauseForAnHour()
+        {
+            Engine.SendApplicationPause(true);
+            Game.Frames(30);
+            Assert.Equal(EngineState.Background, Application.SystemServices.EngineService.State);
+            G.StopTime -= 3600;
+            Engine.SendApplicationPause(false);
         }
 
         [Fact]
-        public void StorageManagerSaveThenLoadGivesBackItsControllersWithoutTheDestroyedOne()
+        public void AfterAnHourAwayTheSessionIsValidatedAndTheCofferCatchesUp()
         {
-            var db = new PlayerDatabaseConnection(NewSave());
-            var systemManager = (SystemManager)RuntimeHelpers.GetUninitializedObject(typeof(SystemManager));
-            typeof(SystemManager).GetProperty("GameDataManager").SetValue(systemManager, new GameDataManager(() => db.SQLiteConnection));
-            Application.SystemServices = Fake(new Dictionary<string, object> { ["SystemManager"] = systemManager });
-            var storages = new StorageManager();
-            storages.Create(new StorageRuntime { Id = 7, Name = "Throne", ControllerType = "Item", State = "Delivery", TimeRemaining = 30, Viewed = true });
-            storages.Create(new StorageRuntime { Id = 8, Name = "Bench", ControllerType = "Item", State = "Normal", Viewed = true });
-            storages.Save();
-            storages.Destroy(storages.Find(8));
-            storages.Save();
-
-            var loaded = new StorageManager();
-            IEnumerator load = loaded.Load();
-            while (load.MoveNext()) { }
-            StorageController throne = loaded.Controllers.Single();
-            Assert.Equal(new object[] { 7, "Throne", "Delivery", 30L }, new object[] { throne.Id, throne.Name, throne.ItemState, throne.TimeRemaining });
-            db.CloseConnection();
+            Game.Start();
+            var server = Path.Combine(Game.Folder, "CloudMineServer", "objects");
+            Directory.CreateDirectory(server);
+            File.WriteAllText(Path.Combine(server, "DORRIVIO_" + Application.SystemServices.Version.ToString(3) + "_Manifest.json"), "{\"PackageNames\":[]}");
+            var coffer = Application.SystemServices.SystemManager.CofferManager.Controllers.Single();
+            int before = coffer.Balance;
+            PauseForAnHour();
+            Game.Frames(60);
+            Assert.Equal(EngineState.Normal, Application.SystemServices.EngineService.State);
+            Assert.Same(coffer, Application.SystemServices.SystemManager.CofferManager.Controllers.Single());
+            Assert.Equal(System.Math.Min(coffer.Capacity, before + coffer.Income * 180), coffer.Balance);
         }
 
         [Fact]
-        public void GetFileReadsBackWhatSaveFileWroteAndNullForNoFile()
+        public void ABriefPauseResumesWithoutValidationOrRestart()
         {
-            var file = new Sugar.Common.File { Id = "i6-" + Path.GetRandomFileName(), Name = "crest", Data = System.Convert.ToBase64String(new byte[] { 1, 2, 3 }) };
-            Sugar.Common.PathUtility.SaveFile(file, Auth.EncryptionKey, Auth.EncryptionIV);
-            Sugar.Common.File read = new Repositories().GetFile(file.Id);
-            System.IO.File.Delete(Path.Combine(Sugar.Common.PathUtility.GetFilesDirectory(), file.Id));
-            Assert.Equal(new object[] { "crest", new byte[] { 1, 2, 3 } }, new object[] { read.Name, read.GetData() });
-            Assert.Null(new Repositories().GetFile(file.Id));
+            Game.Start();
+            bool restarted = false;
+            Messages.Listen(MessageType.Startup, StartupMessage.StartupComplete, () => restarted = true);
+            Engine.SendApplicationPause(true);
+            Game.Frames(30);
+            Engine.SendApplicationPause(false);
+            Game.Frames(30);
+            Assert.False(restarted);
+            Assert.Equal(EngineState.Normal, Application.SystemServices.EngineService.State);
+        }
+
+        [Fact]
+        public void PauseSavesAndWithoutAServerManifestResumeRestartsFromThatSave()
+        {
+            Game.Start();
+            G.Bank1.Balance += 13;
+            int gold = G.Bank1.Balance;
+            bool restarted = false;
+            Messages.Listen(MessageType.Startup, StartupMessage.StartupComplete, () => restarted = true);
+            PauseForAnHour();
+            Game.Frames(120);
+            Assert.True(restarted);
+            Assert.Equal(EngineState.Normal, Application.SystemServices.EngineService.State);
+            Assert.Equal(gold, G.Bank1.Balance);
         }
     }
 }

@@ -1,64 +1,40 @@
-using System;
-using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using System.Text;
-using Sugar.AbstractObjects;
-using Sugar.Balancing;
 using Sugar.Common;
-using Sugar.WorldObjects.Items;
 using Xunit;
 using Version = System.Version;
 
 namespace Sugar.Tests
 {
-    [Collection("Application.SystemServices")]
+    [Collection("Game")]
     public class UtilityTests
     {
-        public class Services : DispatchProxy
+        [Fact]
+        public void RushCostRunsBetweenTheBalancingsBucketFloorsAndByTheFinalRatioPastTheLast()
         {
-            public Global Global;
-            protected override object Invoke(MethodInfo method, object[] args) { return Global; }
-        }
-
-        [Theory]
-        [InlineData(0, 0)]
-        [InlineData(30, 1)]
-        [InlineData(60, 1)]
-        [InlineData(1830, 11)]
-        [InlineData(3600, 20)]
-        [InlineData(86400, 260)]
-        [InlineData(96400, 270)]
-        public void RushCostRunsBetweenTheBucketFloorsAndByTheFinalRatioPastTheLast(long seconds, int gems)
-        {
-            var config = new RushConfig.CostConfig
-            {
-                FinalRatio = 0.001f,
-                Buckets = new List<RushConfig.CostBucket>
-                {
-                    new RushConfig.CostBucket { Floor = 3600, FloorCost = 20 },
-                    new RushConfig.CostBucket { Floor = 60, FloorCost = 1 },
-                    new RushConfig.CostBucket { Floor = 86400, FloorCost = 260 },
-                }
-            };
-            Assert.Equal(gems, Utility.GetRushCost(seconds, config));
+            Game.Start();
+            var rush = Application.SystemServices.Repositories.Balancing.RushConfig;
+            // Items: 1 jewel from 60 s, 5 at an hour, then 0.001 a second; knights: 10 at an hour, then 0.002.
+            Assert.Equal(new[] { 0, 1, 1, 3, 5, 88 }, new long[] { 0, 30, 60, 1830, 3600, 86400 }.Select(t => Utility.GetRushCost(t, rush.ItemRushCosts)));
+            Assert.Equal(new[] { 6, 18 }, new long[] { 1830, 7200 }.Select(t => Utility.GetRushCost(t, rush.KnightRushCosts)));
         }
 
         [Fact]
         public void EachBalanceCoversOnlyItsOwnPriceUpToTheBalance()
         {
-            var global = new Global { Bank1 = new Bank("bank1", 100), Bank2 = new Bank("bank2", 5), Bank3 = new Bank("bank3", 10) };
-            Application.SystemServices = DispatchProxy.Create<ISystemServices, Services>();
-            ((Services)(object)Application.SystemServices).Global = global;
-            Func<string, int, int, ArtAssetObject> item = (currency, price, wood) => new ArtAssetObject { Currency = currency, Price = price, WoodNeeded = wood };
-
-            Assert.True(Utility.SufficientStandard(item("Standard", 100, 0)));
-            Assert.False(Utility.SufficientStandard(item("Standard", 101, 0)));
-            Assert.True(Utility.SufficientStandard(item("Premium", 101, 0)));
-            Assert.True(Utility.SufficientPremium(item("Premium", 5, 0)));
-            Assert.False(Utility.SufficientPremium(item("Premium", 6, 0)));
-            Assert.True(Utility.SufficientPremium(item("Standard", 6, 0)));
-            Assert.True(Utility.SufficientWood(item("Standard", 0, 10)));
-            Assert.False(Utility.SufficientWood(item("Premium", 0, 11)));
+            Game.Start();
+            var global = Application.SystemServices.GlobalData;
+            var items = Application.SystemServices.Repositories.ArtAssetObjectRepository;
+            var table = items["kitchentable"];
+            var bench = items["bench"];
+            global.Bank1.Balance = table.Price;
+            global.Bank2.Balance = bench.Price - 1;
+            Assert.True(Utility.SufficientStandard(table));
+            Assert.False(Utility.SufficientPremium(bench));
+            Assert.True(Utility.SufficientPremium(table));
+            global.Bank1.Balance--;
+            Assert.False(Utility.SufficientStandard(table));
+            Assert.True(Utility.SufficientStandard(bench));
         }
 
         [Theory]

@@ -1,11 +1,16 @@
 using System.Collections.Generic;
+using System.Linq;
 using Sugar.Common;
+using Sugar.UI.Plots;
 using Sugar.WorldObjects;
+using Sugar.WorldObjects.Plots;
 using UnityEngine;
 using Xunit;
+using Application = Sugar.Application;
 
 namespace Sugar.Tests
 {
+    [Collection("Game")]
     public class WorldObjectTests
     {
         const float Tile = 1f / 11f;
@@ -61,6 +66,58 @@ namespace Sugar.Tests
             everything.size = new Vector3(4, 1, 4);
             var result = Placement.FindVacant(Item(new Vector3(12, 0, 12)), new List<BoxCollider> { everything }, grid, 30, 1);
             Assert.False(result.Success);
+        }
+
+        static UnlockPlotPanelScript[] Signs()
+        {
+            return UnityEngine.Object.FindObjectsOfType(typeof(UnlockPlotPanelScript)).OfType<UnlockPlotPanelScript>().Where(p => p.SignButton.activeInHierarchy).ToArray();
+        }
+
+        [Fact]
+        public void TheFirstPlotIsUnlockedForItsPriceNotWithoutTheGoldAndThenTheOthersAreLevelConstrained()
+        {
+            Game.Start();
+            var services = Application.SystemServices;
+            var plots = services.SystemManager.PlotsManager;
+            var bank = services.GlobalData.Bank1;
+            services.SystemManager.TutorialManager.Stop();
+            var level = services.GlobalData.Level;
+            level.CurrentExperience += level.RequiredXP;
+            Game.Frames(3);
+            Assert.Equal(2, level.CurrentLevel);
+
+            var sign = Assert.Single(Signs());
+            var plot = (PlotController)sign.RenderedObject.Controller;
+            Assert.True(plot.First);
+            int price = services.Repositories.Balancing.PlotLevels[0].Cost;
+            bank.Balance = price - 1;
+            sign.SignButtonClicked();
+            Game.Press<PlotUnlockCanvasScript>().OnUnlockClicked();
+            Game.Frames(3);
+            Assert.Equal(price - 1, bank.Balance);
+            Assert.Contains(plot, plots.Controllers);
+
+            bank.Balance = price + 200;
+            sign.SignButtonClicked();
+            Game.Press<PlotUnlockCanvasScript>().OnUnlockClicked();
+            Game.Frames(3);
+            // The price is taken; the general task for a first plot pays its reward.
+            var task = services.Repositories.TaskRepository.Values.Single(t => t.GeneralObjectives != null && t.GeneralObjectives.Any(o => o.PlotUnlockedEnabled));
+            Assert.Equal(200 + task.Reward.Standard, bank.Balance);
+            Assert.DoesNotContain(plot, plots.Controllers);
+            Assert.Equal(1, services.GlobalData.UnlockedPlotCount);
+            services.SystemManager.SaveData();
+            Assert.Equal(plots.Controllers.Count, services.SystemManager.GameDataManager.FindAll<PlotRuntime>().Count());
+
+            // The rest: no sign; selected, the lock tells the level that allows the next plot.
+            Assert.Empty(Signs());
+            Assert.All(plots.Controllers, p => Assert.Equal("LevelConstrained", p.State.Current));
+            var other = plots.Controllers[0];
+            services.GlobalData.SetSelectedItem(other);
+            var panel = UnityEngine.Object.FindObjectsOfType(typeof(UnlockPlotPanelScript)).OfType<UnlockPlotPanelScript>().Single(p => p.RenderedObject.Controller == other);
+            Assert.True(panel.LockButton.activeInHierarchy);
+            panel.LockButtonClicked();
+            Assert.Contains("level 3", Game.Press<PlotLevelConstrainedCanvasScript>().LevelText.text);
         }
     }
 }

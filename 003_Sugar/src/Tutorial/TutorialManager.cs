@@ -147,7 +147,9 @@ namespace Sugar.Tutorial
             {
                 return null;
             }
-            return canvas.GetGameObject().GetComponentsInChildren<ButtonNotifyTutorialScript>(true).FirstOrDefault(b => b.name == buttonName);
+            // The named button of the panel carries the notifier its prefab gives it.
+            Transform button = canvas.GetGameObject().GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == buttonName);
+            return button == null ? null : button.GetComponent<ButtonNotifyTutorialScript>();
         }
 
         /// <summary>

@@ -63,10 +63,20 @@ namespace Sugar.UI.RedeemQuest
             Redeem(false);
         }
 
+        /// <summary>
+        /// Pays once per SetQuest: a repeatable quest is Available again after paying, so a second
+        /// press while the window closes would pay it again.
+        /// </summary>
         private void Redeem(bool place)
         {
             Window.Close();
-            quest.RedeemReward(place);
+            if (quest == null)
+            {
+                return;
+            }
+            QuestController redeemed = quest;
+            quest = null;
+            redeemed.RedeemReward(place);
             if (QuestWindow != null)
             {
                 QuestWindow.RefreshContents();

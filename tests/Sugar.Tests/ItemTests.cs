@@ -1,0 +1,107 @@
+using System.Linq;
+using Sugar.UI;
+using Sugar.WorldObjects;
+using Sugar.WorldObjects.Items;
+using Sugar.WorldObjects.Items.Specialty.Tree;
+using Xunit;
+
+namespace Sugar.Tests
+{
+    /// <summary>
+    /// Item handling in Design (rotate, storage, sell) and trees chopped for wood, from the real start.
+    /// </summary>
+    [Collection("Game")]
+    public class ItemTests
+    {
+        static ISystemServices Start()
+        {
+            Game.Start();
+            Game.SkipTutorials();
+            return Application.SystemServices;
+        }
+
+        static void Tap(BaseController c, bool down = false)
+        {
+            var r = (RenderedObject2DScript)c.RenderedObject;
+            if (down) r.OnPointerDown(null); else r.OnPointerClick(null);
+            Game.Frames(1);
+        }
+
+        static ItemController BuyInDesign(ISystemServices s)
+        {
+            Game.Press<HudMainCanvasScript>().OnDesignPressed();
+            Game.Frames(2);
+            var name = s.Repositories.ArtAssetObjectRepository.Values.First(x => x.AssetType == "item" && x.Buyable && x.Price > 0
+                && x.Price <= s.GlobalData.Bank1.Balance && x.Currency != "Premium" && x.DeliveryTime == 0 && !x.Door && !x.Window && !x.Wall).Name;
+            var item = s.SystemManager.ItemsManager.Create(name);
+            Game.Frames(1);
+            Game.Press<ContextualCancelRotateBuyWindowScript>().OnBuyItemButtonClicked();
+            Game.Frames(2);
+            Assert.Equal("Normal", item.State.Current);
+            Tap(item);
+            return item;
+        }
+
+        [Fact]
+        public void ASelectedItemRotatesGoesToStorageAndSellsForWhatGlobalSellGives()
+        {
+            var s = Start();
+            var item = BuyInDesign(s);
+            var panel = Game.Press<ContextualRotatePlaceSellWindowScript>();
+            int turn = item.RenderedItem.GetLocalOrientation();
+            panel.OnRotateItemButtonClicked();
+            s.SystemManager.SaveData(false);
+            Assert.Equal((turn + 1) % 4, s.SystemManager.GameDataManager.Get<ItemRuntime>(item.Id).LocalOrientation);
+
+            panel.OnPlaceInStorageButtonClicked();
+            Assert.DoesNotContain(item, s.SystemManager.ItemsManager.Controllers);
+            Assert.Contains(s.SystemManager.StorageManager.Controllers, c => c.Name == item.ToolData.Name);
+
+            item = BuyInDesign(s);
+            int gold = s.GlobalData.Bank1.Balance, refund = s.GlobalData.CalculateSell(item);
+            Assert.True(refund > 0);
+            Game.Press<ContextualRotatePlaceSellWindowScript>().OnSellItemButtonClicked();
+            Game.Frames(1);
+            Game.Press<Sugar.UI.SellConfirmation.SellConfirmationCanvasScript>().OnSellClicked();
+            Assert.Equal(gold + refund, s.GlobalData.Bank1.Balance);
+            Assert.DoesNotContain(item, s.SystemManager.ItemsManager.Controllers);
+        }
+
+        [Fact]
+        public void FiveTapsFellATreeItsWoodPileFillsTheWoodBankAndLeavesASeedThatGrowsAgain()
+        {
+            var s = Start();
+            var trees = s.SystemManager.TreeManager;
+            var tree = trees.Controllers.First(t => t.ToolData.FinalState && t.ToolData.Yield > 0);
+            int wood = s.GlobalData.Bank3.Balance, yield = tree.ToolData.Yield;
+            for (int i = 0; i < 5; i++) Tap(tree, true);
+            Assert.DoesNotContain(tree, trees.Controllers);
+            var pile = trees.Controllers.Single(t => t.ToolData.Name == "tree0002");
+            Assert.Equal(yield, pile.CustomYield);
+            Tap(pile, true);
+            Assert.Equal(wood + yield, s.GlobalData.Bank3.Balance);
+            Assert.DoesNotContain(pile, trees.Controllers);
+            var seed = trees.Controllers.Single(t => t.ToolData.Name == "tree0001");
+            Tap(seed, true);
+            Assert.DoesNotContain(seed, trees.Controllers);
+            Assert.Contains(trees.Controllers, t => t.ToolData.Name == tree.ToolData.GrowInto && t.GrowthTimer.State.Current == "Start");
+        }
+
+        [Fact]
+        public void AReplantableTreeTakesNoTapsBeforeTutorialA2ButOneThatIsNotReplantableFalls()
+        {
+            var s = Start();
+            s.GlobalData.IsTutorialA2Completed = false;
+            var trees = s.SystemManager.TreeManager;
+            var tree = trees.Controllers.First(t => t.ToolData.Replantable && !t.PlotObject);
+            for (int i = 0; i < 5; i++) Tap(tree, true);
+            Assert.Equal(0, tree.Taps);
+            Assert.Contains(tree, trees.Controllers);
+
+            tree = trees.Controllers.First(t => !t.ToolData.Replantable && t.ToolData.FinalState);
+            for (int i = 0; i < 5; i++) Tap(tree, true);
+            Assert.DoesNotContain(tree, trees.Controllers);
+            Assert.False(trees.Controllers.Single(t => t.ToolData.Name == "tree0002").CustomReplantable);
+        }
+    }
+}
