@@ -101,6 +101,16 @@ namespace Sugar.Tests
         }
     
         [Fact]
+        public void ExperienceBeyondTheLastExpLevelStopsAtItAndKeepsLessThanItsXP()
+        {
+            var level = Start().GlobalData.Level;
+            level.AddExperience(100000);
+            var top = Application.SystemServices.Repositories.Balancing.ExpLevels.Last();
+            Assert.Equal(top.Number, level.CurrentLevel);
+            Assert.InRange(level.CurrentExperience, 0, top.XP - 1);
+        }
+
+        [Fact]
         public void ABuiltKitchenGetsItsFirstRoomTaskListedWithItsObjective()
         {
             var s = Start();

@@ -1,11 +1,113 @@
+using System;
+using System.Linq;
 using Sugar.AbstractObjects.Timers;
 using Sugar.Commands;
+using Sugar.Common;
+using Sugar.Services.CloudMine;
+using Sugar.UI.DailyRewards;
+using Sugar.UI.InsufficientResources;
+using Sugar.UI.RemoveTerrainItem;
+using Sugar.WorldObjects.Items.Specialty;
+using UnityEngine;
 using Xunit;
 
 namespace Sugar.Tests
 {
+    [Collection("Game")]
     public class TimerTests
     {
+        // A new player past the opening dialog, tutorial stopped, who pays to remove the rock off the plots.
+        static TerrainController RemoveRock()
+        {
+            Game.Start();
+            var s = Application.SystemServices;
+            while (s.SystemManager.DialogManager.CurrentDialog != null) s.SystemManager.DialogManager.NextMessage();
+            s.SystemManager.TutorialManager.Stop();
+            var rock = s.SystemManager.TerrainManager.Controllers.Single(t => t.IsRock && !t.PlotObject);
+            int gold = s.GlobalData.Bank1.Balance;
+            s.GlobalData.SetSelectedItem(rock);
+            Game.Press<RemoveTerrainItemWindowScript>().OnRemoveClicked();
+            Assert.Equal(gold - rock.ToolData.Price, s.GlobalData.Bank1.Balance);
+            Assert.Equal("Delivery", rock.State.Current);
+            Game.Frames(3, 1f);
+            return rock;
+        }
+
+        // The server's clock, which timers follow, moves on (as a server time update says); the timer service ticks.
+        static void Later(int seconds)
+        {
+            Messages.Post(MessageType.CloudMine, CloudMineMessage.UpdateServerTime, Application.SystemServices.EngineService.CurrentTimeInMilliseconds + (ulong)seconds * 1000);
+            Game.Frames(3, 1f);
+        }
+
+        [Fact]
+        public void ARocksRemovalTimerRunsOutAfterItsDeliveryTime()
+        {
+            var rock = RemoveRock();
+            Later((int)rock.ToolData.DeliveryTime - 10);
+            Assert.Equal("Delivery", rock.State.Current);
+            Later(10);
+            Assert.Equal("Accept", rock.State.Current);
+        }
+
+        [Fact]
+        public void FinishingNowShortOfJewelsTakesNothingAndLeavesTheTimerRunning()
+        {
+            var rock = RemoveRock();
+            var global = Application.SystemServices.GlobalData;
+            global.Bank2.Balance = 0;
+            rock.ShowRushUI();
+            Game.Press<RushTerrainItemRemovalCanvasScript>().OnFinishNowClicked();
+            Assert.Equal(0, global.Bank2.Balance);
+            Assert.Equal(new[] { "Delivery", "Start" }, new[] { rock.State.Current, rock.RemovalTimer.State.Current });
+            Assert.NotNull(Game.Press<InsufficientResourcesCanvasScript>());
+        }
+
+        [Fact]
+        public void FinishingARockNowTakesTheRushCostOfItsRemainingTimeInJewels()
+        {
+            var rock = RemoveRock();
+            Later(20);
+            var global = Application.SystemServices.GlobalData;
+            int gems = global.Bank2.Balance;
+            long left = rock.RemovalTimer.TimeRemaining;
+            Assert.InRange(left, rock.ToolData.DeliveryTime - 25, rock.ToolData.DeliveryTime - 20);
+            rock.ShowRushUI();
+            Game.Press<RushTerrainItemRemovalCanvasScript>().OnFinishNowClicked();
+            int cost = Utility.GetRushCost(left, Application.SystemServices.Repositories.Balancing.RushConfig.ItemRushCosts);
+            Assert.Equal(gems - cost, global.Bank2.Balance);
+            Assert.True(cost > 0);
+            Assert.Equal("Accept", rock.State.Current);
+        }
+
+        [Fact]
+        public void TheDailyRewardOpensAtTheFirstStartAndCollectingPaysTheDayAndSetsTheNextDayAfterTheCooldown()
+        {
+            Game.Start();
+            var s = Application.SystemServices;
+            var config = s.Repositories.Balancing.DailyConfig;
+            var today = UnityEngine.Object.FindObjectsOfType(typeof(DayScript)).OfType<DayScript>().Single(d => d.IsToday);
+            var canvas = Game.Press<DailyRewardsCanvasScript>();
+            Assert.Equal(config.Days.Count, canvas.DayContainer.transform.childCount);
+            int gold = s.GlobalData.Bank1.Balance;
+
+            today.CollectButtonHandler();
+            long now = Convert.ToInt64(s.EngineService.CurrentTimeInMilliseconds);
+            Assert.Equal(gold + config.Days[0].Amount, s.GlobalData.Bank1.Balance);
+            Assert.Equal(1, s.SystemManager.DailyRewardsManager.GetCurrentDay());
+            Assert.InRange(s.GlobalData.NextDailyRewardTimestamp - now, config.Cooldown * 60000L - 1000, config.Cooldown * 60000L);
+            Game.Frames(30);
+            Assert.True(canvas.GetWindow().IsClosed);
+
+            // Kept by the periodic save (every 95 timer ticks): the next start is within the cooldown, nothing opens.
+            Game.Frames(200, 1f);
+            long next = s.GlobalData.NextDailyRewardTimestamp;
+            Game.Start(Game.Folder, acceptTerms: false);
+            s = Application.SystemServices;
+            Assert.Equal(new[] { 1, next }, new[] { s.SystemManager.DailyRewardsManager.GetCurrentDay(), s.GlobalData.NextDailyRewardTimestamp });
+            Assert.True(((DailyRewardsCanvasScript)s.SceneResources.UIManager.DailyRewardsCanvas).GetWindow().IsClosed);
+        }
+
         static TimerCommand Counting(int[] runs)
         {
             var command = new TimerCommand();

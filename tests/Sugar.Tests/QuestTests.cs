@@ -1,0 +1,101 @@
+using System.Linq;
+using Sugar.Quests;
+using Sugar.UI.Quests;
+using Sugar.UI.RedeemQuest;
+using Sugar.WorldObjects.Camps;
+using Xunit;
+
+namespace Sugar.Tests
+{
+    /// <summary>
+    /// Camps and quests from the real start: a merchant camp built and hired into, a trade route run, rushed
+    /// and redeemed for its reward.
+    /// </summary>
+    [Collection("Game")]
+    public class QuestTests
+    {
+        static ISystemServices Start(int level)
+        {
+            Game.Start();
+            Game.SkipTutorials();
+            var s = Application.SystemServices;
+            while (s.GlobalData.Level.CurrentLevel < level) s.GlobalData.Level.AddExperience(50);
+            // No caller of QuestManager.UpdateQuestsState is left in the game: each call moves a quest one rung.
+            s.SystemManager.QuestManager.UpdateQuestsState();
+            s.SystemManager.QuestManager.UpdateQuestsState();
+            Game.Frames(2);
+            return s;
+        }
+
+        static void TapCamp(CampController camp)
+        {
+            ((RenderedCampScript)camp.RenderedObject).OnPointerClick(null);
+            Game.Frames(2);
+        }
+
+        [Fact]
+        public void AMerchantCampRunsATradeRouteThatIsRushedAndRedeemedForItsReward()
+        {
+            var s = Start(3);
+            var camps = s.SystemManager.CampManager;
+            TapCamp(camps.GetMerchantCamp());
+            Assert.Equal(1, camps.GetMerchantCamp().Level);
+            Assert.Equal(1, s.SystemManager.NpcManager.AvailableMerchants);
+            TapCamp(camps.GetMerchantCamp());
+            Assert.True(Game.Press<QuestCanvasScript>().QuestWindow.Type == QuestWindowScript.QuestType.Merchant);
+
+            var card = Game.Press<QuestCardScript>();
+            QuestController quest = s.SystemManager.QuestManager.Quests.Single(q => q.IsMerchant());
+            card.GoClickHandler();
+            Assert.Equal("InProgress", quest.State.Current);
+            Assert.Equal(0, s.SystemManager.NpcManager.AvailableMerchants);
+            Game.Frames(2);
+            int jewels = s.GlobalData.Bank2.Balance, rush = quest.GetRushCost();
+            Assert.True(rush > 0);
+            Game.Press<QuestCardScript>().FinishClickHandler();
+            Game.Frames(2);
+            Assert.Equal("Completed", quest.State.Current);
+            Assert.Equal(jewels - rush, s.GlobalData.Bank2.Balance);
+
+            QuestCompletionReward reward = quest.Reward;
+            int gold = s.GlobalData.Bank1.Balance, xp = s.GlobalData.Level.CurrentExperience;
+            Game.Press<QuestCardScript>().ClaimClickHandler();
+            Game.Frames(1);
+            var redeem = Game.Press<RedeemQuestCanvasScript>();
+            redeem.OnClaimClicked();
+            Assert.Equal(gold + reward.StandardCurrency, s.GlobalData.Bank1.Balance);
+            Assert.Equal(xp + reward.Experience, s.GlobalData.Level.CurrentExperience);
+            Assert.Equal("Available", quest.State.Current);
+            // A second press while the window closes pays nothing more.
+            redeem.OnClaimClicked();
+            Assert.Equal(gold + reward.StandardCurrency, s.GlobalData.Bank1.Balance);
+        }
+
+        [Fact]
+        public void HiringAKnightAtTheCampsCardPaysTheCampsUpgradeCostAndAddsAKnightButNotWhenJewelsAreShort()
+        {
+            var s = Start(9);
+            var camps = s.SystemManager.CampManager;
+            TapCamp(camps.GetKnightCamp());
+            TapCamp(camps.GetKnightCamp());
+            int cost = camps.GetKnightCamp().UpgradeCost, knights = s.SystemManager.NpcManager.KnightCount;
+            s.GlobalData.Bank2.Balance = cost - 1;
+            Hire();
+            Assert.Equal(knights, s.SystemManager.NpcManager.KnightCount);
+
+            s.GlobalData.Bank2.Balance = cost;
+            Hire();
+            Assert.Equal(knights + 1, s.SystemManager.NpcManager.KnightCount);
+            Assert.Equal(0, s.GlobalData.Bank2.Balance);
+            Assert.Equal(2, camps.GetKnightCamp().Level);
+        }
+
+        static void Hire()
+        {
+            Game.Press<QuestCanvasScript>().QuestWindow.AdventurerCardContainer.AdventurerCards.First(c => c.AddButton.activeSelf).AddNPC();
+            Game.Frames(1);
+            Game.Press<AddAdventurerWindowScript>().OkButtonHandler();
+            Game.Frames(2);
+        }
+    }
+}
