@@ -20,10 +20,8 @@ namespace Sugar.Tests
             Game.SkipTutorials();
             var s = Application.SystemServices;
             while (s.GlobalData.Level.CurrentLevel < level) s.GlobalData.Level.AddExperience(50);
-            // No caller of QuestManager.UpdateQuestsState is left in the game: each call moves a quest one rung.
-            s.SystemManager.QuestManager.UpdateQuestsState();
-            s.SystemManager.QuestManager.UpdateQuestsState();
-            Game.Frames(2);
+            // The quests climb one rung of their visibility ladder a timer tick (a second).
+            Game.Frames(4, 1f);
             return s;
         }
 

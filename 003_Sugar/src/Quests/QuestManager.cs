@@ -132,6 +132,8 @@ namespace Sugar.Quests
 					yield return null;
 				}
 			}
+
+			Sugar.Application.SystemServices.TimerService.Register(UpdateQuestsState);
 		}
 
 		public void Save()
@@ -210,8 +212,14 @@ namespace Sugar.Quests
 			}
 		}
 
+		private void UpdateQuestsState(ulong time)
+		{
+			UpdateQuestsState();
+		}
+
 		public void Close()
 		{
+			Sugar.Application.SystemServices.TimerService.UnRegister(UpdateQuestsState);
 			foreach (var quest in quests.Values)
 			{
 				quest.AdventurerControllers.Clear();
