@@ -6,10 +6,13 @@
 // (or a non-generic Load of a path with no file) loads as a blank placeholder object. On such a placeholder, and
 // on its clones, a component is created when the game's code first asks for it (GetComponent,
 // GetComponentInChildren, GetComponentInParent) and a missing child when it asks Transform.Find; a component
-// created so gets its serialized reference fields (public or [SerializeField], of a Component or GameObject type)
-// filled with blank child placeholder objects, three levels deep, before its Awake (a field's component is the
-// concrete type whose name best matches the owner's, as the prefab would wire it), and its asset fields with
-// blank assets; its arrays and lists start empty. Instantiate clones such a tree like any other (Object.cs). Loading is synchronous: LoadAsync is done at once.
+// created so gets its serialized reference fields (public or [SerializeField]) filled before its Awake, as the
+// prefab would have wired them: a Component or GameObject field with a blank child placeholder object, four levels
+// deep (the component is the concrete type named like the owner but for its role, e.g. TaskCompleteCanvasScript's
+// window TaskCompleteWindowScript; a back-reference to a game component of a parent uses that parent's; a base
+// class's field shares the component a subclass's narrower field holds); an asset field with a blank asset; an event
+// with an empty event; a list, or an array, empty unless the owner names its size in a MAX_ constant.
+// Instantiate clones such a tree like any other (Object.cs). Loading is synchronous: LoadAsync is done at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
