@@ -11,7 +11,8 @@
 // deep (the component is the concrete type named like the owner but for its role, e.g. TaskCompleteCanvasScript's
 // window TaskCompleteWindowScript; a back-reference to a game component of a parent uses that parent's; a base
 // class's field shares the component a subclass's narrower field holds); an asset field with a blank asset; an event
-// with an empty event; a list, or an array, empty unless the owner names its size in a MAX_ constant.
+// with an empty event; a list, or an array, empty unless the owner names its size in a MAX_ constant (an array of
+// assets, e.g. sprites per style, holds at least four blank ones).
 // Instantiate clones such a tree like any other (Object.cs). Loading is synchronous: LoadAsync is done at once.
 using System;
 using System.Collections.Generic;
@@ -184,10 +185,18 @@ namespace UnityEngine
                         // Empty, but parts a prefab lays out to the owner's MAX_ constant for the field (MAX_BUTTONS:
                         // IAPButtons) are that many blank children.
                         Type e = ft.GetElementType();
-                        int n = g.depth < 4 && (e == typeof(GameObject) || GameObject.Concrete(e) != null) ? Size(t, f.Name) : 0;
+                        // An array of art (a card's sprites per style, picked by index) holds ArtSet blank assets.
+                        bool art = typeof(Object).IsAssignableFrom(e) && !typeof(Component).IsAssignableFrom(e) && e != typeof(GameObject);
+                        int n = art ? Math.Max(Size(t, f.Name), ArtSet)
+                            : g.depth < 4 && (e == typeof(GameObject) || GameObject.Concrete(e) != null) ? Size(t, f.Name) : 0;
                         Array a = Array.CreateInstance(e, n);
                         for (int i = 0; i < n; i++)
                         {
+                            if (art)
+                            {
+                                a.SetValue(Blank(e, f.Name + i), i);
+                                continue;
+                            }
                             GameObject k = BlankChild(g, f.Name + i);
                             a.SetValue(e == typeof(GameObject) ? k : k.Get(GameObject.Concrete(e), 0, false, true), i);
                         }
@@ -264,6 +273,9 @@ namespace UnityEngine
             }
             return false;
         }
+
+        // Blank art a placeholder's asset array holds: the prefab's count is unknown, a few cover the styles read.
+        const int ArtSet = 4;
 
         static int Size(Type owner, string field)
         {

@@ -88,6 +88,38 @@ namespace Sugar.Tests
             Assert.Equal(2, camps.GetKnightCamp().Level);
         }
 
+        [Fact]
+        public void AKnightQuestStartedWithAKnightFinishesAfterItsDurationAndRedeemingItPaysTheReward()
+        {
+            var s = Start(9);
+            TapCamp(s.SystemManager.CampManager.GetKnightCamp());
+            TapCamp(s.SystemManager.CampManager.GetKnightCamp());
+            QuestController quest = s.SystemManager.QuestManager.Quests.Single(q => q.IsKnight());
+            Game.Press<QuestCardScript>().GoClickHandler();
+            Assert.Equal("InProgress", quest.State.Current);
+            Assert.Single(quest.AdventurerControllers);
+            Game.Frames(2);
+            Assert.Equal("InProgress", quest.State.Current);
+
+            // The timer counts the device clock: the 3 s duration passes for real.
+            var end = System.DateTime.UtcNow.AddSeconds(quest.DurationSeconds + 3);
+            while (quest.State.Current == "InProgress" && System.DateTime.UtcNow < end)
+            {
+                System.Threading.Thread.Sleep(200);
+                Game.Frames(1, 0.2f);
+            }
+            Assert.Equal("Completed", quest.State.Current);
+
+            QuestCompletionReward reward = quest.Reward;
+            int gold = s.GlobalData.Bank1.Balance, xp = s.GlobalData.Level.CurrentExperience;
+            Game.Press<QuestCardScript>().ClaimClickHandler();
+            Game.Frames(1);
+            Game.Press<RedeemQuestCanvasScript>().OnClaimClicked();
+            Assert.Equal(gold + reward.StandardCurrency, s.GlobalData.Bank1.Balance);
+            Assert.Equal(xp + reward.Experience, s.GlobalData.Level.CurrentExperience);
+            Assert.Equal("Available", quest.State.Current);
+        }
+
         static void Hire()
         {
             Game.Press<QuestCanvasScript>().QuestWindow.AdventurerCardContainer.AdventurerCards.First(c => c.AddButton.activeSelf).AddNPC();

@@ -46,7 +46,7 @@ namespace Sugar.Tests
 
         static ItemController Table => S.SystemManager.ItemsManager.Controllers.SingleOrDefault(c => c.ToolData.Name == "kitchentable");
 
-        static void BuyTable()
+        internal static void BuyTable()
         {
             OpenStoreAt("Furniture", "Kitchen Table").ClickHandler();
             Game.Frames(3);

@@ -110,10 +110,8 @@ namespace Sugar.Tests
             Assert.InRange(level.CurrentExperience, 0, top.XP - 1);
         }
 
-        [Fact]
-        public void ABuiltKitchenGetsItsFirstRoomTaskListedWithItsObjective()
+        static void BuildKitchen()
         {
-            var s = Start();
             Game.Press<HudMainCanvasScript>().OnBuildPressed();
             Game.Frames(3);
             Game.Press<HudBuildCanvasScript>().OnBuildNewRoomClicked();
@@ -124,6 +122,13 @@ namespace Sugar.Tests
             Game.Frames(3);
             Game.Press<RoomConstructionCanvasScript>().OnAcceptClicked();
             Game.Frames(5);
+        }
+
+        [Fact]
+        public void ABuiltKitchenGetsItsFirstRoomTaskListedWithItsObjective()
+        {
+            var s = Start();
+            BuildKitchen();
             var kitchen = s.SystemManager.SpacesManager.Controllers.Single();
             var task = Assert.Single(s.SystemManager.TasksManager.ActiveRoomTasks);
             Assert.Equal(new object[] { "kitchen-1", kitchen.Id }, new object[] { task.TaskId, task.ParentId });
@@ -133,6 +138,27 @@ namespace Sugar.Tests
             var row = Game.Press<TaskCanvasScript>().RoomTasks.GetComponentsInChildren<RoomTaskScript>().Single();
             Assert.Equal("A Place to Eat", row.Title.text);
             Assert.Equal(new[] { "Place a kitchen table" }, row.GetComponentsInChildren<RoomObjectiveScript>().Select(o => o.Text.text));
+        }
+    
+        [Fact]
+        public void PlacingTheKitchenTableMeetsKitchen1sObjectiveCompletesItPaysItAndUnlocksKitchen2()
+        {
+            var s = Start();
+            BuildKitchen();
+            var global = s.GlobalData;
+            int gold = global.Bank1.Balance, xp = global.Level.CurrentExperience, prestige = global.Prestige;
+            StoreTests.BuyTable();
+            Game.Press<HudDesignCanvasScript>().OnBackClicked();
+            // A new room queues the notifications prompt (unless an earlier start in this process accepted it: Config's
+            // path is static) ahead of the completion; closed, not accepted, so it carries nothing over.
+            Game.Press<PushNotificationCanvasScript>()?.GetWindow().Close();
+            Game.Frames(30);
+            Assert.Equal("A Place to Eat", Game.Press<TaskCompleteCanvasScript>().Title.text);
+            Assert.Contains("kitchen-1", s.SystemManager.TasksManager.GetCompletedTasks());
+            Assert.Equal(new[] { "kitchen-2" }, s.SystemManager.TasksManager.ActiveRoomTasks.Select(t => t.TaskId));
+            // The table's price back as the task's 100 gold; 50 XP; 5 prestige besides the table's own (quality 1).
+            Assert.Equal(gold - 100 + 100, global.Bank1.Balance);
+            Assert.Equal(new[] { xp + 50, prestige + global.ConvertQualityToPrestige(1) + 5 }, new[] { global.Level.CurrentExperience, global.Prestige });
         }
     }
 }

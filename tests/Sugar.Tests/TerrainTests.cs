@@ -42,8 +42,9 @@ namespace Sugar.Tests
             Assert.Equal(gold - price, S.GlobalData.Bank1.Balance);
             Assert.Equal("Delivery", Rock.State.Current);
 
-            // The periodic save keeps the running removal across a restart (a real second passes first: timers
-            // count the device clock).
+            // The periodic save keeps the running removal across a restart (a real second passes between timer
+            // ticks first: timers count the device clock).
+            Game.Frames(3, 1f);
             Thread.Sleep(1100);
             Game.Frames(250, 1f);
             Game.Start(Game.Folder, acceptTerms: false);
