@@ -152,8 +152,10 @@ namespace CloudMineSDK.Server
             var keys = query.StartsWith("keys=") ? query.Substring(5) : string.Empty;
             foreach (var key in keys.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString))
             {
+                // The manifest of the version the server serves is always there: no packages past the client's own.
                 var file = Path.Combine(DataPath, "objects", Path.GetFileName(key) + ".json");
-                success[key] = File.Exists(file) ? JToken.Parse(File.ReadAllText(file)) : JValue.CreateNull();
+                success[key] = File.Exists(file) ? JToken.Parse(File.ReadAllText(file))
+                    : key == "DORRIVIO_" + LatestVersion().ToString(3) + "_Manifest" ? new JObject { ["PackageNames"] = new JArray() } : JValue.CreateNull();
             }
             return Reply(HttpStatusCode.OK, new JObject { ["success"] = success, ["errors"] = new JObject() });
         }
@@ -269,7 +271,7 @@ namespace CloudMineSDK.Server
                     var file = new[] { "Selrelia_" + Value(p, "clientVersion"), "Selrelia" }.Select(n => Path.Combine(DataPath, "binary", n)).FirstOrDefault(File.Exists);
                     if (file != null)
                     {
-                        return Result(new JObject { ["Data"] = Convert.ToBase64String(File.ReadAllBytes(file)), ["Name"] = "Selrelia", ["UserId"] = string.Empty });
+                        return Result(new JObject { ["Data"] = Convert.ToBase64String(File.ReadAllBytes(file)), ["Name"] = "Selrelia", ["UserId"] = "ShowcaseHost" });
                     }
                     return Result(Castle(Accounts().FirstOrDefault(a => Text(a, "_dorrivio_alias", "alias") == "Selrelia")));
                 }
@@ -288,8 +290,7 @@ namespace CloudMineSDK.Server
             Set(account, "_dorrivio_initialized", "initialized", "True");
             Save(account);
 
-            // The server's version is the newest client version any player has reported.
-            var latest = Accounts().Select(a => Version.TryParse(Text(a, "_dorrivio_version", "version"), out var v) ? v : null).Where(v => v != null).DefaultIfEmpty(new Version(0, 0, 0)).Max();
+            var latest = LatestVersion();
             JArray commands;
             try { commands = JArray.Parse(Text(account, "_dorrivio_cloudCommands", "commands") ?? "[]"); }
             catch (JsonException) { commands = new JArray(); }
@@ -319,6 +320,12 @@ namespace CloudMineSDK.Server
                 ["DorrivioUserData"] = data
             };
             return new JObject { ["DorrivioUserProfile"] = profile };
+        }
+
+        // The server's version is the newest client version any player has reported.
+        private Version LatestVersion()
+        {
+            return Accounts().Select(a => Version.TryParse(Text(a, "_dorrivio_version", "version"), out var v) ? v : null).Where(v => v != null).DefaultIfEmpty(new Version(0, 0, 0)).Max();
         }
 
         // op "append_if_unique" or "remove": the favourite goes in (or out of) the follower's favorites,

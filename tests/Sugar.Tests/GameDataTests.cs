@@ -64,9 +64,6 @@ namespace Sugar.Tests
         public void AfterAnHourAwayTheSessionIsValidatedAndTheCofferCatchesUp()
         {
             Game.Start();
-            var server = Path.Combine(Game.Folder, "CloudMineServer", "objects");
-            Directory.CreateDirectory(server);
-            File.WriteAllText(Path.Combine(server, "DORRIVIO_" + Application.SystemServices.Version.ToString(3) + "_Manifest.json"), "{\"PackageNames\":[]}");
             var coffer = Application.SystemServices.SystemManager.CofferManager.Controllers.Single();
             int before = coffer.Balance;
             PauseForAnHour();
@@ -91,9 +88,15 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void PauseSavesAndWithoutAServerManifestResumeRestartsFromThatSave()
+        public void PauseSavesAndWithANewServerPackageResumeRestartsFromThatSave()
         {
             Game.Start();
+            // The operator's manifest of this version names a package the client does not have yet.
+            var server = Path.Combine(Game.Folder, "CloudMineServer");
+            Directory.CreateDirectory(Path.Combine(server, "objects"));
+            Directory.CreateDirectory(Path.Combine(server, "binary"));
+            File.WriteAllText(Path.Combine(server, "objects", "DORRIVIO_" + Application.SystemServices.Version.ToString(3) + "_Manifest.json"), "{\"PackageNames\":[\"DORRIVIO_Core_1.0.9_0_METADATA\"]}");
+            File.Copy(Path.Combine(UnityEngine.Application.dataPath, "Resources", "Packages", "DORRIVIO_Core_1.0.8_0_METADATA.bytes"), Path.Combine(server, "binary", "DORRIVIO_Core_1.0.9_0_METADATA"));
             G.Bank1.Balance += 13;
             int gold = G.Bank1.Balance;
             bool restarted = false;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Sugar.UI;
 using Sugar.UI.MyKingdom;
 using UnityEngine;
@@ -78,6 +79,19 @@ namespace Sugar.Tests
         public void FollowingAVisitedCastleListsItInFavouritesToVisitAgainAndTheOtherPlayerAsAFollower()
         {
             TwoPlayers();
+            // The demo castle, an operator's file on the server, cannot be followed.
+            Directory.CreateDirectory(Path.Combine(server, "binary"));
+            File.Copy(Directory.GetFiles(Path.Combine(server, "files", first)).Single(), Path.Combine(server, "binary", "Selrelia"));
+            OpenKingdom();
+            Kingdom.FriendsTabClicked();
+            Kingdom.FriendsContainerPanel.GetComponentInChildren<SelreliaButtonScript>().Button.onClick.Invoke();
+            Game.Frames(60);
+            var demo = Game.Press<HudVisitingCanvasScript>();
+            Assert.False(demo.FollowButton.activeButton.GetComponent<UnityEngine.UI.Button>().interactable);
+            demo.OnFollowButton();
+            Assert.Empty(Services.CloudMineService.Favorites);
+            Back();
+
             OpenKingdom();
             Game.Press<MyKingdomWindowScript>().VisitRandomButtonHandler();
             Visited();
