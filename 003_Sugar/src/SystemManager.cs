@@ -556,7 +556,7 @@ namespace Sugar
                     controller = TerrainManager.Create(artObject.Name);
                     break;
                 case "npc":
-                    controller = NpcManager.Create(artObject.Name, WorldsManager.WorldController.Bounds / (2f * Constants.TilesPerMeter));
+                    controller = NpcManager.Create(artObject.Name);
                     break;
                 case "special":
                     controller = SpecialtyItemManager.Create(artObject.Name);

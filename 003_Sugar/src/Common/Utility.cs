@@ -76,7 +76,7 @@ namespace Sugar.Common
 			return new Compressor().Compress(data);
 		}
 
-		public static byte[] Decompress(byte[] data)
+		public static byte[] Decompress(this byte[] data)
 		{
 			return new Compressor().Decompress(data);
 		}

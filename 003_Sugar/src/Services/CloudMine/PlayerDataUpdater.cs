@@ -58,7 +58,7 @@ namespace Sugar.Services.CloudMine
 						using (var fileStream = File.Create(path))
 						{
 							var compressedBytes = intermediateStream.ToArray();
-							var decompressedBytes = Utility.Decompress(compressedBytes);
+							var decompressedBytes = compressedBytes.Decompress();
 							fileStream.Write(decompressedBytes, 0, decompressedBytes.Length);
 						}
 					}

@@ -469,7 +469,7 @@ namespace Sugar.WorldObjects.Navigation
             var last = waypoints.LastOrDefault();
             if (last == null || last.Target != target)
             {
-                waypoints.Add(new Waypoint(target, WaypointType.Walk));
+                waypoints.Add(new Waypoint(target, WaypointType.Move));
             }
         }
     }

@@ -5,7 +5,7 @@ namespace Sugar.WorldObjects.Navigation
     /// </summary>
     public enum WaypointType
     {
-        Walk,
+        Move,
         Teleport
     }
 }

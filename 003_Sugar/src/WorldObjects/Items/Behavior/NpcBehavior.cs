@@ -469,7 +469,7 @@ namespace Sugar.WorldObjects.Items.Behavior
 
 				// Go to next waypoint
 				// If it's a walk command, we want the NavController to navigate there.
-				if (nextWaypoint.Type == WaypointType.Walk)
+				if (nextWaypoint.Type == WaypointType.Move)
 				{
 					WalkToPoint(nextWaypoint.Target);
 				}

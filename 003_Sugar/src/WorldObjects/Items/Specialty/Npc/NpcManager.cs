@@ -202,6 +202,14 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
             return controller;
         }
 
+        /// <summary>
+        /// Starts the search from the world centre, as the advisor's placement does.
+        /// </summary>
+        public NpcController Create(string name)
+        {
+            return Create(name, Application.SystemServices.SystemManager.WorldsManager.WorldController.Bounds/2f);
+        }
+
         public NpcController Create(string name, UnityEngine.Vector3 startPosition, SpaceController roomOwner = null)
         {
             var controller = manager.Create(name);
