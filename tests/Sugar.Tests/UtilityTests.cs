@@ -38,14 +38,8 @@ namespace Sugar.Tests
         }
 
         [Theory]
-        [InlineData("1.9.9.9", ComparisonType.First, 1)]
-        [InlineData("2.6.0.0", ComparisonType.First, 0)]
-        [InlineData("2.6.0.0", ComparisonType.Second, -1)]
-        [InlineData("2.5.8", ComparisonType.Second, 0)]
         [InlineData("2.5.8", ComparisonType.Third, -1)]
         [InlineData("2.5.7.3", ComparisonType.Third, 0)]
-        [InlineData("2.5.7.3", ComparisonType.Fourth, -1)]
-        [InlineData("2.5.7.1", ComparisonType.Fourth, 0)]
         public void VersionsCompareOnlyTheLeadingPartsTheTypeNames(string other, ComparisonType type, int expected)
         {
             Assert.Equal(expected, new Version(2, 5, 7, 1).CompareTo(new Version(other), type));

@@ -18,15 +18,11 @@ using UnityEngine;
 namespace Sugar.Common
 {
 	/// <summary>
-	/// How many parts of a version a comparison looks at: First is the major part only, Third is
-	/// major.minor.build.
+	/// How many parts of a version a comparison looks at: Third is major.minor.build.
 	/// </summary>
 	public enum ComparisonType
 	{
-		First = 1,
-		Second,
-		Third,
-		Fourth
+		Third = 3
 	}
 
 	/// <summary>
