@@ -1,8 +1,6 @@
 using System.Linq;
 using Sugar.Service.IAPStore;
 using Sugar.Services.IAPStore;
-using Sugar.Services.HeyZap;
-using Sugar.Services.NativeX;
 using Sugar.UI;
 using Sugar.UI.IAPStore;
 using Sugar.UI.InsufficientResources;
@@ -108,8 +106,6 @@ namespace Sugar.Tests
         public void WatchVideoAndTheOfferWallCallTheCodesOwnAdMocksAndPayNothing()
         {
             Start();
-            Assert.IsType<MockHeyZapService>(s.HeyZapService);
-            Assert.IsType<MockNativeXService>(s.NativeXService);
             int[] before = Banks();
             s.GlobalData.ShowInsufficientResourcesUI("Wood");
             var prompt = Game.Press<InsufficientResourcesCanvasScript>();

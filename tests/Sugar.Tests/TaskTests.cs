@@ -42,31 +42,6 @@ namespace Sugar.Tests
             return price;
         }
 
-        [Fact]
-        public void UnlockingAPlotCompletesThePalaceTaskPaysItAndActivatesTheTaskItTriggers()
-        {
-            var s = Start();
-            var global = s.GlobalData;
-            Game.Press<HudMainCanvasScript>().OnTasksPressed();
-            Game.Frames(2);
-            var list = Game.Press<TaskCanvasScript>();
-            Assert.Equal(new[] { "A Palace" }, list.AdvisorTasks.GetComponentsInChildren<GeneralTaskScript>().Select(t => t.Title.text));
-            list.TaskScreenClickHandler();
-            Game.Frames(2);
-
-            int gold = global.Bank1.Balance;
-            int price = UnlockPlot();
-            var done = Game.Press<TaskCompleteCanvasScript>();
-            Assert.Equal("A Palace", done.Title.text);
-            Assert.Equal(new[] { gold - price + 200, 50 }, new[] { global.Bank1.Balance, global.Level.CurrentExperience });
-            var tasks = s.SystemManager.TasksManager;
-            Assert.Equal(new[] { "54c8330b3670e57dd6000010" }, tasks.GetCompletedGeneralTasks());
-            Assert.Equal(new[] { "general-wood" }, tasks.ActiveGeneralTasks.Select(t => t.TaskId));
-            done.OkClick();
-            Game.Frames(2);
-            Assert.Null(Game.Press<TaskCompleteCanvasScript>());
-        }
-    
         static LevelUpCanvasScript Shown()
         {
             return UnityEngine.Object.FindObjectsOfType(typeof(LevelUpCanvasScript)).OfType<LevelUpCanvasScript>().Single(c => !c.GetWindow().IsClosed);

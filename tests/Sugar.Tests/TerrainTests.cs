@@ -38,6 +38,7 @@ namespace Sugar.Tests
         {
             StoreTests.StartPastTutorial();
             int gold = S.GlobalData.Bank1.Balance, price = Rock.ToolData.Price;
+            var started = DateTime.UtcNow;
             StartRemoval();
             Assert.Equal(gold - price, S.GlobalData.Bank1.Balance);
             Assert.Equal("Delivery", Rock.State.Current);
@@ -58,6 +59,8 @@ namespace Sugar.Tests
                 Game.Frames(1, 0.2f);
             }
             Assert.Equal("Accept", Rock.State.Current);
+            // Not before its time (the counted whole seconds may run up to two ahead of the real ones).
+            Assert.True(DateTime.UtcNow >= started.AddSeconds(Rock.ToolData.DeliveryTime - 2));
             Tap();
             Assert.Null(Rock);
         }

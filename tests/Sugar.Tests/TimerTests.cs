@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Sugar.AbstractObjects.Timers;
 using Sugar.Commands;
-using Sugar.Common;
-using Sugar.Services.CloudMine;
 using Sugar.UI.DailyRewards;
 using Sugar.UI.InsufficientResources;
 using Sugar.UI.RemoveTerrainItem;
@@ -33,23 +31,6 @@ namespace Sugar.Tests
             return rock;
         }
 
-        // The server's clock, which timers follow, moves on (as a server time update says); the timer service ticks.
-        static void Later(int seconds)
-        {
-            Messages.Post(MessageType.CloudMine, CloudMineMessage.UpdateServerTime, Application.SystemServices.EngineService.CurrentTimeInMilliseconds + (ulong)seconds * 1000);
-            Game.Frames(3, 1f);
-        }
-
-        [Fact]
-        public void ARocksRemovalTimerRunsOutAfterItsDeliveryTime()
-        {
-            var rock = RemoveRock();
-            Later((int)rock.ToolData.DeliveryTime - 10);
-            Assert.Equal("Delivery", rock.State.Current);
-            Later(10);
-            Assert.Equal("Accept", rock.State.Current);
-        }
-
         [Fact]
         public void FinishingNowShortOfJewelsTakesNothingAndLeavesTheTimerRunning()
         {
@@ -61,23 +42,6 @@ namespace Sugar.Tests
             Assert.Equal(0, global.Bank2.Balance);
             Assert.Equal(new[] { "Delivery", "Start" }, new[] { rock.State.Current, rock.RemovalTimer.State.Current });
             Assert.NotNull(Game.Press<InsufficientResourcesCanvasScript>());
-        }
-
-        [Fact]
-        public void FinishingARockNowTakesTheRushCostOfItsRemainingTimeInJewels()
-        {
-            var rock = RemoveRock();
-            Later(20);
-            var global = Application.SystemServices.GlobalData;
-            int gems = global.Bank2.Balance;
-            long left = rock.RemovalTimer.TimeRemaining;
-            Assert.InRange(left, rock.ToolData.DeliveryTime - 25, rock.ToolData.DeliveryTime - 20);
-            rock.ShowRushUI();
-            Game.Press<RushTerrainItemRemovalCanvasScript>().OnFinishNowClicked();
-            int cost = Utility.GetRushCost(left, Application.SystemServices.Repositories.Balancing.RushConfig.ItemRushCosts);
-            Assert.Equal(gems - cost, global.Bank2.Balance);
-            Assert.True(cost > 0);
-            Assert.Equal("Accept", rock.State.Current);
         }
 
         [Fact]

@@ -98,12 +98,18 @@ namespace Sugar.Tests
             Assert.Contains(plot, plots.Controllers);
 
             bank.Balance = price + 200;
+            int xp = level.CurrentExperience;
             sign.SignButtonClicked();
             Game.Press<PlotUnlockCanvasScript>().OnUnlockClicked();
             Game.Frames(3);
-            // The price is taken; the general task for a first plot pays its reward.
+            // The price is taken; the general task for a first plot is completed, pays its reward and activates
+            // the task it triggers.
             var task = services.Repositories.TaskRepository.Values.Single(t => t.GeneralObjectives != null && t.GeneralObjectives.Any(o => o.PlotUnlockedEnabled));
             Assert.Equal(200 + task.Reward.Standard, bank.Balance);
+            Assert.Equal(xp + task.Reward.XP, level.CurrentExperience);
+            var tasks = services.SystemManager.TasksManager;
+            Assert.Equal(new[] { task.TaskId }, tasks.GetCompletedGeneralTasks());
+            Assert.Equal(new[] { "general-wood" }, tasks.ActiveGeneralTasks.Select(t => t.TaskId));
             Assert.DoesNotContain(plot, plots.Controllers);
             Assert.Equal(1, services.GlobalData.UnlockedPlotCount);
             services.SystemManager.SaveData();
