@@ -58,12 +58,13 @@ namespace Sugar.Tests
             Assert.Contains(s.SystemManager.StorageManager.Controllers, c => c.Name == item.ToolData.Name);
 
             item = BuyInDesign(s);
-            int gold = s.GlobalData.Bank1.Balance, refund = s.GlobalData.CalculateSell(item);
+            int gold = s.GlobalData.Bank1.Balance, refund = s.GlobalData.CalculateSell(item), prestige = s.GlobalData.Prestige;
             Assert.True(refund > 0);
             Game.Press<ContextualRotatePlaceSellWindowScript>().OnSellItemButtonClicked();
             Game.Frames(1);
             Game.Press<Sugar.UI.SellConfirmation.SellConfirmationCanvasScript>().OnSellClicked();
             Assert.Equal(gold + refund, s.GlobalData.Bank1.Balance);
+            Assert.Equal(prestige - s.GlobalData.ConvertQualityToPrestige(item.ToolData.Quality), s.GlobalData.Prestige);
             Assert.DoesNotContain(item, s.SystemManager.ItemsManager.Controllers);
         }
 

@@ -101,6 +101,8 @@ namespace Sugar.Tests
             Game.Frames(5);
             Func<bool> collapsed = () => services.SystemManager.WallsManager.Controllers.All(w => w.RenderedWall.Collapsed);
             Assert.True(collapsed());
+            Func<Vector3> floor = () => services.SystemManager.FloorsManager.Controllers.Single(f => f.ParentType == "Space").RenderedObject.UnityGameObject.transform.position;
+            var built = floor();
 
             var slide = Game.Press<SlideoutPanelCanvasScript>();
             slide.OnSlidePanelPressed();
@@ -121,6 +123,7 @@ namespace Sugar.Tests
             services = Application.SystemServices;
             Assert.Equal("Up", services.GlobalData.WallState.Current);
             Assert.False(collapsed());
+            Assert.Equal(0, Vector3.Distance(built, floor()), 3);
             Assert.Equal(1, services.SceneResources.WorldCamera.Orientation);
         }
 

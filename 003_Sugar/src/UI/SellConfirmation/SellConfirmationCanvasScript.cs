@@ -48,7 +48,6 @@ namespace Sugar.UI.SellConfirmation
             Application.SystemServices.AudioManager.PlaySound("sell");
             Application.SystemServices.GlobalData.Sell(sold);
             GameObject soldObject = sold.RenderedObject.UnityGameObject;
-            Application.SystemServices.SystemManager.ItemsManager.Destroy(sold);
             // The engine destroys the object at the end of the frame, so its place is still known.
             Application.SystemServices.NavManager.QueueUpdate(soldObject);
             Window.NextState(typeof(Sugar.Enums.GameSubStates), "NotSet");

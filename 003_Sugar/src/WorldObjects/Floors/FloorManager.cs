@@ -228,7 +228,6 @@ namespace Sugar.WorldObjects.Floors
             script.FloorController = controller;
             // Add throws on a duplicate id.
             controllers.Add(controller.Id, controller);
-            script.LocalPosition = data.LocalPosition;
             controller.Shape = data.Shape;
             bool isTextureSet = false;
             // A stored texture item is looked up first and created from saved data if missing.
@@ -250,6 +249,7 @@ namespace Sugar.WorldObjects.Floors
                 controller.FloorTexture = floorItem;
             }
             Application.SystemServices.SystemManager.SetParentController(controller);
+            script.LocalPosition = data.LocalPosition;
             return controller;
         }
 
