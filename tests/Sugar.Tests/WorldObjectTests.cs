@@ -81,10 +81,7 @@ namespace Sugar.Tests
             var plots = services.SystemManager.PlotsManager;
             var bank = services.GlobalData.Bank1;
             services.SystemManager.TutorialManager.Stop();
-            var level = services.GlobalData.Level;
-            level.CurrentExperience += level.RequiredXP;
-            Game.Frames(3);
-            Assert.Equal(2, level.CurrentLevel);
+            Assert.Equal(1, services.GlobalData.Level.CurrentLevel);
 
             var sign = Assert.Single(Signs());
             var plot = (PlotController)sign.RenderedObject.Controller;

@@ -132,6 +132,7 @@ namespace Sugar.WorldObjects.Plots
                 // regardless of how the balancing data arrived.
                 Application.SystemServices.Repositories.Balancing.PlotLevels.Sort(new PlotLevelComparer());
             }
+            this.UpdateAvailability();
         }
 
         /// <summary>
