@@ -161,15 +161,15 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
         }
 
         /// <summary>
-        /// Growth costs RoomTileCost a square metre of new floor, raised with the castle's room count as the base
-        /// price is, and rounded down to a multiple of 10; shrinking refunds nothing.
+        /// Growth costs the balancing's CostPerTile a tile of new floor, times its RoomCountModifier for each room the
+        /// castle already has, rounded down to a multiple of 10; shrinking refunds nothing.
         /// </summary>
         public void UpdateCost()
         {
+            var misc = Application.SystemServices.Repositories.Balancing.MiscConfig;
             int rooms = Application.SystemServices.SystemManager.SpacesManager.Controllers.Count;
-            float multiplier = 1 + Constants.RoomFootprintCostModifier * Mathf.Pow(rooms - 1, 1.5f);
-            float squareMeters = RenderedRoom.ExpansionArea / (Constants.TilesPerMeter * Constants.TilesPerMeter);
-            Cost = BaseCost + Mathf.RoundToInt(squareMeters * Constants.RoomTileCost * multiplier) / 10 * 10;
+            float multiplier = Mathf.Pow(misc.RoomCountModifier, rooms - 1);
+            Cost = BaseCost + Mathf.RoundToInt(RenderedRoom.ExpansionArea * misc.CostPerTile * multiplier) / 10 * 10;
         }
 
         public string GetCostAsText()
