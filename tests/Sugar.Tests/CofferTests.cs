@@ -49,6 +49,19 @@ namespace Sugar.Tests
             Assert.Equal(gold + collected - upgrade[0].Price, S.GlobalData.Bank1.Balance);
             Assert.Equal(2, Coffer.Level);
             Assert.Equal(upgrade[1].Capacity, Coffer.Capacity);
+
+            // Past level 2 the upgrades are paid in jewels, up to level 4.
+            S.GlobalData.Bank2.Balance = upgrade[1].Price + upgrade[2].Price;
+            for (int i = 0; i < 2; i++)
+            {
+                Game.Press<CofferUpgradePanelScript>().OnUpgradeClicked();
+                Game.Frames(2);
+                Game.Press<CofferLevelUpCanvasScript>().OnLevelUpClicked();
+                Game.Frames(2);
+            }
+            Assert.Equal(0, S.GlobalData.Bank2.Balance);
+            Assert.Equal(4, Coffer.Level);
+            Assert.Equal(upgrade[3].Capacity, Coffer.Capacity);
         }
 
         [Fact]
