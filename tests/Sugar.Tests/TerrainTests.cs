@@ -43,13 +43,17 @@ namespace Sugar.Tests
             Assert.Equal("Delivery", Rock.State.Current);
 
             // The periodic save keeps the running removal across a restart (a real second passes between timer
-            // ticks first: timers count the device clock).
+            // ticks first: timers count the device clock); the seconds the game was closed count too.
             Game.Frames(3, 1f);
             Thread.Sleep(1100);
             Game.Frames(250, 1f);
+            var data = S.SystemManager.GameDataManager;
+            long left = data.Get<TerrainRuntime>(Rock.Id).TimeRemaining, saved = data.FindAll<GlobalData>().Single().StopTime;
+            Thread.Sleep(4000);
             Game.Start(Game.Folder, acceptTerms: false);
             Assert.Equal("Delivery", Rock.State.Current);
-            Assert.InRange(Rock.RemovalTimer.TimeRemaining, 1, Rock.ToolData.DeliveryTime - 1);
+            long expected = left - ((long)S.EngineService.CurrentTimeInSeconds - saved);
+            Assert.InRange(Rock.RemovalTimer.TimeRemaining, expected - 1, expected + 1);
             // Timers count the device clock's seconds: the test waits them out.
             var end = DateTime.UtcNow.AddSeconds(Rock.ToolData.DeliveryTime + 5);
             while (Rock.State.Current == "Delivery" && DateTime.UtcNow < end)

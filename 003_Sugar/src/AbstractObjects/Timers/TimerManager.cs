@@ -6,7 +6,8 @@ namespace Sugar.AbstractObjects.Timers
     /// <summary>
     /// Holds the game's timers and checks them on every tick of the timer service once started.
     /// Stopped (for a save or the background), no timer counts; on resume the first check counts the
-    /// whole time since each timer was last checked.
+    /// whole time since each timer was last checked. The first start after a load counts, for each running
+    /// timer, the time since the save it was read from.
     /// </summary>
     public class TimerManager : ITimerManager
     {
@@ -46,6 +47,8 @@ namespace Sugar.AbstractObjects.Timers
         {
             if (!registered)
             {
+                long elapsed = Application.SystemServices.GlobalData.ElapsedTimeInSecondsSinceLastShutdown();
+                timers.ForEach(t => t.Resume(elapsed));
                 Application.SystemServices.TimerService.Register(Tick);
                 registered = true;
             }
