@@ -16,7 +16,7 @@ namespace Sugar
         private const float BaseSize = 4f;
         private const float Distance = 100f;
         private const float Pitch = 30f;
-        private const float DefaultPanSpeed = 10f;
+        private const float DefaultPanDuration = 1f;
         private const float DefaultZoomDuration = 0.5f;
 
         private Camera unityCamera;
@@ -139,7 +139,7 @@ namespace Sugar
 
         public Tween PanTo(Vector3 location)
         {
-            return PanTo(location, DefaultPanSpeed);
+            return PanTo(location, DefaultPanDuration);
         }
 
         public Tween PanTo(Vector3 location, float speed)
@@ -148,19 +148,18 @@ namespace Sugar
         }
 
         /// <summary>
-        /// Speed is in world units a second.
+        /// Speed is the pan's duration in seconds.
         /// </summary>
         public Tween PanTo(Vector3 location, float speed, Ease easeType)
         {
-            return DOTween.To(() => Position, v => Position = v, location, PanDuration(location, speed)).SetEase(easeType);
+            return DOTween.To(() => Position, v => Position = v, location, speed).SetEase(easeType);
         }
 
         public Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, Ease zoomEase)
         {
-            float duration = PanDuration(location, speed);
             return DOTween.Sequence()
                 .Insert(0, PanTo(location, speed, easeType))
-                .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom, duration).SetEase(zoomEase));
+                .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom, speed).SetEase(zoomEase));
         }
 
         /// <summary>
@@ -169,12 +168,11 @@ namespace Sugar
         /// </summary>
         public Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, float zoomOvershoot, float zoomMidpoint)
         {
-            float duration = PanDuration(location, speed);
-            float peak = duration * Mathf.Clamp01(zoomMidpoint);
+            float peak = speed * Mathf.Clamp01(zoomMidpoint);
             return DOTween.Sequence()
                 .Insert(0, PanTo(location, speed, easeType))
                 .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom * zoomOvershoot, peak).SetEase(Ease.OutSine))
-                .Insert(peak, DOTween.To(() => Zoom, z => Zoom = z, zoom, duration - peak).SetEase(Ease.InOutSine));
+                .Insert(peak, DOTween.To(() => Zoom, z => Zoom = z, zoom, speed - peak).SetEase(Ease.InOutSine));
         }
 
         public Tween ZoomOut(float z)
@@ -193,11 +191,6 @@ namespace Sugar
         public Tween ZoomOut(float z, float speed, Ease easeType)
         {
             return DOTween.To(() => Zoom, v => Zoom = v, z, speed).SetEase(easeType);
-        }
-
-        private float PanDuration(Vector3 location, float speed)
-        {
-            return Mathf.Max(0.1f, Vector3.Distance(Position, location) / Mathf.Max(0.01f, speed));
         }
     }
 }
