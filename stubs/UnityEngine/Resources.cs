@@ -242,8 +242,9 @@ namespace UnityEngine
 
         // The component a prefab wires into a field of this type on its owner: the concrete subclass named as the
         // owner is, but for its role (TaskCompleteCanvasScript's window: TaskCompleteWindowScript), else the
-        // field's own type; else the subclass the owner reads that part as (HireKnightCanvasScript's
-        // AddAdventurerWindow: Window as AddAdventurerWindowScript).
+        // field's own type; else the subclass the owner's own code reads that part as, in a property with no setter
+        // (HireKnightCanvasScript's AddAdventurerWindow: Window as AddAdventurerWindowScript), never a part of
+        // another canvas that others set (RedeemQuestCanvasScript's QuestWindow).
         static Type Wired(Type fieldType, Type owner)
         {
             return Role(fieldType, owner) ?? Shared(fieldType, owner) ?? GameObject.Concrete(fieldType);
@@ -259,7 +260,7 @@ namespace UnityEngine
         static Type Shared(Type fieldType, Type owner)
         {
             return fieldType.Assembly == Engine.assembly || Role(fieldType, owner) != null ? null : owner.GetProperties()
-                .Select(p => p.PropertyType).FirstOrDefault(t => t != fieldType && fieldType.IsAssignableFrom(t) && GameObject.Creatable(t));
+                .Where(p => !p.CanWrite).Select(p => p.PropertyType).FirstOrDefault(t => t != fieldType && fieldType.IsAssignableFrom(t) && GameObject.Creatable(t));
         }
 
         static bool IsEvent(Type t)

@@ -68,9 +68,11 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void FiveTapsFellATreeItsWoodPileFillsTheWoodBankAndLeavesASeedThatGrowsAgain()
+        public void FiveTapsFellATreeItsWoodPileFillsTheWoodBankMeetsTheWoodTaskAndLeavesASeedThatGrowsAgain()
         {
             var s = Start();
+            // The palace task done (a plot unlocked), the wood task is on.
+            TaskTests.UnlockPlot();
             var trees = s.SystemManager.TreeManager;
             var tree = trees.Controllers.First(t => t.ToolData.FinalState && t.ToolData.Yield > 0);
             int wood = s.GlobalData.Bank3.Balance, yield = tree.ToolData.Yield;
@@ -80,6 +82,7 @@ namespace Sugar.Tests
             Assert.Equal(yield, pile.CustomYield);
             Tap(pile, true);
             Assert.Equal(wood + yield, s.GlobalData.Bank3.Balance);
+            Assert.Contains("general-wood", s.SystemManager.TasksManager.GetCompletedGeneralTasks());
             Assert.DoesNotContain(pile, trees.Controllers);
             var seed = trees.Controllers.Single(t => t.ToolData.Name == "tree0001");
             Tap(seed, true);

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Sugar.UI;
-using Sugar.UI.SelectRoom;
 using Sugar.WorldObjects.Items.Behavior;
 using Sugar.WorldObjects.Items.Specialty.Npc;
 using Sugar.WorldObjects.Navigation;
@@ -26,26 +24,18 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void CompletingTheKitchenTaskBringsTheCookWhoWalksAFoundPathInsideTheRoom()
+        public void PlacingTheKitchenTableBringsTheCookWhoWalksAFoundPathInsideTheRoomByHimself()
         {
-            Game.Start();
-            NpcBehavior.DisableActions = true;
-            var services = Application.SystemServices;
-            var sm = services.SystemManager;
+            var sm = TaskTests.Start().SystemManager;
             var cook = sm.NpcManager.ArtAssetObjectRepository.Single(a => a.Npc.Room == "Kitchen");
 
-            // The kitchen is built as a player builds it; its first task is the one the cook needs.
-            services.GlobalData.GameState.Set("Build");
-            var select = (SelectRoomCanvasScript)services.SceneResources.UIManager.RoomsCanvas;
-            select.SelectRoom("Kitchen");
-            select.OnBuildRoom();
-            var space = sm.BuildModeManager.BlueprintManager.BlueprintController.SelectedRoom.SpaceController;
-            services.GlobalData.Bank1.Balance = 10000;
-            ((RoomConstructionCanvasScript)services.SceneResources.UIManager.RoomConstructionCanvas).OnAcceptClicked();
-            Game.Frames(5);
+            // The kitchen is built (as in tutorial A) and, past the tutorials, its first task met; that brings the cook.
+            TaskTests.BuildKitchen();
+            Game.SkipTutorials();
+            var space = sm.SpacesManager.Controllers.Single();
             Func<NpcController> arrived = () => sm.NpcManager.Controllers.SingleOrDefault(n => n.RoomOwner == space && n.ToolData == cook);
             Assert.Null(arrived());
-            sm.TasksManager.CompleteTask(sm.TasksManager.ActiveRoomTasks.First(t => t.ParentId == space.Id).TaskId);
+            StoreTests.BuyTable();
             var npc = arrived();
             Assert.Equal("Cook", npc.Type);
             Game.Frames(2);
@@ -60,17 +50,20 @@ namespace Sugar.Tests
             Assert.True(path.Count >= 2);
             Assert.Equal(target, path.Last().Target);
 
+            // Idle loops end every second; once he has idled past his longest wait (the device clock set back, as
+            // it cannot pass here) he acts, and about one act in two is a walk home.
             var start = nav.Position;
-            behavior.CurrentTarget = target;
-            behavior.CurrentTargetSet = true;
-            behavior.UpdatePath();
-            Game.Frames(3);
+            for (int i = 0; i < 1200 && behavior.CurrentCommand.Status != NpcBehavior.NpcStatus.Walking; i++)
+            {
+                if (i % 30 == 0) behavior.LastCheck = DateTime.Now.AddMilliseconds(-behavior.MaximumWait);
+                Game.Frames(1);
+            }
             Assert.Equal(NpcBehavior.NpcStatus.Walking, behavior.CurrentCommand.Status);
-            Assert.NotEqual(start, nav.Position);
+            Assert.True(behavior.CurrentTargetSet);
             for (int i = 0; i < 1200 && behavior.CurrentTargetSet; i++) Game.Frames(1);
-            Assert.True(Vector3.Distance(target, nav.Position) < 0.01f);
-            Assert.Equal(NpcBehavior.NpcStatus.Idling, behavior.CurrentCommand.Status);
-            NpcBehavior.DisableActions = false;
+            Assert.NotEqual(start, nav.Position);
+            Assert.True(Vector3.Distance(behavior.CurrentTarget, nav.Position) < 0.01f);
+            Assert.NotEqual(NpcBehavior.NpcStatus.Walking, behavior.CurrentCommand.Status);
         }
     }
 }

@@ -1,7 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
 using Sugar.Quests;
+using Sugar.Service.PushNotification;
 using Sugar.UI.Quests;
 using Sugar.UI.RedeemQuest;
+using Sugar.UI.Settings;
 using Sugar.WorldObjects.Camps;
 using Xunit;
 
@@ -32,7 +36,7 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void AMerchantCampRunsATradeRouteThatIsRushedAndRedeemedForItsReward()
+        public void AMerchantCampRunsATradeRouteThatIsRushedRedeemedForItsRewardAndNotifiedOnPause()
         {
             var s = Start(3);
             var camps = s.SystemManager.CampManager;
@@ -58,15 +62,41 @@ namespace Sugar.Tests
             QuestCompletionReward reward = quest.Reward;
             int gold = s.GlobalData.Bank1.Balance, xp = s.GlobalData.Level.CurrentExperience;
             Game.Press<QuestCardScript>().ClaimClickHandler();
-            Game.Frames(1);
+            // The redeem window stays open a few seconds and logs no exception.
+            var log = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            Game.Frames(90);
+            Console.SetOut(console);
+            Assert.DoesNotContain("Exception", log.ToString());
             var redeem = Game.Press<RedeemQuestCanvasScript>();
             redeem.OnClaimClicked();
             Assert.Equal(gold + reward.StandardCurrency, s.GlobalData.Bank1.Balance);
-            Assert.Equal(xp + reward.Experience, s.GlobalData.Level.CurrentExperience);
+            // Its XP lifts a level-3 player two levels (150 and 200 XP, Balancing.ExpLevels): four reach level 9.
+            Assert.Equal(new[] { 5, xp + reward.Experience - 350 }, new[] { s.GlobalData.Level.CurrentLevel, s.GlobalData.Level.CurrentExperience });
             Assert.Equal("Available", quest.State.Current);
             // A second press while the window closes pays nothing more.
             redeem.OnClaimClicked();
             Assert.Equal(gold + reward.StandardCurrency, s.GlobalData.Bank1.Balance);
+
+            // Sent again and the game paused: with the quests toggle on the device is handed one notification, at
+            // the trade route's end, dropped on resume; with it off, none.
+            Game.Frames(2);
+            Game.Press<QuestCardScript>().GoClickHandler();
+            Assert.Equal("InProgress", quest.State.Current);
+            var push = (PushNotificationService)s.PushNotificationService;
+            var settings = (SettingsCanvasScript)s.SceneResources.UIManager.SettingsCanvas;
+            foreach (bool on in new[] { true, false })
+            {
+                settings.OnQuestsChanged(on);
+                UnityEngine.Engine.SendApplicationPause(true);
+                Game.Frames(30);
+                Assert.Equal(on ? 1 : 0, push.Notifications.Count);
+                if (on) Assert.InRange(push.Notifications[0].Key, DateTime.Now.AddSeconds(quest.DurationSeconds - 10), DateTime.Now.AddSeconds(quest.DurationSeconds));
+                UnityEngine.Engine.SendApplicationPause(false);
+                Game.Frames(30);
+                Assert.Empty(push.Notifications);
+            }
         }
 
         [Fact]

@@ -14,10 +14,10 @@ namespace Sugar.Tests
     [Collection("Game")]
     public class TaskTests
     {
-        // A new player past the opening dialog, the tutorial stopped.
-        static ISystemServices Start()
+        // A new player (or one back from that folder's save) past the opening dialog, the tutorial stopped.
+        internal static ISystemServices Start(string folder = null)
         {
-            Game.Start();
+            Game.Start(folder);
             ReadDialogs();
             Application.SystemServices.SystemManager.TutorialManager.Stop();
             return Application.SystemServices;
@@ -30,7 +30,7 @@ namespace Sugar.Tests
         }
 
         // The player unlocks a plot from its sign and taps the queued banner away; returns the price.
-        static int UnlockPlot()
+        internal static int UnlockPlot()
         {
             Game.Press<UnlockPlotPanelScript>().SignButtonClicked();
             var unlock = Game.Press<PlotUnlockCanvasScript>();
@@ -86,9 +86,10 @@ namespace Sugar.Tests
             Assert.Equal(new[] { 1, 50 }, new[] { level.CurrentLevel, level.CurrentExperience });
             Assert.All(plots, p => Assert.Equal("LevelConstrained", p.State.Current));
 
-            // 100 XP to level 2, 250 more to level 3 (Balancing.ExpLevels), 10 left over.
-            level.AddExperience(310);
-            Assert.Equal(new[] { 3, 10, 500 }, new[] { level.CurrentLevel, level.CurrentExperience, level.RequiredXP });
+            // The other tasks' XP (all but the palace's 50) brings a new player to level 3: 100 XP to level 2,
+            // 120 more to level 3 (Balancing.ExpLevels), 20 left over.
+            level.AddExperience(s.Repositories.TaskRepository.Values.Sum(t => t.Reward.XP) - 50);
+            Assert.Equal(new[] { 3, 20, 150 }, new[] { level.CurrentLevel, level.CurrentExperience, level.RequiredXP });
             // One alert at a time: level 2's, then tutorial B's dialog that level 2 triggers, then level 3's.
             Assert.Equal("2", Shown().LevelText.text);
             Shown().OkClick();
@@ -110,7 +111,7 @@ namespace Sugar.Tests
             Assert.InRange(level.CurrentExperience, 0, top.XP - 1);
         }
 
-        static void BuildKitchen()
+        internal static void BuildKitchen()
         {
             Game.Press<HudMainCanvasScript>().OnBuildPressed();
             Game.Frames(3);
@@ -141,10 +142,15 @@ namespace Sugar.Tests
         }
     
         [Fact]
-        public void PlacingTheKitchenTableMeetsKitchen1sObjectiveCompletesItPaysItAndUnlocksKitchen2()
+        public void Kitchen1KeptOverARestartIsMetByPlacingTheKitchenTableCompletedPaidAndUnlocksKitchen2()
         {
-            var s = Start();
+            Start();
             BuildKitchen();
+            // Saved on pause, the unfinished room task comes back active after a restart.
+            UnityEngine.Engine.SendApplicationPause(true);
+            Game.Frames(3);
+            var s = Start(Game.Folder);
+            Assert.Equal(new[] { "kitchen-1" }, s.SystemManager.TasksManager.ActiveRoomTasks.Select(t => t.TaskId));
             var global = s.GlobalData;
             int gold = global.Bank1.Balance, xp = global.Level.CurrentExperience, prestige = global.Prestige;
             StoreTests.BuyTable();

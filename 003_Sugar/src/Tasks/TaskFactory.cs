@@ -5,7 +5,8 @@ namespace Sugar.Tasks
 {
     /// <summary>
     /// Builds task controllers from the task repository: new ones with a fresh record Id and
-    /// objectives at their data counts, existing ones from their saved runtime.
+    /// objectives at their data counts (a new room task is active, as it goes straight into the
+    /// active map), existing ones from their saved runtime.
     /// </summary>
     public static class TaskFactory
     {
@@ -15,6 +16,7 @@ namespace Sugar.Tasks
             TaskRuntime runtime = CreateRuntime(toolData);
             runtime.ParentId = parentId;
             runtime.ParentType = parentType;
+            runtime.IsActive = true;
             return new RoomTaskController(runtime, toolData, true);
         }
 

@@ -262,6 +262,9 @@ namespace Sugar.WorldObjects.Items.Specialty
                 Common.Messages.Post(MessageType.Bank, AbstractObjects.BankMessage.LockDisplay);
                 Application.SystemServices.GlobalData.Bank3.Balance += yield;
                 Common.Messages.Post(MessageType.Bank, AbstractObjects.BankMessage.UnlockDisplay);
+                var args = new Tasks.GeneralTasks.GeneralObjectiveEvalArgs();
+                args.CollectedWood = yield;
+                Application.SystemServices.SystemManager.TasksManager.CheckForGeneralTaskCompletion(args);
 
                 var effectsManager = Application.SystemServices.SystemManager.EffectsManager;
                 effectsManager.WoodAdded(treeController.CustomYield, treeController.RenderedItem);
