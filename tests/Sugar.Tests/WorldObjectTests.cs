@@ -80,8 +80,9 @@ namespace Sugar.Tests
             var services = Application.SystemServices;
             var plots = services.SystemManager.PlotsManager;
             var bank = services.GlobalData.Bank1;
+            var level = services.GlobalData.Level;
             services.SystemManager.TutorialManager.Stop();
-            Assert.Equal(1, services.GlobalData.Level.CurrentLevel);
+            Assert.Equal(1, level.CurrentLevel);
 
             var sign = Assert.Single(Signs());
             var plot = (PlotController)sign.RenderedObject.Controller;
