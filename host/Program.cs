@@ -1,11 +1,15 @@
 // The host example: does Unity's part for the game. It sets the engine stand-in's paths, creates the scene
 // root object with the start component, runs frames in real time, and reads input lines from standard input:
-//   wait <seconds> | press <ComponentType> <Method> [args...] | pause | resume | quit
+//   wait <seconds> | press <ComponentType> <Method> [args...] | tap <object> | drag <object> <dx> <dy> | click <button>
+//   | pause | resume | quit
+// An argument may be quoted to hold spaces; a line starting with # is a comment.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 
@@ -38,17 +42,26 @@ static class Program
             last = now;
             if (pressing != null)
             {
-                // A player waits for the button to appear: the press is tried each frame, for up to 10 s.
-                if (Press(pressing[1], pressing[2], pressing.Skip(3).ToArray(), now - pressSince > 10)) pressing = null;
+                // A player waits for the button or object to appear: the input is tried each frame, for up to 10 s.
+                bool giveUp = now - pressSince > 10;
+                bool done = pressing[0] == "press" ? Press(pressing[1], pressing[2], pressing.Skip(3).ToArray(), giveUp)
+                    : pressing[0] == "tap" ? Touchscreen.Tap(pressing[1])
+                    : pressing[0] == "drag" ? Touchscreen.Drag(pressing[1], new Vector2(float.Parse(pressing[2], CultureInfo.InvariantCulture), float.Parse(pressing[3], CultureInfo.InvariantCulture)))
+                    : Touchscreen.Click(pressing[1]);
+                if (!done && giveUp && pressing[0] != "press") Console.WriteLine(pressing[0] + ": no active " + pressing[1] + " to touch");
+                if (done || giveUp) pressing = null;
                 continue;
             }
-            if (now < waitUntil || !input.TryTake(out var command)) continue;
-            var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0) continue;
+            if (Touchscreen.Busy || now < waitUntil || !input.TryTake(out var command)) continue;
+            var words = Regex.Matches(command, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
+            if (words.Length == 0 || command.TrimStart().StartsWith("#")) continue;
             Console.WriteLine("> " + command);
             switch (words[0])
             {
                 case "wait": waitUntil = now + double.Parse(words[1]); break;
+                case "tap":
+                case "drag":
+                case "click":
                 case "press": pressing = words; pressSince = now; break;
                 case "pause": Engine.SendApplicationPause(true); break;
                 case "resume": Engine.SendApplicationPause(false); break;
@@ -63,11 +76,13 @@ static class Program
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(name))) Environment.SetEnvironmentVariable(name, value);
     }
 
-    /// <summary>Calls a public handler on an active object of that type, as a prefab-wired button would.</summary>
+    /// <summary>
+    /// Calls a public handler on an active object of that type whose window is open, as a prefab-wired button would.
+    /// </summary>
     static bool Press(string typeName, string methodName, string[] args, bool giveUp)
     {
         var type = typeof(Sugar.SystemServicesScript).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
-        var target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+        var target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Open(c));
         var method = type?.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
         if (target == null || method == null)
         {
@@ -76,6 +91,17 @@ static class Program
         }
         var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
         method.Invoke(target, values);
+        return true;
+    }
+
+    /// <summary>Whether the nearest window at or above the component (a canvas's own window) is open.</summary>
+    static bool Open(Component c)
+    {
+        for (var t = c.transform; t != null; t = t.parent)
+        {
+            var window = t.GetComponents<MonoBehaviour>().Select(b => b as Sugar.IWindow ?? (b as Sugar.UI.ICanvas)?.GetWindow()).FirstOrDefault(w => w != null);
+            if (window != null) return !window.IsClosed;
+        }
         return true;
     }
 }

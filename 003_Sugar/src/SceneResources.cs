@@ -22,7 +22,7 @@ namespace Sugar
             UICamera = SystemServicesScript.CreateSceneObject<Camera>("UICamera");
             SystemServicesScript.CreateSceneObject<EventSystem>("EventSystem");
             WorldCamera = SystemServicesScript.CreateSceneObject<WorldCameraScript>("WorldCamera");
-            InputManagerScript = SystemServicesScript.CreateSceneObject<InputManagerScript>("InputManager");
+            InputManagerScript = Common.InputManagerScript.Create(WorldCamera.Camera);
             UIManager = new UIManager(UICamera);
         }
 

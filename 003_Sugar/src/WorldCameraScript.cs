@@ -33,7 +33,7 @@ namespace Sugar
                 if (transform.parent == null)
                 {
                     var root = new GameObject("WorldCameraRoot");
-                    root.transform.eulerAngles = new Vector3(0, 45, 0);
+                    root.transform.eulerAngles = new Vector3(0, -45, 0);
                     transform.SetParent(root.transform, false);
                     transform.localRotation = Quaternion.Euler(Pitch, 0, 0);
                     transform.localPosition = transform.localRotation * new Vector3(0, 0, -Distance);
@@ -58,7 +58,7 @@ namespace Sugar
 
         public PhysicsRaycaster Raycaster
         {
-            get { return raycaster ?? (raycaster = GetComponent<PhysicsRaycaster>() ?? gameObject.AddComponent<PhysicsRaycaster>()); }
+            get { return raycaster ?? (raycaster = GetComponent<TransparencyRaycaster>() ?? gameObject.AddComponent<TransparencyRaycaster>()); }
         }
 
         public ICommand OrientationChangedCommand
@@ -73,14 +73,14 @@ namespace Sugar
         }
 
         /// <summary>
-        /// Quarter turns of the rig, 0 to 3 (the rig's yaw is 45 degrees more, for the isometric view).
+        /// Quarter turns of the rig, 0 to 3 (the rig's yaw is 45 degrees less, the view the items' facings are drawn for).
         /// </summary>
         public int Orientation
         {
-            get { return ((Mathf.RoundToInt((Root.transform.eulerAngles.y - 45f) / 90f) % 4) + 4) % 4; }
+            get { return ((Mathf.RoundToInt((Root.transform.eulerAngles.y + 45f) / 90f) % 4) + 4) % 4; }
             set
             {
-                Root.transform.eulerAngles = new Vector3(0, (((value % 4) + 4) % 4) * 90f + 45f, 0);
+                Root.transform.eulerAngles = new Vector3(0, (((value % 4) + 4) % 4) * 90f - 45f, 0);
                 OrientationChangedCommand.Execute();
             }
         }
@@ -101,6 +101,8 @@ namespace Sugar
         {
             Root.name = "WorldCameraRoot";
             Camera.orthographicSize = BaseSize * zoom;
+            // The ceiling and the rooms' space boxes are colliders for placement only: not drawn, not touched.
+            Camera.cullingMask = ~LayerMask.GetMask("Ceiling", "Space");
             Raycaster.eventMask = Camera.cullingMask;
         }
 

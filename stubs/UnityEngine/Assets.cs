@@ -269,7 +269,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly MaterialPropertyBlock props = new MaterialPropertyBlock();
+        internal readonly MaterialPropertyBlock props = new MaterialPropertyBlock();
         int queue = -1;
 
         public Material(Shader shader)
@@ -310,8 +310,12 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value) { props.values[name + "\u0001scale"] = value; }
         public Vector2 GetTextureScale(string name) { return props.Get(name + "\u0001scale", Vector2.one); }
 
-        // No renderer: there is no pass to activate.
-        public bool SetPass(int pass) { return shader != null; }
+        // The material that Graphics.DrawMeshNow draws with.
+        public bool SetPass(int pass)
+        {
+            Graphics.pass = this;
+            return shader != null;
+        }
     }
 
     public sealed class Mesh : Object

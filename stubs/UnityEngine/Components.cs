@@ -223,10 +223,14 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
 
+        // The camera whose Render runs (Graphics.DrawMeshNow draws as it sees).
+        internal static Camera rendering;
+
         public void Render()
         {
             RenderTexture previous = RenderTexture.active;
             RenderTexture.active = targetTexture;
+            rendering = this;
             if (targetTexture != null && clearFlags == CameraClearFlags.SolidColor)
             {
                 targetTexture.Clear(backgroundColor);
@@ -246,6 +250,7 @@ namespace UnityEngine
             finally
             {
                 RenderTexture.active = previous;
+                rendering = null;
             }
         }
     }

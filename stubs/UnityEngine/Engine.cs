@@ -1,7 +1,8 @@
 // Stand-in only (no such class in Unity): the engine's player loop, for the host and the tests.
-// RunFrame(deltaTime) advances Time, then runs, in Unity's order: Start for new scripts, FixedUpdate steps (with
-// WaitForFixedUpdate), Update, the FrameUpdate event, coroutines (yield null, WaitForSeconds, a Coroutine, an
-// AsyncOperation), Invoke calls, LateUpdate, WaitForEndOfFrame, then the pending Destroy calls.
+// RunFrame(deltaTime) hands Input the next queued touches (Touchscreen), advances Time, then runs, in Unity's order:
+// Start for new scripts, FixedUpdate steps (with WaitForFixedUpdate), Update, the FrameUpdate event, coroutines
+// (yield null, WaitForSeconds, a Coroutine, an AsyncOperation), Invoke calls, LateUpdate, WaitForEndOfFrame, then
+// the pending Destroy calls.
 // Messages are found by reflection (public or private, like Unity); an exception in a message or a coroutine is
 // logged and the frame goes on. SendApplicationPause sends OnApplicationPause(bool); Reset destroys every object
 // and clears the engine's state (not the FrameUpdate handlers).
@@ -39,6 +40,7 @@ namespace UnityEngine
 
         public static void RunFrame(float deltaTime)
         {
+            Touchscreen.Next();
             Time.Advance(deltaTime);
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
@@ -122,6 +124,7 @@ namespace UnityEngine
             Resources.Clear();
             PlayerPrefs.Clear();
             Time.Reset();
+            Touchscreen.Clear();
             fixedTime = 0f;
             QuitRequested = false;
         }

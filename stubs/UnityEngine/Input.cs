@@ -34,16 +34,16 @@ namespace UnityEngine
         // Host side: the touches on the screen for the current frame (none when called without arguments).
         public static void SetTouches(params Touch[] touches) { current = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
 
-        // Host side: a press or release of a mouse button; Down/Up report it during the current frame.
+        // Host side: a press or release of a mouse button between frames; Down/Up report it during the next frame.
         public static void SetMouseButton(int button, bool pressed)
         {
             if (pressed && !held[button])
             {
-                downFrame[button] = Time.frameCount;
+                downFrame[button] = Time.frameCount + 1;
             }
             else if (!pressed && held[button])
             {
-                upFrame[button] = Time.frameCount;
+                upFrame[button] = Time.frameCount + 1;
             }
             held[button] = pressed;
         }

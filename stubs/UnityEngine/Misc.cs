@@ -120,11 +120,55 @@ namespace UnityEngine
         }
     }
 
-    // No renderer: drawing calls draw nothing.
+    // No renderer but the immediate one: while a camera renders into a texture (Camera.Render), DrawMeshNow fills the
+    // triangles of the mesh, as that camera sees them, in the colour of the material whose pass is set: its _Color,
+    // or the floats _r, _g, _b where it sets them (the game's click-test shader). Textures hold no decoded pixels, so
+    // a triangle covers all of its pixels.
     public static class Graphics
     {
-        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
-        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation) { }
+        internal static Material pass;
+
+        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix)
+        {
+            RenderTexture target = RenderTexture.active;
+            Camera camera = Camera.rendering;
+            if (target == null || camera == null || pass == null)
+            {
+                return;
+            }
+            Color c = pass.props.values.ContainsKey("_r") ? new Color(pass.GetFloat("_r"), pass.GetFloat("_g"), pass.GetFloat("_b"), 1f) : pass.color;
+            Vector3[] v = Array.ConvertAll(mesh.vertices, p => camera.WorldToScreenPoint(matrix.MultiplyPoint3x4(p)));
+            int[] t = mesh.triangles;
+            for (int k = 0; k + 2 < t.Length; k += 3)
+            {
+                for (int y = 0; y < target.height; y++)
+                {
+                    for (int x = 0; x < target.width; x++)
+                    {
+                        if (Inside(new Vector2(x + 0.5f, y + 0.5f), v[t[k]], v[t[k + 1]], v[t[k + 2]]))
+                        {
+                            target.Pixels[y * target.width + x] = c;
+                        }
+                    }
+                }
+            }
+        }
+
+        public static void DrawMeshNow(Mesh mesh, Vector3 position, Quaternion rotation)
+        {
+            DrawMeshNow(mesh, Matrix4x4.TRS(position, rotation, Vector3.one));
+        }
+
+        static bool Inside(Vector2 p, Vector2 a, Vector2 b, Vector2 c)
+        {
+            float ab = Cross(a, b, p), bc = Cross(b, c, p), ca = Cross(c, a, p);
+            return ab >= 0 && bc >= 0 && ca >= 0 || ab <= 0 && bc <= 0 && ca <= 0;
+        }
+
+        static float Cross(Vector2 a, Vector2 b, Vector2 p)
+        {
+            return (b.x - a.x) * (p.y - a.y) - (b.y - a.y) * (p.x - a.x);
+        }
     }
 }
 

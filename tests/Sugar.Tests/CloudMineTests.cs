@@ -89,6 +89,7 @@ namespace Sugar.Tests
         public void CommandsOnTheServerRunOnceAtTheNextStartAndShowTheirMessage()
         {
             Game.Start();
+            Game.SkipTutorials();
             var before = new[] { G.Bank1.Balance + 100, G.Bank2.Balance + 5, G.Prestige + 10 };
             SetOnServer("_dorrivio_cloudCommands", "commands", new JArray(
                 new JObject { ["CommandType"] = "AddCurrency", ["Body"] = "{\"Gold\":100,\"Jewels\":5,\"Message\":\"A gift\"}" },

@@ -20,8 +20,8 @@ namespace Sugar.Tests
 
         static void Tap()
         {
-            ((RenderedObject2DScript)Coffer.RenderedObject).OnPointerClick(null);
-            Game.Frames(2);
+            Game.Tap(Coffer.RenderedObject.UnityGameObject);
+            Game.Frames(1);
         }
 
         [Fact]

@@ -72,10 +72,55 @@ namespace Sugar.Tests
             for (int i = 0; i < count; i++) Engine.RunFrame(seconds);
         }
 
-        /// <summary>The active component of that type, as the host's press finds it.</summary>
+        /// <summary>A player's tap on the object, as the host's tap: touches played through the input module.</summary>
+        public static void Tap(GameObject target)
+        {
+            Drag(target, Vector2.zero);
+        }
+
+        /// <summary>
+        /// A player's drag from the object by a screen delta, as the host's drag; an object off the screen is first
+        /// brought to its middle by dragging the ground, as a player pans.
+        /// </summary>
+        public static void Drag(GameObject target, Vector2 delta)
+        {
+            var camera = Application.SystemServices.SceneResources.WorldCamera;
+            var ground = Application.SystemServices.SystemManager.WorldsManager.WorldController.RenderedObject.UnityGameObject;
+            for (int i = 0; i < 10 && Touchscreen.ScreenPoint(target) == null; i++)
+            {
+                var away = new Vector2(Screen.width, Screen.height) / 2 - (Vector2)camera.WorldToScreenPoint(target.transform.position);
+                Play(ground, away.magnitude > 300 ? away.normalized * 300 : away);
+            }
+            Play(target, delta);
+        }
+
+        static void Play(GameObject target, Vector2 delta)
+        {
+            Assert.True(Touchscreen.Drag(target, delta), "no " + target.name + " on the screen");
+            while (Touchscreen.Busy) Frames(1);
+            Frames(1);
+        }
+
+        /// <summary>A player's tap on the active, interactable button of that name, as the host's click.</summary>
+        public static void Click(string button)
+        {
+            Assert.True(Touchscreen.Click(button), "no button " + button);
+        }
+
+        /// <summary>The active component of that type whose window is open, as the host's press finds it.</summary>
         public static T Press<T>() where T : Component
         {
-            return UnityEngine.Object.FindObjectsOfType(typeof(T)).OfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+            return UnityEngine.Object.FindObjectsOfType(typeof(T)).OfType<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Open(c));
+        }
+
+        static bool Open(Component c)
+        {
+            for (var t = c.transform; t != null; t = t.parent)
+            {
+                var window = t.GetComponents<MonoBehaviour>().Select(b => b as IWindow ?? (b as ICanvas)?.GetWindow()).FirstOrDefault(w => w != null);
+                if (window != null) return !window.IsClosed;
+            }
+            return true;
         }
 
         /// <summary>

@@ -20,16 +20,15 @@ namespace Sugar.Tests
             return Application.SystemServices;
         }
 
-        static void Tap(BaseController c, bool down = false)
+        static void Tap(BaseController c)
         {
-            var r = (RenderedObject2DScript)c.RenderedObject;
-            if (down) r.OnPointerDown(null); else r.OnPointerClick(null);
-            Game.Frames(1);
+            Game.Tap(c.RenderedObject.UnityGameObject);
         }
 
         static ItemController BuyInDesign(ISystemServices s)
         {
-            Game.Press<HudMainCanvasScript>().OnDesignPressed();
+            // Design mode, unless the player is in it already (its HUD in the main one's place).
+            Game.Press<HudMainCanvasScript>()?.OnDesignPressed();
             Game.Frames(2);
             var name = s.Repositories.ArtAssetObjectRepository.Values.First(x => x.AssetType == "item" && x.Buyable && x.Price > 0
                 && x.Price <= s.GlobalData.Bank1.Balance && x.Currency != "Premium" && x.DeliveryTime == 0 && !x.Door && !x.Window && !x.Wall).Name;
@@ -74,15 +73,15 @@ namespace Sugar.Tests
             var trees = s.SystemManager.TreeManager;
             var tree = trees.Controllers.First(t => t.ToolData.FinalState && t.ToolData.Yield > 0);
             int wood = s.GlobalData.Bank3.Balance, yield = tree.ToolData.Yield;
-            for (int i = 0; i < 5; i++) Tap(tree, true);
+            for (int i = 0; i < 5; i++) Tap(tree);
             Assert.DoesNotContain(tree, trees.Controllers);
             var pile = trees.Controllers.Single(t => t.ToolData.Name == "tree0002");
             Assert.Equal(yield, pile.CustomYield);
-            Tap(pile, true);
+            Tap(pile);
             Assert.Equal(wood + yield, s.GlobalData.Bank3.Balance);
             Assert.DoesNotContain(pile, trees.Controllers);
             var seed = trees.Controllers.Single(t => t.ToolData.Name == "tree0001");
-            Tap(seed, true);
+            Tap(seed);
             Assert.DoesNotContain(seed, trees.Controllers);
             Assert.Contains(trees.Controllers, t => t.ToolData.Name == tree.ToolData.GrowInto && t.GrowthTimer.State.Current == "Start");
         }
@@ -94,12 +93,12 @@ namespace Sugar.Tests
             s.GlobalData.IsTutorialA2Completed = false;
             var trees = s.SystemManager.TreeManager;
             var tree = trees.Controllers.First(t => t.ToolData.Replantable && !t.PlotObject);
-            for (int i = 0; i < 5; i++) Tap(tree, true);
+            for (int i = 0; i < 5; i++) Tap(tree);
             Assert.Equal(0, tree.Taps);
             Assert.Contains(tree, trees.Controllers);
 
             tree = trees.Controllers.First(t => !t.ToolData.Replantable && t.ToolData.FinalState);
-            for (int i = 0; i < 5; i++) Tap(tree, true);
+            for (int i = 0; i < 5; i++) Tap(tree);
             Assert.DoesNotContain(tree, trees.Controllers);
             Assert.False(trees.Controllers.Single(t => t.ToolData.Name == "tree0002").CustomReplantable);
         }

@@ -27,8 +27,8 @@ namespace Sugar.Tests
 
         static void TapCamp(CampController camp)
         {
-            ((RenderedCampScript)camp.RenderedObject).OnPointerClick(null);
-            Game.Frames(2);
+            Game.Tap(camp.RenderedObject.UnityGameObject);
+            Game.Frames(1);
         }
 
         [Fact]

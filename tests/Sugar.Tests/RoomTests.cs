@@ -23,7 +23,7 @@ namespace Sugar.Tests
     public class RoomTests
     {
         // Build mode, a new room of that type from the room list; with drag, its south wall dragged 4 tiles out:
-        // the screen moves that the camera turns into ground moves; a nudge along the wall starts the drag.
+        // the screen move that the camera turns into that ground move.
         static RoomController NewRoom(string type, bool drag)
         {
             Game.Press<HudMainCanvasScript>().OnBuildPressed();
@@ -45,10 +45,7 @@ namespace Sugar.Tests
                 var camera = Application.SystemServices.SceneResources.WorldCamera;
                 Vector3 right = camera.ScreenDeltaToWorldDelta(Vector2.right * dragger.MoveFactor, Vector3.up), up = camera.ScreenDeltaToWorldDelta(Vector2.up * dragger.MoveFactor, Vector3.up);
                 Func<Vector3, Vector2> screen = v => new Vector2(Vector3.Dot(right, v) / right.sqrMagnitude, Vector3.Dot(up, v) / up.sqrMagnitude);
-                dragger.HandlePress(true);
-                dragger.HandleDrag(screen(wall.transform.right).normalized * 12);
-                dragger.HandleDrag(screen(-wall.transform.forward * 2 / Constants.TilesPerMeter));
-                dragger.HandlePress(false);
+                Game.Drag(dragger.gameObject, screen(-wall.transform.forward * 2 / Constants.TilesPerMeter));
                 Assert.Equal(depth + 4 / Constants.TilesPerMeter, room.WestPartition.Length, 3);
                 Assert.True(room.Cost > room.BaseCost);
             }
@@ -137,7 +134,7 @@ namespace Sugar.Tests
 
             Game.Press<HudMainCanvasScript>().OnBuildPressed();
             Game.Frames(3);
-            sm.BuildModeManager.RoomManager.Controllers.Single().RenderedRoom.OnPointerClick(null);
+            Game.Tap(sm.BuildModeManager.RoomManager.Controllers.Single().RenderedRoom.UnityGameObject);
             Game.Frames(3);
             var panel = Game.Press<RoomConstructionCanvasScript>();
             panel.OnDeleteRoomClicked();

@@ -32,7 +32,8 @@ namespace Sugar.Tests
 
         static StoreItemScript OpenStoreAt(string category, string storeName, string subcategory = null)
         {
-            Game.Press<HudMainCanvasScript>().OnDesignPressed();
+            // Design mode, unless the player is in it already (its HUD in the main one's place).
+            Game.Press<HudMainCanvasScript>()?.OnDesignPressed();
             Game.Frames(3);
             Game.Press<HudDesignCanvasScript>().OnStoreClicked();
             Game.Frames(30);
@@ -88,8 +89,8 @@ namespace Sugar.Tests
 
             OpenStoreAt("Textures", "Oak Floor", "Floors").ClickHandler();
             Game.Frames(2);
-            ((Sugar.WorldObjects.Floors.RenderedFloorScript)floor.RenderedObject).OnPointerClick(null);
-            Game.Frames(2);
+            Game.Tap(floor.RenderedObject.UnityGameObject);
+            Game.Frames(1);
             Game.Press<TextureBuyCancelCanvasScript>().OnBuyButtonClicked();
             Game.Frames(2);
             Assert.Equal("floor0020", floor.FloorTexture.ToolData.Name);
@@ -125,8 +126,7 @@ namespace Sugar.Tests
         {
             StartPastTutorial();
             BuyTable();
-            ((RenderedObject2DScript)Table.RenderedObject).OnPointerClick(null);
-            Game.Frames(1);
+            Game.Tap(Table.RenderedObject.UnityGameObject);
             Game.Press<ContextualRotatePlaceSellWindowScript>().OnPlaceInStorageButtonClicked();
             Game.Frames(2);
             Assert.Null(Table);

@@ -22,8 +22,8 @@ namespace Sugar.Tests
 
         static void Tap()
         {
-            ((RenderedObject2DScript)Rock.RenderedObject).OnPointerClick(null);
-            Game.Frames(2);
+            Game.Tap(Rock.RenderedObject.UnityGameObject);
+            Game.Frames(1);
         }
 
         static void StartRemoval()
@@ -67,8 +67,8 @@ namespace Sugar.Tests
         {
             StoreTests.StartPastTutorial();
             // The rock on a plot is cleared with its plot, not offered for removal.
-            ((RenderedObject2DScript)S.SystemManager.TerrainManager.Controllers.Single(t => t.PlotObject).RenderedObject).OnPointerClick(null);
-            Game.Frames(2);
+            Game.Tap(S.SystemManager.TerrainManager.Controllers.Single(t => t.PlotObject).RenderedObject.UnityGameObject);
+            Game.Frames(1);
             Assert.Null(Game.Press<RemoveTerrainItemWindowScript>());
             S.GlobalData.SetSelectedItem(null);
             var bank = S.GlobalData.Bank1;

@@ -44,10 +44,9 @@ namespace Sugar.Tests
             Assert.IsType<EnterBuildMode>(tutorials.CurrentStep);
             Assert.Equal("2", S.GlobalData.TutorialAStep);
 
-            // The build button: its prefab wires the HUD's handler and the button's tutorial notifier.
-            var hud = Game.Press<HudMainCanvasScript>();
-            hud.OnBuildPressed();
-            hud.BuildButton.GetComponent<ButtonNotifyTutorialScript>().OnClicked();
+            // The build button: its prefab wires the HUD's handler (pressed) and the button's tutorial notifier (clicked).
+            Game.Press<HudMainCanvasScript>().OnBuildPressed();
+            Game.Click("BuildButton");
             Game.Frames(3);
             Assert.Equal("Build", S.GlobalData.GameState.Current);
             Assert.IsType<SelectKitchen>(tutorials.CurrentStep);

@@ -145,12 +145,17 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-        // A click on an active, interactable button runs its listeners.
+        // A click on an active, interactable button runs its listeners. A placeholder's (Resources.cs) also calls the
+        // OnClicked of the scripts beside it: the listener a prefab gives a button in a click notifier beside it.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && interactable)
             {
                 onClick.Invoke();
+                foreach (MonoBehaviour b in gameObject.placeholder ? GetComponents<MonoBehaviour>() : new MonoBehaviour[0])
+                {
+                    Engine.Send(b, "OnClicked");
+                }
             }
         }
     }
