@@ -113,11 +113,11 @@ namespace Sugar.Tests
             services.SystemManager.SaveData();
             Assert.Equal(plots.Controllers.Count, services.SystemManager.GameDataManager.FindAll<PlotRuntime>().Count());
 
-            // The rest: no sign; selected, the lock tells the level that allows the next plot.
+            // The rest: no sign; tapped, one shows the lock, which tells the level that allows the next plot.
             Assert.Empty(Signs());
             Assert.All(plots.Controllers, p => Assert.Equal("LevelConstrained", p.State.Current));
             var other = plots.Controllers[0];
-            services.GlobalData.SetSelectedItem(other);
+            Game.Tap(other.RenderedObject.UnityGameObject);
             var panel = UnityEngine.Object.FindObjectsOfType(typeof(UnlockPlotPanelScript)).OfType<UnlockPlotPanelScript>().Single(p => p.RenderedObject.Controller == other);
             Assert.True(panel.LockButton.activeInHierarchy);
             panel.LockButtonClicked();

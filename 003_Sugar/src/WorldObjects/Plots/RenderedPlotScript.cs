@@ -1,6 +1,7 @@
 using System.Linq;
 using Sugar.Common;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Sugar.WorldObjects.Plots
 {
@@ -8,7 +9,7 @@ namespace Sugar.WorldObjects.Plots
 	/// A locked plot on the ground: a bordered mesh of width by height tiles that highlights when selected,
 	/// and can be unlocked only where it borders open (unlocked) land.
 	/// </summary>
-	public class RenderedPlotScript : RenderedObjectScript
+	public class RenderedPlotScript : RenderedObjectScript, IPointerClickHandler
 	{
 		public int width;
 		public int height;
@@ -38,8 +39,15 @@ namespace Sugar.WorldObjects.Plots
 
 			var size = bounds / Constants.TilesPerMeter;
 			BoxCollider.size = new Vector3(size.x, 0.1f, size.z) - Constants.Shrink;
-			BoxCollider.center = new Vector3(size.x / 2f, -0.05f, size.z / 2f);
+			// The box top is at y = 0, above the world's, so a tap on the plot reaches the plot.
+			BoxCollider.center = new Vector3(size.x / 2f, -BoxCollider.size.y / 2f, size.z / 2f);
 			LocalGrid.MovementBounds = bounds;
+		}
+
+		public void OnPointerClick(PointerEventData data)
+		{
+			if (PlotController.CanClick())
+				PlotController.ClickCommand.Execute();
 		}
 
 		public void Selected(bool selected)
