@@ -1,7 +1,7 @@
 // The host example: does Unity's part for the game. It sets the engine stand-in's paths, creates the scene
 // root object with the start component, runs frames in real time, and reads input lines from standard input:
-//   wait <seconds> | press <ComponentType> <Method> [args...] | tap <object> | drag <object> <dx> <dy> | click <button>
-//   | pause | resume | quit
+//   wait <seconds> | press <ComponentType> <Method> [args...] | tap <object> | drag <object> <dx> <dy>
+//   | click <button> [<ComponentType> <Method> [args...]] | pause | resume | quit
 // An argument may be quoted to hold spaces; a line starting with # is a comment.
 using System;
 using System.Collections.Concurrent;
@@ -47,7 +47,7 @@ static class Program
                 bool done = pressing[0] == "press" ? Press(pressing[1], pressing[2], pressing.Skip(3).ToArray(), giveUp)
                     : pressing[0] == "tap" ? Touchscreen.Tap(pressing[1])
                     : pressing[0] == "drag" ? Touchscreen.Drag(pressing[1], new Vector2(float.Parse(pressing[2], CultureInfo.InvariantCulture), float.Parse(pressing[3], CultureInfo.InvariantCulture)))
-                    : Touchscreen.Click(pressing[1]);
+                    : Touchscreen.Click(pressing[1], pressing.Length > 3 ? g => Press(pressing[2], pressing[3], pressing.Skip(4).ToArray(), true, g) : null);
                 if (!done && giveUp && pressing[0] != "press") Console.WriteLine(pressing[0] + ": no active " + pressing[1] + " to touch");
                 if (done || giveUp) pressing = null;
                 continue;
@@ -77,12 +77,18 @@ static class Program
     }
 
     /// <summary>
-    /// Calls a public handler on an active object of that type whose window is open, as a prefab-wired button would.
+    /// Calls a public handler on an active object of that type whose window is open, as a prefab-wired button would;
+    /// for a clicked button, on the nearest one of its own object and parents.
     /// </summary>
-    static bool Press(string typeName, string methodName, string[] args, bool giveUp)
+    static bool Press(string typeName, string methodName, string[] args, bool giveUp, GameObject button = null)
     {
         var type = typeof(Sugar.SystemServicesScript).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
-        var target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Open(c));
+        Component target = null;
+        for (var t = button?.transform; type != null && target == null && t != null; t = t.parent)
+        {
+            target = t.GetComponents<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+        }
+        target ??= type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Open(c));
         var method = type?.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
         if (target == null || method == null)
         {

@@ -2,7 +2,7 @@
 // active object where a world camera (the event camera of a physics raycaster) sees it on the screen, and queue
 // touches that Engine.RunFrame hands to Input one frame at a time, so the input module (EventSystem) and the
 // raycasters decide what is hit. Click runs a tap on the named active, interactable Button. A name may be a path of
-// names from a parent ("Partition (s)/Dragger").
+// names from a parent ("Partition (s)/Dragger"); an instantiated object answers to its prefab's name too.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -53,8 +53,9 @@ namespace UnityEngine
             return true;
         }
 
-        // The listeners of the active, interactable Button of that name, as a tap on it runs them.
-        public static bool Click(string name)
+        // The listeners of the active, interactable Button of that name, as a tap on it runs them: first the handler its
+        // prefab wires to it, which a placeholder's lacks and the caller names (wired), then those added at run time.
+        public static bool Click(string name, System.Action<GameObject> wired = null)
         {
             // A placeholder object (Resources.cs) has the button its prefab gives it.
             Button button = Named(name).Select(g => g.Get<Button>(0, false, g.placeholder)).FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable);
@@ -65,7 +66,8 @@ namespace UnityEngine
             var data = new PointerEventData(EventSystem.current) { position = ScreenPoint(button.gameObject) ?? Vector2.zero };
             EventSystem.Execute<IPointerDownHandler>(button.gameObject, h => h.OnPointerDown(data));
             EventSystem.Execute<IPointerUpHandler>(button.gameObject, h => h.OnPointerUp(data));
-            EventSystem.Execute<IPointerClickHandler>(button.gameObject, h => h.OnPointerClick(data));
+            wired?.Invoke(button.gameObject);
+            button.Invoke();
             return true;
         }
 
@@ -139,7 +141,7 @@ namespace UnityEngine
 
         static bool Matches(Transform t, string[] path, int i)
         {
-            return i < 0 || t != null && t.name == path[i] && Matches(t.parent, path, i - 1);
+            return i < 0 || t != null && (t.name == path[i] || t.name == path[i] + "(Clone)") && Matches(t.parent, path, i - 1);
         }
 
         static void Put(TouchPhase phase, Vector2 position)

@@ -3,7 +3,16 @@ using Sugar.ContextualMessages;
 using Sugar.Tutorial;
 using Sugar.UI;
 using Sugar.UI.ContextualMessage;
+using Sugar.UI.ContextualItemPanel;
 using Sugar.UI.Dialogs;
+using Sugar.UI.LevelUp;
+using Sugar.UI.Plots;
+using Sugar.UI.QuestComplete;
+using Sugar.UI.Quests;
+using Sugar.UI.RedeemQuest;
+using Sugar.UI.SelectRoom;
+using Sugar.UI.Store;
+using UnityEngine;
 using Xunit;
 using Application = Sugar.Application;
 
@@ -29,55 +38,221 @@ namespace Sugar.Tests
             return shown.ToArray();
         }
 
-        [Fact]
-        public void TutorialAGoesOnWithThePlayersActionsAndResumesAtItsStepAfterARestart()
+        static void Next()
         {
-            Game.Start();
+            Game.Press<DialogCanvasScript>().Next();
             Game.Frames(3);
-            TutorialManager tutorials = S.SystemManager.TutorialManager;
-            Assert.True(tutorials.TutorialARunning);
-            Assert.IsType<TutorialAStep1>(tutorials.CurrentStep);
-            Assert.Equal(new[] { "1", "A" }, new[] { S.GlobalData.TutorialAStep, S.GlobalData.RunningTutorial });
-            Assert.Equal("TutorialA1", S.SystemManager.DialogManager.CurrentDialog.Name);
+        }
 
-            ReadDialog();
-            Assert.IsType<EnterBuildMode>(tutorials.CurrentStep);
-            Assert.Equal("2", S.GlobalData.TutorialAStep);
+        static void Step(string tutorialStep)
+        {
+            var step = S.SystemManager.TutorialManager.CurrentStep;
+            Assert.Equal(tutorialStep, step == null ? null : step.StepInfo.TutorialMode + step.StepInfo.Step);
+        }
 
-            // The build button: its prefab wires the HUD's handler (pressed) and the button's tutorial notifier (clicked).
-            Game.Press<HudMainCanvasScript>().OnBuildPressed();
-            Game.Click("BuildButton");
+        static void DragWall(string wall, float dx, float dy)
+        {
+            Game.Drag(Touchscreen.Find("Partition (" + wall + ")/Dragger"), new Vector2(dx, dy));
+        }
+
+        static void TapMerchantCamp()
+        {
+            Game.Tap(S.SystemManager.CampManager.GetMerchantCamp().RenderedObject.UnityGameObject);
+            Game.Frames(30);
+        }
+
+        // Tutorial A's first steps, as README's host example plays them: the build button, the kitchen chosen.
+        static void ChooseTheKitchen()
+        {
+            Step("A2");
+            Game.Click("BuildButton", () => Game.Press<HudMainCanvasScript>().OnBuildPressed());
             Game.Frames(3);
-            Assert.Equal("Build", S.GlobalData.GameState.Current);
-            Assert.IsType<SelectKitchen>(tutorials.CurrentStep);
-            Assert.Equal("3", S.GlobalData.TutorialAStep);
-
-            Game.Start(Game.Folder, acceptTerms: false);
+            Step("A3");
+            Game.Press<HudBuildCanvasScript>().OnBuildNewRoomClicked();
             Game.Frames(3);
-            Assert.IsType<SelectKitchen>(S.SystemManager.TutorialManager.CurrentStep);
-            Assert.Equal("3", S.GlobalData.TutorialAStep);
-            Assert.False(S.GlobalData.IsTutorialACompleted);
+            Game.Click("Kitchen", () => Game.Press<SelectRoomCanvasScript>().OnRoomButtonSelected("Kitchen"));
+            Game.Frames(3);
+            Step("A4");
+            Game.Press<SelectRoomCanvasScript>().OnBuildRoom();
+            Game.Frames(3);
+        }
+
+        // The rest of tutorial A: both walls dragged, the kitchen built, a stove bought, finished and taken, its task's
+        // window closed, back to normal mode, the tasks shown.
+        static void FinishTutorialA()
+        {
+            DragWall("s", -300, -150);
+            Step("A5");
+            DragWall("e", 300, -150);
+            Step("A6");
+            int gold = S.GlobalData.Bank1.Balance;
+            Game.Click("AcceptButton", () => Game.Press<RoomConstructionCanvasScript>().OnAcceptClicked());
+            Game.Frames(200);
+            Step("A7");
+            Assert.Single(S.SystemManager.SpacesManager.Controllers);
+            Assert.True(S.GlobalData.Bank1.Balance < gold);
+            Next();
+            Game.Click("DesignButton", () => Game.Press<HudMainCanvasScript>().OnDesignPressed());
+            Game.Frames(3);
+            Step("A9");
+            Next();
+            Game.Press<HudDesignCanvasScript>().OnStoreClicked();
+            Game.Frames(30);
+            Game.Press<StoreItemScript>().ClickHandler();
+            Game.Frames(3);
+            Game.Press<ContextualCancelRotateBuyWindowScript>().OnBuyItemButtonClicked();
+            Game.Frames(3);
+            Step("A13");
+            Game.Click("HudDesignCanvas/Window", () => Game.Press<HudDesignCanvasScript>().OnBackClicked());
+            Game.Frames(3);
+            Step("A15");
+            var stove = S.SystemManager.ItemsManager.Controllers.Single(c => c.ToolData.Name == "stove");
+            Assert.Equal("Delivery", stove.State.Current);
+            Game.Tap(stove.RenderedObject.UnityGameObject);
+            Game.Frames(3);
+            Game.Press<ContextualCraftingCanvasScript>().OnFinishNowClicked();
+            Game.Frames(3);
+            Step("A15b");
+            Next();
+            Step("A12");
+            Game.Tap(stove.RenderedObject.UnityGameObject);
+            Game.Frames(3);
+            Game.Click("TaskCompleteCanvas/Window");
+            Game.Frames(3);
+            Step("A14");
+            Assert.Equal("Normal", S.GlobalData.GameState.Current);
+            Game.Press<QuestCompleteCanvasScript>().OkClick();
+            Game.Frames(3);
+            Next();
+            Next();
+            Step("A17");
+            Game.Click("TaskButton", () => Game.Press<HudMainCanvasScript>().OnTasksPressed());
+            Game.Frames(3);
+            Next();
+            Next();
+            Step(null);
         }
 
         [Fact]
-        public void TutorialBDueAtLevelTwoWaitsForTutorialAAndStartsOnceAIsDone()
+        public void TutorialAIsPlayedToItsEndByThePlayersInputAndAStartInItsMiddleGoesBackToTheBuildButton()
         {
             Game.Start();
             Game.Frames(3);
-            S.GlobalData.Level.AddExperience(100);
-            Game.Frames(3);
-            Assert.Equal(2, S.GlobalData.Level.CurrentLevel);
             Assert.True(S.SystemManager.TutorialManager.TutorialARunning);
+            Step("A1");
+            Assert.Equal("TutorialA1", S.SystemManager.DialogManager.CurrentDialog.Name);
+            Next();
+            ChooseTheKitchen();
+            DragWall("s", -300, -150);
+            Step("A5");
 
-            // Tutorial A broken off and marked done, as its last step marks it; the level-2 trigger was saved.
-            S.SystemManager.TutorialManager.Stop();
-            S.GlobalData.IsTutorialACompleted = true;
-            S.GlobalData.RunningTutorial = null;
-            S.GlobalData.Save();
+            // The room under construction is not saved: a start in the middle of it goes back to the build button.
             Game.Start(Game.Folder, acceptTerms: false);
             Game.Frames(3);
-            Assert.True(S.SystemManager.TutorialManager.TutorialBRunning);
-            Assert.Equal(new[] { "B", "1", "TutorialB1" }, new[] { S.GlobalData.RunningTutorial, S.GlobalData.TutorialBStep, S.SystemManager.DialogManager.CurrentDialog.Name });
+            Step("A2");
+            Assert.Equal("2", S.GlobalData.TutorialAStep);
+            ChooseTheKitchen();
+            FinishTutorialA();
+            Assert.True(S.GlobalData.IsTutorialACompleted);
+            Assert.False(S.SystemManager.TutorialManager.TutorialRunning);
+
+            Game.Start(Game.Folder, acceptTerms: false);
+            Game.Frames(3);
+            Assert.True(S.GlobalData.IsTutorialACompleted);
+            Assert.False(S.SystemManager.TutorialManager.TutorialRunning);
+        }
+
+        [Fact]
+        public void AtTheMerchantCampsLevelA2ThenBArePlayedAndAGeneralTaskCompletedThenStartsC()
+        {
+            Game.Start();
+            Game.Frames(3);
+            Next();
+            ChooseTheKitchen();
+            FinishTutorialA();
+            var camp = S.SystemManager.CampManager.GetMerchantCamp();
+            S.GlobalData.Level.AddExperience(S.Repositories.Balancing.ExpLevels.Where(l => l.Number <= camp.UnlockLevel).Sum(l => l.XP));
+            Game.Frames(3);
+            Assert.Equal(camp.UnlockLevel, S.GlobalData.Level.CurrentLevel);
+            while (Game.Press<LevelUpCanvasScript>() != null)
+            {
+                Game.Press<LevelUpCanvasScript>().OkClick();
+                Game.Frames(3);
+            }
+
+            // A2: the kitchen enlarged.
+            Step("A221");
+            Next();
+            Game.Click("BuildButton", () => Game.Press<HudMainCanvasScript>().OnBuildPressed());
+            Game.Frames(200);
+            Step("A223");
+            var kitchen = S.SystemManager.BuildModeManager.RoomManager.Controllers.Single();
+            float width = kitchen.SouthPartition.Length;
+            Game.Tap(kitchen.RenderedRoom.UnityGameObject);
+            Game.Frames(3);
+            DragWall("s", -300, -150);
+            DragWall("e", 300, -150);
+            Step("A225");
+            Game.Click("AcceptButton", () => Game.Press<RoomConstructionCanvasScript>().OnAcceptClicked());
+            Game.Frames(30);
+            Assert.True(S.GlobalData.IsTutorialA2Completed);
+            Assert.True(S.SystemManager.SpacesManager.Controllers.Single().Shape.Width > width);
+
+            // B: the merchant camp built, a trade route sent, finished now and its reward claimed.
+            Step("B1");
+            Game.Press<HudBuildCanvasScript>().OnBackClicked();
+            Game.Frames(3);
+            Next();
+            Game.Frames(200);
+            TapMerchantCamp();
+            Assert.Equal(1, S.SystemManager.CampManager.GetMerchantCamp().Level);
+            TapMerchantCamp();
+            Step("B4");
+            Game.Click("GoButton", () => Game.Press<QuestCardScript>().GoClickHandler());
+            Game.Frames(3);
+            Step("B5");
+            Next();
+            int gold = S.GlobalData.Bank1.Balance;
+            Game.Click("FinishButton");
+            Game.Frames(3);
+            Game.Click("ClaimButton", () => Game.Press<QuestCardScript>().ClaimClickHandler());
+            Game.Frames(3);
+            Step("B7");
+            Game.Click("RedeemTradeRouteCanvas/Window", () => Game.Press<RedeemQuestCanvasScript>().OnClaimClicked());
+            Game.Frames(3);
+            Assert.True(S.GlobalData.Bank1.Balance > gold);
+            Next();
+            Assert.True(S.GlobalData.IsTutorialBCompleted);
+            Assert.False(S.SystemManager.TutorialManager.TutorialRunning);
+
+            // C, once a general task is completed: the first plot unlocked; a merchant hired.
+            while (Game.Press<LevelUpCanvasScript>() != null)
+            {
+                Game.Press<LevelUpCanvasScript>().OkClick();
+                Game.Frames(3);
+            }
+            S.GlobalData.Bank1.Balance += S.Repositories.Balancing.PlotLevels[0].Cost;
+            UnityEngine.Object.FindObjectsOfType(typeof(UnlockPlotPanelScript)).OfType<UnlockPlotPanelScript>().First(p => p.SignButton.activeInHierarchy).SignButtonClicked();
+            Game.Frames(3);
+            Game.Press<PlotUnlockCanvasScript>().OnUnlockClicked();
+            Game.Frames(30);
+            Assert.True(S.SystemManager.TutorialManager.TutorialCRunning);
+            while (Game.Press<DialogCanvasScript>() == null)
+            {
+                S.SceneResources.UIManager.GetCurrentQueuedWindow().Close(false);
+                Game.Frames(3);
+            }
+            Next();
+            Game.Frames(200);
+            int merchants = S.SystemManager.CampManager.GetMerchantCamp().Level;
+            TapMerchantCamp();
+            Game.Click("AddButton", () => Game.Press<AdventurerCardScript>().AddNPC());
+            Game.Frames(3);
+            S.GlobalData.Bank1.Balance += S.SystemManager.CampManager.GetMerchantCamp().UpgradeCost;
+            Game.Click("goldText", () => Game.Press<AddAdventurerWindowScript>().OkButtonHandler());
+            Game.Frames(3);
+            Assert.Equal(merchants + 1, S.SystemManager.CampManager.GetMerchantCamp().Level);
+            Assert.True(S.GlobalData.IsTutorialCCompleted);
         }
 
         [Fact]

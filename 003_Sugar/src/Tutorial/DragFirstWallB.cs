@@ -27,7 +27,7 @@ namespace Sugar.Tutorial {
         public override void Setup() {
             // Setup can run more than once, and IsReady keeps the layer swap and the event
             // subscription from happening twice.
-            if (!IsReady) {
+            if (!IsReady && GetKitchen().Selected) {
                 DisableRayCaster();
                 DisableRoomAcceptButton();
 

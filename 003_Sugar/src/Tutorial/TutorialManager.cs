@@ -1,12 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 using Sugar.Common;
 using Sugar.Services.Player;
 using Sugar.UI;
+using Sugar.UI.SelectRoom;
+using Sugar.UI.Store;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.Items.Specialty;
 using Application = Sugar.Application;
@@ -14,12 +18,13 @@ using Application = Sugar.Application;
 namespace Sugar.Tutorial
 {
     /// <summary>
-    /// Runs the tutorials one step at a time. A (building the kitchen) runs for a new player, A2
-    /// (enlarging it) and B (the merchant's trade route) are triggered at levels 3 and 2, C (hiring
-    /// at the merchant camp) by the first general task completed after A. The running tutorial and
-    /// each tutorial's current step are kept in Global and saved at every step, so a restarted game
-    /// resumes where the player was. Each frame the current step is set up until it is ready, then
-    /// executed; once complete it is cleaned up and the step it names is started.
+    /// Runs the tutorials one step at a time, as Resources/Tutorial.xml lays them out. A (building the
+    /// kitchen) runs for a new player; A2 (enlarging it) and B (the merchant's trade route) once the
+    /// merchant camp opens; C (hiring at that camp, once B has built it) after a general task completed
+    /// past A. The running tutorial and each tutorial's current step are kept in Global and saved at
+    /// every step, so a restarted game resumes where the player was. Each frame the current step is
+    /// set up until it is ready, then executed; once complete it is cleaned up and the step it names
+    /// is started.
     /// </summary>
     public class TutorialManager
     {
@@ -29,6 +34,7 @@ namespace Sugar.Tutorial
         private readonly TutorialArrowManager arrowManager = new TutorialArrowManager();
         private TutorialModeEnum? activeMode;
         private bool ticking;
+        private string lastFailure;
 
         public ITutorialStep CurrentStep { get; private set; }
 
@@ -87,6 +93,7 @@ namespace Sugar.Tutorial
                 SetStep(activeMode.Value, string.IsNullOrEmpty(step) ? CurrentStep.StepInfo.Step : step);
                 CurrentStep = null;
                 BlockInput(false);
+                SetModes(null);
             }
             activeMode = null;
         }
@@ -142,13 +149,16 @@ namespace Sugar.Tutorial
 
         public INotifyTutorial Find(string panelName, string buttonName)
         {
-            ICanvas canvas = Application.SystemServices.SceneResources.UIManager.Find(panelName);
+            // The open panel of that name, queued ones (a task's completion) included.
+            BaseCanvas canvas = UnityEngine.Object.FindObjectsOfType(typeof(BaseCanvas)).OfType<BaseCanvas>()
+                .FirstOrDefault(c => c.name.StartsWith(panelName, StringComparison.Ordinal) && c.GetWindow() != null && !c.GetWindow().IsClosed);
             if (canvas == null)
             {
                 return null;
             }
-            // The named button of the panel carries the notifier its prefab gives it.
-            Transform button = canvas.GetGameObject().GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == buttonName);
+            // The named button the panel shows carries the notifier its prefab gives it (a hidden pooled button
+            // of that name may be reused under another).
+            Transform button = canvas.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == buttonName);
             return button == null ? null : button.GetComponent<ButtonNotifyTutorialScript>();
         }
 
@@ -198,8 +208,10 @@ namespace Sugar.Tutorial
             {
                 LayeredGraphicRaycaster.EnableLayer("UI");
             }
+            // Unblocked, the world camera answers on what it shows, but for the walls while building (BuildModeManager).
             ICamera camera = Application.SystemServices.SceneResources.WorldCamera;
-            camera.Raycaster.eventMask = block ? LayerMask.GetMask(WorldLayer) : camera.Camera.cullingMask;
+            int unblocked = Global.GameState.Current == "Build" ? camera.Camera.cullingMask & ~LayerMask.GetMask("Wall") : camera.Camera.cullingMask;
+            camera.Raycaster.eventMask = block ? LayerMask.GetMask(WorldLayer) : unblocked;
         }
 
         public void CreateArrow(string name, ArrowInfo arrowInfo, GameObject go, bool enableAnimation)
@@ -230,15 +242,16 @@ namespace Sugar.Tutorial
             arrowManager.Remove(controller);
         }
 
+        /// <summary>
+        /// A2 and B are due once the merchant camp that B builds opens, at the level that also opens build mode, which
+        /// A2 uses, to a player past tutorial A (HudMainCanvasScript).
+        /// </summary>
         private void LevelUpdated(int level)
         {
-            if (level >= 2 && !Global.IsTutorialBCompleted)
+            if (level >= Application.SystemServices.SystemManager.CampManager.GetMerchantCamp().UnlockLevel)
             {
-                Global.TriggerTutorialB = true;
-            }
-            if (level >= 3 && !Global.IsTutorialA2Completed)
-            {
-                Global.TriggerTutorialA2 = true;
+                Global.TriggerTutorialA2 = !Global.IsTutorialA2Completed;
+                Global.TriggerTutorialB = !Global.IsTutorialBCompleted;
             }
             ResumeActiveTutorials();
         }
@@ -250,7 +263,7 @@ namespace Sugar.Tutorial
                 case TutorialModeEnum.A: return true;
                 case TutorialModeEnum.A2: return Global.IsTutorialACompleted && Global.TriggerTutorialA2;
                 case TutorialModeEnum.B: return Global.IsTutorialACompleted && Global.TriggerTutorialB;
-                default: return Global.TriggerTutorialC;
+                default: return Global.IsTutorialBCompleted && Global.TriggerTutorialC;
             }
         }
 
@@ -264,6 +277,8 @@ namespace Sugar.Tutorial
                 return;
             }
             tutorialStep.Completed = (m, s) => Application.SystemServices.AnalyticsService.RecordStepTutorialComplete(m.ToString(), s);
+            Application.Log(string.Format("Tutorial {0} step {1}: {2}", mode, step, tutorialStep.StepInfo.StepClass), null, "Tutorial");
+            SetModes(tutorialStep);
             CurrentStep = tutorialStep;
             activeMode = mode;
             Global.RunningTutorial = mode.ToString();
@@ -276,11 +291,27 @@ namespace Sugar.Tutorial
             }
         }
 
+        /// <summary>
+        /// A step whose Setup throws is not ready yet (what it works on, a room or a window, is not there): it is
+        /// set up again on the next frame.
+        /// </summary>
         private IEnumerator Run()
         {
             while (CurrentStep != null)
             {
-                Tick();
+                try
+                {
+                    Tick();
+                }
+                catch (Exception e)
+                {
+                    string failure = string.Format("Tutorial step {0} not ready: {1}", CurrentStep.StepInfo.Step, e.Message);
+                    if (failure != lastFailure)
+                    {
+                        Application.LogWarning(failure);
+                        lastFailure = failure;
+                    }
+                }
                 yield return null;
             }
             ticking = false;
@@ -305,7 +336,23 @@ namespace Sugar.Tutorial
             }
             if (!step.IsReady)
             {
-                step.Setup();
+                // The step's buttons, with the notifiers their prefabs give them, once their panels are open.
+                for (int i = 0; i < step.StepInfo.PanelNames.Count; i++)
+                {
+                    Find(step.StepInfo.PanelNames[i], step.StepInfo.ButtonNames[i]);
+                }
+                try
+                {
+                    step.Setup();
+                }
+                finally
+                {
+                    // Until what the step works on is there, input is the player's, to bring it about.
+                    if (!step.IsReady)
+                    {
+                        BlockInput(false);
+                    }
+                }
             }
             if (step.IsReady && !step.IsExecuting)
             {
@@ -326,9 +373,28 @@ namespace Sugar.Tutorial
             activeMode = null;
             Global.RunningTutorial = null;
             BlockInput(false);
+            SetModes(null);
             Application.SystemServices.AnalyticsService.RecordTutorialComplete(mode.ToString());
             Global.Save();
             ResumeActiveTutorials();
+        }
+
+        /// <summary>
+        /// The room list's and the store's tutorial modes, whose buttons answer above the tutorial's block: on while a
+        /// step has the player choose the kitchen, or buy from the store (from the store card to the way back).
+        /// </summary>
+        private static void SetModes(ITutorialStep step)
+        {
+            SelectRoomListScript.TutorialMode = step is SelectKitchen;
+            var store = (StoreCanvasScript)Application.SystemServices.SceneResources.UIManager.StoreCanvas;
+            if (step is DisplayStoreCard || step is BackToNormalMode)
+            {
+                store.EnterTutorialMode();
+            }
+            else if (StoreItemListScript.TutorialMode)
+            {
+                store.ExitTutorialMode();
+            }
         }
 
         private static string GetStep(TutorialModeEnum mode)
@@ -366,72 +432,16 @@ namespace Sugar.Tutorial
         }
 
         /// <summary>
-        /// The steps, made afresh for each step run (a step may re-route its own NextStep). Panels
-        /// are canvas names and buttons the names of their ButtonNotifyTutorialScript objects.
+        /// The steps of Resources/Tutorial.xml, read afresh for each step run (a step may re-route its own
+        /// NextStep). Panels are canvas names and buttons the names of their ButtonNotifyTutorialScript objects.
         /// </summary>
         private static IEnumerable<StepInfo> Steps()
         {
-            const TutorialModeEnum A = TutorialModeEnum.A, A2 = TutorialModeEnum.A2, B = TutorialModeEnum.B, C = TutorialModeEnum.C;
-            return new[]
+            TextAsset file = Resources.Load<TextAsset>("Tutorial");
+            using (var reader = new StringReader(file.text))
             {
-                S(A, "1", "TutorialAStep1", "2", "TutorialA1"),
-                S(A, "2", "EnterBuildMode", "3", "TutorialA2", "HudMainCanvas", "BuildButton", Arrow(225, -50, -50)),
-                S(A, "3", "SelectKitchen", "4", "TutorialA3", "SelectRoomCanvas", "Kitchen"),
-                S(A, "4", "DragFirstWall", "5", "TutorialA4", zoom: 1.6f),
-                S(A, "5", "DragSecondWall", "6", "TutorialA5", zoom: 1.8f),
-                S(A, "6", "BuildKitchen", "7", "TutorialA6", "RoomConstructionCanvas", "AcceptButton", Arrow(135, 40, -40)),
-                S(A, "7", "PanToGreatHallStep", "8", "TutorialA7"),
-                S(A, "8", "EnterDesignMode", "9", "TutorialA8", "HudMainCanvas", "DesignButton", Arrow(225, -50, -50), zoom: 1.4f),
-                S(A, "9", "DisplayStoreCard", "10", "TutorialA9"),
-                S(A, "10", "TutorialAStep10", "11", "TutorialA10"),
-                S(A, "11", "TaskUIRoomTaskTabStep", "12", "TutorialA11"),
-                S(A, "12", "CloseTaskCompleteCanvas", "13", "TutorialA12", "TaskCompleteCanvas", "CloseButton"),
-                S(A, "13", "BackToNormalMode", "14", "TutorialA13", "HudDesignCanvas", "BackButton", Arrow(45, 50, -50)),
-                S(A, "14", "CloseEarningPanel", "15", "TutorialA14"),
-                S(A, "15", "FinishCraftingStep", "16", "TutorialA15", "ContextualCraftingCanvas", "FinishButton", Arrow(180, 0, 60)),
-                S(A, "15b", "DialogOnlyStep", "16", "TutorialA15b"),
-                S(A, "16", "PrestigeStep", "17", "TutorialA16", "HudMainCanvas", "PrestigeButton", Arrow(315, 50, -50)),
-                S(A, "17", "NoArrowStep", null, "TutorialA17", "HudMainCanvas", "TaskButton"),
-                S(A2, "21", "DialogOnlyStep", "22", "TutorialA221"),
-                S(A2, "22", "EnterBuildModeB", "23", "TutorialA222", "HudMainCanvas", "BuildButton", Arrow(225, -50, -50)),
-                S(A2, "23", "DragFirstWallB", "24", "TutorialA223", zoom: 2.4f),
-                S(A2, "24", "DragSecondWallB", "25", "TutorialA224", zoom: 2.4f),
-                S(A2, "25", "BuildKitchen", null, "TutorialA225", "RoomConstructionCanvas", "AcceptButton", Arrow(135, 40, -40)),
-                S(B, "1", "DialogOnlyStep", "2", "TutorialB1"),
-                S(B, "2", "ArrowPointingAtCamp", "3", "TutorialB2", arrow: Arrow(135, 20, 70)),
-                S(B, "3", "DialogOnlyStep", "4", "TutorialB3"),
-                S(B, "4", "MerchantQuestStep", "5", "TutorialB4", "MerchantCanvas", "StartQuestButton", restore: "3"),
-                S(B, "5", "TradeRouteInProgress", "6", "TutorialB5", restore: "5"),
-                S(B, "6", "FinishNowStep", "7", "TutorialB6", "MerchantCanvas", "FinishNowButton", restore: "5"),
-                S(B, "7", "AcceptMerchantReward", "8", "TutorialB7", "RedeemTradeRouteCanvas", "CollectButton"),
-                S(B, "8", "CloseQuestUI", null, "TutorialB8"),
-                S(C, "1", "DialogOnlyStep", "2", "TutorialC1"),
-                S(C, "2", "TutorialCStep2", "3", "TutorialC2", arrow: Arrow(135, 20, 70), zoom: 1.2f),
-                S(C, "3", "TutorialCStep3", "4", "TutorialC3", "MerchantCanvas", "HireButton", restore: "2"),
-                S(C, "4", "TutorialCStep4", null, "TutorialC4", "HireMerchantCanvas", "HireButton", restore: "2")
-            };
-        }
-
-        private static StepInfo S(TutorialModeEnum mode, string step, string stepClass, string next, string dialog,
-            string panel = null, string button = null, ArrowInfo arrow = null, string restore = null, float zoom = 0)
-        {
-            var info = new StepInfo { TutorialMode = mode, Step = step, StepClass = stepClass, NextStep = next, DialogName = dialog, RestoreToStep = restore };
-            info.CameraPanTo.Y = zoom;
-            if (panel != null)
-            {
-                info.PanelNames.Add(panel);
-                info.ButtonNames.Add(button);
+                return (List<StepInfo>)new XmlSerializer(typeof(List<StepInfo>)).Deserialize(reader);
             }
-            if (arrow != null)
-            {
-                info.ArrowInfos.Add(arrow);
-            }
-            return info;
-        }
-
-        private static ArrowInfo Arrow(float angle, float x, float y)
-        {
-            return new ArrowInfo { Angle = angle, Offset = new SimpleVector3(x, y, 0), AnimationType = AnimationTypeEnum.Bounce };
         }
     }
 }

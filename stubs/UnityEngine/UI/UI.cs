@@ -145,17 +145,23 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-        // A click on an active, interactable button runs its listeners. A placeholder's (Resources.cs) also calls the
-        // OnClicked of the scripts beside it: the listener a prefab gives a button in a click notifier beside it.
+        // A click on an active, interactable button runs its listeners.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && interactable)
             {
-                onClick.Invoke();
-                foreach (MonoBehaviour b in gameObject.placeholder ? GetComponents<MonoBehaviour>() : new MonoBehaviour[0])
-                {
-                    Engine.Send(b, "OnClicked");
-                }
+                Invoke();
+            }
+        }
+
+        // The listeners, all of them, whatever the first does to the button. A placeholder's (Resources.cs) also calls
+        // the OnClicked of the scripts beside it: the listener a prefab gives a button in a click notifier beside it.
+        internal void Invoke()
+        {
+            onClick.Invoke();
+            foreach (MonoBehaviour b in gameObject.placeholder ? GetComponents<MonoBehaviour>() : new MonoBehaviour[0])
+            {
+                Engine.Send(b, "OnClicked");
             }
         }
     }

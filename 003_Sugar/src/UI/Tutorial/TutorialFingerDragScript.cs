@@ -56,7 +56,7 @@ namespace Sugar.UI.Tutorial {
 				activeTween.Kill( false );
 			}
 			this.activeTweens.Clear();
-			Destroy( container );
+			Destroy( gameObject );
 		}
 
 		/// <summary>
