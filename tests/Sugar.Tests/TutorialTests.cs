@@ -237,11 +237,9 @@ namespace Sugar.Tests
             Game.Press<PlotUnlockCanvasScript>().OnUnlockClicked();
             Game.Frames(30);
             Assert.True(S.SystemManager.TutorialManager.TutorialCRunning);
-            while (Game.Press<DialogCanvasScript>() == null)
-            {
-                S.SceneResources.UIManager.GetCurrentQueuedWindow().Close(false);
-                Game.Frames(3);
-            }
+            // The unlock's banner, queued first, is closed by a tap: its prefab wires its window's Close.
+            Game.Click("PlotUnlockedBannerCanvas/Window", () => S.SceneResources.UIManager.GetCurrentQueuedWindow().Close(true));
+            Game.Frames(30);
             Next();
             Game.Frames(200);
             int merchants = S.SystemManager.CampManager.GetMerchantCamp().Level;
