@@ -9,10 +9,10 @@
 // created so gets its serialized reference fields (public or [SerializeField]) filled before its Awake, as the
 // prefab would have wired them: a Component or GameObject field with a blank child placeholder object, four levels
 // deep (the component is the concrete type named like the owner but for its role, e.g. TaskCompleteCanvasScript's
-// window TaskCompleteWindowScript; a back-reference to a game component of a parent uses that parent's; a base
-// class's field shares the component a subclass's narrower field holds); an asset field with a blank asset; an event
-// with an empty event; a list, or an array, empty unless the owner names its size in a MAX_ constant (an array of
-// assets, e.g. sprites per style, holds at least four blank ones).
+// window TaskCompleteWindowScript, HudMainCanvasScript's the HUD's HudWindow; a back-reference to a game component
+// of a parent uses that parent's; a base class's field shares the component a subclass's narrower field holds); an
+// asset field with a blank asset; an event with an empty event; a list, or an array, empty unless the owner names
+// its size in a MAX_ constant (an array of assets, e.g. sprites per style, holds at least four blank ones).
 // Instantiate clones such a tree like any other (Object.cs). Loading is synchronous: LoadAsync is done at once.
 using System;
 using System.Collections.Generic;
@@ -253,7 +253,9 @@ namespace UnityEngine
         static Type Role(Type fieldType, Type owner)
         {
             string stem = Stem(owner.Name);
-            return fieldType.Assembly.GetTypes().Where(t => fieldType.IsAssignableFrom(t) && GameObject.Creatable(t) && Stem(t.Name) == stem)
+            // The main HUD's window is the HUD's own HudWindow, named for the HUD alone.
+            return fieldType.Assembly.GetTypes().Where(t => fieldType.IsAssignableFrom(t) && GameObject.Creatable(t)
+                && (Stem(t.Name) == stem || stem == "HudMain" && t.Name == "HudWindow"))
                 .OrderBy(t => t.FullName).FirstOrDefault();
         }
 

@@ -59,7 +59,20 @@ namespace Sugar.Tests
             Game.Press<HudMainCanvasScript>().OnTasksPressed();
             Game.Frames(2);
             Assert.Equal("Normal/Tasks", State(g));
-            Assert.Equal(new[] { false, true, false }, Open(ui.HudMainCanvas, ui.TaskCanvas, ui.MyKingdomCanvas));
+            // The HUD's window stays up in Tasks with only its Design and Build buttons; Design leaves Tasks, and back in
+            // Normal the HUD has its elements again.
+            Assert.Equal(new[] { true, true, false }, Open(ui.HudMainCanvas, ui.TaskCanvas, ui.MyKingdomCanvas));
+            var hud = (HudMainCanvasScript)ui.HudMainCanvas;
+            var elements = new[] { hud.DesignButton, hud.BuildButton, hud.TaskButton, hud.MyKingdomButton, hud.MiddlePanel, hud.CurrencyPanel };
+            Assert.Equal(new[] { true, true, false, false, false, false }, elements.Select(e => e.activeSelf));
+            Game.Click("DesignButton", () => Game.Press<HudMainCanvasScript>().OnDesignPressed());
+            Game.Frames(2);
+            Assert.Equal("Design/NotSet", State(g));
+            Assert.Equal(new[] { false, false, true }, Open(huds));
+            Game.Press<HudDesignCanvasScript>().OnBackClicked();
+            Game.Frames(2);
+            Assert.Equal(new[] { true, false, false }, Open(huds));
+            Assert.All(elements, e => Assert.True(e.activeSelf));
         }
 
         [Fact]
