@@ -170,6 +170,7 @@ namespace Sugar.Tests
             Next();
             ChooseTheKitchen();
             FinishTutorialA();
+            Assert.True(S.GlobalData.Bank1.Balance >= 0);
             var camp = S.SystemManager.CampManager.GetMerchantCamp();
             S.GlobalData.Level.AddExperience(S.Repositories.Balancing.ExpLevels.Where(l => l.Number <= camp.UnlockLevel).Sum(l => l.XP));
             Game.Frames(3);
@@ -197,6 +198,7 @@ namespace Sugar.Tests
             Game.Frames(30);
             Assert.True(S.GlobalData.IsTutorialA2Completed);
             Assert.True(S.SystemManager.SpacesManager.Controllers.Single().Shape.Width > width);
+            Assert.True(S.GlobalData.Bank1.Balance >= 0);
 
             // B: the merchant camp built, a trade route sent, finished now and its reward claimed.
             Step("B1");
@@ -206,6 +208,7 @@ namespace Sugar.Tests
             Game.Frames(200);
             TapMerchantCamp();
             Assert.Equal(1, S.SystemManager.CampManager.GetMerchantCamp().Level);
+            Assert.True(S.GlobalData.Bank1.Balance >= 0);
             TapMerchantCamp();
             Step("B4");
             Game.Click("GoButton", () => Game.Press<QuestCardScript>().GoClickHandler());
@@ -242,14 +245,13 @@ namespace Sugar.Tests
             Game.Frames(30);
             Next();
             Game.Frames(200);
-            int merchants = S.SystemManager.CampManager.GetMerchantCamp().Level;
             TapMerchantCamp();
             Game.Click("AddButton", () => Game.Press<AdventurerCardScript>().AddNPC());
             Game.Frames(3);
-            S.GlobalData.Bank1.Balance += S.SystemManager.CampManager.GetMerchantCamp().UpgradeCost;
             Game.Click("goldText", () => Game.Press<AddAdventurerWindowScript>().OkButtonHandler());
             Game.Frames(3);
-            Assert.Equal(merchants + 1, S.SystemManager.CampManager.GetMerchantCamp().Level);
+            Assert.Equal(2, S.SystemManager.CampManager.GetMerchantCamp().Level);
+            Assert.True(S.GlobalData.Bank1.Balance >= 0);
             Assert.True(S.GlobalData.IsTutorialCCompleted);
         }
 
