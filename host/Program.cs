@@ -47,7 +47,7 @@ static class Program
                 bool done = pressing[0] == "press" ? Press(pressing[1], pressing[2], pressing.Skip(3).ToArray(), giveUp)
                     : pressing[0] == "tap" ? Touchscreen.Tap(pressing[1])
                     : pressing[0] == "drag" ? Touchscreen.Drag(pressing[1], new Vector2(float.Parse(pressing[2], CultureInfo.InvariantCulture), float.Parse(pressing[3], CultureInfo.InvariantCulture)))
-                    : Touchscreen.Click(pressing[1], pressing.Length > 3 ? g => Press(pressing[2], pressing[3], pressing.Skip(4).ToArray(), true, g) : null);
+                    : Touchscreen.Click(pressing[1], pressing.Length > 3 ? g => Press(pressing[2], pressing[3], pressing.Skip(4).ToArray(), true, g) : null, g => Open(g.transform));
                 if (!done && giveUp && pressing[0] != "press") Console.WriteLine(pressing[0] + ": no active " + pressing[1] + " to touch");
                 if (done || giveUp) pressing = null;
                 continue;
@@ -78,7 +78,8 @@ static class Program
 
     /// <summary>
     /// Calls a public handler on an active object of that type whose window is open, as a prefab-wired button would;
-    /// for a clicked button, on the nearest one of its own object and parents.
+    /// for a clicked button, on the nearest one of its own object and parents, and a handler that takes one component
+    /// gets that component of the button's object (a toggle's handler, the toggle).
     /// </summary>
     static bool Press(string typeName, string methodName, string[] args, bool giveUp, GameObject button = null)
     {
@@ -89,13 +90,15 @@ static class Program
             target = t.GetComponents<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
         }
         target ??= type == null ? null : UnityEngine.Object.FindObjectsOfType(type).OfType<Component>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Open(c));
-        var method = type?.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+        var method = type?.GetMethods().FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length)
+            ?? type?.GetMethods().FirstOrDefault(m => m.Name == methodName && button != null && args.Length == 0
+                && m.GetParameters().Length == 1 && typeof(Component).IsAssignableFrom(m.GetParameters()[0].ParameterType));
         if (target == null || method == null)
         {
             if (giveUp) Console.WriteLine(string.Format("press: no active {0} with {1}", typeName, methodName));
             return giveUp;
         }
-        var values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+        var values = method.GetParameters().Select((p, i) => i < args.Length ? Convert.ChangeType(args[i], p.ParameterType) : button.GetComponent(p.ParameterType)).ToArray();
         method.Invoke(target, values);
         return true;
     }

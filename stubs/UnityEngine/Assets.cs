@@ -339,7 +339,8 @@ namespace UnityEngine
             get { return Array.ConvertAll(c, x => (Color32)x); }
             set { c = value == null ? new Color[0] : Array.ConvertAll(value, x => (Color)x); }
         }
-        public int[] triangles { get { return Copy(t); } set { t = Copy(value); } }
+        // Assigning triangles recalculates the bounds, as in the engine.
+        public int[] triangles { get { return Copy(t); } set { t = Copy(value); RecalculateBounds(); } }
         public Bounds bounds { get; set; }
 
         public void Clear()

@@ -105,6 +105,11 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
+            if (c is MeshCollider mc)
+            {
+                // Added beside a MeshFilter, a MeshCollider takes its mesh, as the engine's does.
+                mc.sharedMesh = Get<MeshFilter>(0, false, false)?.sharedMesh;
+            }
             if (fill)
             {
                 Resources.Fill(c);

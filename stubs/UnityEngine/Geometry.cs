@@ -131,8 +131,9 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
-    // Casts test every enabled BoxCollider of an active object whose layer is in the mask (in the box's own space,
-    // so rotation and scale count); hits come nearest first.
+    // Casts test every enabled BoxCollider (in the box's own space, so rotation and scale count) and MeshCollider (its
+    // mesh's triangles, front faces only, as the engine's default) of an active object whose layer is in the mask;
+    // hits come nearest first.
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
@@ -168,9 +169,17 @@ namespace UnityEngine
             int layerMask = DefaultRaycastLayers)
         {
             var hits = new List<RaycastHit>();
-            foreach (BoxCollider box in Object.FindObjectsOfType(typeof(BoxCollider)))
+            foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
             {
-                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0)
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+                {
+                    continue;
+                }
+                if (c is MeshCollider mc)
+                {
+                    RaycastMesh(ray, maxDistance, mc, hits);
+                }
+                if (!(c is BoxCollider box))
                 {
                     continue;
                 }
@@ -202,6 +211,38 @@ namespace UnityEngine
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
+        }
+
+        // The nearest front face (clockwise seen from the ray) of the world-placed triangles the ray crosses.
+        static void RaycastMesh(Ray ray, float maxDistance, MeshCollider mc, List<RaycastHit> hits)
+        {
+            if (mc.sharedMesh == null)
+            {
+                return;
+            }
+            Matrix4x4 toWorld = mc.transform.localToWorldMatrix;
+            Vector3[] v = Array.ConvertAll(mc.sharedMesh.vertices, p => toWorld.MultiplyPoint3x4(p));
+            int[] t = mc.sharedMesh.triangles;
+            RaycastHit? best = null;
+            for (int i = 0; i + 2 < t.Length; i += 3)
+            {
+                Vector3 a = v[t[i]], e1 = v[t[i + 1]] - a, e2 = v[t[i + 2]] - a, p = Vector3.Cross(ray.direction, e2);
+                float det = Vector3.Dot(e1, p);
+                if (det < 1e-8f)
+                {
+                    continue;
+                }
+                Vector3 s = ray.origin - a, q = Vector3.Cross(s, e1);
+                float u = Vector3.Dot(s, p) / det, w = Vector3.Dot(ray.direction, q) / det, d = Vector3.Dot(e2, q) / det;
+                if (u >= 0f && w >= 0f && u + w <= 1f && d >= 0f && d <= maxDistance && (best == null || d < best.Value.distance))
+                {
+                    best = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = mc, normal = Vector3.Cross(e1, e2).normalized };
+                }
+            }
+            if (best != null)
+            {
+                hits.Add(best.Value);
+            }
         }
     }
 

@@ -53,12 +53,14 @@ namespace UnityEngine
             return true;
         }
 
-        // The listeners of the active, interactable Button of that name, as a tap on it runs them: first the handler its
-        // prefab wires to it, which a placeholder's lacks and the caller names (wired), then those added at run time.
-        public static bool Click(string name, System.Action<GameObject> wired = null)
+        // The listeners of the active, interactable Button of that name that is shown (the caller's test: its window is
+        // open), as a tap on it runs them: first the handler its prefab wires to it, which a placeholder's lacks and the
+        // caller names (wired), then those added at run time.
+        public static bool Click(string name, System.Action<GameObject> wired = null, System.Func<GameObject, bool> shown = null)
         {
             // A placeholder object (Resources.cs) has the button its prefab gives it.
-            Button button = Named(name).Select(g => g.Get<Button>(0, false, g.placeholder)).FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable);
+            Button button = Named(name).Select(g => g.Get<Button>(0, false, g.placeholder))
+                .FirstOrDefault(b => b != null && b.isActiveAndEnabled && b.interactable && (shown == null || shown(b.gameObject)));
             if (button == null)
             {
                 return false;

@@ -102,12 +102,12 @@ namespace Sugar.Tests
         }
 
         /// <summary>
-        /// A player's tap on the active, interactable button of that name, as the host's click: the handler its prefab
-        /// wires to it first, where one is named.
+        /// A player's tap on the active, interactable button of that name whose window is open, as the host's click: the
+        /// handler its prefab wires to it first, where one is named.
         /// </summary>
         public static void Click(string button, Action wired = null)
         {
-            Assert.True(Touchscreen.Click(button, wired == null ? null : _ => wired()), "no button " + button);
+            Assert.True(Touchscreen.Click(button, wired == null ? null : _ => wired(), g => Open(g.transform)), "no button " + button);
         }
 
         /// <summary>The active component of that type whose window is open, as the host's press finds it.</summary>

@@ -88,7 +88,7 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void WallsRaisedAndCameraTurnedFromTheSlideoutPanelAreSavedAndTheCameraButtonEntersCameraMode()
+        public void WallsRaisedAndLoweredAndCameraTurnedFromTheSlideoutPanelAreSavedAndTheCameraButtonEntersCameraMode()
         {
             Game.Start();
             var services = Application.SystemServices;
@@ -101,10 +101,11 @@ namespace Sugar.Tests
             Func<Vector3> floor = () => services.SystemManager.FloorsManager.Controllers.Single(f => f.ParentType == "Space").RenderedObject.UnityGameObject.transform.position;
             var built = floor();
 
+            // A tap on the walls toggle: its prefab flips it, then hands it to the panel's handler.
             var slide = Game.Press<SlideoutPanelCanvasScript>();
+            Action walls = () => { slide.WallsButton.ToggleState(false); slide.OnWallsPressed(slide.WallsButton); };
             slide.OnSlidePanelPressed();
-            slide.WallsButton.ToggleState(false);
-            slide.OnWallsPressed(slide.WallsButton);
+            Game.Click("WallsButton", walls);
             slide.OnRotatePressed();
             Game.Frames(30);
             Assert.Equal("Up", services.GlobalData.WallState.Current);
@@ -122,6 +123,13 @@ namespace Sugar.Tests
             Assert.False(collapsed());
             Assert.Equal(0, Vector3.Distance(built, floor()), 3);
             Assert.Equal(1, services.SceneResources.WorldCamera.Orientation);
+
+            slide = Game.Press<SlideoutPanelCanvasScript>();
+            slide.OnSlidePanelPressed();
+            Game.Click("WallsButton", walls);
+            Game.Frames(3);
+            Assert.Equal("Down", services.GlobalData.WallState.Current);
+            Assert.True(collapsed());
         }
 
         [Fact]

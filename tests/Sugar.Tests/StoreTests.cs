@@ -2,6 +2,7 @@ using System.Linq;
 using Sugar.UI;
 using Sugar.UI.Store;
 using Sugar.WorldObjects.Items;
+using Sugar.WorldObjects.Walls;
 using UnityEngine;
 using Xunit;
 using Application = Sugar.Application;
@@ -9,7 +10,7 @@ using Application = Sugar.Application;
 namespace Sugar.Tests
 {
     /// <summary>
-    /// From the game's start, past tutorial A: the design HUD's store (items, a set, a floor texture), the buy panels; storage.
+    /// From the game's start, past tutorial A: the design HUD's store (items, a set, floor and wall textures), the buy panels; storage.
     /// </summary>
     [Collection("Game")]
     public class StoreTests
@@ -75,7 +76,7 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void AFloorTextureFromTheStoreIsLaidOnAClickedFloorAndPaidForOnBuy()
+        public void AFloorAndAWallTextureFromTheStoreAreLaidOnATappedFloorAndWallFaceAndPaidForOnBuy()
         {
             StartPastTutorial();
             S.GlobalData.GameState.Set("Build");
@@ -95,6 +96,21 @@ namespace Sugar.Tests
             Game.Frames(2);
             Assert.Equal("floor0020", floor.FloorTexture.ToolData.Name);
             Assert.Equal(gold - 50, S.GlobalData.Bank1.Balance);
+
+            // A wall texture on the north wall's inner face, tapped: the face is nearer than the wall's click box.
+            var wall = S.SystemManager.WallsManager.Controllers.Single(w => w.Direction == "n");
+            int interior = wall.InteriorTexture.Id;
+            OpenStoreAt("Textures", "Stone Wallpaper", "Walls").ClickHandler();
+            Game.Frames(2);
+            var face = wall.RenderedObject.UnityGameObject.GetComponentsInChildren<FaceScript>().Single(f => !f.Exterior);
+            Game.Tap(face.gameObject);
+            Game.Frames(1);
+            Game.Press<TextureBuyCancelCanvasScript>().OnBuyButtonClicked();
+            Game.Frames(2);
+            Assert.Equal("wall0020", wall.InteriorTexture.ToolData.Name);
+            Assert.Equal(gold - 100, S.GlobalData.Bank1.Balance);
+            S.SystemManager.SaveData();
+            Assert.NotEqual(interior, S.SystemManager.GameDataManager.Get<WallRuntime>(wall.Id).InteriorItemId);
         }
 
         [Fact]
