@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Sugar.WorldObjects.Items.Behavior;
 using Sugar.WorldObjects.Items.Specialty.Npc;
@@ -51,19 +52,25 @@ namespace Sugar.Tests
             Assert.Equal(target, path.Last().Target);
 
             // Idle loops end every second; once he has idled past his longest wait (the device clock set back, as
-            // it cannot pass here) he acts, and about one act in two is a walk home.
-            var start = nav.Position;
-            for (int i = 0; i < 1200 && behavior.CurrentCommand.Status != NpcBehavior.NpcStatus.Walking; i++)
+            // it cannot pass here) he acts, and about one act in two is a walk home, each to a free cell of the
+            // kitchen picked at random: five walks end on at least three cells.
+            var cells = new HashSet<Vector3>();
+            for (int walk = 0; walk < 5; walk++)
             {
-                if (i % 30 == 0) behavior.LastCheck = DateTime.Now.AddMilliseconds(-behavior.MaximumWait);
-                Game.Frames(1);
+                for (int i = 0; i < 1200 && behavior.CurrentCommand.Status != NpcBehavior.NpcStatus.Walking; i++)
+                {
+                    if (i % 30 == 0) behavior.LastCheck = DateTime.Now.AddMilliseconds(-behavior.MaximumWait);
+                    Game.Frames(1);
+                }
+                Assert.Equal(NpcBehavior.NpcStatus.Walking, behavior.CurrentCommand.Status);
+                Assert.True(behavior.CurrentTargetSet);
+                for (int i = 0; i < 1200 && behavior.CurrentTargetSet; i++) Game.Frames(1);
+                Assert.True(Vector3.Distance(behavior.CurrentTarget, nav.Position) < 0.01f);
+                Assert.NotEqual(NpcBehavior.NpcStatus.Walking, behavior.CurrentCommand.Status);
+                Assert.True(room.Contains(new Vector3(nav.Position.x, room.center.y, nav.Position.z)));
+                cells.Add(behavior.CurrentTarget);
             }
-            Assert.Equal(NpcBehavior.NpcStatus.Walking, behavior.CurrentCommand.Status);
-            Assert.True(behavior.CurrentTargetSet);
-            for (int i = 0; i < 1200 && behavior.CurrentTargetSet; i++) Game.Frames(1);
-            Assert.NotEqual(start, nav.Position);
-            Assert.True(Vector3.Distance(behavior.CurrentTarget, nav.Position) < 0.01f);
-            Assert.NotEqual(NpcBehavior.NpcStatus.Walking, behavior.CurrentCommand.Status);
+            Assert.True(cells.Count >= 3, cells.Count + " cells");
         }
     }
 }

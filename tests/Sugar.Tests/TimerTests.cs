@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Thread = System.Threading.Thread;
 using Sugar.AbstractObjects.Timers;
 using Sugar.Commands;
 using Sugar.UI.DailyRewards;
@@ -32,7 +33,7 @@ namespace Sugar.Tests
         }
 
         [Fact]
-        public void FinishingNowShortOfJewelsTakesNothingAndLeavesTheTimerRunning()
+        public void FinishingNowShortOfJewelsTakesNothingAndLeavesTheTimerRunningThroughPausesAndARestart()
         {
             var rock = RemoveRock();
             var global = Application.SystemServices.GlobalData;
@@ -42,6 +43,28 @@ namespace Sugar.Tests
             Assert.Equal(0, global.Bank2.Balance);
             Assert.Equal(new[] { "Delivery", "Start" }, new[] { rock.State.Current, rock.RemovalTimer.State.Current });
             Assert.NotNull(Game.Press<InsufficientResourcesCanvasScript>());
+
+            // Paused and resumed, the device clock running (timers count it) while away: the time left stays its due
+            // time less now. Past the last tick, the pause's save keeps the time left at the stop for the next start.
+            var s = Application.SystemServices;
+            long due = (long)s.EngineService.CurrentTimeInSeconds + rock.RemovalTimer.TimeRemaining;
+            Func<long> late = () => due - (long)s.EngineService.CurrentTimeInSeconds - rock.RemovalTimer.TimeRemaining;
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.SendApplicationPause(true);
+                Game.Frames(30);
+                Thread.Sleep(1000);
+                Engine.SendApplicationPause(false);
+                Game.Frames(45);
+            }
+            Assert.InRange(late(), -1, 1);
+            Thread.Sleep(2000);
+            Engine.SendApplicationPause(true);
+            Game.Frames(30);
+            Game.Start(Game.Folder, acceptTerms: false);
+            s = Application.SystemServices;
+            rock = s.SystemManager.TerrainManager.Controllers.Single(t => t.IsRock && !t.PlotObject);
+            Assert.InRange(late(), -1, 1);
         }
 
         [Fact]

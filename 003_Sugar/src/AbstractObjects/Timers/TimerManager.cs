@@ -5,9 +5,9 @@ namespace Sugar.AbstractObjects.Timers
 {
     /// <summary>
     /// Holds the game's timers and checks them on every tick of the timer service once started.
-    /// Stopped (for a save or the background), no timer counts; on resume the first check counts the
-    /// whole time since each timer was last checked. The first start after a load counts, for each running
-    /// timer, the time since the save it was read from.
+    /// Stopped (for a save or the background), each running timer is counted up to the stop, then none
+    /// counts; on resume the first check counts the whole time since the stop. The first start after a load
+    /// counts, for each running timer, the time since the save it was read from.
     /// </summary>
     public class TimerManager : ITimerManager
     {
@@ -57,6 +57,7 @@ namespace Sugar.AbstractObjects.Timers
 
         public void StopTimers()
         {
+            Tick(Application.SystemServices.EngineService.CurrentTimeInSeconds);
             TimersStarted = false;
         }
 

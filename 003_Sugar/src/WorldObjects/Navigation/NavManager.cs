@@ -332,7 +332,7 @@ namespace Sugar.WorldObjects.Navigation
         }
 
         /// <summary>
-        /// The free cell inside the room nearest its centre.
+        /// A free cell inside the room, picked at random.
         /// </summary>
         private int RoomCell(SpaceController space)
         {
@@ -343,7 +343,7 @@ namespace Sugar.WorldObjects.Navigation
             }
             var bounds = box.bounds;
             int best = -1;
-            float bestDistance = float.MaxValue;
+            int free = 0;
             for (int j = Mathf.Max(0, Row(bounds.min.z)); j <= Mathf.Min(depth - 1, Row(bounds.max.z)); j++)
             {
                 for (int i = Mathf.Max(0, Column(bounds.min.x)); i <= Mathf.Min(width - 1, Column(bounds.max.x)); i++)
@@ -355,10 +355,9 @@ namespace Sugar.WorldObjects.Navigation
                     {
                         continue;
                     }
-                    float distance = (center - new Vector3(bounds.center.x, 0, bounds.center.z)).sqrMagnitude;
-                    if (distance < bestDistance)
+                    // Each free cell seen replaces the pick with chance one in the count so far.
+                    if (UnityEngine.Random.Range(0, ++free) == 0)
                     {
-                        bestDistance = distance;
                         best = cell;
                     }
                 }
