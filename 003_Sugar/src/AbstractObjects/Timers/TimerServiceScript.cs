@@ -107,6 +107,7 @@ namespace Sugar.AbstractObjects.Timers
 
         public void StopTimer()
         {
+            StopAllCoroutines();
             Enabled = false;
         }
 
