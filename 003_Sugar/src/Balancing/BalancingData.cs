@@ -179,7 +179,7 @@ namespace Sugar.Balancing
         {
             string description = string.Format("[Coffer: MaxCofferLevel={0}, BucketCount={1}, ", MaxCofferLevel, BucketCount);
             var i = 0;
-            foreach(PrestigeBucket puc in Buckets)
+            foreach(PrestigeBucket puc in Buckets ?? new List<PrestigeBucket>())
             {
                 // The index is the position in the list, so the first bucket prints as Bucket0.
                 string temp = string.Format("Bucket{0}: {1}, ", i, puc.ToString());
@@ -187,7 +187,7 @@ namespace Sugar.Balancing
                 i++;
             }
             var j = 0;
-            foreach(CofferConfiguration cc in Upgrades)
+            foreach(CofferConfiguration cc in Upgrades ?? new List<CofferConfiguration>())
             {
                 string temp = string.Format("Upgrade{0}: {1}", j, cc.ToString());
                 description += temp;
@@ -309,7 +309,7 @@ namespace Sugar.Balancing
 
         public override string ToString ()
         {
-            return string.Format ("[IAPStoreConfig: GoldButtons={0}, JewelButtons={1}, WoodButtons={2}, GoldModifier={3}, JewelModifier={4}, WoodModifier={5}]", GoldButtons.Count, JewelButtons.Count, WoodButtons.Count, GoldModifier, JewelModifier, WoodModifier);
+            return string.Format ("[IAPStoreConfig: GoldButtons={0}, JewelButtons={1}, WoodButtons={2}, GoldModifier={3}, JewelModifier={4}, WoodModifier={5}]", GoldButtons == null ? 0 : GoldButtons.Count, JewelButtons == null ? 0 : JewelButtons.Count, WoodButtons == null ? 0 : WoodButtons.Count, GoldModifier, JewelModifier, WoodModifier);
         }
     }
 
