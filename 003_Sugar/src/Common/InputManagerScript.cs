@@ -273,10 +273,11 @@ namespace Sugar.Common
 				clickTestCamera.cullingMask = 0;
 				clickTestCamera.hdr = false;
 
-				uint currentColor = 0;
-
-				foreach (var item in rendered2DTestList)
+				// Drawn from the farthest entry to the nearest so nearer sprites end up on top.
+				for (var index = rendered2DTestList.Count - 1; index >= 0; index--)
 				{
+					var item = rendered2DTestList[index];
+					var currentColor = (uint)(index * CLICK_COLOR_STEP);
 					var go = item.RenderedObj.CurrentDirection.UnityGameObject;
 
 					//need to position the render object to that point
@@ -307,8 +308,6 @@ namespace Sugar.Common
 					clickTestMat.SetPass(0);
 
 					Graphics.DrawMeshNow(go.GetComponent<MeshFilter>().mesh, matrix);
-
-					currentColor = currentColor + CLICK_COLOR_STEP;
 				}
 
 				// Copies the click render texture into clickTestTexture on the CPU side, where
@@ -333,8 +332,8 @@ namespace Sugar.Common
 		//If before depth sorting, the A model covered the B model when seen from the top, 
 		//the B model would be on a render on the higher up layer than the A model and we would see B instead of A. 
 		//We need the textures to be layered in the correct depth order from the perspective of the camera which
-		//is directly underneath the scene without rotation. This means that the end of the list that are drawn
-		//on top can be tested first.
+		//is directly underneath the scene without rotation. This means that the start of the list, the nearest,
+		//is drawn last, on top.
 		private static List<RenderedObject2DHitTest> rendered2DTestList = new List<RenderedObject2DHitTest>();
 		/// <summary>
 		/// True only during clickTestCamera.Render(), so OnPostRender draws nothing at other times.
