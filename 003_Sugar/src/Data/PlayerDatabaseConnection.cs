@@ -201,7 +201,7 @@ namespace Sugar.Data
                 CloseConnection();
             }
                 
-            FileStream fileStream = File.Open( DatabasePath, FileMode.Open );
+            FileStream fileStream = File.Open( DatabasePath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite );
             if( connectionWasOpen )
             {
                 OpenConnection();
