@@ -17,9 +17,14 @@ namespace Sugar
         {
             if (pendingActions.Count > 0)
             {
-                // If an action throws, Clear is skipped and every queued action reruns next step.
-                pendingActions.ForEach(action => action());
-                pendingActions.Clear();
+                // Each action is taken off the queue before it runs; any it queues run next step,
+                // and if one throws, those after it stay queued for the next step.
+                for (var count = pendingActions.Count; count > 0; count--)
+                {
+                    var action = pendingActions[0];
+                    pendingActions.RemoveAt(0);
+                    action();
+                }
             }
         }
     }
