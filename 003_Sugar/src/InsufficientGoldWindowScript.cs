@@ -127,6 +127,12 @@ namespace Sugar
                 Offset = new SimpleVector3( -30f, 0f, 30f )
             };
 
+            if ( controller == null )
+            {
+                this.canClose = true;
+                return;
+            }
+
             PanToAndShowArrow( controller, arrowInfo, new Vector3( -2.25f, 0f, 2.25f ) );
         }
 
