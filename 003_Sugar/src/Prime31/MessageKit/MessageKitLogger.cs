@@ -9,10 +9,10 @@ namespace Prime31.MessageKit
 		public static void LogListeners( List<Action> list )
 		{
 			var sb = string.Format( "{0} - Message listener count: {1}", DateTime.Now.ToString(), list.Count.ToString() );
-			// Lists from the last entry back to the first. Every listener needs a Target, and a
-			// static-method listener has none.
+			// Lists from the last entry back to the first. A listener without a Target, such as a
+			// static method, is named by its declaring type.
 			for( var i = list.Count - 1; i >= 0; i-- )
-				sb += string.Format( "{0}{1}.{2}", Environment.NewLine, list[i].Target.GetType().Name, list[i].Method.Name );
+				sb += string.Format( "{0}{1}.{2}", Environment.NewLine, ( list[i].Target != null ? list[i].Target.GetType() : list[i].Method.DeclaringType ).Name, list[i].Method.Name );
 			Sugar.Application.DevLog( sb );
 		}
 
@@ -21,7 +21,7 @@ namespace Prime31.MessageKit
 		{
 			var sb = string.Format( "{0} - Message listener count: {1}", DateTime.Now.ToString(), list.Count.ToString() );
 			for( var i = list.Count - 1; i >= 0; i-- )
-				sb += string.Format( "{0}{1}.{2}", Environment.NewLine, list[i].Target.GetType().Name, list[i].Method.Name );
+				sb += string.Format( "{0}{1}.{2}", Environment.NewLine, ( list[i].Target != null ? list[i].Target.GetType() : list[i].Method.DeclaringType ).Name, list[i].Method.Name );
 			Sugar.Application.DevLog( sb );
 		}
 	}
