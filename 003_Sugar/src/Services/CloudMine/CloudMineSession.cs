@@ -391,6 +391,11 @@ namespace Sugar.Services.CloudMine
 		{
 			if (!shutdown)
 			{
+				if (!response.IsSuccess || response.CMUser == null)
+				{
+					Application.SystemServices.RunAsCoroutine(WaitTwoSecondsAndLoginAgain);
+					return;
+				}
 				if (userToken == userCredentials.GameCenterId)
 				{
 					CopyExistingPlayerData(response.CMUser.UserID);
