@@ -6,6 +6,7 @@ using Sugar.Packages;
 using Sugar.Common;
 using System.IO;
 using File = System.IO.File;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -45,8 +46,14 @@ namespace Sugar.Services.CloudMine
 			else
 			{
 				Application.LogError("Failure", "GetManifestResponse", response.Status.ToString());
-				UpdatePackages();
+				Application.SystemServices.RunAsCoroutine(WaitTwoSecondsAndUpdateAgain);
 			}
+		}
+
+		private IEnumerator WaitTwoSecondsAndUpdateAgain()
+		{
+			yield return new WaitForSeconds(2f);
+			if (!shutdown) { UpdatePackages(); }
 		}
 
 		private void GetPackages(List<string> packageNames)
