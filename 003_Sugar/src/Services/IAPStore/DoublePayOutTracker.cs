@@ -20,7 +20,7 @@ namespace Sugar.Services.IAPStore
         /// <summary>
         /// Shared by every instance, so Serialize must only run from one thread at a time.
         /// </summary>
-        static StringBuilder sb;
+        static StringBuilder sb = new StringBuilder();
 
         List<string> ids = new List<string>();
         string playerPrefKey;
