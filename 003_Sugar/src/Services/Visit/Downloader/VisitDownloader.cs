@@ -53,7 +53,15 @@ namespace Sugar.Services.Visit.Downloader
                 string visitingCastlePath = GetVisitingCastlePath();
 
                 // Decompress and write castle to file
-                byte[] compressedByteArray = System.Convert.FromBase64String(result.Data);
+                byte[] compressedByteArray = null;
+                try
+                {
+                    compressedByteArray = System.Convert.FromBase64String(result.Data);
+                }
+                catch(System.Exception)
+                {
+                    compressedByteArray = null;
+                }
                 if (compressedByteArray != null && compressedByteArray.Length > 0)
                 {
                     // Any open connection to this file is closed first, so that File.Create can
