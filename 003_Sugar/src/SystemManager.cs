@@ -616,9 +616,9 @@ namespace Sugar
                     Application.LogError("Warning", "SetParentController", "Parent set to an object not in existance in the database!");
                     controller.ParentType = string.Empty;
                     controller.ParentId = 1;
-                    // The type has just been set to an empty string, so this lookup uses an empty
-                    // key, not world 1 as the first branch does.
-                    controller.Parent = Find(controller.ParentType, controller.ParentId);
+                    // The type has just been set to an empty string, so the controller is attached
+                    // to world 1 as the first branch does.
+                    controller.Parent = WorldsManager.Create(1);
                 }
             }
         }
