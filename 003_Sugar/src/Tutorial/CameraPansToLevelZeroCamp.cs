@@ -19,8 +19,8 @@ namespace Sugar.Tutorial
         {
             campController.RenderedObject.UnityGameObject.layer = layerMask;
 
-            // The click handler clears notifyTutorial, so after a click there is nothing left to
-            // remove.
+            // The click handler removes itself and clears notifyTutorial, so after a click there is
+            // nothing left to remove.
             if(this.notifyTutorial != null)
             {
                 campController.ClickCommand.RemoveHandler(this.notifyTutorial.Notify);
@@ -50,6 +50,7 @@ namespace Sugar.Tutorial
                 {
                     if (notifyTutorial != null)
                     {
+                        campController.ClickCommand.RemoveHandler(notifyTutorial.Notify);
                         notifyTutorial.Notify = null;
                     }
                     notifyTutorial = null;
