@@ -18,9 +18,12 @@ namespace Sugar.Tutorial
             {
                 base.Setup();
 
-                // Runs only on the first Setup call; IsReady keeps the game state from being set
-                // again when Setup is retried.
-                Application.SystemServices.GlobalData.GameState.Set("Normal");
+                // Set once, when the button is found: the step is then ready and Setup is not
+                // called again.
+                if (IsReady)
+                {
+                    Application.SystemServices.GlobalData.GameState.Set("Normal");
+                }
             }
 		}
 
@@ -39,15 +42,16 @@ namespace Sugar.Tutorial
 
             Component[] components = window.UnityGameObject.GetComponentsInChildren(typeof(ButtonNotifyTutorialScript), true);
             Component component = components.FirstOrDefault(x => x.name == buttonName);
+            notifyTutorial = null;
             if (component != null)
             {
                 notifyTutorial = component.GetComponent<ButtonNotifyTutorialScript>();
             }
 
-            tutorialManager.MoveToLayer(((ButtonNotifyTutorialScript)notifyTutorial).gameObject, tutorialManager.UICameraLayerName);
-
             if (notifyTutorial != null)
             {
+                tutorialManager.MoveToLayer(((ButtonNotifyTutorialScript)notifyTutorial).gameObject, tutorialManager.UICameraLayerName);
+
                 // A click marks the step as clicked and evaluates it at once.
                 notifyTutorial.Notify = param =>
                     {
