@@ -47,7 +47,7 @@ namespace Sugar.Tutorial
 
             if (questController != null)
             {
-                questController.TimerExpiredCommand.AddHandlerToEnd(TimerExpired);
+                questController.TimerExpiredCommand.RemoveHandler(TimerExpired);
             }
 
             // Closing the dialog ends the step, so NextStep runs with timerExpired already set.
