@@ -80,6 +80,10 @@ namespace Sugar.UI.ContextualItemPanel
             long days = 0;
             long hours = 0;
             long mins = 0;
+            if (ParentedWindow.RenderedObject == null)
+            {
+                return string.Format("{0:00}:{1:00}:{2:00}", days, hours, mins);
+            }
             var itemController = ParentedWindow.RenderedObject.Controller as ItemController;
 			// At zero the object reference is cleared and the window closes. The method then
 			// returns "00:00:00", because the counters stay zero.
