@@ -149,6 +149,10 @@ namespace Sugar.UI.ParticleEffect
             // Dropping the array forces the next Play to run Initialize again.
             activeParticles = 0;
             particles = null;
+            if (isPlaying)
+            {
+                Initialize();
+            }
             SetVerticesDirty();
         }
 
@@ -158,6 +162,7 @@ namespace Sugar.UI.ParticleEffect
             SetKillLine();
             SetFrameParams();
             particles = new LevelUpParticle[maxParticles];
+            activeParticles = 0;
         }
 
         protected void SetSpawnRegion()
