@@ -147,8 +147,15 @@ namespace Sugar.UI.ParticleEffect
         {
             if (isPlaying)
             {
+                if (particles == null)
+                {
+                    Initialize();
+                }
                 UpdateSpawnerLifecyle(deltaTime);
-                SpawnParticles(deltaTime);
+                if (!stopSpawning)
+                {
+                    SpawnParticles(deltaTime);
+                }
                 UpdateParticles(deltaTime);
             }
         }
@@ -160,6 +167,7 @@ namespace Sugar.UI.ParticleEffect
             SetSpawnRegion();
             SetFrameParams();
             particles = new UIParticle[maxParticles];
+            activeParticles = 0;
         }
 
         protected void SetSpawnRegion()
