@@ -29,6 +29,13 @@ namespace Sugar.UI.Plots
         protected override void RenderedObjectSet()
         {
             base.RenderedObjectSet();
+            // RenderedObject is set twice when the panel is made (IndicatorCanvasScript.CreateControl
+            // and Add), so the handlers of the previous set are removed before they are added.
+            if (plotController != null)
+            {
+                plotController.InteractiveStateChangeCommand.RemoveHandler(OnInteractiveStateChangedHandler);
+                plotController.StateChangeCommand.RemoveHandler(OnStateChangedHandler);
+            }
             // Assumes the rendered object belongs to a PlotController, and runs the handler once
             // so the buttons match the current state.
             plotController = RenderedObject.Controller as PlotController;
@@ -110,9 +117,10 @@ namespace Sugar.UI.Plots
 
         public override void Removed()
         {
-            // Only the interactive-state handler is removed; the state-change handler added in
-            // RenderedObjectSet stays registered.
+            // The game-state handler (base) and both handlers added in RenderedObjectSet are removed.
+            base.Removed();
             plotController.InteractiveStateChangeCommand.RemoveHandler(OnInteractiveStateChangedHandler);
+            plotController.StateChangeCommand.RemoveHandler(OnStateChangedHandler);
         }
 
         public void LockButtonClicked()
