@@ -145,7 +145,7 @@ namespace Sugar.UI.Store
 			LastCategoryName = category.CategoryInfo.Name;
 
 
-			if (openDefaultSubcategory)
+			if (openDefaultSubcategory && category.DefaultSubcategory != null)
 			{
 				SelectSubcategory(category.DefaultSubcategory);
 			}

@@ -59,10 +59,13 @@ namespace Sugar.UI.Store
 			}
 			else
 			{
-				subcategoryScript = categoryScript.Subcategories.First();
+				subcategoryScript = categoryScript.Subcategories.FirstOrDefault();
 			}
 
-			StoreCanvas.SelectSubcategory(subcategoryScript);
+			if (subcategoryScript != null)
+			{
+				StoreCanvas.SelectSubcategory(subcategoryScript);
+			}
 
 			base.Open(allowAnimation);
 		}
