@@ -67,13 +67,15 @@ namespace Sugar.UI
 		}
 
 		/// <summary>
-		/// Resting values come only from ClosingConfig, so the opening move also starts from the
-		/// position captured here.
+		/// Resting values come from ClosingConfig, or from OpeningConfig's move when the closing move
+		/// is off; the opening move also starts from the position captured here.
 		/// </summary>
 		private void Initialize() {
 			if (ClosingConfig.move.enabled) {
 				nativeAnchorPos = ClosingConfig.move.targetRectTransform.anchoredPosition;
 				nativeAnchorPosSet = true;
+			} else if (OpeningConfig.move.enabled) {
+				nativeAnchorPos = OpeningConfig.move.targetRectTransform.anchoredPosition;
 			}
 
 			if (ClosingConfig.fade.enabled) {
@@ -275,6 +277,7 @@ namespace Sugar.UI
 		/// <summary>
 		/// Duration and delay are in seconds and are passed straight to DOTween.
 		/// </summary>
+		[System.Serializable]
 		public class GeneralConfig {
 			public bool enabled = false;
 			public float duration = 0f;
