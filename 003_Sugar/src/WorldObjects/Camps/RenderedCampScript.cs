@@ -63,7 +63,7 @@ namespace Sugar.WorldObjects.Camps
 		public GameObject WestArrow { get; set; }
 
 		/// <summary>
-		/// Rays are cast from the midpoint of the world bounds along four axes, each reaching as
+		/// Rays are cast from the camp's centre in world space along four axes, each reaching as
 		/// far as Bounds.x. The spot counts as available when all four hit with the first mask, or
 		/// else when any one hits with the second.
 		/// </summary>
@@ -71,9 +71,7 @@ namespace Sugar.WorldObjects.Camps
 			get {
 				var isAvailable = false;
 
-				var worldBoundsWithYZero = Controller.Bounds;
-				worldBoundsWithYZero.y = 0f;
-				var center = worldBoundsWithYZero / 2f;
+				var center = transform.TransformPoint (Center);
 
 				// The first mask sets bit 0 and bits 1 to 21 except 20, then inverts. Rays
 				// therefore see layer 20 and layers 22 and up, and re-setting bit 2 changes
