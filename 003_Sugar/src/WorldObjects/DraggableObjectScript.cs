@@ -132,7 +132,7 @@ namespace Sugar.WorldObjects {
 
     protected virtual void HandleNewPosition(Vector3 newWorldPosition) {
       transform.position = newWorldPosition;
-      HasBeenValid = true;
+      LocationValid = true;
     }
 
     public void OnDrag(PointerEventData data) {
