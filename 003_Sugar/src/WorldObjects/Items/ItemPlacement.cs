@@ -74,6 +74,7 @@ namespace Sugar.WorldObjects.Items
         private static ArtAssetObject pendingObject;
         private static bool restoreObject;
         private static bool taskConsumedObject;
+        private static Action<Object2DController> placementCallback;
         public static ArtAssetObject PendingObject { get { return pendingObject; } }
 
 
@@ -90,8 +91,10 @@ namespace Sugar.WorldObjects.Items
         public static Object2DController Place( ArtAssetObject artAsset, Action<Object2DController> itemPlacedCallback = null, bool restore = false, bool taskConsumed = true )
         {
             Object2DController result = null;
-            // The callback is added and never removed here, so every later placement calls it
-            // again, and passing the same callback twice makes it run twice.
+            // The callback of the previous placement is removed before this one is added, and it
+            // is released once it has run.
+            ItemPlacedDelegate -= placementCallback;
+            placementCallback = itemPlacedCallback;
             ItemPlacedDelegate += itemPlacedCallback;
 
             switch ( artAsset.AssetType.ToLower() )
@@ -283,6 +286,8 @@ namespace Sugar.WorldObjects.Items
             {
                 ItemPlacedDelegate( controller );
             }
+            ItemPlacedDelegate -= placementCallback;
+            placementCallback = null;
         }
 
         private static Result PositionWallItem( ArtAssetObject artObj, WallController wallController, bool exterior, RaycastHit rayHit)
