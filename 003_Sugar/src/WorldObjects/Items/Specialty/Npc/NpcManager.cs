@@ -500,9 +500,8 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
 
         public bool PlaceNpc(NpcController npc, SpaceController roomOwner)
         {
-            // Treats the room's world centre as a local point and transforms it again, so the
-            // search origin depends on the room object's transform.
-            var startPosition = roomOwner.RenderedObject.UnityGameObject.transform.TransformPoint(roomOwner.RenderedSpace.GetWorldCenter());
+            // Uses the room's world centre directly as the search origin.
+            var startPosition = roomOwner.RenderedSpace.GetWorldCenter();
 
             return PlaceNpc(npc, startPosition, GetColliders(npc));
         }
@@ -592,14 +591,15 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
             SpaceController parentSpace;
 
             var spaceController = sender as SpaceController;
-            // Only the first NPC owned by the destroyed space is handled per call.
-            var controller = manager.Controllers.Find((x)=>x.RoomOwner != null && x.RoomOwner.Id == spaceController.Id);
+            // Every NPC owned by the destroyed space is handled per call.
+            foreach (var controller in manager.Controllers.FindAll((x)=>x.RoomOwner != null && x.RoomOwner.Id == spaceController.Id))
+            {
             // Non-unique NPCs die with their room. Unique ones move to the first space with their
             // home room name, or keep the stale owner if none exists.
             if (controller != null && !controller.ToolData.Npc.Unique)
             {
                 manager.Destroy(controller);
-                return;
+                continue;
             }
 
             if (controller != null)
@@ -611,6 +611,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
                 {
                     controller.RoomOwner = parentSpace;
                 }
+            }
             }
         }
 
