@@ -267,8 +267,8 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
                         this.GrowthTimer = timerManager.CreateTimer(seconds, this.GrowthTimerExpiredCommand, data.TimerState);
                         this.GrowthTimer.Name = this.ToolData.Name + " TreeController.GrowthTimer";
                     }
-                    if (this.GrowthTimer != null) {
-                        // Any growth timer is started here, even one saved as Stop.
+                    if (this.GrowthTimer != null && data.TimerState != "Stop") {
+                        // A growth timer is started here unless it was saved as Stop.
                         this.GrowthTimer.State.Set("Start");                         
                     }
                     this.GrowthTimerExpiredCommand.Timer = this.GrowthTimer;
