@@ -108,7 +108,7 @@ namespace Sugar.WorldObjects.Items
 
         public IShaderSelector ShaderSelector { get; set; }
 
-        public int SortLayersNeeded { get; set; }
+        public int SortLayersNeeded { get; set; } = 1;
 
         public List<DirectionScript> Directions
         {

@@ -129,8 +129,8 @@ namespace Sugar.WorldObjects.RenderOrderManager
 		}
 
 		/// <summary>
-		/// Each layer's indices start where the previous layer's ended, advanced by that layer's
-		/// active node count. With 40 standard nodes, overlay indices start at 40.
+		/// Each layer's indices start where the previous layer's ended, after every index that
+		/// layer's nodes took. With 40 standard nodes of one sort layer each, overlay indices start at 40.
 		/// </summary>
 		public void UpdateSortingOrder()
 		{
@@ -159,7 +159,7 @@ namespace Sugar.WorldObjects.RenderOrderManager
 				// The next layer's nodes are appended after this one's, so comparisons and sorting
 				// stay within a layer.
 				visibleNodesOffset = numVisibleNodes;
-				currentSortOrder += renderLayer.activeNodes;
+				currentSortOrder = currentSortingIndex;
 			}
 		}
 
@@ -298,6 +298,7 @@ namespace Sugar.WorldObjects.RenderOrderManager
 			var valid = false;
 			numVisibleNodes = 0;
 			visibleNodesOffset = 0;
+			InitVisibleNodes();
 			foreach (var renderLayer in renderLayers.Values)
 			{
 				valid |= CheckForCyclicNodes(offendingNodes, renderLayer);
