@@ -283,6 +283,7 @@ namespace Sugar.WorldObjects.RenderOrderManager
 			initializedPosition = node.initializedPosition;
 			initializedOrientation = node.initializedOrientation;			
 			initialized = node.initialized;
+			camOrientation = node.camOrientation;
 			boxCollider = node.boxCollider;
 			transform = node.transform;
 			isRug = node.isRug;
