@@ -196,8 +196,8 @@ namespace Sugar.WorldObjects.Walls
             // gives an interior width of 3.5 * 11 = 38.5.
             LocalGrid.MovementBounds = new Vector3(WallController.Length - Constants.WallDepth, Constants.WallHeight, 0) * 11f;
             LocalGrid.OriginToMovementPlaneOffset = new Vector3((WallController.Length - Constants.WallDepth) / -2, 0, -1 * (Constants.WallDepth) / 2);
-            ExteriorLocalGrid.MovementBounds = new Vector3(WallController.Length, Constants.WallHeight, 0) * 11f;
-            // The exterior plane uses the full Length and an offset of half a depth toward the
+            ExteriorLocalGrid.MovementBounds = new Vector3(WallController.Length + Constants.WallDepth, Constants.WallHeight, 0) * 11f;
+            // The exterior plane uses Length plus one depth and an offset of half a depth toward the
             // outside, mirroring the interior plane.
             ExteriorLocalGrid.OriginToMovementPlaneOffset = new Vector3((WallController.Length + Constants.WallDepth) / -2, 0, (Constants.WallDepth) / 2);
         }
