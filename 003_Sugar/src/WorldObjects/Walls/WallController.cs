@@ -75,7 +75,9 @@ namespace Sugar.WorldObjects.Walls
 
 		public WallController() : base()
 		{
-
+			Windows = new List<ItemController>();
+			Doors = new List<ItemController>();
+			WallItems = new List<ItemController>();
 		}
 
         public WallController(WallRuntime data) : this()
