@@ -27,6 +27,8 @@ namespace Sugar.WorldObjects.Worlds {
 		private WorldEdgeScript southEdge;
 		private WorldEdgeScript eastEdge;
 		private WorldEdgeScript westEdge;
+		private int edgeWidth, edgeHeight;
+		private int? edgeOrientation;
 
 		private bool overlayGridEnabled;
 
@@ -160,6 +162,16 @@ namespace Sugar.WorldObjects.Worlds {
 		}
 
 		private void CreateEdges() {
+			bool resized = edgeWidth != width || edgeHeight != height;
+			if (resized) {
+				DestroyEdge(ref northEdge);
+				DestroyEdge(ref southEdge);
+				DestroyEdge(ref eastEdge);
+				DestroyEdge(ref westEdge);
+			}
+			edgeWidth = width;
+			edgeHeight = height;
+
 			float xDim = Constants.ToMeters(width);
 			float zDim = Constants.ToMeters(height);
 
@@ -170,6 +182,15 @@ namespace Sugar.WorldObjects.Worlds {
 			EastEdge.transform.position = new Vector3(xDim + EastEdge.TotalDepth - EastEdge.SingleRowDepth / 2, 0, zDim / 2);
 			WestEdge.transform.eulerAngles = new Vector3(0, -90, 0);
 			WestEdge.transform.position = new Vector3(-WestEdge.SingleRowDepth / 2, 0, zDim / 2);
+
+			if (resized && edgeOrientation.HasValue)
+				UpdateEdgeOrientations(edgeOrientation.Value);
+		}
+
+		private void DestroyEdge(ref WorldEdgeScript edge) {
+			if (edge != null)
+				Destroy(edge.gameObject);
+			edge = null;
 		}
 
 		public void SetCameraOrientation(int orientation) {
@@ -178,6 +199,7 @@ namespace Sugar.WorldObjects.Worlds {
 			SetCurrentMesh();
 			TerrainDetail.SetCameraOrientation(currentMesh);
 
+			edgeOrientation = orientation;
 			UpdateEdgeOrientations(orientation);
 		}
 		
