@@ -37,7 +37,9 @@ namespace Sugar.WorldObjects.Worlds
 
 		public WorldController() : base()
 		{
-
+			Spaces = new List<SpaceController>();
+			Plots = new List<PlotController>();
+			Items = new List<ItemController>();
 		}
 
         public WorldController(WorldRuntime data)
