@@ -162,8 +162,8 @@ namespace Sugar.Tests
             Assert.False(S.SystemManager.TutorialManager.TutorialRunning);
         }
 
-        [Fact]
-        public void AtTheMerchantCampsLevelA2ThenBArePlayedAndAGeneralTaskCompletedThenStartsC()
+        // Tutorials A and A2 played, then B up to its trade route sent (B5, the merchant window open).
+        static void PlayToTheTradeRoute()
         {
             Game.Start();
             Game.Frames(3);
@@ -200,7 +200,7 @@ namespace Sugar.Tests
             Assert.True(S.SystemManager.SpacesManager.Controllers.Single().Shape.Width > width);
             Assert.True(S.GlobalData.Bank1.Balance >= 0);
 
-            // B: the merchant camp built, a trade route sent, finished now and its reward claimed.
+            // B: the merchant camp built and a trade route sent.
             Step("B1");
             Game.Press<HudBuildCanvasScript>().OnBackClicked();
             Game.Frames(3);
@@ -214,6 +214,13 @@ namespace Sugar.Tests
             Game.Click("GoButton", () => Game.Press<QuestCardScript>().GoClickHandler());
             Game.Frames(3);
             Step("B5");
+        }
+
+        [Fact]
+        public void AtTheMerchantCampsLevelA2ThenBArePlayedAndAGeneralTaskCompletedThenStartsC()
+        {
+            PlayToTheTradeRoute();
+            // The route finished now and its reward claimed.
             Next();
             int gold = S.GlobalData.Bank1.Balance;
             Game.Click("FinishButton");
@@ -253,6 +260,42 @@ namespace Sugar.Tests
             Assert.Equal(2, S.SystemManager.CampManager.GetMerchantCamp().Level);
             Assert.True(S.GlobalData.Bank1.Balance >= 0);
             Assert.True(S.GlobalData.IsTutorialCCompleted);
+        }
+
+        [Fact]
+        public void ATradeRouteRunningOutDuringB5GoesToB7AndWhenSentAgainAndFinishedClosesNoLaterDialog()
+        {
+            PlayToTheTradeRoute();
+            var quest = S.SystemManager.QuestManager.QuestsInProgress.First();
+            // The route's 300 s of device clock run out, as the timer would count them.
+            quest.QuestTimer.TimeRemaining = 0;
+            quest.QuestTimer.State.Set("Expired");
+            Game.Frames(5);
+            Step("B7");
+            Game.Click("ClaimButton", () => Game.Press<QuestCardScript>().ClaimClickHandler());
+            Game.Frames(3);
+            Game.Click("RedeemTradeRouteCanvas/Window", () => Game.Press<RedeemQuestCanvasScript>().OnClaimClicked());
+            Game.Frames(3);
+            Next();
+            Assert.True(S.GlobalData.IsTutorialBCompleted);
+
+            // The route sent again, once the level-ups are closed; a dialog shown meanwhile stays open when the
+            // route is finished now.
+            while (Game.Press<LevelUpCanvasScript>() != null)
+            {
+                Game.Press<LevelUpCanvasScript>().OkClick();
+                Game.Frames(3);
+            }
+            TapMerchantCamp();
+            Game.Click("GoButton", () => Game.Press<QuestCardScript>().GoClickHandler());
+            Game.Frames(3);
+            S.SystemManager.DialogManager.Show(S.Repositories.DialogRepository.First(d => d.Messages.Count > 1).Name);
+            Game.Frames(3);
+            Assert.NotNull(Game.Press<DialogCanvasScript>());
+            Game.Click("FinishButton", () => Game.Press<QuestCardScript>().FinishClickHandler());
+            Game.Frames(3);
+            Assert.Equal("Completed", quest.State.Current);
+            Assert.NotNull(Game.Press<DialogCanvasScript>());
         }
 
         [Fact]
