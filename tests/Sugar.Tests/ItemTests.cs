@@ -3,6 +3,7 @@ using Sugar.UI;
 using Sugar.WorldObjects;
 using Sugar.WorldObjects.Items;
 using Sugar.WorldObjects.Items.Specialty.Tree;
+using UnityEngine;
 using Xunit;
 
 namespace Sugar.Tests
@@ -65,6 +66,26 @@ namespace Sugar.Tests
             Assert.Equal(gold + refund, s.GlobalData.Bank1.Balance);
             Assert.Equal(prestige - s.GlobalData.ConvertQualityToPrestige(item.ToolData.Quality), s.GlobalData.Prestige);
             Assert.DoesNotContain(item, s.SystemManager.ItemsManager.Controllers);
+        }
+
+        [Fact]
+        public void ATapWhereAnItemStandsInFrontOfAnotherSelectsTheOneInFront()
+        {
+            var s = Start();
+            var back = BuyInDesign(s);
+            // Dragged up and right on the screen, away from the camera: the next one bought, where this one was, stands in front.
+            Game.Drag(back.RenderedObject.UnityGameObject, new Vector2(60, 30));
+            var front = BuyInDesign(s);
+            Tap(back);
+            Assert.Same(back, s.GlobalData.SelectedItem);
+
+            // The front one is tapped in the middle of its box, where the ray meets its box and, farther on, the other's.
+            GameObject near = front.RenderedObject.UnityGameObject, far = back.RenderedObject.UnityGameObject;
+            var ray = s.SceneResources.WorldCamera.Camera.ScreenPointToRay(Touchscreen.ScreenPoint(near).Value);
+            var hits = Physics.RaycastAll(ray, 10000f).OrderBy(h => h.distance).Select(h => h.collider.gameObject).ToList();
+            Assert.InRange(hits.IndexOf(near), 0, hits.IndexOf(far) - 1);
+            Tap(front);
+            Assert.Same(front, s.GlobalData.SelectedItem);
         }
 
         [Fact]
