@@ -2,329 +2,284 @@ using System;
 
 public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 {
-	private static Sugar.Balancing.ExpLevel Read(Sugar.Balancing.ExpLevel a, ProtoBuf.ProtoReader b)
+	private static Sugar.Balancing.ExpLevel Read(Sugar.Balancing.ExpLevel obj, ProtoBuf.ProtoReader source)
 	{
-		int num;
+		int fieldNumber;
 		// ReadFieldHeader returns 0 at the end of the current message or sub-item, which ends the
 		// loop. The caller's EndSubItem then checks the length was consumed exactly.
-		while ((num = b.ReadFieldHeader()) > 0)
+		while ((fieldNumber = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (fieldNumber != 1)
 			{
-				if (num == 2)
+				if (fieldNumber == 2)
 				{
 					// The instance is created lazily on the first field and registered with
 					// NoteObject before its fields are set, so the reader tracks it like every
 					// other object it builds.
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.ExpLevel expLevel;
-						expLevel = (a = new Sugar.Balancing.ExpLevel());
-						ProtoBuf.ProtoReader.NoteObject(expLevel, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.ExpLevel(), source);
 					}
-					int num2 = b.ReadInt32();
-					a.XP = num2;
+					obj.XP = source.ReadInt32();
 					continue;
 				}
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Balancing.ExpLevel expLevel2;
-					expLevel2 = (a = new Sugar.Balancing.ExpLevel());
-					ProtoBuf.ProtoReader.NoteObject(expLevel2, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.ExpLevel(), source);
 				}
 				// Unknown field numbers are skipped, so data written with extra fields still
 				// loads.
-				b.SkipField();
+				source.SkipField();
 			}
 			else
 			{
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Balancing.ExpLevel expLevel3;
-					expLevel3 = (a = new Sugar.Balancing.ExpLevel());
-					ProtoBuf.ProtoReader.NoteObject(expLevel3, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.ExpLevel(), source);
 				}
-				int num2 = b.ReadInt32();
-				a.Number = num2;
+				obj.Number = source.ReadInt32();
 			}
 		}
 		// Empty input still yields a default-constructed instance, never null.
-		if (a == null)
+		if (obj == null)
 		{
-			Sugar.Balancing.ExpLevel expLevel4;
-			expLevel4 = (a = new Sugar.Balancing.ExpLevel());
-			ProtoBuf.ProtoReader.NoteObject(expLevel4, b);
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.ExpLevel(), source);
 		}
-		return a;
+		return obj;
 	}
 
-	private static void Write(Sugar.Balancing.PlotLevel a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Balancing.PlotLevel obj, ProtoBuf.ProtoWriter dest)
 	{
 		// Only the exact type is accepted. A subclass instance throws rather than being written
 		// with only the base-class fields.
-		if (a.GetType() != typeof(Sugar.Balancing.PlotLevel))
+		if (obj.GetType() != typeof(Sugar.Balancing.PlotLevel))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Balancing.PlotLevel), a.GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Balancing.PlotLevel), obj.GetType());
 		}
-		int num = a.Level;
+		int level = obj.Level;
 		// Zero is never written. On read an absent field leaves whatever the constructor set, so
 		// if a constructor sets a nonzero default, a stored zero comes back as that default.
-		if (num != 0)
+		if (level != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(level, dest);
 		}
-		int num2 = a.Number;
-		if (num2 != 0)
+		int number = obj.Number;
+		if (number != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num2, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(number, dest);
 		}
-		int num3 = a.Cost;
-		if (num3 != 0)
+		int cost = obj.Cost;
+		if (cost != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num3, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(cost, dest);
 		}
 	}
 
-	private static Sugar.Balancing.PlotLevel Read(Sugar.Balancing.PlotLevel a, ProtoBuf.ProtoReader b)
+	private static Sugar.Balancing.PlotLevel Read(Sugar.Balancing.PlotLevel obj, ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (fieldNumber != 1)
 			{
-				if (num == 2)
+				if (fieldNumber == 2)
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.PlotLevel plotLevel;
-						plotLevel = (a = new Sugar.Balancing.PlotLevel());
-						ProtoBuf.ProtoReader.NoteObject(plotLevel, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.PlotLevel(), source);
 					}
-					int num2 = b.ReadInt32();
-					a.Number = num2;
+					obj.Number = source.ReadInt32();
 					continue;
 				}
-				if (num != 3)
+				if (fieldNumber != 3)
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.PlotLevel plotLevel3;
-						plotLevel3 = (a = new Sugar.Balancing.PlotLevel());
-						ProtoBuf.ProtoReader.NoteObject(plotLevel3, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.PlotLevel(), source);
 					}
-					b.SkipField();
+					source.SkipField();
 				}
 				else
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.PlotLevel plotLevel2;
-						plotLevel2 = (a = new Sugar.Balancing.PlotLevel());
-						ProtoBuf.ProtoReader.NoteObject(plotLevel2, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.PlotLevel(), source);
 					}
-					int num2 = b.ReadInt32();
-					a.Cost = num2;
+					obj.Cost = source.ReadInt32();
 				}
 			}
 			else
 			{
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Balancing.PlotLevel plotLevel4;
-					plotLevel4 = (a = new Sugar.Balancing.PlotLevel());
-					ProtoBuf.ProtoReader.NoteObject(plotLevel4, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.PlotLevel(), source);
 				}
-				int num2 = b.ReadInt32();
-				a.Level = num2;
+				obj.Level = source.ReadInt32();
 			}
 		}
-		if (a == null)
+		if (obj == null)
 		{
-			Sugar.Balancing.PlotLevel plotLevel5;
-			plotLevel5 = (a = new Sugar.Balancing.PlotLevel());
-			ProtoBuf.ProtoReader.NoteObject(plotLevel5, b);
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.PlotLevel(), source);
 		}
-		return a;
+		return obj;
 	}
 
-	private static void Write(Sugar.Balancing.StartingConfig a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Balancing.StartingConfig obj, ProtoBuf.ProtoWriter dest)
 	{
-		if (a.GetType() != typeof(Sugar.Balancing.StartingConfig))
+		if (obj.GetType() != typeof(Sugar.Balancing.StartingConfig))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Balancing.StartingConfig), a.GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Balancing.StartingConfig), obj.GetType());
 		}
-		int num = a.Gold;
-		if (num != 0)
+		int gold = obj.Gold;
+		if (gold != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(gold, dest);
 		}
-		int num2 = a.Gems;
-		if (num2 != 0)
+		int gems = obj.Gems;
+		if (gems != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num2, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(gems, dest);
 		}
-		int num3 = a.Wood;
-		if (num3 != 0)
+		int wood = obj.Wood;
+		if (wood != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num3, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(wood, dest);
 		}
 	}
 
-	private static Sugar.Balancing.StartingConfig Read(Sugar.Balancing.StartingConfig a, ProtoBuf.ProtoReader b)
+	private static Sugar.Balancing.StartingConfig Read(Sugar.Balancing.StartingConfig obj, ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (fieldNumber != 1)
 			{
-				if (num == 2)
+				if (fieldNumber == 2)
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.StartingConfig startingConfig;
-						startingConfig = (a = new Sugar.Balancing.StartingConfig());
-						ProtoBuf.ProtoReader.NoteObject(startingConfig, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.StartingConfig(), source);
 					}
-					int num2 = b.ReadInt32();
-					a.Gems = num2;
+					obj.Gems = source.ReadInt32();
 					continue;
 				}
-				if (num != 3)
+				if (fieldNumber != 3)
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.StartingConfig startingConfig3;
-						startingConfig3 = (a = new Sugar.Balancing.StartingConfig());
-						ProtoBuf.ProtoReader.NoteObject(startingConfig3, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.StartingConfig(), source);
 					}
-					b.SkipField();
+					source.SkipField();
 				}
 				else
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.StartingConfig startingConfig2;
-						startingConfig2 = (a = new Sugar.Balancing.StartingConfig());
-						ProtoBuf.ProtoReader.NoteObject(startingConfig2, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.StartingConfig(), source);
 					}
-					int num2 = b.ReadInt32();
-					a.Wood = num2;
+					obj.Wood = source.ReadInt32();
 				}
 			}
 			else
 			{
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Balancing.StartingConfig startingConfig4;
-					startingConfig4 = (a = new Sugar.Balancing.StartingConfig());
-					ProtoBuf.ProtoReader.NoteObject(startingConfig4, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.StartingConfig(), source);
 				}
-				int num2 = b.ReadInt32();
-				a.Gold = num2;
+				obj.Gold = source.ReadInt32();
 			}
 		}
-		if (a == null)
+		if (obj == null)
 		{
-			Sugar.Balancing.StartingConfig startingConfig5;
-			startingConfig5 = (a = new Sugar.Balancing.StartingConfig());
-			ProtoBuf.ProtoReader.NoteObject(startingConfig5, b);
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.StartingConfig(), source);
 		}
-		return a;
+		return obj;
 	}
 
-	private static void Write(Sugar.Balancing.Subcategory a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Balancing.Subcategory obj, ProtoBuf.ProtoWriter dest)
 	{
-		if (a.GetType() != typeof(Sugar.Balancing.Subcategory))
+		if (obj.GetType() != typeof(Sugar.Balancing.Subcategory))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Balancing.Subcategory), a.GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Balancing.Subcategory), obj.GetType());
 		}
-		string name = a.Name;
+		string name = obj.Name;
 		// A null string is omitted, so it reads back as the constructor's value. An empty string
 		// is still written.
 		if (name != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(name, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(name, dest);
 		}
-		int num = a.Order;
-		if (num != 0)
+		int order = obj.Order;
+		if (order != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(num, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(order, dest);
 		}
 	}
 
-	private static Sugar.Balancing.Subcategory Read(Sugar.Balancing.Subcategory a, ProtoBuf.ProtoReader b)
+	private static Sugar.Balancing.Subcategory Read(Sugar.Balancing.Subcategory obj, ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (fieldNumber != 1)
 			{
-				if (num == 2)
+				if (fieldNumber == 2)
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Balancing.Subcategory subcategory;
-						subcategory = (a = new Sugar.Balancing.Subcategory());
-						ProtoBuf.ProtoReader.NoteObject(subcategory, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.Subcategory(), source);
 					}
-					int num2 = b.ReadInt32();
-					a.Order = num2;
+					obj.Order = source.ReadInt32();
 					continue;
 				}
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Balancing.Subcategory subcategory2;
-					subcategory2 = (a = new Sugar.Balancing.Subcategory());
-					ProtoBuf.ProtoReader.NoteObject(subcategory2, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.Subcategory(), source);
 				}
-				b.SkipField();
+				source.SkipField();
 			}
 			else
 			{
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Balancing.Subcategory subcategory3;
-					subcategory3 = (a = new Sugar.Balancing.Subcategory());
-					ProtoBuf.ProtoReader.NoteObject(subcategory3, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.Subcategory(), source);
 				}
-				string text = b.ReadString();
+				string text = source.ReadString();
 				// Only a non-null result overwrites the current Name.
 				if (text != null)
 				{
-					a.Name = text;
+					obj.Name = text;
 				}
 			}
 		}
-		if (a == null)
+		if (obj == null)
 		{
-			Sugar.Balancing.Subcategory subcategory4;
-			subcategory4 = (a = new Sugar.Balancing.Subcategory());
-			ProtoBuf.ProtoReader.NoteObject(subcategory4, b);
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Balancing.Subcategory(), source);
 		}
-		return a;
+		return obj;
 	}
 
-	private static void Write(Sugar.Dialogs.Dialog a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Dialogs.Dialog obj, ProtoBuf.ProtoWriter dest)
 	{
-		if (a.GetType() != typeof(Sugar.Dialogs.Dialog))
+		if (obj.GetType() != typeof(Sugar.Dialogs.Dialog))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Dialogs.Dialog), a.GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Dialogs.Dialog), obj.GetType());
 		}
-		string name = a.Name;
+		string name = obj.Name;
 		if (name != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(name, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(name, dest);
 		}
-		System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message> messages = a.Messages;
+		System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message> messages = obj.Messages;
 		// A null list and an empty list both write nothing, so they cannot be told apart after
 		// reading.
 		if (messages != null)
@@ -338,10 +293,10 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 					Sugar.Dialogs.Dialog.Message current = enumerator.Current;
 					// Each message is a length-prefixed sub-item. StartSubItem and EndSubItem must
 					// bracket the nested Write so the length prefix matches its content.
-					ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, b);
-					ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(current, b);
-					Write(current, b);
-					ProtoBuf.ProtoWriter.EndSubItem(token, b);
+					ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
+					ProtoBuf.SubItemToken token = ProtoBuf.ProtoWriter.StartSubItem(current, dest);
+					Write(current, dest);
+					ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
@@ -352,25 +307,23 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 	/// value, and repeated message runs append to the same list. An instance is always returned,
 	/// even for an empty sub-item, because the tail creates one if no field was seen.
 	/// </summary>
-	private static Sugar.Dialogs.Dialog Read(Sugar.Dialogs.Dialog a, ProtoBuf.ProtoReader b)
+	private static Sugar.Dialogs.Dialog Read(Sugar.Dialogs.Dialog obj, ProtoBuf.ProtoReader source)
 	{
-		int num;
-		while ((num = b.ReadFieldHeader()) > 0)
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0)
 		{
-			if (num != 1)
+			if (fieldNumber != 1)
 			{
-				if (num == 2)
+				if (fieldNumber == 2)
 				{
-					if (a == null)
+					if (obj == null)
 					{
-						Sugar.Dialogs.Dialog dialog;
-						dialog = (a = new Sugar.Dialogs.Dialog());
-						ProtoBuf.ProtoReader.NoteObject(dialog, b);
+						ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Dialogs.Dialog(), source);
 					}
 					// An existing Messages list is appended to rather than replaced, so reading
 					// into a populated Dialog merges the messages.
-					System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message> messages = a.Messages;
-					System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message> obj = messages;
+					System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message> messages = obj.Messages;
+					System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message> original = messages;
 					if (messages == null)
 					{
 						messages = new System.Collections.Generic.List<Sugar.Dialogs.Dialog.Message>();
@@ -378,96 +331,89 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 					// Consecutive field-2 entries are read in one pass. TryReadFieldHeader only
 					// consumes the next header when it carries the same field number, so any other
 					// field drops back to the outer loop.
-					int fieldNumber = b.FieldNumber;
+					int expectedField = source.FieldNumber;
 					do
 					{
-						ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(b);
+						ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(source);
 						// Each element is built fresh from null and never reuses an existing
 						// Message.
-						messages.Add(Read((Sugar.Dialogs.Dialog.Message)null, b));
-						ProtoBuf.ProtoReader.EndSubItem(token, b);
+						messages.Add(Read((Sugar.Dialogs.Dialog.Message)null, source));
+						ProtoBuf.ProtoReader.EndSubItem(token, source);
 					}
-					while (b.TryReadFieldHeader(fieldNumber));
+					while (source.TryReadFieldHeader(expectedField));
 					// The property is assigned only when a new list had to be created. If Messages
 					// already held a list, it was filled in place.
-					obj = ((obj == messages) ? null : messages);
-					if (obj != null)
+					if (messages != original)
 					{
-						a.Messages = obj;
+						obj.Messages = messages;
 					}
 					continue;
 				}
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Dialogs.Dialog dialog2;
-					dialog2 = (a = new Sugar.Dialogs.Dialog());
-					ProtoBuf.ProtoReader.NoteObject(dialog2, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Dialogs.Dialog(), source);
 				}
-				b.SkipField();
+				source.SkipField();
 			}
 			else
 			{
-				if (a == null)
+				if (obj == null)
 				{
-					Sugar.Dialogs.Dialog dialog3;
-					dialog3 = (a = new Sugar.Dialogs.Dialog());
-					ProtoBuf.ProtoReader.NoteObject(dialog3, b);
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Dialogs.Dialog(), source);
 				}
-				string text = b.ReadString();
+				string text = source.ReadString();
 				if (text != null)
 				{
-					a.Name = text;
+					obj.Name = text;
 				}
 			}
 		}
-		if (a == null)
+		if (obj == null)
 		{
-			Sugar.Dialogs.Dialog dialog4;
-			dialog4 = (a = new Sugar.Dialogs.Dialog());
-			ProtoBuf.ProtoReader.NoteObject(dialog4, b);
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Dialogs.Dialog(), source);
 		}
-		return a;
+		return obj;
 	}
 
 	/// <summary>
 	/// Unlike the enum fields inside Message, this always writes field 1, including for the zero
 	/// member.
 	/// </summary>
-	private static void Write(Sugar.Dialogs.Dialog.SpeakerOrientation a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Dialogs.Dialog.SpeakerOrientation value, ProtoBuf.ProtoWriter dest)
 	{
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
 		// Wire numbers are fixed here by member, not by declaration order. Reordering enum members
 		// keeps stored data readable, but changing these numbers does not.
-		switch (a)
+		switch (value)
 		{
 		// Values outside the three named members throw instead of being written as raw numbers.
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(b, a);
+			ProtoBuf.ProtoWriter.ThrowEnumException(dest, value);
 			break;
 		case Sugar.Dialogs.Dialog.SpeakerOrientation.Left:
-			ProtoBuf.ProtoWriter.WriteInt32(0, b);
+			ProtoBuf.ProtoWriter.WriteInt32(0, dest);
 			break;
 		case Sugar.Dialogs.Dialog.SpeakerOrientation.Right:
-			ProtoBuf.ProtoWriter.WriteInt32(1, b);
+			ProtoBuf.ProtoWriter.WriteInt32(1, dest);
 			break;
 		case Sugar.Dialogs.Dialog.SpeakerOrientation.Center:
-			ProtoBuf.ProtoWriter.WriteInt32(2, b);
+			ProtoBuf.ProtoWriter.WriteInt32(2, dest);
 			break;
 		}
 	}
 
-	private static Sugar.Dialogs.Dialog.SpeakerOrientation Read(Sugar.Dialogs.Dialog.SpeakerOrientation a, ProtoBuf.ProtoReader b)
+	private static Sugar.Dialogs.Dialog.SpeakerOrientation Read(Sugar.Dialogs.Dialog.SpeakerOrientation value, ProtoBuf.ProtoReader source)
 	{
 		// The default assignment exists only for definite assignment. The default branch throws,
 		// so an unmatched value never returns it.
 		Sugar.Dialogs.Dialog.SpeakerOrientation result = default(Sugar.Dialogs.Dialog.SpeakerOrientation);
-		int value = b.ReadInt32();
-		switch (value)
+		int wireValue = source.ReadInt32();
+		switch (wireValue)
 		{
 		// An unknown stored number throws rather than producing an undefined enum value. Adding a
 		// member means adding it to both Read and Write.
 		default:
-			b.ThrowEnumException(typeof(Sugar.Dialogs.Dialog.SpeakerOrientation), value);
+			source.ThrowEnumException(typeof(Sugar.Dialogs.Dialog.SpeakerOrientation), wireValue);
 			break;
 		case 0:
 			result = Sugar.Dialogs.Dialog.SpeakerOrientation.Left;
@@ -482,34 +428,34 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		return result;
 	}
 
-	private static void Write(Sugar.Dialogs.Dialog.VerticalAlignment a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Dialogs.Dialog.VerticalAlignment value, ProtoBuf.ProtoWriter dest)
 	{
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
-		switch (a)
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
+		switch (value)
 		{
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(b, a);
+			ProtoBuf.ProtoWriter.ThrowEnumException(dest, value);
 			break;
 		case Sugar.Dialogs.Dialog.VerticalAlignment.Center:
-			ProtoBuf.ProtoWriter.WriteInt32(0, b);
+			ProtoBuf.ProtoWriter.WriteInt32(0, dest);
 			break;
 		case Sugar.Dialogs.Dialog.VerticalAlignment.Top:
-			ProtoBuf.ProtoWriter.WriteInt32(1, b);
+			ProtoBuf.ProtoWriter.WriteInt32(1, dest);
 			break;
 		case Sugar.Dialogs.Dialog.VerticalAlignment.Bottom:
-			ProtoBuf.ProtoWriter.WriteInt32(2, b);
+			ProtoBuf.ProtoWriter.WriteInt32(2, dest);
 			break;
 		}
 	}
 
-	private static Sugar.Dialogs.Dialog.VerticalAlignment Read(Sugar.Dialogs.Dialog.VerticalAlignment a, ProtoBuf.ProtoReader b)
+	private static Sugar.Dialogs.Dialog.VerticalAlignment Read(Sugar.Dialogs.Dialog.VerticalAlignment value, ProtoBuf.ProtoReader source)
 	{
 		Sugar.Dialogs.Dialog.VerticalAlignment result = default(Sugar.Dialogs.Dialog.VerticalAlignment);
-		int value = b.ReadInt32();
-		switch (value)
+		int wireValue = source.ReadInt32();
+		switch (wireValue)
 		{
 		default:
-			b.ThrowEnumException(typeof(Sugar.Dialogs.Dialog.VerticalAlignment), value);
+			source.ThrowEnumException(typeof(Sugar.Dialogs.Dialog.VerticalAlignment), wireValue);
 			break;
 		case 0:
 			result = Sugar.Dialogs.Dialog.VerticalAlignment.Center;
@@ -524,34 +470,34 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		return result;
 	}
 
-	private static void Write(Sugar.Dialogs.Dialog.HorizontalAlignment a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Dialogs.Dialog.HorizontalAlignment value, ProtoBuf.ProtoWriter dest)
 	{
-		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, b);
-		switch (a)
+		ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.Variant, dest);
+		switch (value)
 		{
 		default:
-			ProtoBuf.ProtoWriter.ThrowEnumException(b, a);
+			ProtoBuf.ProtoWriter.ThrowEnumException(dest, value);
 			break;
 		case Sugar.Dialogs.Dialog.HorizontalAlignment.Center:
-			ProtoBuf.ProtoWriter.WriteInt32(0, b);
+			ProtoBuf.ProtoWriter.WriteInt32(0, dest);
 			break;
 		case Sugar.Dialogs.Dialog.HorizontalAlignment.Left:
-			ProtoBuf.ProtoWriter.WriteInt32(1, b);
+			ProtoBuf.ProtoWriter.WriteInt32(1, dest);
 			break;
 		case Sugar.Dialogs.Dialog.HorizontalAlignment.Right:
-			ProtoBuf.ProtoWriter.WriteInt32(2, b);
+			ProtoBuf.ProtoWriter.WriteInt32(2, dest);
 			break;
 		}
 	}
 
-	private static Sugar.Dialogs.Dialog.HorizontalAlignment Read(Sugar.Dialogs.Dialog.HorizontalAlignment a, ProtoBuf.ProtoReader b)
+	private static Sugar.Dialogs.Dialog.HorizontalAlignment Read(Sugar.Dialogs.Dialog.HorizontalAlignment value, ProtoBuf.ProtoReader source)
 	{
 		Sugar.Dialogs.Dialog.HorizontalAlignment result = default(Sugar.Dialogs.Dialog.HorizontalAlignment);
-		int value = b.ReadInt32();
-		switch (value)
+		int wireValue = source.ReadInt32();
+		switch (wireValue)
 		{
 		default:
-			b.ThrowEnumException(typeof(Sugar.Dialogs.Dialog.HorizontalAlignment), value);
+			source.ThrowEnumException(typeof(Sugar.Dialogs.Dialog.HorizontalAlignment), wireValue);
 			break;
 		case 0:
 			result = Sugar.Dialogs.Dialog.HorizontalAlignment.Center;
@@ -566,161 +512,161 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		return result;
 	}
 
-	private static void Write(Sugar.Dialogs.Dialog.Message a, ProtoBuf.ProtoWriter b)
+	private static void Write(Sugar.Dialogs.Dialog.Message obj, ProtoBuf.ProtoWriter dest)
 	{
-		if (a.GetType() != typeof(Sugar.Dialogs.Dialog.Message))
+		if (obj.GetType() != typeof(Sugar.Dialogs.Dialog.Message))
 		{
-			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Dialogs.Dialog.Message), a.GetType());
+			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Dialogs.Dialog.Message), obj.GetType());
 		}
-		string id = a.Id;
+		string id = obj.Id;
 		if (id != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(id, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(1, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(id, dest);
 		}
-		string title = a.Title;
+		string title = obj.Title;
 		if (title != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(title, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(2, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(title, dest);
 		}
-		string portraitFileId = a.PortraitFileId;
+		string portraitFileId = obj.PortraitFileId;
 		if (portraitFileId != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(portraitFileId, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(3, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(portraitFileId, dest);
 		}
-		Sugar.Dialogs.Dialog.SpeakerOrientation speakerOrientation = a.SpeakerOrientation;
-		// This compares the underlying value, so whichever member has underlying value 0 is never
-		// written. On read the property then keeps the constructor's value.
-		if (speakerOrientation != 0)
+		Sugar.Dialogs.Dialog.SpeakerOrientation speakerOrientation = obj.SpeakerOrientation;
+		// NotSet, the member with underlying value 0, is never written. On read the property then
+		// keeps the constructor's value.
+		if (speakerOrientation != Sugar.Dialogs.Dialog.SpeakerOrientation.NotSet)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(4, ProtoBuf.WireType.Variant, dest);
 			switch (speakerOrientation)
 			{
 			default:
-				ProtoBuf.ProtoWriter.ThrowEnumException(b, speakerOrientation);
+				ProtoBuf.ProtoWriter.ThrowEnumException(dest, speakerOrientation);
 				break;
 			case Sugar.Dialogs.Dialog.SpeakerOrientation.Left:
-				ProtoBuf.ProtoWriter.WriteInt32(0, b);
+				ProtoBuf.ProtoWriter.WriteInt32(0, dest);
 				break;
 			case Sugar.Dialogs.Dialog.SpeakerOrientation.Right:
-				ProtoBuf.ProtoWriter.WriteInt32(1, b);
+				ProtoBuf.ProtoWriter.WriteInt32(1, dest);
 				break;
 			case Sugar.Dialogs.Dialog.SpeakerOrientation.Center:
-				ProtoBuf.ProtoWriter.WriteInt32(2, b);
+				ProtoBuf.ProtoWriter.WriteInt32(2, dest);
 				break;
 			}
 		}
-		string body = a.Body;
+		string body = obj.Body;
 		if (body != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(body, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(5, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(body, dest);
 		}
-		string response = a.Response;
+		string response = obj.Response;
 		if (response != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(response, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(6, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(response, dest);
 		}
-		Sugar.Dialogs.Dialog.VerticalAlignment verticalAlignment = a.VerticalAlignment;
+		Sugar.Dialogs.Dialog.VerticalAlignment verticalAlignment = obj.VerticalAlignment;
 		// As with speaker orientation, the member with underlying value 0 (wire 0) is skipped.
-		if (verticalAlignment != 0)
+		if (verticalAlignment != Sugar.Dialogs.Dialog.VerticalAlignment.Top)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(7, ProtoBuf.WireType.Variant, dest);
 			switch (verticalAlignment)
 			{
 			default:
-				ProtoBuf.ProtoWriter.ThrowEnumException(b, verticalAlignment);
+				ProtoBuf.ProtoWriter.ThrowEnumException(dest, verticalAlignment);
 				break;
 			case Sugar.Dialogs.Dialog.VerticalAlignment.Center:
-				ProtoBuf.ProtoWriter.WriteInt32(1, b);
+				ProtoBuf.ProtoWriter.WriteInt32(1, dest);
 				break;
 			case Sugar.Dialogs.Dialog.VerticalAlignment.Top:
-				ProtoBuf.ProtoWriter.WriteInt32(0, b);
+				ProtoBuf.ProtoWriter.WriteInt32(0, dest);
 				break;
 			case Sugar.Dialogs.Dialog.VerticalAlignment.Bottom:
-				ProtoBuf.ProtoWriter.WriteInt32(2, b);
+				ProtoBuf.ProtoWriter.WriteInt32(2, dest);
 				break;
 			}
 		}
-		Sugar.Dialogs.Dialog.HorizontalAlignment horizontalAlignment = a.HorizontalAlignment;
-		if (horizontalAlignment != 0)
+		Sugar.Dialogs.Dialog.HorizontalAlignment horizontalAlignment = obj.HorizontalAlignment;
+		if (horizontalAlignment != Sugar.Dialogs.Dialog.HorizontalAlignment.Left)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(8, ProtoBuf.WireType.Variant, dest);
 			switch (horizontalAlignment)
 			{
 			default:
-				ProtoBuf.ProtoWriter.ThrowEnumException(b, horizontalAlignment);
+				ProtoBuf.ProtoWriter.ThrowEnumException(dest, horizontalAlignment);
 				break;
 			case Sugar.Dialogs.Dialog.HorizontalAlignment.Center:
-				ProtoBuf.ProtoWriter.WriteInt32(1, b);
+				ProtoBuf.ProtoWriter.WriteInt32(1, dest);
 				break;
 			case Sugar.Dialogs.Dialog.HorizontalAlignment.Left:
-				ProtoBuf.ProtoWriter.WriteInt32(0, b);
+				ProtoBuf.ProtoWriter.WriteInt32(0, dest);
 				break;
 			case Sugar.Dialogs.Dialog.HorizontalAlignment.Right:
-				ProtoBuf.ProtoWriter.WriteInt32(2, b);
+				ProtoBuf.ProtoWriter.WriteInt32(2, dest);
 				break;
 			}
 		}
 		// X and Y go out as Int32 varints. A negative coordinate takes ten bytes on the wire, but
 		// it round-trips intact.
-		int x = a.X;
+		int x = obj.X;
 		if (x != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(x, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(9, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(x, dest);
 		}
-		int y = a.Y;
+		int y = obj.Y;
 		if (y != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(y, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(10, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(y, dest);
 		}
-		int height = a.Height;
+		int height = obj.Height;
 		if (height != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(height, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(11, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(height, dest);
 		}
-		int width = a.Width;
+		int width = obj.Width;
 		if (width != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(width, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(12, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(width, dest);
 		}
-		string speakerName = a.SpeakerName;
+		string speakerName = obj.SpeakerName;
 		if (speakerName != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(speakerName, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(13, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(speakerName, dest);
 		}
-		string variantName = a.VariantName;
+		string variantName = obj.VariantName;
 		if (variantName != null)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, b);
-			ProtoBuf.ProtoWriter.WriteString(variantName, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(14, ProtoBuf.WireType.String, dest);
+			ProtoBuf.ProtoWriter.WriteString(variantName, dest);
 		}
 		// Only true is written, so a false field reads back as the constructor's value.
-		bool mask = a.Mask;
+		bool mask = obj.Mask;
 		if (mask)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteBoolean(mask, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(15, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteBoolean(mask, dest);
 		}
-		int fontSize = a.FontSize;
+		int fontSize = obj.FontSize;
 		if (fontSize != 0)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteInt32(fontSize, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(16, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteInt32(fontSize, dest);
 		}
-		bool continueButton = a.ContinueButton;
+		bool continueButton = obj.ContinueButton;
 		if (continueButton)
 		{
-			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.Variant, b);
-			ProtoBuf.ProtoWriter.WriteBoolean(continueButton, b);
+			ProtoBuf.ProtoWriter.WriteFieldHeader(17, ProtoBuf.WireType.Variant, dest);
+			ProtoBuf.ProtoWriter.WriteBoolean(continueButton, dest);
 		}
 	}
 }
