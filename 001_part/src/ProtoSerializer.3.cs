@@ -10,60 +10,49 @@ public sealed partial class ProtoSerializer : TypeModel {
 	/// already holds, so a caller-supplied value is merged into rather than reset.
 	/// </summary>
 	private static Sugar.Dialogs.Dialog.Message Read(global::Sugar.Dialogs.Dialog.Message value, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+			switch (fieldNumber) {
 				case 1: {
 					// The instance is created lazily on the first field and registered with the
 					// reader before its content is read.
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj2 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj2, source);
-						value = obj2;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str2 = source.ReadString();
-					if (str2 != null) {
-						value.Id = str2;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Id = text;
 					}
 					break;
 				}
 				case 2: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj4 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj4, source);
-						value = obj4;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str4 = source.ReadString();
-					if (str4 != null) {
-						value.Title = str4;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Title = text;
 					}
 					break;
 				}
 				case 3: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj6 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj6, source);
-						value = obj6;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str6 = source.ReadString();
-					if (str6 != null) {
-						value.PortraitFileId = str6;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.PortraitFileId = text;
 					}
 					break;
 				}
 				case 4: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj8 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj8, source);
-						value = obj8;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
 					// Wire numbers 0, 1 and 2 map to Left, Right and Center. Reordering these
 					// cases changes the meaning of stored data, and any other number throws.
-					int num2 = source.ReadInt32();
-					switch (num2) {
+					int wireValue = source.ReadInt32();
+					switch (wireValue) {
 						case 0: 
 							value.SpeakerOrientation = global::Sugar.Dialogs.Dialog.SpeakerOrientation.Left;
 							break;
@@ -74,47 +63,39 @@ public sealed partial class ProtoSerializer : TypeModel {
 							value.SpeakerOrientation = global::Sugar.Dialogs.Dialog.SpeakerOrientation.Center;
 							break;
 						default: 
-							source.ThrowEnumException(typeof(global::Sugar.Dialogs.Dialog.SpeakerOrientation), num2);
+							source.ThrowEnumException(typeof(global::Sugar.Dialogs.Dialog.SpeakerOrientation), wireValue);
 							break;
 					}
 					break;
 				}
 				case 5: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj9 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj9, source);
-						value = obj9;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str9 = source.ReadString();
-					if (str9 != null) {
-						value.Body = str9;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Body = text;
 					}
 					break;
 				}
 				case 6: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj11 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj11, source);
-						value = obj11;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str11 = source.ReadString();
-					if (str11 != null) {
-						value.Response = str11;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Response = text;
 					}
 					break;
 				}
 				case 7: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj13 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj13, source);
-						value = obj13;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
 					// Strict mapping as for field 4: 0 is Top, 1 is Center, 2 is Bottom, and any
 					// other number throws.
-					int num3 = source.ReadInt32();
-					switch (num3) {
+					int wireValue = source.ReadInt32();
+					switch (wireValue) {
 						case 0: 
 							value.VerticalAlignment = global::Sugar.Dialogs.Dialog.VerticalAlignment.Top;
 							break;
@@ -125,21 +106,19 @@ public sealed partial class ProtoSerializer : TypeModel {
 							value.VerticalAlignment = global::Sugar.Dialogs.Dialog.VerticalAlignment.Bottom;
 							break;
 						default: 
-							source.ThrowEnumException(typeof(global::Sugar.Dialogs.Dialog.VerticalAlignment), num3);
+							source.ThrowEnumException(typeof(global::Sugar.Dialogs.Dialog.VerticalAlignment), wireValue);
 							break;
 					}
 					break;
 				}
 				case 8: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj14 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj14, source);
-						value = obj14;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
 					// Horizontal order differs from SpeakerOrientation: 1 is Center here, while 1
 					// is Right there.
-					int num4 = source.ReadInt32();
-					switch (num4) {
+					int wireValue = source.ReadInt32();
+					switch (wireValue) {
 						case 0: 
 							value.HorizontalAlignment = global::Sugar.Dialogs.Dialog.HorizontalAlignment.Left;
 							break;
@@ -150,115 +129,86 @@ public sealed partial class ProtoSerializer : TypeModel {
 							value.HorizontalAlignment = global::Sugar.Dialogs.Dialog.HorizontalAlignment.Right;
 							break;
 						default: 
-							source.ThrowEnumException(typeof(global::Sugar.Dialogs.Dialog.HorizontalAlignment), num4);
+							source.ThrowEnumException(typeof(global::Sugar.Dialogs.Dialog.HorizontalAlignment), wireValue);
 							break;
 					}
 					break;
 				}
 				case 9: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj15 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj15, source);
-						value = obj15;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
 					// X, Y, Height, Width and FontSize are plain signed integers. Negative values
 					// are stored as read.
-					int num5 = source.ReadInt32();
-					value.X = num5;
+					value.X = source.ReadInt32();
 					break;
 				}
 				case 10: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj16 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj16, source);
-						value = obj16;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					int num6 = source.ReadInt32();
-					value.Y = num6;
+					value.Y = source.ReadInt32();
 					break;
 				}
 				case 11: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj17 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj17, source);
-						value = obj17;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					int num7 = source.ReadInt32();
-					value.Height = num7;
+					value.Height = source.ReadInt32();
 					break;
 				}
 				case 12: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj18 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj18, source);
-						value = obj18;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					int num8 = source.ReadInt32();
-					value.Width = num8;
+					value.Width = source.ReadInt32();
 					break;
 				}
 				case 13: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj19 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj19, source);
-						value = obj19;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str19 = source.ReadString();
-					if (str19 != null) {
-						value.SpeakerName = str19;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.SpeakerName = text;
 					}
 					break;
 				}
 				case 14: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj20 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj20, source);
-						value = obj20;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					string str20 = source.ReadString();
-					if (str20 != null) {
-						value.VariantName = str20;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.VariantName = text;
 					}
 					break;
 				}
 				case 15: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj21 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj21, source);
-						value = obj21;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					bool flag21 = source.ReadBoolean();
-					value.Mask = flag21;
+					value.Mask = source.ReadBoolean();
 					break;
 				}
 				case 16: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj22 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj22, source);
-						value = obj22;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					int num11 = source.ReadInt32();
-					value.FontSize = num11;
+					value.FontSize = source.ReadInt32();
 					break;
 				}
 				case 17: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj23 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj23, source);
-						value = obj23;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
-					bool flag23 = source.ReadBoolean();
-					value.ContinueButton = flag23;
+					value.ContinueButton = source.ReadBoolean();
 					break;
 				}
 				// Unknown field numbers are skipped, so data carrying extra fields still loads.
 				default: {
 					if (value == null) {
-						Sugar.Dialogs.Dialog.Message obj24 = new global::Sugar.Dialogs.Dialog.Message();
-						ProtoReader.NoteObject(obj24, source);
-						value = obj24;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 					}
 					source.SkipField();
 					break;
@@ -267,9 +217,7 @@ public sealed partial class ProtoSerializer : TypeModel {
 		}
 		// A message with no fields still yields a new instance, so this never returns null.
 		if (value == null) {
-			Sugar.Dialogs.Dialog.Message obj25 = new global::Sugar.Dialogs.Dialog.Message();
-			ProtoReader.NoteObject(obj25, source);
-			value = obj25;
+			ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Dialog.Message(), source);
 		}
 		return value;
 	}
@@ -279,81 +227,69 @@ public sealed partial class ProtoSerializer : TypeModel {
 		if (value.GetType() != typeof(global::Sugar.Dialogs.Portrait)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Dialogs.Portrait), value.GetType());
 		}
-		string str1 = value.Name;
-		if (str1 != null) {
+		string name = value.Name;
+		if (name != null) {
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			ProtoWriter.WriteString(str1, dest);
+			ProtoWriter.WriteString(name, dest);
 		}
-		Sugar.Common.File file2 = value.File;
-		if (file2 != null) {
+		Sugar.Common.File file = value.File;
+		if (file != null) {
 			ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
 			// The nested File goes out as a length-prefixed sub-message. StartSubItem and
 			// EndSubItem must pair up around the inner Write for the length to be right.
-			SubItemToken stoken5 = ProtoWriter.StartSubItem(file2, dest);
-			Write(file2, dest);
-			ProtoWriter.EndSubItem(stoken5, dest);
+			SubItemToken token = ProtoWriter.StartSubItem(file, dest);
+			Write(file, dest);
+			ProtoWriter.EndSubItem(token, dest);
 		}
 		// A zero Offset is omitted. Reading then leaves Offset as the new Portrait had it, so zero
 		// only round-trips if that is its starting value.
-		int num3 = value.Offset;
-		if (num3 != 0) {
+		int offset = value.Offset;
+		if (offset != 0) {
 			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(num3, dest);
+			ProtoWriter.WriteInt32(offset, dest);
 		}
 	}
 	private static Sugar.Dialogs.Portrait Read(global::Sugar.Dialogs.Portrait value, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+			switch (fieldNumber) {
 				case 1: {
 					if (value == null) {
-						Sugar.Dialogs.Portrait obj1 = new global::Sugar.Dialogs.Portrait();
-						ProtoReader.NoteObject(obj1, source);
-						value = obj1;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Portrait(), source);
 					}
-					string str1 = source.ReadString();
-					if (str1 != null) {
-						value.Name = str1;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Name = text;
 					}
 					break;
 				}
 				case 2: {
 					if (value == null) {
-						Sugar.Dialogs.Portrait obj3 = new global::Sugar.Dialogs.Portrait();
-						ProtoReader.NoteObject(obj3, source);
-						value = obj3;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Portrait(), source);
 					}
 					// The current File is passed in so incoming data merges into an existing
 					// instance. A null File makes the inner Read build a new one.
-					Sugar.Common.File file3 = value.File;
-					SubItemToken stoken3 = ProtoReader.StartSubItem(source);
-					Sugar.Common.File file2 = Read(file3, source);
-					ProtoReader.EndSubItem(stoken3, source);
-					Sugar.Common.File file4 = file2;
+					Sugar.Common.File existing = value.File;
+					SubItemToken token = ProtoReader.StartSubItem(source);
+					Sugar.Common.File file = Read(existing, source);
+					ProtoReader.EndSubItem(token, source);
 					// Only a non-null result replaces File, so an existing File is never cleared
 					// from here.
-					if (file4 != null) {
-						value.File = file4;
-						break;
+					if (file != null) {
+						value.File = file;
 					}
 					break;
 				}
 				case 3: {
 					if (value == null) {
-						Sugar.Dialogs.Portrait obj4 = new global::Sugar.Dialogs.Portrait();
-						ProtoReader.NoteObject(obj4, source);
-						value = obj4;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Portrait(), source);
 					}
-					int num3 = source.ReadInt32();
-					value.Offset = num3;
+					value.Offset = source.ReadInt32();
 					break;
 				}
 				default: {
 					if (value == null) {
-						Sugar.Dialogs.Portrait obj5 = new global::Sugar.Dialogs.Portrait();
-						ProtoReader.NoteObject(obj5, source);
-						value = obj5;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Portrait(), source);
 					}
 					source.SkipField();
 					break;
@@ -361,9 +297,7 @@ public sealed partial class ProtoSerializer : TypeModel {
 			}
 		}
 		if (value == null) {
-			Sugar.Dialogs.Portrait obj7 = new global::Sugar.Dialogs.Portrait();
-			ProtoReader.NoteObject(obj7, source);
-			value = obj7;
+			ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Portrait(), source);
 		}
 		return value;
 	}
@@ -371,25 +305,24 @@ public sealed partial class ProtoSerializer : TypeModel {
 		if (value.GetType() != typeof(global::Sugar.Dialogs.Speaker)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Dialogs.Speaker), value.GetType());
 		}
-		string str1 = value.Name;
-		if (str1 != null) {
+		string name = value.Name;
+		if (name != null) {
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			ProtoWriter.WriteString(str1, dest);
+			ProtoWriter.WriteString(name, dest);
 		}
-		List<Sugar.Dialogs.Speaker.Variant> list2 = value.Variants;
+		List<Sugar.Dialogs.Speaker.Variant> variants = value.Variants;
 		// A null list and an empty list both write nothing. Both read back as whatever Variants a
 		// new Speaker starts with.
-		if (list2 != null) {
-			global::System.Collections.Generic.List<global::Sugar.Dialogs.Speaker.Variant> list3 = list2;
-			using(global::System.Collections.Generic.List<global::Sugar.Dialogs.Speaker.Variant>.Enumerator enumerator = list3.GetEnumerator()) {
+		if (variants != null) {
+			using(global::System.Collections.Generic.List<global::Sugar.Dialogs.Speaker.Variant>.Enumerator enumerator = variants.GetEnumerator()) {
 				while (enumerator.MoveNext()) {
-					Sugar.Dialogs.Speaker.Variant var4 = enumerator.Current;
+					Sugar.Dialogs.Speaker.Variant variant = enumerator.Current;
 					// Every element gets its own field 2 header, so variants are written one by
 					// one rather than packed, matching the loop in Read.
 					ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-					SubItemToken stoken6 = ProtoWriter.StartSubItem(var4, dest);
-					Write(var4, dest);
-					ProtoWriter.EndSubItem(stoken6, dest);
+					SubItemToken token = ProtoWriter.StartSubItem(variant, dest);
+					Write(variant, dest);
+					ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
@@ -399,64 +332,54 @@ public sealed partial class ProtoSerializer : TypeModel {
 	/// construction, since nothing is assigned without field 2.
 	/// </summary>
 	private static Sugar.Dialogs.Speaker Read(global::Sugar.Dialogs.Speaker value, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+			switch (fieldNumber) {
 				case 1: {
 					if (value == null) {
-						Sugar.Dialogs.Speaker obj1 = new global::Sugar.Dialogs.Speaker();
-						ProtoReader.NoteObject(obj1, source);
-						value = obj1;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker(), source);
 					}
-					string str1 = source.ReadString();
-					if (str1 != null) {
-						value.Name = str1;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Name = text;
 					}
 					break;
 				}
 				case 2: {
 					if (value == null) {
-						Sugar.Dialogs.Speaker obj3 = new global::Sugar.Dialogs.Speaker();
-						ProtoReader.NoteObject(obj3, source);
-						value = obj3;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker(), source);
 					}
-					List<Sugar.Dialogs.Speaker.Variant> list3 = value.Variants;
-					List<Sugar.Dialogs.Speaker.Variant> list2 = list3;
-					if (list3 == null) {
-						list3 = new global::System.Collections.Generic.List<global::Sugar.Dialogs.Speaker.Variant>();
+					List<Sugar.Dialogs.Speaker.Variant> variants = value.Variants;
+					List<Sugar.Dialogs.Speaker.Variant> original = variants;
+					if (variants == null) {
+						variants = new global::System.Collections.Generic.List<global::Sugar.Dialogs.Speaker.Variant>();
 					}
 					// Repeated field 2 entries that arrive back to back are all consumed in this
 					// one loop, because TryReadFieldHeader only advances while the next header has
 					// the same number. Entries separated by other fields come back through case 2
 					// and append to the same list.
-					int num3 = source.FieldNumber;
+					int expectedField = source.FieldNumber;
 					do {
-						List<Sugar.Dialogs.Speaker.Variant> list4 = list3;
-						SubItemToken stoken3 = ProtoReader.StartSubItem(source);
+						SubItemToken token = ProtoReader.StartSubItem(source);
 						// Each element is read from null, so every entry is a new Variant and is
 						// never merged into an existing one.
-						Sugar.Dialogs.Speaker.Variant var5 = Read((Sugar.Dialogs.Speaker.Variant) null, source);
-						ProtoReader.EndSubItem(stoken3, source);
-						list4.Add(var5);
+						Sugar.Dialogs.Speaker.Variant variant = Read((Sugar.Dialogs.Speaker.Variant) null, source);
+						ProtoReader.EndSubItem(token, source);
+						variants.Add(variant);
 					}
-					while (source.TryReadFieldHeader(num3));
+					while (source.TryReadFieldHeader(expectedField));
 					// Only a freshly created list is assigned back. When Variants already existed,
 					// the items were appended to it in place, so the setter is not called. For
 					// example, an instance holding 2 variants, read from data carrying 3, ends up
 					// with 5.
-					List<Sugar.Dialogs.Speaker.Variant> list6 = ((list2 == list3) ? null : list3);
-					if (list6 != null) {
-						value.Variants = list6;
-						break;
+					if (variants != original) {
+						value.Variants = variants;
 					}
 					break;
 				}
 				default: {
 					if (value == null) {
-						Sugar.Dialogs.Speaker obj6 = new global::Sugar.Dialogs.Speaker();
-						ProtoReader.NoteObject(obj6, source);
-						value = obj6;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker(), source);
 					}
 					source.SkipField();
 					break;
@@ -464,9 +387,7 @@ public sealed partial class ProtoSerializer : TypeModel {
 			}
 		}
 		if (value == null) {
-			Sugar.Dialogs.Speaker obj7 = new global::Sugar.Dialogs.Speaker();
-			ProtoReader.NoteObject(obj7, source);
-			value = obj7;
+			ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker(), source);
 		}
 		return value;
 	}
@@ -474,15 +395,15 @@ public sealed partial class ProtoSerializer : TypeModel {
 		if (value.GetType() != typeof(global::Sugar.Dialogs.Speaker.Variant)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Dialogs.Speaker.Variant), value.GetType());
 		}
-		string str1 = value.Name;
-		if (str1 != null) {
+		string name = value.Name;
+		if (name != null) {
 			ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-			ProtoWriter.WriteString(str1, dest);
+			ProtoWriter.WriteString(name, dest);
 		}
-		string str2 = value.PortraitFileId;
-		if (str2 != null) {
+		string portraitFileId = value.PortraitFileId;
+		if (portraitFileId != null) {
 			ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-			ProtoWriter.WriteString(str2, dest);
+			ProtoWriter.WriteString(portraitFileId, dest);
 		}
 	}
 	/// <summary>
@@ -490,40 +411,32 @@ public sealed partial class ProtoSerializer : TypeModel {
 	/// it.
 	/// </summary>
 	private static Sugar.Dialogs.Speaker.Variant Read(global::Sugar.Dialogs.Speaker.Variant value, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+			switch (fieldNumber) {
 				case 1: {
 					if (value == null) {
-						Sugar.Dialogs.Speaker.Variant obj1 = new global::Sugar.Dialogs.Speaker.Variant();
-						ProtoReader.NoteObject(obj1, source);
-						value = obj1;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker.Variant(), source);
 					}
-					string str1 = source.ReadString();
-					if (str1 != null) {
-						value.Name = str1;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Name = text;
 					}
 					break;
 				}
 				case 2: {
 					if (value == null) {
-						Sugar.Dialogs.Speaker.Variant obj3 = new global::Sugar.Dialogs.Speaker.Variant();
-						ProtoReader.NoteObject(obj3, source);
-						value = obj3;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker.Variant(), source);
 					}
-					string str2 = source.ReadString();
-					if (str2 != null) {
-						value.PortraitFileId = str2;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.PortraitFileId = text;
 					}
 					break;
 				}
 				default: {
 					if (value == null) {
-						Sugar.Dialogs.Speaker.Variant obj5 = new global::Sugar.Dialogs.Speaker.Variant();
-						ProtoReader.NoteObject(obj5, source);
-						value = obj5;
+						ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker.Variant(), source);
 					}
 					source.SkipField();
 					break;
@@ -531,9 +444,7 @@ public sealed partial class ProtoSerializer : TypeModel {
 			}
 		}
 		if (value == null) {
-			Sugar.Dialogs.Speaker.Variant obj7 = new global::Sugar.Dialogs.Speaker.Variant();
-			ProtoReader.NoteObject(obj7, source);
-			value = obj7;
+			ProtoReader.NoteObject(value = new global::Sugar.Dialogs.Speaker.Variant(), source);
 		}
 		return value;
 	}
@@ -544,57 +455,57 @@ public sealed partial class ProtoSerializer : TypeModel {
 		// Each currency's enabled flag and its amount are separate fields. False and zero are
 		// omitted independently, so an amount is still written when its flag is off, and a flag is
 		// still written when its amount is zero.
-		bool flag1 = value.StandardEnabled;
-		if (flag1) {
+		bool standardEnabled = value.StandardEnabled;
+		if (standardEnabled) {
 			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-			ProtoWriter.WriteBoolean(flag1, dest);
+			ProtoWriter.WriteBoolean(standardEnabled, dest);
 		}
-		int num2 = value.Standard;
-		if (num2 != 0) {
+		int standard = value.Standard;
+		if (standard != 0) {
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(num2, dest);
+			ProtoWriter.WriteInt32(standard, dest);
 		}
-		bool flag3 = value.PremiumEnabled;
-		if (flag3) {
+		bool premiumEnabled = value.PremiumEnabled;
+		if (premiumEnabled) {
 			ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-			ProtoWriter.WriteBoolean(flag3, dest);
+			ProtoWriter.WriteBoolean(premiumEnabled, dest);
 		}
-		int num4 = value.Premium;
-		if (num4 != 0) {
+		int premium = value.Premium;
+		if (premium != 0) {
 			ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(num4, dest);
+			ProtoWriter.WriteInt32(premium, dest);
 		}
-		bool flag5 = value.ItemEnabled;
-		if (flag5) {
+		bool itemEnabled = value.ItemEnabled;
+		if (itemEnabled) {
 			ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-			ProtoWriter.WriteBoolean(flag5, dest);
+			ProtoWriter.WriteBoolean(itemEnabled, dest);
 		}
 		// A null Item is omitted and reads back as the constructed value. An empty string is
 		// non-null and is still written.
-		string str6 = value.Item;
-		if (str6 != null) {
+		string item = value.Item;
+		if (item != null) {
 			ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-			ProtoWriter.WriteString(str6, dest);
+			ProtoWriter.WriteString(item, dest);
 		}
-		bool flag7 = value.KnightsEnabled;
-		if (flag7) {
+		bool knightsEnabled = value.KnightsEnabled;
+		if (knightsEnabled) {
 			ProtoWriter.WriteFieldHeader(7, WireType.Variant, dest);
-			ProtoWriter.WriteBoolean(flag7, dest);
+			ProtoWriter.WriteBoolean(knightsEnabled, dest);
 		}
-		int num8 = value.Knights;
-		if (num8 != 0) {
+		int knights = value.Knights;
+		if (knights != 0) {
 			ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(num8, dest);
+			ProtoWriter.WriteInt32(knights, dest);
 		}
-		bool flag9 = value.MerchantsEnabled;
-		if (flag9) {
+		bool merchantsEnabled = value.MerchantsEnabled;
+		if (merchantsEnabled) {
 			ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
-			ProtoWriter.WriteBoolean(flag9, dest);
+			ProtoWriter.WriteBoolean(merchantsEnabled, dest);
 		}
-		int num10 = value.Merchants;
-		if (num10 != 0) {
+		int merchants = value.Merchants;
+		if (merchants != 0) {
 			ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(num10, dest);
+			ProtoWriter.WriteInt32(merchants, dest);
 		}
 	}
 	/// <summary>
@@ -602,117 +513,85 @@ public sealed partial class ProtoSerializer : TypeModel {
 	/// values the instance already holds.
 	/// </summary>
 	private static Sugar.Quests.Cost Read(global::Sugar.Quests.Cost value, ProtoReader source) {
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+			switch (fieldNumber) {
 				case 1: {
 					if (value == null) {
-						Sugar.Quests.Cost obj1 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj1, source);
-						value = obj1;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					bool flag1 = source.ReadBoolean();
-					value.StandardEnabled = flag1;
+					value.StandardEnabled = source.ReadBoolean();
 					break;
 				}
 				case 2: {
 					if (value == null) {
-						Sugar.Quests.Cost obj2 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj2, source);
-						value = obj2;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					int num2 = source.ReadInt32();
-					value.Standard = num2;
+					value.Standard = source.ReadInt32();
 					break;
 				}
 				case 3: {
 					if (value == null) {
-						Sugar.Quests.Cost obj3 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj3, source);
-						value = obj3;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					bool flag3 = source.ReadBoolean();
-					value.PremiumEnabled = flag3;
+					value.PremiumEnabled = source.ReadBoolean();
 					break;
 				}
 				case 4: {
 					if (value == null) {
-						Sugar.Quests.Cost obj4 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj4, source);
-						value = obj4;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					int num4 = source.ReadInt32();
-					value.Premium = num4;
+					value.Premium = source.ReadInt32();
 					break;
 				}
 				case 5: {
 					if (value == null) {
-						Sugar.Quests.Cost obj5 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj5, source);
-						value = obj5;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					bool flag5 = source.ReadBoolean();
-					value.ItemEnabled = flag5;
+					value.ItemEnabled = source.ReadBoolean();
 					break;
 				}
 				case 6: {
 					if (value == null) {
-						Sugar.Quests.Cost obj6 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj6, source);
-						value = obj6;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					string str6 = source.ReadString();
-					if (str6 != null) {
-						value.Item = str6;
-						break;
+					string text = source.ReadString();
+					if (text != null) {
+						value.Item = text;
 					}
 					break;
 				}
 				case 7: {
 					if (value == null) {
-						Sugar.Quests.Cost obj7 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj7, source);
-						value = obj7;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					bool flag7 = source.ReadBoolean();
-					value.KnightsEnabled = flag7;
+					value.KnightsEnabled = source.ReadBoolean();
 					break;
 				}
 				case 8: {
 					if (value == null) {
-						Sugar.Quests.Cost obj8 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj8, source);
-						value = obj8;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					int num8 = source.ReadInt32();
-					value.Knights = num8;
+					value.Knights = source.ReadInt32();
 					break;
 				}
 				case 9: {
 					if (value == null) {
-						Sugar.Quests.Cost obj9 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj9, source);
-						value = obj9;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					bool flag9 = source.ReadBoolean();
-					value.MerchantsEnabled = flag9;
+					value.MerchantsEnabled = source.ReadBoolean();
 					break;
 				}
 				case 10: {
 					if (value == null) {
-						Sugar.Quests.Cost obj10 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj10, source);
-						value = obj10;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
-					int num10 = source.ReadInt32();
-					value.Merchants = num10;
+					value.Merchants = source.ReadInt32();
 					break;
 				}
 				default: {
 					if (value == null) {
-						Sugar.Quests.Cost obj11 = new global::Sugar.Quests.Cost();
-						ProtoReader.NoteObject(obj11, source);
-						value = obj11;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 					}
 					source.SkipField();
 					break;
@@ -720,9 +599,7 @@ public sealed partial class ProtoSerializer : TypeModel {
 			}
 		}
 		if (value == null) {
-			Sugar.Quests.Cost obj13 = new global::Sugar.Quests.Cost();
-			ProtoReader.NoteObject(obj13, source);
-			value = obj13;
+			ProtoReader.NoteObject(value = new global::Sugar.Quests.Cost(), source);
 		}
 		return value;
 	}
@@ -752,34 +629,34 @@ public sealed partial class ProtoSerializer : TypeModel {
 	/// current position, so the caller must already have consumed the field header.
 	/// </summary>
 	private static Sugar.Quests.DurationUnits Read(global::Sugar.Quests.DurationUnits value, ProtoReader source) {
-		Sugar.Quests.DurationUnits obj2;
-		int num1 = source.ReadInt32();
-		switch (num1) {
+		Sugar.Quests.DurationUnits result;
+		int wireValue = source.ReadInt32();
+		switch (wireValue) {
 			case 0: {
-				obj2 = global::Sugar.Quests.DurationUnits.Turns;
+				result = global::Sugar.Quests.DurationUnits.Turns;
 				break;
 			}
 			case 1: {
-				obj2 = global::Sugar.Quests.DurationUnits.Hours;
+				result = global::Sugar.Quests.DurationUnits.Hours;
 				break;
 			}
 			case 2: {
-				obj2 = global::Sugar.Quests.DurationUnits.Days;
+				result = global::Sugar.Quests.DurationUnits.Days;
 				break;
 			}
 			case 3: {
-				obj2 = global::Sugar.Quests.DurationUnits.Weeks;
+				result = global::Sugar.Quests.DurationUnits.Weeks;
 				break;
 			}
 			default: {
-				source.ThrowEnumException(typeof(global::Sugar.Quests.DurationUnits), num1);
-				// Not reached at run time because the call above throws. It keeps obj2 definitely
+				source.ThrowEnumException(typeof(global::Sugar.Quests.DurationUnits), wireValue);
+				// Not reached at run time because the call above throws. It keeps result definitely
 				// assigned for the return.
-				obj2 = global::Sugar.Quests.DurationUnits.Turns;
+				result = global::Sugar.Quests.DurationUnits.Turns;
 				break;
 			}
 		}
-		return obj2;
+		return result;
 	}
 	/// <summary>
 	/// A zero Value is omitted the same way as a Turns unit, so a default Duration writes no fields
@@ -789,13 +666,13 @@ public sealed partial class ProtoSerializer : TypeModel {
 		if (value.GetType() != typeof(global::Sugar.Quests.Duration)) {
 			TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Quests.Duration), value.GetType());
 		}
-		global::Sugar.Quests.DurationUnits obj1 = value.Units;
+		global::Sugar.Quests.DurationUnits units = value.Units;
 		// Turns is left off the wire as the default. The reader leaves Units untouched when field
 		// 1 is absent, so a Turns duration only survives a round trip if a new Duration starts
 		// with Units equal to Turns.
-		if (obj1 != global::Sugar.Quests.DurationUnits.Turns) {
+		if (units != global::Sugar.Quests.DurationUnits.Turns) {
 			ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-			switch (obj1) {
+			switch (units) {
 				case global::Sugar.Quests.DurationUnits.Turns: 
 					ProtoWriter.WriteInt32(0, dest);
 					break;
@@ -809,72 +686,65 @@ public sealed partial class ProtoSerializer : TypeModel {
 					ProtoWriter.WriteInt32(3, dest);
 					break;
 				default: 
-					ProtoWriter.ThrowEnumException(dest, obj1);
+					ProtoWriter.ThrowEnumException(dest, units);
 					break;
 			}
 		}
-		int num2 = value.Value;
-		if (num2 != 0) {
+		int amount = value.Value;
+		if (amount != 0) {
 			ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-			ProtoWriter.WriteInt32(num2, dest);
+			ProtoWriter.WriteInt32(amount, dest);
 		}
 	}
 	private static Sugar.Quests.Duration Read(global::Sugar.Quests.Duration value, ProtoReader source) {
 		// Starts at Turns and holds the last unit decoded. It is copied into value only when field
 		// 1 is present.
-		Sugar.Quests.DurationUnits obj1 = global::Sugar.Quests.DurationUnits.Turns;
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0) {
-			switch (num) {
+		Sugar.Quests.DurationUnits units = global::Sugar.Quests.DurationUnits.Turns;
+		int fieldNumber;
+		while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+			switch (fieldNumber) {
 				case 1: {
 					if (value == null) {
-						Sugar.Quests.Duration obj2 = new global::Sugar.Quests.Duration();
-						ProtoReader.NoteObject(obj2, source);
-						value = obj2;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Duration(), source);
 					}
-					int num2 = source.ReadInt32();
-					switch (num2) {
+					int wireValue = source.ReadInt32();
+					switch (wireValue) {
 						case 0: {
-							obj1 = global::Sugar.Quests.DurationUnits.Turns;
+							units = global::Sugar.Quests.DurationUnits.Turns;
 							break;
 						}
 						case 1: {
-							obj1 = global::Sugar.Quests.DurationUnits.Hours;
+							units = global::Sugar.Quests.DurationUnits.Hours;
 							break;
 						}
 						case 2: {
-							obj1 = global::Sugar.Quests.DurationUnits.Days;
+							units = global::Sugar.Quests.DurationUnits.Days;
 							break;
 						}
 						case 3: {
-							obj1 = global::Sugar.Quests.DurationUnits.Weeks;
+							units = global::Sugar.Quests.DurationUnits.Weeks;
 							break;
 						}
 						default: {
 							// Throws for any number outside 0 to 3, so the assignment below never
 							// receives an unmapped unit.
-							source.ThrowEnumException(typeof(global::Sugar.Quests.DurationUnits), num2);
+							source.ThrowEnumException(typeof(global::Sugar.Quests.DurationUnits), wireValue);
 							break;
 						}
 					}
-					value.Units = obj1;
+					value.Units = units;
 					break;
 				}
 				case 2: {
 					if (value == null) {
-						Sugar.Quests.Duration obj4 = new global::Sugar.Quests.Duration();
-						ProtoReader.NoteObject(obj4, source);
-						value = obj4;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Duration(), source);
 					}
-					int num4 = source.ReadInt32();
-					value.Value = num4;
+					value.Value = source.ReadInt32();
 					break;
 				}
 				default: {
 					if (value == null) {
-						Sugar.Quests.Duration obj5 = new global::Sugar.Quests.Duration();
-						ProtoReader.NoteObject(obj5, source);
-						value = obj5;
+						ProtoReader.NoteObject(value = new global::Sugar.Quests.Duration(), source);
 					}
 					source.SkipField();
 					break;
@@ -882,9 +752,7 @@ public sealed partial class ProtoSerializer : TypeModel {
 			}
 		}
 		if (value == null) {
-			Sugar.Quests.Duration obj7 = new global::Sugar.Quests.Duration();
-			ProtoReader.NoteObject(obj7, source);
-			value = obj7;
+			ProtoReader.NoteObject(value = new global::Sugar.Quests.Duration(), source);
 		}
 		return value;
 	}
