@@ -23,9 +23,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 				// block recurs in every case and must stay ahead of the first use of obj.
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				// The existing Chance is passed in so the nested read merges into it rather than
 				// replacing it. If the same field appears twice, the second occurrence updates the
@@ -49,9 +47,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Experience2;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -67,9 +63,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Experience3;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -85,23 +79,18 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				// Plain varint int32. A negative value on the wire takes ten bytes but reads back
 				// unchanged.
-				int value = source.ReadInt32();
-				obj.TreasureProbability = value;
+				obj.TreasureProbability = source.ReadInt32();
 				continue;
 			}
 			case 5:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Item1;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -117,9 +106,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Item2;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -135,9 +122,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Item3;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -153,9 +138,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Item4;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -171,9 +154,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Standard1;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -189,9 +170,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Standard2;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -207,9 +186,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Standard3;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -225,9 +202,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Premium1;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -243,9 +218,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Premium2;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -261,9 +234,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				global::Sugar.Quests.Reward.Chance current = obj.Premium3;
 				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
@@ -279,70 +250,53 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
-				int value = source.ReadInt32();
-				obj.GoldDisplay = value;
+				obj.GoldDisplay = source.ReadInt32();
 				continue;
 			}
 			case 16:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
-				int value = source.ReadInt32();
-				obj.PremiumDisplay = value;
+				obj.PremiumDisplay = source.ReadInt32();
 				continue;
 			}
 			case 17:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
-				int value = source.ReadInt32();
-				obj.TreasureDisplay = value;
+				obj.TreasureDisplay = source.ReadInt32();
 				continue;
 			}
 			case 18:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
-				int value = source.ReadInt32();
-				obj.XPDisplay = value;
+				obj.XPDisplay = source.ReadInt32();
 				continue;
 			}
 			case 19:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				// Any nonzero varint reads as true.
-				bool value = source.ReadBoolean();
-				obj.MysteryDisplay = value;
+				obj.MysteryDisplay = source.ReadBoolean();
 				continue;
 			}
 			case 20:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 				}
 				string value = source.ReadString();
 				// A null here leaves the previous text in place; an empty string is still
@@ -358,9 +312,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			// only unrecognised fields therefore yields a new object rather than null.
 			if (obj == null)
 			{
-				global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-				global::ProtoBuf.ProtoReader.NoteObject(created, source);
-				obj = created;
+				global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 			}
 			// SkipField uses the wire type from the header just read to step over the payload, so
 			// newer writers can add fields without breaking this reader.
@@ -370,9 +322,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		// that merge a nested Chance rely on this.
 		if (obj == null)
 		{
-			global::Sugar.Quests.Reward created = new global::Sugar.Quests.Reward();
-			global::ProtoBuf.ProtoReader.NoteObject(created, source);
-			obj = created;
+			global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward(), source);
 		}
 		return obj;
 	}
@@ -385,16 +335,16 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	{
 		// Only the exact declared type is accepted; any subclass throws. Members added by a
 		// subclass would otherwise be silently dropped.
-		if (((object)obj).GetType() != typeof(global::Sugar.Quests.Reward.Chance))
+		if (obj.GetType() != typeof(global::Sugar.Quests.Reward.Chance))
 		{
-			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Quests.Reward.Chance), ((object)obj).GetType());
+			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Quests.Reward.Chance), obj.GetType());
 		}
 		int probability = obj.Probability;
 		// Zero is not written. Reading into a fresh object leaves the member at whatever the
 		// constructor sets.
 		if (probability != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(probability, dest);
 		}
 		string value = obj.Value;
@@ -403,7 +353,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		if (value != null)
 		{
 			// Header byte is (field << 3) | wire type. Here that is (2 << 3) | 2 = 0x12.
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(value, dest);
 		}
 	}
@@ -424,21 +374,16 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward.Chance created = new global::Sugar.Quests.Reward.Chance();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward.Chance(), source);
 				}
-				int probability = source.ReadInt32();
-				obj.Probability = probability;
+				obj.Probability = source.ReadInt32();
 				continue;
 			}
 			case 2:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Quests.Reward.Chance created = new global::Sugar.Quests.Reward.Chance();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward.Chance(), source);
 				}
 				string value = source.ReadString();
 				if (value != null)
@@ -450,9 +395,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			}
 			if (obj == null)
 			{
-				global::Sugar.Quests.Reward.Chance created = new global::Sugar.Quests.Reward.Chance();
-				global::ProtoBuf.ProtoReader.NoteObject(created, source);
-				obj = created;
+				global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward.Chance(), source);
 			}
 			// Unknown fields are stepped over, so extra fields written by other versions of the
 			// schema are tolerated.
@@ -462,9 +405,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		// never discards it.
 		if (obj == null)
 		{
-			global::Sugar.Quests.Reward.Chance created = new global::Sugar.Quests.Reward.Chance();
-			global::ProtoBuf.ProtoReader.NoteObject(created, source);
-			obj = created;
+			global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Quests.Reward.Chance(), source);
 		}
 		return obj;
 	}
@@ -476,14 +417,14 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	private static void Write(global::Sugar.Balancing.RoomType obj, global::ProtoBuf.ProtoWriter dest)
 	{
 		// Exact type match only; a subclass instance throws instead of being written as its base.
-		if (((object)obj).GetType() != typeof(global::Sugar.Balancing.RoomType))
+		if (obj.GetType() != typeof(global::Sugar.Balancing.RoomType))
 		{
-			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Balancing.RoomType), ((object)obj).GetType());
+			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Balancing.RoomType), obj.GetType());
 		}
 		string name = obj.Name;
 		if (name != null)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(name, dest);
 		}
 		int cost = obj.Cost;
@@ -491,25 +432,25 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		// are indistinguishable on read.
 		if (cost != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(cost, dest);
 		}
 		int maxCount = obj.MaxCount;
 		if (maxCount != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(maxCount, dest);
 		}
 		int levelLock = obj.LevelLock;
 		if (levelLock != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(levelLock, dest);
 		}
 		string description = obj.Description;
 		if (description != null)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(description, dest);
 		}
 	}
@@ -528,9 +469,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 				}
 				string name = source.ReadString();
 				// A null string result does not overwrite an existing Name.
@@ -544,45 +483,34 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 				}
-				int cost = source.ReadInt32();
-				obj.Cost = cost;
+				obj.Cost = source.ReadInt32();
 				continue;
 			}
 			case 3:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 				}
-				int maxCount = source.ReadInt32();
-				obj.MaxCount = maxCount;
+				obj.MaxCount = source.ReadInt32();
 				continue;
 			}
 			case 4:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 				}
-				int levelLock = source.ReadInt32();
-				obj.LevelLock = levelLock;
+				obj.LevelLock = source.ReadInt32();
 				continue;
 			}
 			case 5:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 				}
 				string description = source.ReadString();
 				if (description != null)
@@ -594,18 +522,14 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			}
 			if (obj == null)
 			{
-				global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-				global::ProtoBuf.ProtoReader.NoteObject(created, source);
-				obj = created;
+				global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 			}
 			source.SkipField();
 		}
 		// Empty input returns a new RoomType rather than null.
 		if (obj == null)
 		{
-			global::Sugar.Balancing.RoomType created = new global::Sugar.Balancing.RoomType();
-			global::ProtoBuf.ProtoReader.NoteObject(created, source);
-			obj = created;
+			global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Balancing.RoomType(), source);
 		}
 		return obj;
 	}
@@ -616,14 +540,14 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(global::Sugar.Tasks.NextTask obj, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)obj).GetType() != typeof(global::Sugar.Tasks.NextTask))
+		if (obj.GetType() != typeof(global::Sugar.Tasks.NextTask))
 		{
-			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Tasks.NextTask), ((object)obj).GetType());
+			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Tasks.NextTask), obj.GetType());
 		}
 		string taskId = obj.TaskId;
 		if (taskId != null)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(taskId, dest);
 		}
 	}
@@ -641,9 +565,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.NextTask created = new global::Sugar.Tasks.NextTask();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.NextTask(), source);
 				}
 				string taskId = source.ReadString();
 				if (taskId != null)
@@ -654,9 +576,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			}
 			if (obj == null)
 			{
-				global::Sugar.Tasks.NextTask created = new global::Sugar.Tasks.NextTask();
-				global::ProtoBuf.ProtoReader.NoteObject(created, source);
-				obj = created;
+				global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.NextTask(), source);
 			}
 			source.SkipField();
 		}
@@ -664,9 +584,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		// round-trips as an instance with TaskId unset, not as null.
 		if (obj == null)
 		{
-			global::Sugar.Tasks.NextTask created = new global::Sugar.Tasks.NextTask();
-			global::ProtoBuf.ProtoReader.NoteObject(created, source);
-			obj = created;
+			global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.NextTask(), source);
 		}
 		return obj;
 	}
@@ -677,20 +595,20 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	/// </summary>
 	private static void Write(global::Sugar.Tasks.RoomTasks.RoomObjectiveData obj, global::ProtoBuf.ProtoWriter dest)
 	{
-		if (((object)obj).GetType() != typeof(global::Sugar.Tasks.RoomTasks.RoomObjectiveData))
+		if (obj.GetType() != typeof(global::Sugar.Tasks.RoomTasks.RoomObjectiveData))
 		{
-			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Tasks.RoomTasks.RoomObjectiveData), ((object)obj).GetType());
+			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Tasks.RoomTasks.RoomObjectiveData), obj.GetType());
 		}
 		string description = obj.Description;
 		if (description != null)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(description, dest);
 		}
 		int count = obj.Count;
 		if (count != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(count, dest);
 		}
 		bool categoryEnabled = obj.CategoryEnabled;
@@ -699,31 +617,31 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		if (categoryEnabled)
 		{
 			// Booleans go out as varint 0 or 1 under wire type 0.
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(categoryEnabled, dest);
 		}
 		string category = obj.Category;
 		if (category != null)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(category, dest);
 		}
 		bool subcategoryEnabled = obj.SubcategoryEnabled;
 		if (subcategoryEnabled)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(subcategoryEnabled, dest);
 		}
 		string subcategory = obj.Subcategory;
 		if (subcategory != null)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, (global::ProtoBuf.WireType)2, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, dest);
 			global::ProtoBuf.ProtoWriter.WriteString(subcategory, dest);
 		}
 		bool qualityEnabled = obj.QualityEnabled;
 		if (qualityEnabled)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(qualityEnabled, dest);
 		}
 		// The Enabled flags and their paired values are written independently. A true flag with a
@@ -731,25 +649,25 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		int quality = obj.Quality;
 		if (quality != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(quality, dest);
 		}
 		bool standardEnabled = obj.StandardEnabled;
 		if (standardEnabled)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(10, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(10, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(standardEnabled, dest);
 		}
 		int standard = obj.Standard;
 		if (standard != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(11, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(11, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(standard, dest);
 		}
 		bool premiumEnabled = obj.PremiumEnabled;
 		if (premiumEnabled)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteBoolean(premiumEnabled, dest);
 		}
 		int premium = obj.Premium;
@@ -757,7 +675,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 		{
 			// Header for field 13, wire type 0, is (13 << 3) | 0 = 0x68, still a single byte.
 			// Numbers up to 15 keep the header to one byte.
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(13, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(13, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(premium, dest);
 		}
 	}
@@ -776,9 +694,7 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
 				string description = source.ReadString();
 				if (description != null)
@@ -791,12 +707,9 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				int count = source.ReadInt32();
-				obj.Count = count;
+				obj.Count = source.ReadInt32();
 				continue;
 			}
 			// There is no case 3; that number falls through to SkipField below.
@@ -804,22 +717,17 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
 				// Any nonzero varint sets the flag to true.
-				bool categoryEnabled = source.ReadBoolean();
-				obj.CategoryEnabled = categoryEnabled;
+				obj.CategoryEnabled = source.ReadBoolean();
 				continue;
 			}
 			case 5:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
 				string category = source.ReadString();
 				if (category != null)
@@ -832,21 +740,16 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				bool subcategoryEnabled = source.ReadBoolean();
-				obj.SubcategoryEnabled = subcategoryEnabled;
+				obj.SubcategoryEnabled = source.ReadBoolean();
 				continue;
 			}
 			case 7:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
 				string subcategory = source.ReadString();
 				if (subcategory != null)
@@ -859,72 +762,54 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				bool qualityEnabled = source.ReadBoolean();
-				obj.QualityEnabled = qualityEnabled;
+				obj.QualityEnabled = source.ReadBoolean();
 				continue;
 			}
 			case 9:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				int quality = source.ReadInt32();
-				obj.Quality = quality;
+				obj.Quality = source.ReadInt32();
 				continue;
 			}
 			case 10:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				bool standardEnabled = source.ReadBoolean();
-				obj.StandardEnabled = standardEnabled;
+				obj.StandardEnabled = source.ReadBoolean();
 				continue;
 			}
 			case 11:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				int standard = source.ReadInt32();
-				obj.Standard = standard;
+				obj.Standard = source.ReadInt32();
 				continue;
 			}
 			case 12:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				bool premiumEnabled = source.ReadBoolean();
-				obj.PremiumEnabled = premiumEnabled;
+				obj.PremiumEnabled = source.ReadBoolean();
 				continue;
 			}
 			case 13:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 				}
-				int premium = source.ReadInt32();
-				obj.Premium = premium;
+				obj.Premium = source.ReadInt32();
 				continue;
 			}
 			}
@@ -932,18 +817,14 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			// instance.
 			if (obj == null)
 			{
-				global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-				global::ProtoBuf.ProtoReader.NoteObject(created, source);
-				obj = created;
+				global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 			}
 			source.SkipField();
 		}
 		// Empty input yields a default instance, never null.
 		if (obj == null)
 		{
-			global::Sugar.Tasks.RoomTasks.RoomObjectiveData created = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData();
-			global::ProtoBuf.ProtoReader.NoteObject(created, source);
-			obj = created;
+			global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.RoomTasks.RoomObjectiveData(), source);
 		}
 		return obj;
 	}
@@ -955,39 +836,39 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 	private static void Write(global::Sugar.Tasks.Reward obj, global::ProtoBuf.ProtoWriter dest)
 	{
 		// Exact type match only; subclasses throw.
-		if (((object)obj).GetType() != typeof(global::Sugar.Tasks.Reward))
+		if (obj.GetType() != typeof(global::Sugar.Tasks.Reward))
 		{
-			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Tasks.Reward), ((object)obj).GetType());
+			global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Sugar.Tasks.Reward), obj.GetType());
 		}
 		int prestige = obj.Prestige;
 		if (prestige != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(prestige, dest);
 		}
 		int premium = obj.Premium;
 		if (premium != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(premium, dest);
 		}
 		int standard = obj.Standard;
 		if (standard != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(3, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(standard, dest);
 		}
 		// Example: XP 300 writes header 0x20, then varint bytes 0xAC 0x02.
 		int xp = obj.XP;
 		if (xp != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(xp, dest);
 		}
 		int wood = obj.Wood;
 		if (wood != 0)
 		{
-			global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, (global::ProtoBuf.WireType)0, dest);
+			global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.Variant, dest);
 			global::ProtoBuf.ProtoWriter.WriteInt32(wood, dest);
 		}
 	}
@@ -1007,78 +888,59 @@ public sealed partial class ProtoSerializer : global::ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 				}
-				int prestige = source.ReadInt32();
-				obj.Prestige = prestige;
+				obj.Prestige = source.ReadInt32();
 				continue;
 			}
 			case 2:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 				}
-				int premium = source.ReadInt32();
-				obj.Premium = premium;
+				obj.Premium = source.ReadInt32();
 				continue;
 			}
 			case 3:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 				}
-				int standard = source.ReadInt32();
-				obj.Standard = standard;
+				obj.Standard = source.ReadInt32();
 				continue;
 			}
 			case 4:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 				}
-				int xp = source.ReadInt32();
-				obj.XP = xp;
+				obj.XP = source.ReadInt32();
 				continue;
 			}
 			case 5:
 			{
 				if (obj == null)
 				{
-					global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-					global::ProtoBuf.ProtoReader.NoteObject(created, source);
-					obj = created;
+					global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 				}
-				int wood = source.ReadInt32();
-				obj.Wood = wood;
+				obj.Wood = source.ReadInt32();
 				continue;
 			}
 			}
 			// Unrecognised fields are skipped after the instance exists.
 			if (obj == null)
 			{
-				global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-				global::ProtoBuf.ProtoReader.NoteObject(created, source);
-				obj = created;
+				global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 			}
 			source.SkipField();
 		}
 		// An all-zero reward serialises to nothing and reads back here as a new instance.
 		if (obj == null)
 		{
-			global::Sugar.Tasks.Reward created = new global::Sugar.Tasks.Reward();
-			global::ProtoBuf.ProtoReader.NoteObject(created, source);
-			obj = created;
+			global::ProtoBuf.ProtoReader.NoteObject(obj = new global::Sugar.Tasks.Reward(), source);
 		}
 		return obj;
 	}
