@@ -9,7 +9,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 	{
 		// Only the exact TaskData type is handled here; a derived instance would lose its extra
 		// fields, so it is rejected instead of being written as the base type.
-		if ((object)obj.GetType() != typeof(Sugar.Tasks.TaskData))
+		if (obj.GetType() != typeof(Sugar.Tasks.TaskData))
 		{
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Tasks.TaskData), obj.GetType());
 		}
@@ -45,8 +45,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<Sugar.Tasks.RoomTasks.RoomObjectiveData> objectives = obj.Objectives;
 		if (objectives != null)
 		{
-			System.Collections.Generic.List<Sugar.Tasks.RoomTasks.RoomObjectiveData> list = objectives;
-			using (System.Collections.Generic.List<Sugar.Tasks.RoomTasks.RoomObjectiveData>.Enumerator enumerator = list.GetEnumerator())
+			using (System.Collections.Generic.List<Sugar.Tasks.RoomTasks.RoomObjectiveData>.Enumerator enumerator = objectives.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -76,8 +75,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<Sugar.Tasks.NextTask> next = obj.Next;
 		if (next != null)
 		{
-			System.Collections.Generic.List<Sugar.Tasks.NextTask> list = next;
-			using (System.Collections.Generic.List<Sugar.Tasks.NextTask>.Enumerator enumerator = list.GetEnumerator())
+			using (System.Collections.Generic.List<Sugar.Tasks.NextTask>.Enumerator enumerator = next.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -100,8 +98,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData> generalObjectives = obj.GeneralObjectives;
 		if (generalObjectives != null)
 		{
-			System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData> list = generalObjectives;
-			using (System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData>.Enumerator enumerator = list.GetEnumerator())
+			using (System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData>.Enumerator enumerator = generalObjectives.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -168,9 +165,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 				{
 					// NoteObject registers the new instance with the reader as soon as it is
 					// created, before any of its fields are read.
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string taskId = reader.ReadString();
 				// A null read result leaves the existing value in place, so merging into a
@@ -185,9 +180,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string type = reader.ReadString();
 				if (type != null)
@@ -200,9 +193,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string room = reader.ReadString();
 				if (room != null)
@@ -215,21 +206,16 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
-				int order = reader.ReadInt32();
-				obj.Order = order;
+				obj.Order = reader.ReadInt32();
 				break;
 			}
 			case 5:
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				// Elements are appended to the existing list, not a replacement. Merging into an
 				// obj whose Objectives already holds 2 items and reading 3 more leaves 5.
@@ -245,21 +231,19 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 				int expectedField = reader.FieldNumber;
 				do
 				{
-					System.Collections.Generic.List<Sugar.Tasks.RoomTasks.RoomObjectiveData> target = objectives;
 					ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
 					// Each element is always read into a fresh object, passing null, and never
 					// merged with existing elements.
 					Sugar.Tasks.RoomTasks.RoomObjectiveData item = Read((Sugar.Tasks.RoomTasks.RoomObjectiveData)null, reader);
 					ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					target.Add(item);
+					objectives.Add(item);
 				}
 				while (reader.TryReadFieldHeader(expectedField));
 				// The property setter is called only when a new list had to be created. When the
 				// object already owned a list, it was filled in place and is not reassigned.
-				original = ((original != objectives) ? objectives : null);
-				if (original != null)
+				if (objectives != original)
 				{
-					obj.Objectives = original;
+					obj.Objectives = objectives;
 				}
 				break;
 			}
@@ -267,9 +251,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string title = reader.ReadString();
 				if (title != null)
@@ -282,9 +264,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string description = reader.ReadString();
 				if (description != null)
@@ -297,9 +277,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				System.Collections.Generic.List<Sugar.Tasks.NextTask> next = obj.Next;
 				System.Collections.Generic.List<Sugar.Tasks.NextTask> original = next;
@@ -310,17 +288,15 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 				int expectedField = reader.FieldNumber;
 				do
 				{
-					System.Collections.Generic.List<Sugar.Tasks.NextTask> target = next;
 					ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
 					Sugar.Tasks.NextTask item = Read((Sugar.Tasks.NextTask)null, reader);
 					ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					target.Add(item);
+					next.Add(item);
 				}
 				while (reader.TryReadFieldHeader(expectedField));
-				original = ((original != next) ? next : null);
-				if (original != null)
+				if (next != original)
 				{
-					obj.Next = original;
+					obj.Next = next;
 				}
 				break;
 			}
@@ -328,17 +304,14 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
 				// Unlike the lists, a nested object is merged into the existing Reward when there
 				// is one, so several field 9 records combine into one object instead of replacing
 				// it.
-				Sugar.Tasks.Reward readReward = Read(obj.Reward, reader);
+				Sugar.Tasks.Reward reward = Read(obj.Reward, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Tasks.Reward reward = readReward;
 				if (reward != null)
 				{
 					obj.Reward = reward;
@@ -349,9 +322,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData> generalObjectives = obj.GeneralObjectives;
 				System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData> original = generalObjectives;
@@ -362,17 +333,15 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 				int expectedField = reader.FieldNumber;
 				do
 				{
-					System.Collections.Generic.List<Sugar.Tasks.GeneralTasks.GeneralObjectiveData> target = generalObjectives;
 					ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
 					Sugar.Tasks.GeneralTasks.GeneralObjectiveData item = Read((Sugar.Tasks.GeneralTasks.GeneralObjectiveData)null, reader);
 					ProtoBuf.ProtoReader.EndSubItem(token, reader);
-					target.Add(item);
+					generalObjectives.Add(item);
 				}
 				while (reader.TryReadFieldHeader(expectedField));
-				original = ((original != generalObjectives) ? generalObjectives : null);
-				if (original != null)
+				if (generalObjectives != original)
 				{
-					obj.GeneralObjectives = original;
+					obj.GeneralObjectives = generalObjectives;
 				}
 				break;
 			}
@@ -380,14 +349,11 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-				Sugar.Tasks.GeneralTasks.GeneralTaskTriggers readTriggers = Read(obj.Triggers, reader);
+				Sugar.Tasks.GeneralTasks.GeneralTaskTriggers triggers = Read(obj.Triggers, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Tasks.GeneralTasks.GeneralTaskTriggers triggers = readTriggers;
 				if (triggers != null)
 				{
 					obj.Triggers = triggers;
@@ -398,9 +364,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string beginningDialog = reader.ReadString();
 				if (beginningDialog != null)
@@ -413,9 +377,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string middleDialog = reader.ReadString();
 				if (middleDialog != null)
@@ -428,9 +390,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				string endDialog = reader.ReadString();
 				if (endDialog != null)
@@ -443,12 +403,9 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
-				int levelRequirement = reader.ReadInt32();
-				obj.LevelRequirement = levelRequirement;
+				obj.LevelRequirement = reader.ReadInt32();
 				break;
 			}
 			// Unknown field numbers are skipped, so data written with extra fields still loads.
@@ -456,9 +413,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			default:
 				if (obj == null)
 				{
-					Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 				}
 				reader.SkipField();
 				break;
@@ -468,9 +423,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		// registered TaskData and never null.
 		if (obj == null)
 		{
-			Sugar.Tasks.TaskData created = new Sugar.Tasks.TaskData();
-			ProtoBuf.ProtoReader.NoteObject(created, reader);
-			obj = created;
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Tasks.TaskData(), reader);
 		}
 		return obj;
 	}
@@ -483,7 +436,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 	{
 		// The exact-type check rejects subclasses of Quest rather than silently dropping their
 		// extra fields.
-		if ((object)obj.GetType() != typeof(Sugar.Quests.Quest))
+		if (obj.GetType() != typeof(Sugar.Quests.Quest))
 		{
 			ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Quests.Quest), obj.GetType());
 		}
@@ -604,9 +557,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				string questId = reader.ReadString();
 				if (questId != null)
@@ -619,9 +570,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				string name = reader.ReadString();
 				if (name != null)
@@ -634,9 +583,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				string type = reader.ReadString();
 				if (type != null)
@@ -649,9 +596,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				string subtype = reader.ReadString();
 				if (subtype != null)
@@ -664,9 +609,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				string description = reader.ReadString();
 				if (description != null)
@@ -679,30 +622,24 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				// The value is assigned unconditionally because booleans and ints have no null
 				// case; a field that is present always overwrites.
-				bool repeatable = reader.ReadBoolean();
-				obj.Repeatable = repeatable;
+				obj.Repeatable = reader.ReadBoolean();
 				break;
 			}
 			case 7:
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
 				// Passing the current Duration makes repeated field 7 records, or a pre-populated
 				// obj, merge into one Duration instead of replacing it.
-				Sugar.Quests.Duration readDuration = Read(obj.Duration, reader);
+				Sugar.Quests.Duration duration = Read(obj.Duration, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Quests.Duration duration = readDuration;
 				if (duration != null)
 				{
 					obj.Duration = duration;
@@ -713,14 +650,11 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-				Sugar.Quests.Requirement readVisible = Read(obj.Visible, reader);
+				Sugar.Quests.Requirement visible = Read(obj.Visible, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Quests.Requirement visible = readVisible;
 				if (visible != null)
 				{
 					obj.Visible = visible;
@@ -731,14 +665,11 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-				Sugar.Quests.Requirement readPrereq = Read(obj.Prereq, reader);
+				Sugar.Quests.Requirement prereq = Read(obj.Prereq, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Quests.Requirement prereq = readPrereq;
 				if (prereq != null)
 				{
 					obj.Prereq = prereq;
@@ -749,14 +680,11 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-				Sugar.Quests.Cost readCost = Read(obj.Cost, reader);
+				Sugar.Quests.Cost cost = Read(obj.Cost, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Quests.Cost cost = readCost;
 				if (cost != null)
 				{
 					obj.Cost = cost;
@@ -767,14 +695,11 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				ProtoBuf.SubItemToken token = ProtoBuf.ProtoReader.StartSubItem(reader);
-				Sugar.Quests.Reward readRewards = Read(obj.Rewards, reader);
+				Sugar.Quests.Reward rewards = Read(obj.Rewards, reader);
 				ProtoBuf.ProtoReader.EndSubItem(token, reader);
-				Sugar.Quests.Reward rewards = readRewards;
 				if (rewards != null)
 				{
 					obj.Rewards = rewards;
@@ -785,33 +710,25 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
-				bool startingQuest = reader.ReadBoolean();
-				obj.StartingQuest = startingQuest;
+				obj.StartingQuest = reader.ReadBoolean();
 				break;
 			}
 			case 13:
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
-				int order = reader.ReadInt32();
-				obj.Order = order;
+				obj.Order = reader.ReadInt32();
 				break;
 			}
 			case 14:
 			{
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				string replacedBy = reader.ReadString();
 				if (replacedBy != null)
@@ -824,9 +741,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 			default:
 				if (obj == null)
 				{
-					Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-					ProtoBuf.ProtoReader.NoteObject(created, reader);
-					obj = created;
+					ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 				}
 				reader.SkipField();
 				break;
@@ -835,9 +750,7 @@ public sealed partial class ProtoSerializer : ProtoBuf.Meta.TypeModel
 		// Guarantees a non-null result, so an empty message yields a default Quest and never null.
 		if (obj == null)
 		{
-			Sugar.Quests.Quest created = new Sugar.Quests.Quest();
-			ProtoBuf.ProtoReader.NoteObject(created, reader);
-			obj = created;
+			ProtoBuf.ProtoReader.NoteObject(obj = new Sugar.Quests.Quest(), reader);
 		}
 		return obj;
 	}
