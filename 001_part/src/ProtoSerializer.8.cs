@@ -12,75 +12,58 @@ public sealed partial class ProtoSerializer : TypeModel
     /// </summary>
     static Sugar.Npc Read(Sugar.Npc instance, ProtoReader source)
     {
-        int _fieldHeader;
+        int fieldNumber;
         // ReadFieldHeader returns 0 at the end of the message, which ends the loop. Each positive
         // result is a field number whose payload has not been read yet.
-        while ((_fieldHeader = source.ReadFieldHeader()) > 0)
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
-            switch (_fieldHeader)
+            switch (fieldNumber)
             {
                 case 1:
-                    string _field1;
                     // Each case creates the object only when instance is still null, so an
                     // instance supplied by the caller is never replaced.
                     if (instance == null)
                     {
-                            var _newNpc = new Sugar.Npc();
                             // The new object is registered with the reader before any field is
                             // read into it, so the reader's object tracking sees it from the
                             // start.
-                            ProtoReader.NoteObject(_newNpc, source);
-                            instance = _newNpc;
+                            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                     }
-                    _field1 = source.ReadString();
+                    string room = source.ReadString();
                     // A null result leaves the current Room unchanged rather than clearing it.
-                    if (_field1 != null) instance.Room = _field1;
+                    if (room != null) instance.Room = room;
                     break;
                 case 2:
-                    string _field2;
                     if (instance == null)
                     {
-                            var _newNpc = new Sugar.Npc();
-                            ProtoReader.NoteObject(_newNpc, source);
-                            instance = _newNpc;
+                            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                     }
-                    _field2 = source.ReadString();
-                    if (_field2 != null) instance.ClassType = _field2;
+                    string classType = source.ReadString();
+                    if (classType != null) instance.ClassType = classType;
                     break;
                 case 3:
-                    string _field3;
                     if (instance == null)
                     {
-                            var _newNpc = new Sugar.Npc();
-                            ProtoReader.NoteObject(_newNpc, source);
-                            instance = _newNpc;
+                            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                     }
-                    _field3 = source.ReadString();
-                    if (_field3 != null) instance.Name = _field3;
+                    string name = source.ReadString();
+                    if (name != null) instance.Name = name;
                     break;
                 case 4:
-                    bool _field4;
                     if (instance == null)
                     {
-                            var _newNpc = new Sugar.Npc();
-                            ProtoReader.NoteObject(_newNpc, source);
-                            instance = _newNpc;
+                            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                     }
-                    _field4 = source.ReadBoolean();
                     // Booleans are assigned without a check, so an explicit false in the data
                     // overwrites a true already on the instance.
-                    instance.Unique = _field4;
+                    instance.Unique = source.ReadBoolean();
                     break;
                 case 5:
-                    int _field5;
                     if (instance == null)
                     {
-                            var _newNpc = new Sugar.Npc();
-                            ProtoReader.NoteObject(_newNpc, source);
-                            instance = _newNpc;
+                            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                     }
-                    _field5 = source.ReadInt32();
-                    instance.RequiredTasks = _field5;
+                    instance.RequiredTasks = source.ReadInt32();
                     break;
                 // Unknown field numbers are skipped, so data carrying fields beyond 5 still loads.
                 // The object is still created, so a message holding only unknown fields yields an
@@ -89,9 +72,7 @@ public sealed partial class ProtoSerializer : TypeModel
                     {
                         if (instance == null)
                         {
-                            var _newNpc = new Sugar.Npc();
-                            ProtoReader.NoteObject(_newNpc, source);
-                            instance = _newNpc;
+                            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                         }
                         source.SkipField();
                         break;
@@ -102,9 +83,7 @@ public sealed partial class ProtoSerializer : TypeModel
         // comes back as a new, all-default Npc.
         if(instance == null)
                 {
-            var _newNpc = new Sugar.Npc();
-            ProtoReader.NoteObject(_newNpc, source);
-            instance = _newNpc;
+            ProtoReader.NoteObject(instance = new Sugar.Npc(), source);
                 }
         return instance;
     }
@@ -120,54 +99,54 @@ public sealed partial class ProtoSerializer : TypeModel
         // else, including a combined value such as 3 | 16 = 19, throws instead of being written.
         switch (value)
         {
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)0:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.None:
                 // Writes the same number as the member's value. Zero is written here, unlike the
                 // zero-skipping in the data writer below.
                 ProtoWriter.WriteInt32(0, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)1:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.NpcArrival:
                 ProtoWriter.WriteInt32(1, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)2:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RoomLevel:
                 ProtoWriter.WriteInt32(2, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)3:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RoomType:
                 ProtoWriter.WriteInt32(3, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)4:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.PlayerLevel:
                 ProtoWriter.WriteInt32(4, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)5:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.PlayerPrestige:
                 ProtoWriter.WriteInt32(5, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)6:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.PlotsUnlocked:
                 ProtoWriter.WriteInt32(6, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)7:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.QuestCompleted:
                 ProtoWriter.WriteInt32(7, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)8:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.VisitRandomCastle:
                 ProtoWriter.WriteInt32(8, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)9:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.VisitFriendsCastle:
                 ProtoWriter.WriteInt32(9, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)10:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RoomTaskCompleted:
                 ProtoWriter.WriteInt32(10, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)11:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.CollectedWood:
                 ProtoWriter.WriteInt32(11, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)12:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.Facebook:
                 ProtoWriter.WriteInt32(12, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)13:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.Twitter:
                 ProtoWriter.WriteInt32(13, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)14:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.Instagram:
                 ProtoWriter.WriteInt32(14, dest);
                 break;
-            case (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)15:
+            case Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RateUs:
                 ProtoWriter.WriteInt32(15, dest);
                 break;
             default:
@@ -185,61 +164,61 @@ public sealed partial class ProtoSerializer : TypeModel
     {
         Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag result = default(Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag);
         // A kind from data with a larger enum arrives here as its raw number and is checked below.
-        int num = source.ReadInt32();
-        switch(num)
+        int wireValue = source.ReadInt32();
+        switch(wireValue)
         {
             case 0:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)0;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.None;
             break;
             case 1:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)1;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.NpcArrival;
             break;
             case 2:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)2;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RoomLevel;
             break;
             case 3:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)3;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RoomType;
             break;
             case 4:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)4;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.PlayerLevel;
             break;
             case 5:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)5;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.PlayerPrestige;
             break;
             case 6:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)6;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.PlotsUnlocked;
             break;
             case 7:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)7;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.QuestCompleted;
             break;
             case 8:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)8;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.VisitRandomCastle;
             break;
             case 9:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)9;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.VisitFriendsCastle;
             break;
             case 10:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)10;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RoomTaskCompleted;
             break;
             case 11:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)11;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.CollectedWood;
             break;
             case 12:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)12;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.Facebook;
             break;
             case 13:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)13;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.Twitter;
             break;
             case 14:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)14;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.Instagram;
             break;
             case 15:
-            result = (Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag)15;
+            result = Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag.RateUs;
             break;
             // Any other number, such as 16 or a negative value, throws. Data with a kind outside 0
             // to 15 fails to load rather than producing an undefined member.
             default:
-                source.ThrowEnumException(typeof(Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag), num);
+                source.ThrowEnumException(typeof(Sugar.Tasks.GeneralTasks.GeneralObjectiveFlag), wireValue);
                 break;
         }
         return result;
@@ -254,203 +233,203 @@ public sealed partial class ProtoSerializer : TypeModel
         // Only this exact type is accepted. A derived type's extra state has no field number here
         // and would be silently lost, so a subtype throws instead of being written.
         if (value.GetType() != typeof(Sugar.Tasks.GeneralTasks.GeneralObjectiveData)) TypeModel.ThrowUnexpectedSubtype(typeof(Sugar.Tasks.GeneralTasks.GeneralObjectiveData), value.GetType());
-        int num1 = value.Index;
+        int index = value.Index;
         // Zero is not written. Reading into a new object gives back 0 only if the constructor
         // leaves Index at 0. The same holds for every int, bool and string left out below.
-        if (num1 != 0)
+        if (index != 0)
         {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
             // Int32 varints carry 7 bits per byte. 300 takes two bytes (0xAC 0x02), and any
             // negative value takes ten bytes because it is sign-extended to 64 bits.
-            ProtoWriter.WriteInt32(num1, dest);
+            ProtoWriter.WriteInt32(index, dest);
         }
-        int num2 = value.Count;
-        if (num2 != 0)
+        int count = value.Count;
+        if (count != 0)
         {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num2, dest);
+            ProtoWriter.WriteInt32(count, dest);
         }
-        int num3 = value.RequiredCount;
-        if (num3 != 0)
+        int requiredCount = value.RequiredCount;
+        if (requiredCount != 0)
         {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num3, dest);
+            ProtoWriter.WriteInt32(requiredCount, dest);
         }
-        string str1 = value.Description;
+        string description = value.Description;
         // An empty string is not null, so it is written as a zero-length field. Only null is left
         // out.
-        if (str1 != null)
+        if (description != null)
         {
             ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-            ProtoWriter.WriteString(str1, dest);
+            ProtoWriter.WriteString(description, dest);
         }
-        bool flag1 = value.IsComplete;
+        bool isComplete = value.IsComplete;
         // Only true is written. False is the default that is left out.
-        if (flag1)
+        if (isComplete)
         {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag1, dest);
+            ProtoWriter.WriteBoolean(isComplete, dest);
         }
-        bool flag2 = value.NpcArrivalEnabled;
-        if (flag2)
+        bool npcArrivalEnabled = value.NpcArrivalEnabled;
+        if (npcArrivalEnabled)
         {
             ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag2, dest);
+            ProtoWriter.WriteBoolean(npcArrivalEnabled, dest);
         }
-        string str2 = value.NpcArrival;
-        if (str2 != null)
+        string npcArrival = value.NpcArrival;
+        if (npcArrival != null)
         {
             ProtoWriter.WriteFieldHeader(7, WireType.String, dest);
-            ProtoWriter.WriteString(str2, dest);
+            ProtoWriter.WriteString(npcArrival, dest);
         }
-        bool flag3 = value.RoomLevelEnabled;
-        if (flag3)
+        bool roomLevelEnabled = value.RoomLevelEnabled;
+        if (roomLevelEnabled)
         {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag3, dest);
+            ProtoWriter.WriteBoolean(roomLevelEnabled, dest);
         }
-        int num4 = value.RoomLevel;
-        if (num4 != 0)
+        int roomLevel = value.RoomLevel;
+        if (roomLevel != 0)
         {
             ProtoWriter.WriteFieldHeader(9, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num4, dest);
+            ProtoWriter.WriteInt32(roomLevel, dest);
         }
-        bool flag4 = value.RoomTypeEnabled;
-        if (flag4)
+        bool roomTypeEnabled = value.RoomTypeEnabled;
+        if (roomTypeEnabled)
         {
             ProtoWriter.WriteFieldHeader(10, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag4, dest);
+            ProtoWriter.WriteBoolean(roomTypeEnabled, dest);
         }
-        string str3 = value.RoomType;
-        if (str3 != null)
+        string roomType = value.RoomType;
+        if (roomType != null)
         {
             ProtoWriter.WriteFieldHeader(11, WireType.String, dest);
-            ProtoWriter.WriteString(str3, dest);
+            ProtoWriter.WriteString(roomType, dest);
         }
-        bool flag5 = value.PlayerLevelEnabled;
-        if (flag5)
+        bool playerLevelEnabled = value.PlayerLevelEnabled;
+        if (playerLevelEnabled)
         {
             ProtoWriter.WriteFieldHeader(12, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag5, dest);
+            ProtoWriter.WriteBoolean(playerLevelEnabled, dest);
         }
-        int num5 = value.PlayerLevel;
-        if (num5 != 0)
+        int playerLevel = value.PlayerLevel;
+        if (playerLevel != 0)
         {
             ProtoWriter.WriteFieldHeader(13, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num5, dest);
+            ProtoWriter.WriteInt32(playerLevel, dest);
         }
-        bool flag6 = value.PlayerPrestigeEnabled;
-        if (flag6)
+        bool playerPrestigeEnabled = value.PlayerPrestigeEnabled;
+        if (playerPrestigeEnabled)
         {
             ProtoWriter.WriteFieldHeader(14, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag6, dest);
+            ProtoWriter.WriteBoolean(playerPrestigeEnabled, dest);
         }
-        int num6 = value.PlayerPrestige;
-        if (num6 != 0)
+        int playerPrestige = value.PlayerPrestige;
+        if (playerPrestige != 0)
         {
             ProtoWriter.WriteFieldHeader(15, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num6, dest);
+            ProtoWriter.WriteInt32(playerPrestige, dest);
         }
-        int num7 = value.PlotUnlocked;
-        if (num7 != 0)
+        int plotUnlocked = value.PlotUnlocked;
+        if (plotUnlocked != 0)
         {
             // From field 16 up, the header takes two bytes. (16 << 3) | 0 = 128 needs a second
             // varint byte, while field 15 gives 120 and fits in one.
             ProtoWriter.WriteFieldHeader(16, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num7, dest);
+            ProtoWriter.WriteInt32(plotUnlocked, dest);
         }
-        bool flag7 = value.QuestCompletedEnabled;
-        if (flag7)
+        bool questCompletedEnabled = value.QuestCompletedEnabled;
+        if (questCompletedEnabled)
         {
             ProtoWriter.WriteFieldHeader(17, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag7, dest);
+            ProtoWriter.WriteBoolean(questCompletedEnabled, dest);
         }
-        string str4 = value.QuestCompleted;
-        if (str4 != null)
+        string questCompleted = value.QuestCompleted;
+        if (questCompleted != null)
         {
             ProtoWriter.WriteFieldHeader(18, WireType.String, dest);
-            ProtoWriter.WriteString(str4, dest);
+            ProtoWriter.WriteString(questCompleted, dest);
         }
-        bool flag8 = value.VisitRandomCastle;
-        if (flag8)
+        bool visitRandomCastle = value.VisitRandomCastle;
+        if (visitRandomCastle)
         {
             ProtoWriter.WriteFieldHeader(19, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag8, dest);
+            ProtoWriter.WriteBoolean(visitRandomCastle, dest);
         }
-        bool flag9 = value.VisitFriendsCastle;
-        if (flag9)
+        bool visitFriendsCastle = value.VisitFriendsCastle;
+        if (visitFriendsCastle)
         {
             ProtoWriter.WriteFieldHeader(20, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag9, dest);
+            ProtoWriter.WriteBoolean(visitFriendsCastle, dest);
         }
-        bool flag10 = value.RoomTaskCompletedEnabled;
-        if (flag10)
+        bool roomTaskCompletedEnabled = value.RoomTaskCompletedEnabled;
+        if (roomTaskCompletedEnabled)
         {
             ProtoWriter.WriteFieldHeader(21, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag10, dest);
+            ProtoWriter.WriteBoolean(roomTaskCompletedEnabled, dest);
         }
-        string str5 = value.RoomTaskCompleted;
-        if (str5 != null)
+        string roomTaskCompleted = value.RoomTaskCompleted;
+        if (roomTaskCompleted != null)
         {
             ProtoWriter.WriteFieldHeader(22, WireType.String, dest);
-            ProtoWriter.WriteString(str5, dest);
+            ProtoWriter.WriteString(roomTaskCompleted, dest);
         }
-        bool flag11 = value.CollectedWoodEnabled;
-        if (flag11)
+        bool collectedWoodEnabled = value.CollectedWoodEnabled;
+        if (collectedWoodEnabled)
         {
             ProtoWriter.WriteFieldHeader(23, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag11, dest);
+            ProtoWriter.WriteBoolean(collectedWoodEnabled, dest);
         }
-        int num8 = value.CollectedWood;
-        if (num8 != 0)
+        int collectedWood = value.CollectedWood;
+        if (collectedWood != 0)
         {
             ProtoWriter.WriteFieldHeader(24, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(num8, dest);
+            ProtoWriter.WriteInt32(collectedWood, dest);
         }
-        bool flag12 = value.PlotUnlockedEnabled;
-        if (flag12)
+        bool plotUnlockedEnabled = value.PlotUnlockedEnabled;
+        if (plotUnlockedEnabled)
         {
             // The enabled flags for PlotUnlocked, VisitRandomCastle and VisitFriendsCastle sit at
             // 25 to 27, apart from their values at 16, 19 and 20. The reader matches fields only
             // by number, not by position, so each number must stay as it is.
             ProtoWriter.WriteFieldHeader(25, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag12, dest);
+            ProtoWriter.WriteBoolean(plotUnlockedEnabled, dest);
         }
-        bool flag13 = value.VisitRandomCastleEnabled;
-        if (flag13)
+        bool visitRandomCastleEnabled = value.VisitRandomCastleEnabled;
+        if (visitRandomCastleEnabled)
         {
             ProtoWriter.WriteFieldHeader(26, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag13, dest);
+            ProtoWriter.WriteBoolean(visitRandomCastleEnabled, dest);
         }
-        bool flag14 = value.VisitFriendsCastleEnabled;
-        if (flag14)
+        bool visitFriendsCastleEnabled = value.VisitFriendsCastleEnabled;
+        if (visitFriendsCastleEnabled)
         {
             ProtoWriter.WriteFieldHeader(27, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag14, dest);
+            ProtoWriter.WriteBoolean(visitFriendsCastleEnabled, dest);
         }
-        bool flag15 = value.FacebookEnabled;
-        if (flag15)
+        bool facebookEnabled = value.FacebookEnabled;
+        if (facebookEnabled)
         {
             ProtoWriter.WriteFieldHeader(28, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag15, dest);
+            ProtoWriter.WriteBoolean(facebookEnabled, dest);
         }
-        bool flag16 = value.TwitterEnabled;
-        if (flag16)
+        bool twitterEnabled = value.TwitterEnabled;
+        if (twitterEnabled)
         {
             ProtoWriter.WriteFieldHeader(29, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag16, dest);
+            ProtoWriter.WriteBoolean(twitterEnabled, dest);
         }
-        bool flag17 = value.InstagramEnabled;
-        if (flag17)
+        bool instagramEnabled = value.InstagramEnabled;
+        if (instagramEnabled)
         {
             ProtoWriter.WriteFieldHeader(30, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag17, dest);
+            ProtoWriter.WriteBoolean(instagramEnabled, dest);
         }
-        bool flag18 = value.RateUsEnabled;
-        if (flag18)
+        bool rateUsEnabled = value.RateUsEnabled;
+        if (rateUsEnabled)
         {
             ProtoWriter.WriteFieldHeader(31, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(flag18, dest);
+            ProtoWriter.WriteBoolean(rateUsEnabled, dest);
         }
     }
     /// <summary>
@@ -459,357 +438,238 @@ public sealed partial class ProtoSerializer : TypeModel
     /// </summary>
     static Sugar.Tasks.GeneralTasks.GeneralObjectiveData Read(Sugar.Tasks.GeneralTasks.GeneralObjectiveData instance, ProtoReader source)
     {
-        int _fieldHeader;
-        while ((_fieldHeader = source.ReadFieldHeader()) > 0)
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
-            switch (_fieldHeader)
+            switch (fieldNumber)
             {
                 case 1:
-                    int _field1;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
                     // Ints are assigned without a check, so an explicit 0 in the data overwrites a
                     // non-zero value on the instance. Because the writer never sends 0, this only
                     // happens with data from elsewhere.
-                    _field1 = source.ReadInt32();
-                    instance.Index = _field1;
+                    instance.Index = source.ReadInt32();
                     break;
                 case 2:
-                    int _field2;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field2 = source.ReadInt32();
-                    instance.Count = _field2;
+                    instance.Count = source.ReadInt32();
                     break;
                 case 3:
-                    int _field3;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field3 = source.ReadInt32();
-                    instance.RequiredCount = _field3;
+                    instance.RequiredCount = source.ReadInt32();
                     break;
                 case 4:
-                    string _field4;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field4 = source.ReadString();
+                    string description = source.ReadString();
                     // A null string leaves Description unchanged.
-                    if (_field4 != null) instance.Description = _field4;
+                    if (description != null) instance.Description = description;
                     break;
                 case 5:
-                    bool _field5;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field5 = source.ReadBoolean();
                     // A missing field and an explicit false give the same result, except when the
                     // instance passed in already holds true.
-                    instance.IsComplete = _field5;
+                    instance.IsComplete = source.ReadBoolean();
                     break;
                 case 6:
-                    bool _field6;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field6 = source.ReadBoolean();
-                    instance.NpcArrivalEnabled = _field6;
+                    instance.NpcArrivalEnabled = source.ReadBoolean();
                     break;
                 case 7:
-                    string _field7;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field7 = source.ReadString();
-                    if (_field7 != null) instance.NpcArrival = _field7;
+                    string npcArrival = source.ReadString();
+                    if (npcArrival != null) instance.NpcArrival = npcArrival;
                     break;
                 case 8:
-                    bool _field8;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field8 = source.ReadBoolean();
-                    instance.RoomLevelEnabled = _field8;
+                    instance.RoomLevelEnabled = source.ReadBoolean();
                     break;
                 case 9:
-                    int _field9;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field9 = source.ReadInt32();
-                    instance.RoomLevel = _field9;
+                    instance.RoomLevel = source.ReadInt32();
                     break;
                 case 10:
-                    bool _field10;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field10 = source.ReadBoolean();
-                    instance.RoomTypeEnabled = _field10;
+                    instance.RoomTypeEnabled = source.ReadBoolean();
                     break;
                 case 11:
-                    string _field11;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field11 = source.ReadString();
-                    if (_field11 != null) instance.RoomType = _field11;
+                    string roomType = source.ReadString();
+                    if (roomType != null) instance.RoomType = roomType;
                     break;
                 case 12:
-                    bool _field12;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field12 = source.ReadBoolean();
-                    instance.PlayerLevelEnabled = _field12;
+                    instance.PlayerLevelEnabled = source.ReadBoolean();
                     break;
                 case 13:
-                    int _field13;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field13 = source.ReadInt32();
-                    instance.PlayerLevel = _field13;
+                    instance.PlayerLevel = source.ReadInt32();
                     break;
                 case 14:
-                    bool _field14;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field14 = source.ReadBoolean();
-                    instance.PlayerPrestigeEnabled = _field14;
+                    instance.PlayerPrestigeEnabled = source.ReadBoolean();
                     break;
                 case 15:
-                    int _field15;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field15 = source.ReadInt32();
-                    instance.PlayerPrestige = _field15;
+                    instance.PlayerPrestige = source.ReadInt32();
                     break;
                 case 16:
-                    int _field16;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field16 = source.ReadInt32();
-                    instance.PlotUnlocked = _field16;
+                    instance.PlotUnlocked = source.ReadInt32();
                     break;
                 case 17:
-                    bool _field17;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field17 = source.ReadBoolean();
-                    instance.QuestCompletedEnabled = _field17;
+                    instance.QuestCompletedEnabled = source.ReadBoolean();
                     break;
                 case 18:
-                    string _field18;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field18 = source.ReadString();
-                    if (_field18 != null) instance.QuestCompleted = _field18;
+                    string questCompleted = source.ReadString();
+                    if (questCompleted != null) instance.QuestCompleted = questCompleted;
                     break;
                 case 19:
-                    bool _field19;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field19 = source.ReadBoolean();
-                    instance.VisitRandomCastle = _field19;
+                    instance.VisitRandomCastle = source.ReadBoolean();
                     break;
                 case 20:
-                    bool _field20;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field20 = source.ReadBoolean();
-                    instance.VisitFriendsCastle = _field20;
+                    instance.VisitFriendsCastle = source.ReadBoolean();
                     break;
                 case 21:
-                    bool _field21;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field21 = source.ReadBoolean();
-                    instance.RoomTaskCompletedEnabled = _field21;
+                    instance.RoomTaskCompletedEnabled = source.ReadBoolean();
                     break;
                 case 22:
-                    string _field22;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field22 = source.ReadString();
-                    if (_field22 != null) instance.RoomTaskCompleted = _field22;
+                    string roomTaskCompleted = source.ReadString();
+                    if (roomTaskCompleted != null) instance.RoomTaskCompleted = roomTaskCompleted;
                     break;
                 case 23:
-                    bool _field23;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field23 = source.ReadBoolean();
-                    instance.CollectedWoodEnabled = _field23;
+                    instance.CollectedWoodEnabled = source.ReadBoolean();
                     break;
                 case 24:
-                    int _field24;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field24 = source.ReadInt32();
-                    instance.CollectedWood = _field24;
+                    instance.CollectedWood = source.ReadInt32();
                     break;
                 case 25:
-                    bool _field25;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field25 = source.ReadBoolean();
-                    instance.PlotUnlockedEnabled = _field25;
+                    instance.PlotUnlockedEnabled = source.ReadBoolean();
                     break;
                 case 26:
-                    bool _field26;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field26 = source.ReadBoolean();
-                    instance.VisitRandomCastleEnabled = _field26;
+                    instance.VisitRandomCastleEnabled = source.ReadBoolean();
                     break;
                 case 27:
-                    bool _field27;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field27 = source.ReadBoolean();
-                    instance.VisitFriendsCastleEnabled = _field27;
+                    instance.VisitFriendsCastleEnabled = source.ReadBoolean();
                     break;
                 case 28:
-                    bool _field28;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field28 = source.ReadBoolean();
-                    instance.FacebookEnabled = _field28;
+                    instance.FacebookEnabled = source.ReadBoolean();
                     break;
                 case 29:
-                    bool _field29;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field29 = source.ReadBoolean();
-                    instance.TwitterEnabled = _field29;
+                    instance.TwitterEnabled = source.ReadBoolean();
                     break;
                 case 30:
-                    bool _field30;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field30 = source.ReadBoolean();
-                    instance.InstagramEnabled = _field30;
+                    instance.InstagramEnabled = source.ReadBoolean();
                     break;
                 case 31:
-                    bool _field31;
                     if (instance == null)
                     {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                     }
-                    _field31 = source.ReadBoolean();
-                    instance.RateUsEnabled = _field31;
+                    instance.RateUsEnabled = source.ReadBoolean();
                     break;
                 // Field numbers above 31, or any number not listed, are skipped without error, so
                 // data with extra fields still loads.
@@ -817,9 +677,7 @@ public sealed partial class ProtoSerializer : TypeModel
                     {
                         if (instance == null)
                         {
-                            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-                            ProtoReader.NoteObject(_newInstance, source);
-                            instance = _newInstance;
+                            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                         }
                         source.SkipField();
                         break;
@@ -829,9 +687,7 @@ public sealed partial class ProtoSerializer : TypeModel
         // An empty message still yields a new GeneralObjectiveData, never null.
         if(instance == null)
                 {
-            var _newInstance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData();
-            ProtoReader.NoteObject(_newInstance, source);
-            instance = _newInstance;
+            ProtoReader.NoteObject(instance = new Sugar.Tasks.GeneralTasks.GeneralObjectiveData(), source);
                 }
         return instance;
     }
