@@ -21,10 +21,9 @@ public sealed partial class ProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(GeneralTaskTriggers value, ProtoWriter writer)
 	{
-		Type expectedType = typeof(GeneralTaskTriggers);
 		// An exact type comparison rather than "is", so a derived instance throws instead of being
 		// silently truncated.
-		if (value.GetType() != expectedType)
+		if (value.GetType() != typeof(GeneralTaskTriggers))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(GeneralTaskTriggers), value.GetType());
 		}
@@ -150,8 +149,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool isActive = reader.ReadBoolean();
-				value.IsActive = isActive;
+				value.IsActive = reader.ReadBoolean();
 				break;
 			}
 			case 3:
@@ -161,8 +159,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool npcArrivalEnabled = reader.ReadBoolean();
-				value.NpcArrivalEnabled = npcArrivalEnabled;
+				value.NpcArrivalEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 4:
@@ -188,8 +185,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool roomTypeEnabled = reader.ReadBoolean();
-				value.RoomTypeEnabled = roomTypeEnabled;
+				value.RoomTypeEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 6:
@@ -213,8 +209,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool roomLevelEnabled = reader.ReadBoolean();
-				value.RoomLevelEnabled = roomLevelEnabled;
+				value.RoomLevelEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 8:
@@ -224,8 +219,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				int roomLevel = reader.ReadInt32();
-				value.RoomLevel = roomLevel;
+				value.RoomLevel = reader.ReadInt32();
 				break;
 			}
 			case 9:
@@ -235,8 +229,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool generalTaskCompletedEnabled = reader.ReadBoolean();
-				value.GeneralTaskCompletedEnabled = generalTaskCompletedEnabled;
+				value.GeneralTaskCompletedEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 10:
@@ -260,8 +253,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool playerLevelEnabled = reader.ReadBoolean();
-				value.PlayerLevelEnabled = playerLevelEnabled;
+				value.PlayerLevelEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 12:
@@ -271,8 +263,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				int playerLevel = reader.ReadInt32();
-				value.PlayerLevel = playerLevel;
+				value.PlayerLevel = reader.ReadInt32();
 				break;
 			}
 			case 13:
@@ -282,8 +273,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool playerPrestigeEnabled = reader.ReadBoolean();
-				value.PlayerPrestigeEnabled = playerPrestigeEnabled;
+				value.PlayerPrestigeEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 14:
@@ -293,8 +283,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				int playerPrestige = reader.ReadInt32();
-				value.PlayerPrestige = playerPrestige;
+				value.PlayerPrestige = reader.ReadInt32();
 				break;
 			}
 			case 15:
@@ -304,8 +293,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool plotUnlockedEnabled = reader.ReadBoolean();
-				value.PlotUnlockedEnabled = plotUnlockedEnabled;
+				value.PlotUnlockedEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 16:
@@ -315,8 +303,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				int plotUnlocked = reader.ReadInt32();
-				value.PlotUnlocked = plotUnlocked;
+				value.PlotUnlocked = reader.ReadInt32();
 				break;
 			}
 			case 17:
@@ -326,8 +313,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool questCompletedEnabled = reader.ReadBoolean();
-				value.QuestCompletedEnabled = questCompletedEnabled;
+				value.QuestCompletedEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 18:
@@ -351,8 +337,7 @@ public sealed partial class ProtoSerializer : TypeModel
 					value = new GeneralTaskTriggers();
 					ProtoReader.NoteObject(value, reader);
 				}
-				bool roomTaskCompletedEnabled = reader.ReadBoolean();
-				value.RoomTaskCompletedEnabled = roomTaskCompletedEnabled;
+				value.RoomTaskCompletedEnabled = reader.ReadBoolean();
 				break;
 			}
 			case 20:
@@ -397,8 +382,7 @@ public sealed partial class ProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(Database value, ProtoWriter writer)
 	{
-		Type expectedType = typeof(Database);
-		if (value.GetType() != expectedType)
+		if (value.GetType() != typeof(Database))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(Database), value.GetType());
 		}
@@ -453,14 +437,13 @@ public sealed partial class ProtoSerializer : TypeModel
 				// merge rule for embedded messages.
 				File file = value.File;
 				SubItemToken token = ProtoReader.StartSubItem(reader);
-				File file2 = Read(file, reader);
+				File readFile = Read(file, reader);
 				ProtoReader.EndSubItem(token, reader);
-				File file3 = file2;
 				// Read for File never returns null as written here, so this check only guards the
 				// assignment.
-				if (file3 != null)
+				if (readFile != null)
 				{
-					value.File = file3;
+					value.File = readFile;
 				}
 				break;
 			}
@@ -488,8 +471,7 @@ public sealed partial class ProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(FilePackage value, ProtoWriter writer)
 	{
-		Type expectedType = typeof(FilePackage);
-		if (value.GetType() != expectedType)
+		if (value.GetType() != typeof(FilePackage))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(FilePackage), value.GetType());
 		}
@@ -522,9 +504,9 @@ public sealed partial class ProtoSerializer : TypeModel
 		if (portraitFiles != null)
 		{
 			ProtoWriter.WriteFieldHeader(6, WireType.String, writer);
-			SubItemToken token2 = ProtoWriter.StartSubItem(portraitFiles, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(portraitFiles, writer);
 			Write(portraitFiles, writer);
-			ProtoWriter.EndSubItem(token2, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 
@@ -588,12 +570,11 @@ public sealed partial class ProtoSerializer : TypeModel
 				// The token must be passed to EndSubItem even if the nested read stops early, so
 				// the reader leaves the nested item at the right position.
 				SubItemToken token = ProtoReader.StartSubItem(reader);
-				ItemFiles itemFiles2 = Read(itemFiles, reader);
+				ItemFiles readItemFiles = Read(itemFiles, reader);
 				ProtoReader.EndSubItem(token, reader);
-				ItemFiles itemFiles3 = itemFiles2;
-				if (itemFiles3 != null)
+				if (readItemFiles != null)
 				{
-					value.ItemFiles = itemFiles3;
+					value.ItemFiles = readItemFiles;
 				}
 				break;
 			}
@@ -605,13 +586,12 @@ public sealed partial class ProtoSerializer : TypeModel
 					ProtoReader.NoteObject(value, reader);
 				}
 				PortraitFiles portraitFiles = value.PortraitFiles;
-				SubItemToken token2 = ProtoReader.StartSubItem(reader);
-				PortraitFiles portraitFiles2 = Read(portraitFiles, reader);
-				ProtoReader.EndSubItem(token2, reader);
-				PortraitFiles portraitFiles3 = portraitFiles2;
-				if (portraitFiles3 != null)
+				SubItemToken token = ProtoReader.StartSubItem(reader);
+				PortraitFiles readPortraitFiles = Read(portraitFiles, reader);
+				ProtoReader.EndSubItem(token, reader);
+				if (readPortraitFiles != null)
 				{
-					value.PortraitFiles = portraitFiles3;
+					value.PortraitFiles = readPortraitFiles;
 				}
 				break;
 			}
@@ -640,8 +620,7 @@ public sealed partial class ProtoSerializer : TypeModel
 	/// </summary>
 	private static void Write(MetadataPackage value, ProtoWriter writer)
 	{
-		Type expectedType = typeof(MetadataPackage);
-		if (value.GetType() != expectedType)
+		if (value.GetType() != typeof(MetadataPackage))
 		{
 			TypeModel.ThrowUnexpectedSubtype(typeof(MetadataPackage), value.GetType());
 		}
@@ -672,9 +651,9 @@ public sealed partial class ProtoSerializer : TypeModel
 		if (database != null)
 		{
 			ProtoWriter.WriteFieldHeader(7, WireType.String, writer);
-			SubItemToken token2 = ProtoWriter.StartSubItem(database, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(database, writer);
 			Write(database, writer);
-			ProtoWriter.EndSubItem(token2, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 		// Lists are written unpacked, as one field-8 entry per element, with no count prefix. An
 		// empty list and a null list therefore produce the same bytes, and both read back without
@@ -682,51 +661,47 @@ public sealed partial class ProtoSerializer : TypeModel
 		List<ArtAssetObject> items = value.Items;
 		if (items != null)
 		{
-			List<ArtAssetObject> list = items;
 			// A null element in a list is handed on to StartSubItem and Write. Nothing here checks
 			// for it first.
-			foreach (ArtAssetObject item in list)
+			foreach (ArtAssetObject item in items)
 			{
 				ProtoWriter.WriteFieldHeader(8, WireType.String, writer);
-				SubItemToken token3 = ProtoWriter.StartSubItem(item, writer);
+				SubItemToken token = ProtoWriter.StartSubItem(item, writer);
 				Write(item, writer);
-				ProtoWriter.EndSubItem(token3, writer);
+				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
 		List<Quest> quests = value.Quests;
 		if (quests != null)
 		{
-			List<Quest> list2 = quests;
-			foreach (Quest item2 in list2)
+			foreach (Quest quest in quests)
 			{
 				ProtoWriter.WriteFieldHeader(9, WireType.String, writer);
-				SubItemToken token4 = ProtoWriter.StartSubItem(item2, writer);
-				Write(item2, writer);
-				ProtoWriter.EndSubItem(token4, writer);
+				SubItemToken token = ProtoWriter.StartSubItem(quest, writer);
+				Write(quest, writer);
+				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
 		List<TaskData> tasks = value.Tasks;
 		if (tasks != null)
 		{
-			List<TaskData> list3 = tasks;
-			foreach (TaskData item3 in list3)
+			foreach (TaskData task in tasks)
 			{
 				ProtoWriter.WriteFieldHeader(10, WireType.String, writer);
-				SubItemToken token5 = ProtoWriter.StartSubItem(item3, writer);
-				Write(item3, writer);
-				ProtoWriter.EndSubItem(token5, writer);
+				SubItemToken token = ProtoWriter.StartSubItem(task, writer);
+				Write(task, writer);
+				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
 		List<Dialog> dialogs = value.Dialogs;
 		if (dialogs != null)
 		{
-			List<Dialog> list4 = dialogs;
-			foreach (Dialog item4 in list4)
+			foreach (Dialog dialog in dialogs)
 			{
 				ProtoWriter.WriteFieldHeader(11, WireType.String, writer);
-				SubItemToken token6 = ProtoWriter.StartSubItem(item4, writer);
-				Write(item4, writer);
-				ProtoWriter.EndSubItem(token6, writer);
+				SubItemToken token = ProtoWriter.StartSubItem(dialog, writer);
+				Write(dialog, writer);
+				ProtoWriter.EndSubItem(token, writer);
 			}
 		}
 		List<Speaker> speakers = value.Speakers;
@@ -736,13 +711,12 @@ public sealed partial class ProtoSerializer : TypeModel
 		{
 			return;
 		}
-		List<Speaker> list5 = speakers;
-		foreach (Speaker item5 in list5)
+		foreach (Speaker speaker in speakers)
 		{
 			ProtoWriter.WriteFieldHeader(12, WireType.String, writer);
-			SubItemToken token7 = ProtoWriter.StartSubItem(item5, writer);
-			Write(item5, writer);
-			ProtoWriter.EndSubItem(token7, writer);
+			SubItemToken token = ProtoWriter.StartSubItem(speaker, writer);
+			Write(speaker, writer);
+			ProtoWriter.EndSubItem(token, writer);
 		}
 	}
 }
