@@ -14,35 +14,35 @@ public sealed partial class ProtoSerializer : TypeModel {
         if (type != typeof(global::Sugar.WorldObjects.Items.QuestReward)) ThrowUnexpectedSubtype(typeof(global::Sugar.WorldObjects.Items.QuestReward), type);
         // Null strings are omitted, but an empty string is still written as a zero-length field
         // and reads back as empty, so null and empty stay distinct.
-        string tmp1 = instance.@StoreName;
-        if (tmp1 != null) {
+        string storeName = instance.StoreName;
+        if (storeName != null) {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(tmp1, dest);
+            ProtoWriter.WriteString(storeName, dest);
         }
         // False is the protobuf default and is not written. A reader therefore keeps whatever
         // value the constructor sets, so a constructor default of true would turn a saved false
         // back into true.
-        bool tmp2 = instance.@Repeatable;
-        if (tmp2) {
+        bool repeatable = instance.Repeatable;
+        if (repeatable) {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(tmp2, dest);
+            ProtoWriter.WriteBoolean(repeatable, dest);
         }
         // Zero is skipped in the same way as false. A negative value is legal, but as an Int32
         // varint it takes 10 bytes on the wire.
-        int tmp3 = instance.@SellValue;
-        if (tmp3 != 0) {
+        int sellValue = instance.SellValue;
+        if (sellValue != 0) {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp3, dest);
+            ProtoWriter.WriteInt32(sellValue, dest);
         }
-        string tmp4 = instance.@SellCurrency;
-        if (tmp4 != null) {
+        string sellCurrency = instance.SellCurrency;
+        if (sellCurrency != null) {
             ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-            ProtoWriter.WriteString(tmp4, dest);
+            ProtoWriter.WriteString(sellCurrency, dest);
         }
-        string tmp5 = instance.@Rarity;
-        if (tmp5 != null) {
+        string rarity = instance.Rarity;
+        if (rarity != null) {
             ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
-            ProtoWriter.WriteString(tmp5, dest);
+            ProtoWriter.WriteString(rarity, dest);
         }
     }
     
@@ -52,65 +52,51 @@ public sealed partial class ProtoSerializer : TypeModel {
     /// to NoteObject before its fields are set, so reference tracking can resolve it.
     /// </summary>
     private static global::Sugar.WorldObjects.Items.QuestReward Read(global::Sugar.WorldObjects.Items.QuestReward instance, ProtoBuf.ProtoReader source) {
-        int num;
+        int fieldNumber;
         // ReadFieldHeader returns 0 at the end of the stream or of the enclosing sub-item, which
         // ends the loop. When the same field appears more than once, the last value read wins.
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.QuestReward tmp001 = new global::Sugar.WorldObjects.Items.QuestReward();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
             }
-            string tmp1 = source.ReadString();
+            string storeName = source.ReadString();
             // This null check keeps the current value if the reader yields no string, so the
             // property is never cleared by a read.
-            if (tmp1 != null) instance.@StoreName = tmp1;
+            if (storeName != null) instance.StoreName = storeName;
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.QuestReward tmp002 = new global::Sugar.WorldObjects.Items.QuestReward();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
             }
-            bool tmp2 = source.ReadBoolean();
-            instance.@Repeatable = tmp2;
+            instance.Repeatable = source.ReadBoolean();
             break;
         case 3:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.QuestReward tmp003 = new global::Sugar.WorldObjects.Items.QuestReward();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
             }
-            int tmp3 = source.ReadInt32();
-            instance.@SellValue = tmp3;
+            instance.SellValue = source.ReadInt32();
             break;
         case 4:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.QuestReward tmp004 = new global::Sugar.WorldObjects.Items.QuestReward();
-                ProtoReader.NoteObject(tmp004, source);
-                instance = tmp004;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
             }
-            string tmp4 = source.ReadString();
-            if (tmp4 != null) instance.@SellCurrency = tmp4;
+            string sellCurrency = source.ReadString();
+            if (sellCurrency != null) instance.SellCurrency = sellCurrency;
             break;
         case 5:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.QuestReward tmp005 = new global::Sugar.WorldObjects.Items.QuestReward();
-                ProtoReader.NoteObject(tmp005, source);
-                instance = tmp005;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
             }
-            string tmp5 = source.ReadString();
-            if (tmp5 != null) instance.@Rarity = tmp5;
+            string rarity = source.ReadString();
+            if (rarity != null) instance.Rarity = rarity;
             break;
         // Unknown field numbers are skipped so that data written with more fields still loads. The
         // instance is still created first, so a message made only of unknown fields yields an
         // object and not null.
         default:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.QuestReward tmp006 = new global::Sugar.WorldObjects.Items.QuestReward();
-                ProtoReader.NoteObject(tmp006, source);
-                instance = tmp006;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
             }
             source.SkipField();
             break;
@@ -118,9 +104,7 @@ public sealed partial class ProtoSerializer : TypeModel {
         // An empty message, or one with zero length, still produces a new instance, so this method
         // never returns null. Every field then keeps its constructor value.
         if (instance == null) {
-            global::Sugar.WorldObjects.Items.QuestReward tmp007 = new global::Sugar.WorldObjects.Items.QuestReward();
-            ProtoReader.NoteObject(tmp007, source);
-            instance = tmp007;
+            ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.QuestReward(), source);
         }
         return instance;
     }
@@ -133,159 +117,136 @@ public sealed partial class ProtoSerializer : TypeModel {
         var type = instance.GetType();
         
         if (type != typeof(global::Sugar.WorldObjects.Items.Image)) ThrowUnexpectedSubtype(typeof(global::Sugar.WorldObjects.Items.Image), type);
-        global::Sugar.Common.File tmp1 = instance.@File;
-        if (tmp1 != null) {
+        global::Sugar.Common.File file = instance.File;
+        if (file != null) {
             // A nested File is written as a length-prefixed sub-message. The token returned by
             // StartSubItem must be passed to EndSubItem for the same item, or the length prefix is
             // wrong and the write fails.
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            var tmp1__Token = ProtoWriter.StartSubItem(tmp1, dest);
-            ProtoSerializer.Write(tmp1, dest);
-            ProtoWriter.EndSubItem(tmp1__Token, dest);
+            var token = ProtoWriter.StartSubItem(file, dest);
+            ProtoSerializer.Write(file, dest);
+            ProtoWriter.EndSubItem(token, dest);
         }
-        string tmp2 = instance.@Facing;
-        if (tmp2 != null) {
+        string facing = instance.Facing;
+        if (facing != null) {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            ProtoWriter.WriteString(tmp2, dest);
+            ProtoWriter.WriteString(facing, dest);
         }
-        string tmp3 = instance.@FileId;
-        if (tmp3 != null) {
+        string fileId = instance.FileId;
+        if (fileId != null) {
             ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-            ProtoWriter.WriteString(tmp3, dest);
+            ProtoWriter.WriteString(fileId, dest);
         }
-        int tmp4 = instance.@Frame;
-        if (tmp4 != 0) {
+        int frame = instance.Frame;
+        if (frame != 0) {
             ProtoWriter.WriteFieldHeader(4, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp4, dest);
+            ProtoWriter.WriteInt32(frame, dest);
         }
-        int tmp5 = instance.@DisplayTime;
-        if (tmp5 != 0) {
+        int displayTime = instance.DisplayTime;
+        if (displayTime != 0) {
             ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp5, dest);
+            ProtoWriter.WriteInt32(displayTime, dest);
         }
-        string tmp6 = instance.@State;
-        if (tmp6 != null) {
+        string state = instance.State;
+        if (state != null) {
             ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-            ProtoWriter.WriteString(tmp6, dest);
+            ProtoWriter.WriteString(state, dest);
         }
-        global::Sugar.Common.SimpleVector3 tmp7 = instance.@Position;
-        if (tmp7 != null) {
+        global::Sugar.Common.SimpleVector3 position = instance.Position;
+        if (position != null) {
             ProtoWriter.WriteFieldHeader(7, WireType.String, dest);
-            var tmp7__Token = ProtoWriter.StartSubItem(tmp7, dest);
-            ProtoSerializer.Write(tmp7, dest);
-            ProtoWriter.EndSubItem(tmp7__Token, dest);
+            var token = ProtoWriter.StartSubItem(position, dest);
+            ProtoSerializer.Write(position, dest);
+            ProtoWriter.EndSubItem(token, dest);
         }
-        bool tmp8 = instance.@Stackable;
-        if (tmp8) {
+        bool stackable = instance.Stackable;
+        if (stackable) {
             ProtoWriter.WriteFieldHeader(8, WireType.Variant, dest);
-            ProtoWriter.WriteBoolean(tmp8, dest);
+            ProtoWriter.WriteBoolean(stackable, dest);
         }
     }
     
     private static global::Sugar.WorldObjects.Items.Image Read(global::Sugar.WorldObjects.Items.Image instance, ProtoBuf.ProtoReader source) {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp001 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
             // The existing File is handed to the nested reader, so the fields read are merged into
             // it rather than replacing the whole object. Fields missing from the nested message
             // keep their current values.
-            global::Sugar.Common.File tmp1_existing = instance.@File;
-            var tmp1_token = ProtoReader.StartSubItem(source);
-            global::Sugar.Common.File tmp1 = ProtoSerializer.Read(tmp1_existing, source);
-            ProtoReader.EndSubItem(tmp1_token, source);
+            global::Sugar.Common.File existingFile = instance.File;
+            var fileToken = ProtoReader.StartSubItem(source);
+            global::Sugar.Common.File file = ProtoSerializer.Read(existingFile, source);
+            ProtoReader.EndSubItem(fileToken, source);
             // Read never returns null, so after this field is read, File is always set, even from
             // an empty sub-message.
-            if (tmp1 != null) instance.@File = tmp1;
+            if (file != null) instance.File = file;
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp002 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
-            string tmp2 = source.ReadString();
-            if (tmp2 != null) instance.@Facing = tmp2;
+            string facing = source.ReadString();
+            if (facing != null) instance.Facing = facing;
             break;
         case 3:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp003 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
-            string tmp3 = source.ReadString();
-            if (tmp3 != null) instance.@FileId = tmp3;
+            string fileId = source.ReadString();
+            if (fileId != null) instance.FileId = fileId;
             break;
         case 4:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp004 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp004, source);
-                instance = tmp004;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
-            int tmp4 = source.ReadInt32();
-            instance.@Frame = tmp4;
+            instance.Frame = source.ReadInt32();
             break;
         case 5:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp005 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp005, source);
-                instance = tmp005;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
-            int tmp5 = source.ReadInt32();
-            instance.@DisplayTime = tmp5;
+            instance.DisplayTime = source.ReadInt32();
             break;
         case 6:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp006 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp006, source);
-                instance = tmp006;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
-            string tmp6 = source.ReadString();
-            if (tmp6 != null) instance.@State = tmp6;
+            string state = source.ReadString();
+            if (state != null) instance.State = state;
             break;
         case 7:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp007 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp007, source);
-                instance = tmp007;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
             // As with File, an existing Position is updated in place. A component missing on the
             // wire, which means it was written as zero, leaves the old component unchanged instead
             // of resetting it to zero.
-            global::Sugar.Common.SimpleVector3 tmp7_existing = instance.@Position;
-            var tmp7_token = ProtoReader.StartSubItem(source);
+            global::Sugar.Common.SimpleVector3 existingPosition = instance.Position;
+            var positionToken = ProtoReader.StartSubItem(source);
             // This merge means a vector read onto an object that already has a Position can keep a
             // stale nonzero X, Y or Z wherever the writer skipped a zero.
-            global::Sugar.Common.SimpleVector3 tmp7 = ProtoSerializer.Read(tmp7_existing, source);
-            ProtoReader.EndSubItem(tmp7_token, source);
-            if (tmp7 != null) instance.@Position = tmp7;
+            global::Sugar.Common.SimpleVector3 position = ProtoSerializer.Read(existingPosition, source);
+            ProtoReader.EndSubItem(positionToken, source);
+            if (position != null) instance.Position = position;
             break;
         case 8:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp008 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp008, source);
-                instance = tmp008;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
-            bool tmp8 = source.ReadBoolean();
-            instance.@Stackable = tmp8;
+            instance.Stackable = source.ReadBoolean();
             break;
         default:
             if (instance == null) {
-                global::Sugar.WorldObjects.Items.Image tmp009 = new global::Sugar.WorldObjects.Items.Image();
-                ProtoReader.NoteObject(tmp009, source);
-                instance = tmp009;
+                ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
             }
             source.SkipField();
             break;
         }
         if (instance == null) {
-            global::Sugar.WorldObjects.Items.Image tmp0010 = new global::Sugar.WorldObjects.Items.Image();
-            ProtoReader.NoteObject(tmp0010, source);
-            instance = tmp0010;
+            ProtoReader.NoteObject(instance = new global::Sugar.WorldObjects.Items.Image(), source);
         }
         return instance;
     }
@@ -294,24 +255,24 @@ public sealed partial class ProtoSerializer : TypeModel {
         var type = instance.GetType();
         
         if (type != typeof(global::Sugar.Common.SimpleVector3)) ThrowUnexpectedSubtype(typeof(global::Sugar.Common.SimpleVector3), type);
-        float tmp1 = instance.@X;
+        float x = instance.X;
         // Each nonzero component takes a 4-byte Fixed32 value plus a 1-byte header. A vector of
         // (1.5, 0, 2) therefore costs 10 bytes. Negative zero compares equal to 0F and is not
         // written, so it reads back as the constructor value. NaN is not equal to zero and is
         // written.
-        if (tmp1 != 0F) {
+        if (x != 0F) {
             ProtoWriter.WriteFieldHeader(1, WireType.Fixed32, dest);
-            ProtoWriter.WriteSingle(tmp1, dest);
+            ProtoWriter.WriteSingle(x, dest);
         }
-        float tmp2 = instance.@Y;
-        if (tmp2 != 0F) {
+        float y = instance.Y;
+        if (y != 0F) {
             ProtoWriter.WriteFieldHeader(2, WireType.Fixed32, dest);
-            ProtoWriter.WriteSingle(tmp2, dest);
+            ProtoWriter.WriteSingle(y, dest);
         }
-        float tmp3 = instance.@Z;
-        if (tmp3 != 0F) {
+        float z = instance.Z;
+        if (z != 0F) {
             ProtoWriter.WriteFieldHeader(3, WireType.Fixed32, dest);
-            ProtoWriter.WriteSingle(tmp3, dest);
+            ProtoWriter.WriteSingle(z, dest);
         }
     }
     
@@ -320,48 +281,35 @@ public sealed partial class ProtoSerializer : TypeModel {
     /// whose constructor leaves the components at zero reads back any skipped component as 0.
     /// </summary>
     private static global::Sugar.Common.SimpleVector3 Read(global::Sugar.Common.SimpleVector3 instance, ProtoBuf.ProtoReader source) {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.Common.SimpleVector3 tmp001 = new global::Sugar.Common.SimpleVector3();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.SimpleVector3(), source);
             }
-            float tmp1 = source.ReadSingle();
-            instance.@X = tmp1;
+            instance.X = source.ReadSingle();
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.Common.SimpleVector3 tmp002 = new global::Sugar.Common.SimpleVector3();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.SimpleVector3(), source);
             }
-            float tmp2 = source.ReadSingle();
-            instance.@Y = tmp2;
+            instance.Y = source.ReadSingle();
             break;
         case 3:
             if (instance == null) {
-                global::Sugar.Common.SimpleVector3 tmp003 = new global::Sugar.Common.SimpleVector3();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.SimpleVector3(), source);
             }
-            float tmp3 = source.ReadSingle();
-            instance.@Z = tmp3;
+            instance.Z = source.ReadSingle();
             break;
         default:
             if (instance == null) {
-                global::Sugar.Common.SimpleVector3 tmp004 = new global::Sugar.Common.SimpleVector3();
-                ProtoReader.NoteObject(tmp004, source);
-                instance = tmp004;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.SimpleVector3(), source);
             }
             source.SkipField();
             break;
         }
         if (instance == null) {
-            global::Sugar.Common.SimpleVector3 tmp005 = new global::Sugar.Common.SimpleVector3();
-            ProtoReader.NoteObject(tmp005, source);
-            instance = tmp005;
+            ProtoReader.NoteObject(instance = new global::Sugar.Common.SimpleVector3(), source);
         }
         return instance;
     }
@@ -372,124 +320,106 @@ public sealed partial class ProtoSerializer : TypeModel {
         // The type check and skip rules match the other writers. The seven string fields are all
         // optional, and each one is written only when it is not null.
         if (type != typeof(global::Sugar.Common.File)) ThrowUnexpectedSubtype(typeof(global::Sugar.Common.File), type);
-        string tmp1 = instance.@Id;
-        if (tmp1 != null) {
+        string id = instance.Id;
+        if (id != null) {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(tmp1, dest);
+            ProtoWriter.WriteString(id, dest);
         }
-        string tmp2 = instance.@_id;
-        if (tmp2 != null) {
+        string underscoreId = instance._id;
+        if (underscoreId != null) {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            ProtoWriter.WriteString(tmp2, dest);
+            ProtoWriter.WriteString(underscoreId, dest);
         }
-        string tmp3 = instance.@ContentType;
-        if (tmp3 != null) {
+        string contentType = instance.ContentType;
+        if (contentType != null) {
             ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-            ProtoWriter.WriteString(tmp3, dest);
+            ProtoWriter.WriteString(contentType, dest);
         }
         // Data is written as a protobuf string, which is UTF-8, so its content must be text. Any
         // binary payload has to be encoded into a string before it is stored here.
-        string tmp4 = instance.@Data;
-        if (tmp4 != null) {
+        string data = instance.Data;
+        if (data != null) {
             ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-            ProtoWriter.WriteString(tmp4, dest);
+            ProtoWriter.WriteString(data, dest);
         }
-        string tmp5 = instance.@Encoding;
-        if (tmp5 != null) {
+        string encoding = instance.Encoding;
+        if (encoding != null) {
             ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
-            ProtoWriter.WriteString(tmp5, dest);
+            ProtoWriter.WriteString(encoding, dest);
         }
-        string tmp6 = instance.@Name;
-        if (tmp6 != null) {
+        string name = instance.Name;
+        if (name != null) {
             ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-            ProtoWriter.WriteString(tmp6, dest);
+            ProtoWriter.WriteString(name, dest);
         }
-        string tmp7 = instance.@Type;
-        if (tmp7 != null) {
+        string fileType = instance.Type;
+        if (fileType != null) {
             ProtoWriter.WriteFieldHeader(7, WireType.String, dest);
-            ProtoWriter.WriteString(tmp7, dest);
+            ProtoWriter.WriteString(fileType, dest);
         }
     }
     
     private static global::Sugar.Common.File Read(global::Sugar.Common.File instance, ProtoBuf.ProtoReader source) {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.Common.File tmp001 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp1 = source.ReadString();
-            if (tmp1 != null) instance.@Id = tmp1;
+            string id = source.ReadString();
+            if (id != null) instance.Id = id;
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.Common.File tmp002 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp2 = source.ReadString();
-            if (tmp2 != null) instance.@_id = tmp2;
+            string underscoreId = source.ReadString();
+            if (underscoreId != null) instance._id = underscoreId;
             break;
         case 3:
             if (instance == null) {
-                global::Sugar.Common.File tmp003 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp3 = source.ReadString();
-            if (tmp3 != null) instance.@ContentType = tmp3;
+            string contentType = source.ReadString();
+            if (contentType != null) instance.ContentType = contentType;
             break;
         case 4:
             if (instance == null) {
-                global::Sugar.Common.File tmp004 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp004, source);
-                instance = tmp004;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp4 = source.ReadString();
-            if (tmp4 != null) instance.@Data = tmp4;
+            string data = source.ReadString();
+            if (data != null) instance.Data = data;
             break;
         case 5:
             if (instance == null) {
-                global::Sugar.Common.File tmp005 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp005, source);
-                instance = tmp005;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp5 = source.ReadString();
-            if (tmp5 != null) instance.@Encoding = tmp5;
+            string encoding = source.ReadString();
+            if (encoding != null) instance.Encoding = encoding;
             break;
         case 6:
             if (instance == null) {
-                global::Sugar.Common.File tmp006 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp006, source);
-                instance = tmp006;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp6 = source.ReadString();
-            if (tmp6 != null) instance.@Name = tmp6;
+            string name = source.ReadString();
+            if (name != null) instance.Name = name;
             break;
         case 7:
             if (instance == null) {
-                global::Sugar.Common.File tmp007 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp007, source);
-                instance = tmp007;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
-            string tmp7 = source.ReadString();
-            if (tmp7 != null) instance.@Type = tmp7;
+            string fileType = source.ReadString();
+            if (fileType != null) instance.Type = fileType;
             break;
         default:
             if (instance == null) {
-                global::Sugar.Common.File tmp008 = new global::Sugar.Common.File();
-                ProtoReader.NoteObject(tmp008, source);
-                instance = tmp008;
+                ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
             }
             source.SkipField();
             break;
         }
         if (instance == null) {
-            global::Sugar.Common.File tmp009 = new global::Sugar.Common.File();
-            ProtoReader.NoteObject(tmp009, source);
-            instance = tmp009;
+            ProtoReader.NoteObject(instance = new global::Sugar.Common.File(), source);
         }
         return instance;
     }
@@ -505,145 +435,123 @@ public sealed partial class ProtoSerializer : TypeModel {
         // A zero level or count is not written, and readers then keep their constructor values.
         // BucketCount is stored independently of Buckets, and neither writer nor reader checks
         // that it matches the list length.
-        int tmp1 = instance.@MaxCofferLevel;
-        if (tmp1 != 0) {
+        int maxCofferLevel = instance.MaxCofferLevel;
+        if (maxCofferLevel != 0) {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp1, dest);
+            ProtoWriter.WriteInt32(maxCofferLevel, dest);
         }
-        int tmp2 = instance.@BucketCount;
-        if (tmp2 != 0) {
+        int bucketCount = instance.BucketCount;
+        if (bucketCount != 0) {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp2, dest);
+            ProtoWriter.WriteInt32(bucketCount, dest);
         }
         // Each element is written as its own length-prefixed field 3, using the standard protobuf
         // form for repeated messages. A null list and an empty list both write nothing and cannot
         // be told apart when read back; either way the reader leaves the instance's list as it
         // was.
-        List<global::Sugar.Balancing.PrestigeBucket> tmp3 = instance.@Buckets;
-        if (tmp3 != null) {
+        List<global::Sugar.Balancing.PrestigeBucket> buckets = instance.Buckets;
+        if (buckets != null) {
             // Element order is kept on the wire, and the reader appends elements in that same
             // order.
-            foreach (var item in tmp3) {
+            foreach (var item in buckets) {
                 
                 ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-                var tmp3__Token = ProtoWriter.StartSubItem(item, dest);
+                var token = ProtoWriter.StartSubItem(item, dest);
                 ProtoSerializer.Write(item, dest);
-                ProtoWriter.EndSubItem(tmp3__Token, dest);
+                ProtoWriter.EndSubItem(token, dest);
             }
         }
-        List<global::Sugar.Balancing.CofferConfiguration> tmp4 = instance.@Upgrades;
-        if (tmp4 != null) {
-            foreach (var item in tmp4) {
+        List<global::Sugar.Balancing.CofferConfiguration> upgrades = instance.Upgrades;
+        if (upgrades != null) {
+            foreach (var item in upgrades) {
                 
                 ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-                var tmp4__Token = ProtoWriter.StartSubItem(item, dest);
+                var token = ProtoWriter.StartSubItem(item, dest);
                 ProtoSerializer.Write(item, dest);
-                ProtoWriter.EndSubItem(tmp4__Token, dest);
+                ProtoWriter.EndSubItem(token, dest);
             }
         }
     }
     
-    /// <summary>
-    /// This reader uses the loop variable tmp for both the outer header and the repeated-field
-    /// matching below.
-    /// </summary>
     private static global::Sugar.Balancing.Coffer Read(global::Sugar.Balancing.Coffer instance, ProtoBuf.ProtoReader source) {
-        int tmp;
-        while ((tmp = source.ReadFieldHeader()) > 0) switch (tmp) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.Balancing.Coffer tmp001 = new global::Sugar.Balancing.Coffer();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.Coffer(), source);
             }
-            int tmp1 = source.ReadInt32();
-            instance.@MaxCofferLevel = tmp1;
+            instance.MaxCofferLevel = source.ReadInt32();
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.Balancing.Coffer tmp002 = new global::Sugar.Balancing.Coffer();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.Coffer(), source);
             }
-            int tmp2 = source.ReadInt32();
-            instance.@BucketCount = tmp2;
+            instance.BucketCount = source.ReadInt32();
             break;
         case 3:
             if (instance == null) {
-                global::Sugar.Balancing.Coffer tmp003 = new global::Sugar.Balancing.Coffer();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.Coffer(), source);
             }
-            List<global::Sugar.Balancing.PrestigeBucket> tmp3_list = instance.@Buckets;
+            List<global::Sugar.Balancing.PrestigeBucket> buckets = instance.Buckets;
             // The list already on the instance is remembered so that, after reading, the code can
             // tell whether items were appended to it in place or a new list was made. Only a new
             // list is assigned back, so an existing list keeps its identity and any items it held
             // before this read.
-            var tmp3_original = tmp3_list;
-            if (tmp3_list == null) {
-                tmp3_list = new List<global::Sugar.Balancing.PrestigeBucket>();
+            var originalBuckets = buckets;
+            if (buckets == null) {
+                buckets = new List<global::Sugar.Balancing.PrestigeBucket>();
             }
             // The repeated field's number is kept in the loop variable so TryReadFieldHeader below
             // can match further headers for this field. This overwrites the value the outer while
             // loop tested, which is safe because the outer loop reads a fresh header before
             // testing again.
-            tmp = source.FieldNumber;
+            fieldNumber = source.FieldNumber;
             do {
-                var tmp3_target = tmp3_list;
-                var tmp3_token = ProtoReader.StartSubItem(source);
+                var token = ProtoReader.StartSubItem(source);
                 // Each element is read from a null instance, so every element is a new object
                 // rather than a merge into an existing entry. Because Read never returns null,
                 // null elements cannot appear from this path.
-                global::Sugar.Balancing.PrestigeBucket tmp3_item = Read(default(global::Sugar.Balancing.PrestigeBucket), source);
-                ProtoReader.EndSubItem(tmp3_token, source);
-                tmp3_target.Add(tmp3_item);
-            } while (source.TryReadFieldHeader(tmp));
+                global::Sugar.Balancing.PrestigeBucket bucket = Read(default(global::Sugar.Balancing.PrestigeBucket), source);
+                ProtoReader.EndSubItem(token, source);
+                buckets.Add(bucket);
+            } while (source.TryReadFieldHeader(fieldNumber));
             // Equal references mean items were added to the instance's own list, which needs no
             // reassignment. A difference means the instance had no list and the new one must be
             // stored. For example, an instance holding 2 buckets that reads 3 more ends with 5 in
             // the same list.
-            List<global::Sugar.Balancing.PrestigeBucket> tmp3 = tmp3_original == tmp3_list ? null : tmp3_list;
-            if (tmp3 != null) instance.@Buckets = tmp3;
+            if (originalBuckets != buckets) instance.Buckets = buckets;
             break;
         case 4:
             if (instance == null) {
-                global::Sugar.Balancing.Coffer tmp004 = new global::Sugar.Balancing.Coffer();
-                ProtoReader.NoteObject(tmp004, source);
-                instance = tmp004;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.Coffer(), source);
             }
-            List<global::Sugar.Balancing.CofferConfiguration> tmp4_list = instance.@Upgrades;
-            var tmp4_original = tmp4_list;
-            if (tmp4_list == null) {
-                tmp4_list = new List<global::Sugar.Balancing.CofferConfiguration>();
+            List<global::Sugar.Balancing.CofferConfiguration> upgrades = instance.Upgrades;
+            var originalUpgrades = upgrades;
+            if (upgrades == null) {
+                upgrades = new List<global::Sugar.Balancing.CofferConfiguration>();
             }
             // The same run-reading logic as for Buckets applies here: the header number is stored
             // for TryReadFieldHeader to match against.
-            tmp = source.FieldNumber;
+            fieldNumber = source.FieldNumber;
             do {
-                var tmp4_target = tmp4_list;
-                var tmp4_token = ProtoReader.StartSubItem(source);
-                global::Sugar.Balancing.CofferConfiguration tmp4_item = Read(default(global::Sugar.Balancing.CofferConfiguration), source);
-                ProtoReader.EndSubItem(tmp4_token, source);
-                tmp4_target.Add(tmp4_item);
-            } while (source.TryReadFieldHeader(tmp));
+                var token = ProtoReader.StartSubItem(source);
+                global::Sugar.Balancing.CofferConfiguration upgrade = Read(default(global::Sugar.Balancing.CofferConfiguration), source);
+                ProtoReader.EndSubItem(token, source);
+                upgrades.Add(upgrade);
+            } while (source.TryReadFieldHeader(fieldNumber));
             // The same identity test as for Buckets: only a newly created list is assigned back to
             // the instance.
-            List<global::Sugar.Balancing.CofferConfiguration> tmp4 = tmp4_original == tmp4_list ? null : tmp4_list;
-            if (tmp4 != null) instance.@Upgrades = tmp4;
+            if (originalUpgrades != upgrades) instance.Upgrades = upgrades;
             break;
         default:
             if (instance == null) {
-                global::Sugar.Balancing.Coffer tmp005 = new global::Sugar.Balancing.Coffer();
-                ProtoReader.NoteObject(tmp005, source);
-                instance = tmp005;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.Coffer(), source);
             }
             source.SkipField();
             break;
         }
         if (instance == null) {
-            global::Sugar.Balancing.Coffer tmp006 = new global::Sugar.Balancing.Coffer();
-            ProtoReader.NoteObject(tmp006, source);
-            instance = tmp006;
+            ProtoReader.NoteObject(instance = new global::Sugar.Balancing.Coffer(), source);
         }
         return instance;
     }
@@ -656,20 +564,20 @@ public sealed partial class ProtoSerializer : TypeModel {
         var type = instance.GetType();
         
         if (type != typeof(global::Sugar.Balancing.CofferConfiguration)) ThrowUnexpectedSubtype(typeof(global::Sugar.Balancing.CofferConfiguration), type);
-        int tmp1 = instance.@Number;
-        if (tmp1 != 0) {
+        int number = instance.Number;
+        if (number != 0) {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp1, dest);
+            ProtoWriter.WriteInt32(number, dest);
         }
-        int tmp2 = instance.@Price;
-        if (tmp2 != 0) {
+        int price = instance.Price;
+        if (price != 0) {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp2, dest);
+            ProtoWriter.WriteInt32(price, dest);
         }
-        int tmp3 = instance.@Capacity;
-        if (tmp3 != 0) {
+        int capacity = instance.Capacity;
+        if (capacity != 0) {
             ProtoWriter.WriteFieldHeader(3, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp3, dest);
+            ProtoWriter.WriteInt32(capacity, dest);
         }
     }
     
@@ -678,48 +586,35 @@ public sealed partial class ProtoSerializer : TypeModel {
     /// kept.
     /// </summary>
     private static global::Sugar.Balancing.CofferConfiguration Read(global::Sugar.Balancing.CofferConfiguration instance, ProtoBuf.ProtoReader source) {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.Balancing.CofferConfiguration tmp001 = new global::Sugar.Balancing.CofferConfiguration();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.CofferConfiguration(), source);
             }
-            int tmp1 = source.ReadInt32();
-            instance.@Number = tmp1;
+            instance.Number = source.ReadInt32();
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.Balancing.CofferConfiguration tmp002 = new global::Sugar.Balancing.CofferConfiguration();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.CofferConfiguration(), source);
             }
-            int tmp2 = source.ReadInt32();
-            instance.@Price = tmp2;
+            instance.Price = source.ReadInt32();
             break;
         case 3:
             if (instance == null) {
-                global::Sugar.Balancing.CofferConfiguration tmp003 = new global::Sugar.Balancing.CofferConfiguration();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.CofferConfiguration(), source);
             }
-            int tmp3 = source.ReadInt32();
-            instance.@Capacity = tmp3;
+            instance.Capacity = source.ReadInt32();
             break;
         default:
             if (instance == null) {
-                global::Sugar.Balancing.CofferConfiguration tmp004 = new global::Sugar.Balancing.CofferConfiguration();
-                ProtoReader.NoteObject(tmp004, source);
-                instance = tmp004;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.CofferConfiguration(), source);
             }
             source.SkipField();
             break;
         }
         if (instance == null) {
-            global::Sugar.Balancing.CofferConfiguration tmp005 = new global::Sugar.Balancing.CofferConfiguration();
-            ProtoReader.NoteObject(tmp005, source);
-            instance = tmp005;
+            ProtoReader.NoteObject(instance = new global::Sugar.Balancing.CofferConfiguration(), source);
         }
         return instance;
     }
@@ -732,15 +627,15 @@ public sealed partial class ProtoSerializer : TypeModel {
         var type = instance.GetType();
         
         if (type != typeof(global::Sugar.Balancing.PrestigeBucket)) ThrowUnexpectedSubtype(typeof(global::Sugar.Balancing.PrestigeBucket), type);
-        int tmp1 = instance.@Prestige;
-        if (tmp1 != 0) {
+        int prestige = instance.Prestige;
+        if (prestige != 0) {
             ProtoWriter.WriteFieldHeader(1, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp1, dest);
+            ProtoWriter.WriteInt32(prestige, dest);
         }
-        int tmp2 = instance.@Income;
-        if (tmp2 != 0) {
+        int income = instance.Income;
+        if (income != 0) {
             ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-            ProtoWriter.WriteInt32(tmp2, dest);
+            ProtoWriter.WriteInt32(income, dest);
         }
     }
     
@@ -749,39 +644,29 @@ public sealed partial class ProtoSerializer : TypeModel {
     /// so each bucket starts from constructor values.
     /// </summary>
     private static global::Sugar.Balancing.PrestigeBucket Read(global::Sugar.Balancing.PrestigeBucket instance, ProtoBuf.ProtoReader source) {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) switch (fieldNumber) {
         case 1:
             if (instance == null) {
-                global::Sugar.Balancing.PrestigeBucket tmp001 = new global::Sugar.Balancing.PrestigeBucket();
-                ProtoReader.NoteObject(tmp001, source);
-                instance = tmp001;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.PrestigeBucket(), source);
             }
-            int tmp1 = source.ReadInt32();
-            instance.@Prestige = tmp1;
+            instance.Prestige = source.ReadInt32();
             break;
         case 2:
             if (instance == null) {
-                global::Sugar.Balancing.PrestigeBucket tmp002 = new global::Sugar.Balancing.PrestigeBucket();
-                ProtoReader.NoteObject(tmp002, source);
-                instance = tmp002;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.PrestigeBucket(), source);
             }
-            int tmp2 = source.ReadInt32();
-            instance.@Income = tmp2;
+            instance.Income = source.ReadInt32();
             break;
         default:
             if (instance == null) {
-                global::Sugar.Balancing.PrestigeBucket tmp003 = new global::Sugar.Balancing.PrestigeBucket();
-                ProtoReader.NoteObject(tmp003, source);
-                instance = tmp003;
+                ProtoReader.NoteObject(instance = new global::Sugar.Balancing.PrestigeBucket(), source);
             }
             source.SkipField();
             break;
         }
         if (instance == null) {
-            global::Sugar.Balancing.PrestigeBucket tmp004 = new global::Sugar.Balancing.PrestigeBucket();
-            ProtoReader.NoteObject(tmp004, source);
-            instance = tmp004;
+            ProtoReader.NoteObject(instance = new global::Sugar.Balancing.PrestigeBucket(), source);
         }
         return instance;
     }
