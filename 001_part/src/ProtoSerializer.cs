@@ -20,33 +20,33 @@ public sealed partial class ProtoSerializer : TypeModel {
         if(obj.GetType() != typeof(Sugar.Balancing.BalancingData)) ThrowUnexpectedSubtype(typeof(Sugar.Balancing.BalancingData), obj.GetType());
         List<RoomType> roomTypes = obj.RoomTypes;
         if (roomTypes != null) {
-            foreach (RoomType i in roomTypes) {
+            foreach (RoomType roomType in roomTypes) {
                 // Each list element gets its own length-delimited header, with the tag byte (1 <<
                 // 3) | 2 = 0x0A. An empty list writes nothing at all, so it cannot be told apart
                 // from a null list after reading.
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
                 // The StartSubItem/EndSubItem pair brackets the nested message so the writer can
                 // emit its length prefix. Each start must be matched by an end on the same writer.
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(roomType, dest);
+                Write(roomType, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
         List<ExpLevel> expLevels = obj.ExpLevels;
         if (expLevels != null) {
-            foreach (ExpLevel i in expLevels) {
+            foreach (ExpLevel expLevel in expLevels) {
                 ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(expLevel, dest);
+                Write(expLevel, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
         List<Sugar.Balancing.PlotLevel> plotLevels = obj.PlotLevels;
         if (plotLevels != null) {
-            foreach (Sugar.Balancing.PlotLevel i in plotLevels) {
+            foreach (Sugar.Balancing.PlotLevel plotLevel in plotLevels) {
                 ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(plotLevel, dest);
+                Write(plotLevel, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -59,19 +59,19 @@ public sealed partial class ProtoSerializer : TypeModel {
         }
         List<Camp> camps = obj.Camps;
         if (camps != null) {
-            foreach (Camp i in camps) {
+            foreach (Camp camp in camps) {
                 ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(camp, dest);
+                Write(camp, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
         List<Category> categories = obj.Categories;
         if (categories != null) {
-            foreach (Category i in categories) {
+            foreach (Category category in categories) {
                 ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(category, dest);
+                Write(category, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -137,13 +137,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     // run of consecutive field-1 headers in one pass. If field 1 appears again
                     // after another field, this case runs again and keeps appending to the same
                     // list.
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((RoomType)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     // The setter is called only when a new list was created. A list returned by
                     // the getter was filled in place.
                     if (originalValue != tmpValue) obj.RoomTypes = tmpValue;
@@ -157,13 +157,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<ExpLevel>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((ExpLevel)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     if (originalValue != tmpValue) obj.ExpLevels = tmpValue;
                     break;
 
@@ -175,13 +175,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<Sugar.Balancing.PlotLevel>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((Sugar.Balancing.PlotLevel)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     if (originalValue != tmpValue) obj.PlotLevels = tmpValue;
                     break;
 
@@ -206,13 +206,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<Camp>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((Camp)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     if (originalValue != tmpValue) obj.Camps = tmpValue;
                     break;
 
@@ -224,13 +224,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<Category>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((Category)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     if (originalValue != tmpValue) obj.Categories = tmpValue;
                     break;
 
@@ -332,19 +332,19 @@ public sealed partial class ProtoSerializer : TypeModel {
         // the two lists separate on the wire.
         List<Sugar.Balancing.Camp.Cost> campCosts = obj.CampCosts;
         if (campCosts != null) {
-            foreach (Sugar.Balancing.Camp.Cost i in campCosts) {
+            foreach (Sugar.Balancing.Camp.Cost cost in campCosts) {
                 ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(cost, dest);
+                Write(cost, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
         List<Sugar.Balancing.Camp.Cost> adventurerCosts = obj.AdventurerCosts;
         if (adventurerCosts != null) {
-            foreach (Sugar.Balancing.Camp.Cost i in adventurerCosts) {
+            foreach (Sugar.Balancing.Camp.Cost cost in adventurerCosts) {
                 ProtoWriter.WriteFieldHeader(6, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(cost, dest);
+                Write(cost, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -367,25 +367,22 @@ public sealed partial class ProtoSerializer : TypeModel {
                 }
                 case 2: {
                     if(obj == null) ProtoReader.NoteObject(obj = new Sugar.Balancing.Camp(), source);
-                    int tmpValue = source.ReadInt32();
                     // A zero read from the wire is assigned as is. An absent field leaves the
                     // property untouched, so a nonzero constructor default survives a written
                     // zero, since zero is never written.
-                    obj.MaxCamps = tmpValue;
+                    obj.MaxCamps = source.ReadInt32();
                     break;
 
                 }
                 case 3: {
                     if(obj == null) ProtoReader.NoteObject(obj = new Sugar.Balancing.Camp(), source);
-                    int tmpValue = source.ReadInt32();
-                    obj.MaxAdventurers = tmpValue;
+                    obj.MaxAdventurers = source.ReadInt32();
                     break;
 
                 }
                 case 4: {
                     if(obj == null) ProtoReader.NoteObject(obj = new Sugar.Balancing.Camp(), source);
-                    int tmpValue = source.ReadInt32();
-                    obj.WanderRadius = tmpValue;
+                    obj.WanderRadius = source.ReadInt32();
                     break;
 
                 }
@@ -396,13 +393,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<Sugar.Balancing.Camp.Cost>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((Sugar.Balancing.Camp.Cost)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     if (originalValue != tmpValue) obj.CampCosts = tmpValue;
                     break;
 
@@ -414,13 +411,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<Sugar.Balancing.Camp.Cost>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((Sugar.Balancing.Camp.Cost)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     if (originalValue != tmpValue) obj.AdventurerCosts = tmpValue;
                     break;
 
@@ -459,15 +456,13 @@ public sealed partial class ProtoSerializer : TypeModel {
             switch(fieldNumber) {
                 case 1: {
                     if(obj == null) ProtoReader.NoteObject(obj = new Sugar.Balancing.Camp.Cost(), source);
-                    int tmpValue = source.ReadInt32();
-                    obj.Number = tmpValue;
+                    obj.Number = source.ReadInt32();
                     break;
 
                 }
                 case 2: {
                     if(obj == null) ProtoReader.NoteObject(obj = new Sugar.Balancing.Camp.Cost(), source);
-                    int tmpValue = source.ReadInt32();
-                    obj.Price = tmpValue;
+                    obj.Price = source.ReadInt32();
                     break;
 
                 }
@@ -499,10 +494,10 @@ public sealed partial class ProtoSerializer : TypeModel {
         }
         IEnumerable<Subcategory> subcategories = obj.Subcategories;
         if (subcategories != null) {
-            foreach (Subcategory i in subcategories) {
+            foreach (Subcategory subcategory in subcategories) {
                 ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(subcategory, dest);
+                Write(subcategory, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -520,8 +515,7 @@ public sealed partial class ProtoSerializer : TypeModel {
                 }
                 case 2: {
                     if(obj == null) ProtoReader.NoteObject(obj = new Category(), source);
-                    int tmpValue = source.ReadInt32();
-                    obj.Order = tmpValue;
+                    obj.Order = source.ReadInt32();
                     break;
 
                 }
@@ -532,7 +526,7 @@ public sealed partial class ProtoSerializer : TypeModel {
                     if (tmpValue == null) {
                         tmpValue = new List<Subcategory>();
                     }
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         // Reading needs Add, so the property value must also implement
                         // ICollection<Subcategory>. Any other enumerable makes this cast throw
@@ -542,7 +536,7 @@ public sealed partial class ProtoSerializer : TypeModel {
                         collection.Add(Read((Subcategory)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     // The property is reassigned only when it was null. An existing collection is
                     // appended to in place.
                     if (originalValue != tmpValue) obj.Subcategories = tmpValue;
