@@ -25,10 +25,10 @@ public sealed partial class ProtoSerializer : TypeModel
     /// </summary>
     private static MiscConfig Read(MiscConfig obj, ProtoReader source)
     {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0)
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0)
         {
-            switch (num)
+            switch (fieldNumber)
             {
                 case 1:
                     // Every field case repeats this lazy-create block so that the new instance is
@@ -37,9 +37,7 @@ public sealed partial class ProtoSerializer : TypeModel
                     // could not be resolved.
                     if (obj == null)
                     {
-                        MiscConfig miscConfig;
-                        obj = (miscConfig = new MiscConfig());
-                        ProtoReader.NoteObject(miscConfig, source);
+                        ProtoReader.NoteObject(obj = new MiscConfig(), source);
                     }
                     // Field 1 is read as an int32. Changing a field number or its wire type here,
                     // without changing the matching Write, makes previously written data
@@ -49,18 +47,14 @@ public sealed partial class ProtoSerializer : TypeModel
                 case 2:
                     if (obj == null)
                     {
-                        MiscConfig miscConfig2;
-                        obj = (miscConfig2 = new MiscConfig());
-                        ProtoReader.NoteObject(miscConfig2, source);
+                        ProtoReader.NoteObject(obj = new MiscConfig(), source);
                     }
                     obj.TwitterShareReward = source.ReadInt32();
                     continue;
                 case 3:
                     if (obj == null)
                     {
-                        MiscConfig miscConfig3;
-                        obj = (miscConfig3 = new MiscConfig());
-                        ProtoReader.NoteObject(miscConfig3, source);
+                        ProtoReader.NoteObject(obj = new MiscConfig(), source);
                     }
                     // Fields 3 and 4 are read as 32-bit floats. A value written under a different
                     // wire type would fail to read here.
@@ -69,9 +63,7 @@ public sealed partial class ProtoSerializer : TypeModel
                 case 4:
                     if (obj == null)
                     {
-                        MiscConfig miscConfig4;
-                        obj = (miscConfig4 = new MiscConfig());
-                        ProtoReader.NoteObject(miscConfig4, source);
+                        ProtoReader.NoteObject(obj = new MiscConfig(), source);
                     }
                     obj.RoomCountModifier = source.ReadSingle();
                     continue;
@@ -81,9 +73,7 @@ public sealed partial class ProtoSerializer : TypeModel
             // by this code.
             if (obj == null)
             {
-                MiscConfig miscConfig5;
-                obj = (miscConfig5 = new MiscConfig());
-                ProtoReader.NoteObject(miscConfig5, source);
+                ProtoReader.NoteObject(obj = new MiscConfig(), source);
             }
             source.SkipField();
         }
@@ -91,9 +81,7 @@ public sealed partial class ProtoSerializer : TypeModel
         // default MiscConfig instead of null.
         if (obj == null)
         {
-            MiscConfig miscConfig6;
-            obj = (miscConfig6 = new MiscConfig());
-            ProtoReader.NoteObject(miscConfig6, source);
+            ProtoReader.NoteObject(obj = new MiscConfig(), source);
         }
         return obj;
     }
