@@ -60,10 +60,10 @@ public sealed partial class ProtoSerializer : TypeModel {
     }
     private static void WriteProducts(int field, List<IAPCurrencyProduct> products, ProtoWriter dest) {
         if (products == null) return;
-        foreach (IAPCurrencyProduct i in products) {
+        foreach (IAPCurrencyProduct product in products) {
             ProtoWriter.WriteFieldHeader(field, WireType.String, dest);
-            SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-            Write(i, dest);
+            SubItemToken token = ProtoWriter.StartSubItem(product, dest);
+            Write(product, dest);
             ProtoWriter.EndSubItem(token, dest);
         }
     }
@@ -82,13 +82,13 @@ public sealed partial class ProtoSerializer : TypeModel {
     /// </summary>
     private static List<IAPCurrencyProduct> ReadProducts(List<IAPCurrencyProduct> list, ProtoReader source) {
         if (list == null) list = new List<IAPCurrencyProduct>();
-        int num = source.FieldNumber;
+        int expectedField = source.FieldNumber;
         do {
             SubItemToken token = ProtoReader.StartSubItem(source);
             list.Add(Read((IAPCurrencyProduct)null, source));
             ProtoReader.EndSubItem(token, source);
         }
-        while (source.TryReadFieldHeader(num));
+        while (source.TryReadFieldHeader(expectedField));
         return list;
     }
     private static IAPStoreConfig Read(IAPStoreConfig obj, ProtoReader source) {
@@ -148,10 +148,10 @@ public sealed partial class ProtoSerializer : TypeModel {
         if(obj.GetType() != typeof(RushConfig.CostConfig)) ThrowUnexpectedSubtype(typeof(RushConfig.CostConfig), obj.GetType());
         List<RushConfig.CostBucket> buckets = obj.Buckets;
         if (buckets != null) {
-            foreach (RushConfig.CostBucket i in buckets) {
+            foreach (RushConfig.CostBucket bucket in buckets) {
                 ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(bucket, dest);
+                Write(bucket, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -164,13 +164,13 @@ public sealed partial class ProtoSerializer : TypeModel {
             switch(fieldNumber) {
                 case 1: {
                     List<RushConfig.CostBucket> tmpValue = obj.Buckets ?? new List<RushConfig.CostBucket>();
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((RushConfig.CostBucket)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     obj.Buckets = tmpValue;
                     break;
                 }
@@ -205,10 +205,10 @@ public sealed partial class ProtoSerializer : TypeModel {
         WriteInt32(2, obj.Cooldown, dest);
         List<Day> days = obj.Days;
         if (days != null) {
-            foreach (Day i in days) {
+            foreach (Day day in days) {
                 ProtoWriter.WriteFieldHeader(3, WireType.String, dest);
-                SubItemToken token = ProtoWriter.StartSubItem(i, dest);
-                Write(i, dest);
+                SubItemToken token = ProtoWriter.StartSubItem(day, dest);
+                Write(day, dest);
                 ProtoWriter.EndSubItem(token, dest);
             }
         }
@@ -222,13 +222,13 @@ public sealed partial class ProtoSerializer : TypeModel {
                 case 2: obj.Cooldown = source.ReadInt32(); break;
                 case 3: {
                     List<Day> tmpValue = obj.Days ?? new List<Day>();
-                    int num = source.FieldNumber;
+                    int expectedField = source.FieldNumber;
                     do {
                         SubItemToken token = ProtoReader.StartSubItem(source);
                         tmpValue.Add(Read((Day)null, source));
                         ProtoReader.EndSubItem(token, source);
                     }
-                    while (source.TryReadFieldHeader(num));
+                    while (source.TryReadFieldHeader(expectedField));
                     obj.Days = tmpValue;
                     break;
                 }
