@@ -32,23 +32,19 @@ namespace Sugar.Serializer
 			var textAsset = Resources.Load(resourcePath, typeof(TextAsset)) as TextAsset;
 			if (textAsset == null)
 				return default(T);
-			T t = default(T);
 			// The asset is read as text, so the encrypted payload must be stored in a text form
 			// that DecryptBinary accepts, matching what SaveObjectToEncryptedPath writes.
-			t = this.DeserializeProtoObject<T>(textAsset.text.DecryptBinary(Auth.EncryptionKey,Auth.EncryptionIV));
-			return t;
+			return this.DeserializeProtoObject<T>(textAsset.text.DecryptBinary(Auth.EncryptionKey,Auth.EncryptionIV));
 		}
 
 		public T LoadObjectFromPath<T>(string path)
 		{
 			if (!File.Exists(path)) return default(T);
 
-		    var resultobject = default(T);
             using (FileStream file = new FileStream(path, FileMode.Open))
 		    {
-		        resultobject = (T)((TypeModel)this.m_serializer).Deserialize(file, null, typeof(T));
+		        return (T)this.m_serializer.Deserialize(file, null, typeof(T));
 		    }
-            return resultobject;
 		}
 
 		public T LoadObjectFromEncryptedPath<T>(string encryptedFilePath)
@@ -108,12 +104,10 @@ namespace Sugar.Serializer
 
 		public T DeserializeProtoObject<T> (byte[] bytes)
 		{
-			T resultObject = default(T);
 		    using (var mem = new MemoryStream(bytes))
 		    {
-		        resultObject = (T)((TypeModel)this.m_serializer).Deserialize(mem, null, typeof(T));
+		        return (T)this.m_serializer.Deserialize(mem, null, typeof(T));
 		    }
-		    return resultObject;
 		}
         public MemoryStream SerializeProtoObject<T>(T obj)
         {
