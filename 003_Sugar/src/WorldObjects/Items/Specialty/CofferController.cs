@@ -42,7 +42,7 @@ namespace Sugar.WorldObjects.Items.Specialty
         {
             get
             {
-                int num = 0;
+                int bucketIncome = 0;
                 int prestige = Application.SystemServices.GlobalData.Prestige;
                 // Forces the last bucket to catch every prestige value, so the loop always finds a
                 // match when Buckets is non-empty. This writes into the shared balancing data on
@@ -54,15 +54,15 @@ namespace Sugar.WorldObjects.Items.Specialty
                 {
                     if (prestige <= bucket.Prestige)
                     {
-                        num = bucket.Income;
+                        bucketIncome = bucket.Income;
                         break;
                     }
                 }
                 // Per-minute text is rebuilt only when the tier changes, so IncomePerMinute must
                 // read the new income already stored.
-                if (this.income != num)
+                if (this.income != bucketIncome)
                 {
-                    this.income = num;
+                    this.income = bucketIncome;
                     this.incomePerMinuteText = string.Format("{0}/min", this.IncomePerMinute);
                 }
                 return this.income;
@@ -75,8 +75,8 @@ namespace Sugar.WorldObjects.Items.Specialty
             {
                 // Uses the cached income, not Income, so it shows zero until Income has been read
                 // once. With income 5 and 20 ticks this gives 0.25, rounded to 0.3.
-                float num = this.income / ((float) ticksPerIncomeGeneration);
-                return (Mathf.Round(num * 10f) / 10f).ToString();
+                float incomePerTick = this.income / ((float) ticksPerIncomeGeneration);
+                return (Mathf.Round(incomePerTick * 10f) / 10f).ToString();
             }
         }
 
@@ -110,14 +110,14 @@ namespace Sugar.WorldObjects.Items.Specialty
         {
             get
             {
-                bool flag = true;
+                bool costsGold = true;
                 // Upgrading to level 2 or below is paid from Bank1; higher levels are paid from
                 // Bank2.
-                int num = this.Level + 1;
-                if (num > 2) {
-                    flag = false;
+                int nextLevel = this.Level + 1;
+                if (nextLevel > 2) {
+                    costsGold = false;
                 }
-                return flag;
+                return costsGold;
             }
         }
 
@@ -146,27 +146,27 @@ namespace Sugar.WorldObjects.Items.Specialty
         }
 
         public override bool CanClick() {
-            bool flag = base.CanClick();
-            if (!flag) {
-                return flag;
+            bool can = base.CanClick();
+            if (!can) {
+                return can;
             }
             string current = Application.SystemServices.GlobalData.GameState.Current;
             // Clicks are allowed only in Normal, Design and Tool modes.
-            flag = (current == "Normal") || ((current == "Design") || (current == "Tool"));
-            return flag;
+            can = (current == "Normal") || ((current == "Design") || (current == "Tool"));
+            return can;
         }
 
         public override bool CanDrag() {
-            bool flag = base.CanDrag();
-            if (!flag) {
-                return flag;
+            bool can = base.CanDrag();
+            if (!can) {
+                return can;
             }
             string current = Application.SystemServices.GlobalData.GameState.Current;
-            string str2 = base.RenderedItem.Controller.State.Current;
+            string itemState = base.RenderedItem.Controller.State.Current;
             // In Design mode the chest cannot be dragged while its rendered item is in the
             // Delivery or Accept state.
-            flag = (current == "Tool") || ((current == "Design") && ((str2 != "Delivery") && (str2 != "Accept")));
-            return flag;
+            can = (current == "Tool") || ((current == "Design") && ((itemState != "Delivery") && (itemState != "Accept")));
+            return can;
         }
 
         protected override void InteractiveStateChangeHandler(object sender) {
@@ -186,31 +186,31 @@ namespace Sugar.WorldObjects.Items.Specialty
         }
 
         private void ConfigureAsSelected() {
-            IndicatorCanvasScript uIManager = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
+            IndicatorCanvasScript indicatorCanvas = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
             if (Application.SystemServices.GlobalData.GameState.Current != "Design") {
-                CofferRotatePanelScript script2 = (CofferRotatePanelScript)uIManager.CreateControl<CofferRotatePanelScript>(this);
-                script2.Hide();
+                CofferRotatePanelScript rotatePanel = (CofferRotatePanelScript)indicatorCanvas.CreateControl<CofferRotatePanelScript>(this);
+                rotatePanel.Hide();
                 // Levels 5 and above show no upgrade panel.
                 if (this.Level < 5) {
-                    CofferUpgradePanelScript script3 = uIManager.CreateControl<CofferUpgradePanelScript>(this) as CofferUpgradePanelScript;
-                    script3.SetUpgradeSprites();
-                    script3.Show();
+                    CofferUpgradePanelScript upgradePanel = indicatorCanvas.CreateControl<CofferUpgradePanelScript>(this) as CofferUpgradePanelScript;
+                    upgradePanel.SetUpgradeSprites();
+                    upgradePanel.Show();
                 }
-                IndicatorCanvasControl control = uIManager.CreateControl<CofferCapacityPanelScript>(this);
+                IndicatorCanvasControl control = indicatorCanvas.CreateControl<CofferCapacityPanelScript>(this);
                 control.AnchorPoint = Sugar.UI.Origin.Bottom;
                 control.Show();
             } else {
-                uIManager.CreateControl<CofferUpgradePanelScript>(this).Hide();
-                uIManager.CreateControl<CofferCapacityPanelScript>(this).Hide();
-                uIManager.CreateControl<CofferRotatePanelScript>(this).Show();
+                indicatorCanvas.CreateControl<CofferUpgradePanelScript>(this).Hide();
+                indicatorCanvas.CreateControl<CofferCapacityPanelScript>(this).Hide();
+                indicatorCanvas.CreateControl<CofferRotatePanelScript>(this).Show();
             }
         }
 
         private void ConfigureAsNotSelected() {
-            IndicatorCanvasScript uIManager = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
-            uIManager.CreateControl<CofferUpgradePanelScript>(this).Hide();
-            uIManager.CreateControl<CofferCapacityPanelScript>(this).Hide();
-            uIManager.CreateControl<CofferRotatePanelScript>(this).Hide();
+            IndicatorCanvasScript indicatorCanvas = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
+            indicatorCanvas.CreateControl<CofferUpgradePanelScript>(this).Hide();
+            indicatorCanvas.CreateControl<CofferCapacityPanelScript>(this).Hide();
+            indicatorCanvas.CreateControl<CofferRotatePanelScript>(this).Hide();
             // Leaving selection snaps a chest from a bad spot back to its last valid pose. This
             // only happens when such a pose exists.
             if (this.RenderedItem.InvalidLocation && this.RenderedItem.HasHadValidLocation()) {
@@ -276,11 +276,11 @@ namespace Sugar.WorldObjects.Items.Specialty
 
         private void SetState() {
             // With capacity 100: 10 or less is Empty, below 80 is Half, and 80 or more is Full.
-            float num = this.capacity * 0.1f;
-            float num2 = this.capacity * 0.8f;
-            if (this.balance <= num) {
+            float emptyLimit = this.capacity * 0.1f;
+            float fullLimit = this.capacity * 0.8f;
+            if (this.balance <= emptyLimit) {
                 this.State.Set("Empty");
-            } else if (this.balance < num2) {
+            } else if (this.balance < fullLimit) {
                 this.State.Set("Half");
             } else {
                 this.State.Set("Full");
@@ -288,9 +288,9 @@ namespace Sugar.WorldObjects.Items.Specialty
         }
 
         public bool CanUpgrade() {
-            bool flag = false;
-            int num = this.Level;
-            if (num < this.BalancingData.MaxCofferLevel) {
+            bool canUpgrade = false;
+            int currentLevel = this.Level;
+            if (currentLevel < this.BalancingData.MaxCofferLevel) {
                 int balance;
                 if (this.UpgradeCostsGold) {
                     balance = Application.SystemServices.GlobalData.Bank1.Balance;
@@ -298,9 +298,9 @@ namespace Sugar.WorldObjects.Items.Specialty
                     balance = Application.SystemServices.GlobalData.Bank2.Balance;
                 }
                 // Upgrades[Level-1].Price is the cost to move from the current level to the next.
-                flag |= balance >= this.BalancingData.Upgrades[num - 1].Price;
+                canUpgrade |= balance >= this.BalancingData.Upgrades[currentLevel - 1].Price;
             }
-            return flag;
+            return canUpgrade;
         }
 
         public void Upgrade() {
@@ -345,30 +345,30 @@ namespace Sugar.WorldObjects.Items.Specialty
         }
 
         public void Collect() {
-            int number = this.Balance;
+            int collected = this.Balance;
             // The balance is cleared before the bank is credited, so it is reset even if later
             // steps throw.
             this.Balance = 0;
-            if (number > 0)
+            if (collected > 0)
             {
                 // The bank display is locked around the credit, presumably so the floating coin
                 // effect can animate the change instead of the counter jumping.
                 Messages.Post(MessageType.Bank, BankMessage.LockDisplay);
-                Application.SystemServices.GlobalData.Bank1.Balance += number;
+                Application.SystemServices.GlobalData.Bank1.Balance += collected;
                 Messages.Post(MessageType.Bank, BankMessage.UnlockDisplay);
                 Application.SystemServices.AudioManager.PlaySound("coffercollect", false, false, false, null);
                 EffectsManager effectsManager = Application.SystemServices.SystemManager.EffectsManager;
-                effectsManager.Float(effectsManager.StandardFloater, number, this.RenderedItem, 0, false).GetComponentInChildren<TextMesh>();
+                effectsManager.Float(effectsManager.StandardFloater, collected, this.RenderedItem, 0, false).GetComponentInChildren<TextMesh>();
                 HudMainCanvasScript hudMainCanvas = Application.SystemServices.SceneResources.UIManager.HudMainCanvas as HudMainCanvasScript;
                 if (hudMainCanvas != null) {
                     Camera worldCamera = Application.SystemServices.SceneResources.WorldCamera.Camera;
                     Camera uICamera = Application.SystemServices.SceneResources.UICamera;
                     // Targets a point 16 units down and left of the gold button's rect centre for
                     // the coin flight.
-                    Vector2 a = hudMainCanvas.AddGoldButton.rect.center - new Vector2(16f, 16f);
-                    effectsManager.CofferCollection(this, number, hudMainCanvas.AddGoldButton.transform.TransformPoint(a), worldCamera, uICamera);
+                    Vector2 coinTarget = hudMainCanvas.AddGoldButton.rect.center - new Vector2(16f, 16f);
+                    effectsManager.CofferCollection(this, collected, hudMainCanvas.AddGoldButton.transform.TransformPoint(coinTarget), worldCamera, uICamera);
                 }
-            } else if (number < 0) {
+            } else if (collected < 0) {
                 Debug.LogError("Error: Coffer balance became negative!");
             }
         }
@@ -377,8 +377,8 @@ namespace Sugar.WorldObjects.Items.Specialty
             // TimeSeconds is zero when there is no saved timestamp. Abs guards against a clock
             // that has moved backwards.
             if (this.TimeSeconds != 0L) {
-                long num2 = Math.Abs((long) Application.SystemServices.EngineService.CurrentTimeInSeconds - this.TimeSeconds);
-                this.AddIncomeForElapsedTime(num2);
+                long elapsedSeconds = Math.Abs((long) Application.SystemServices.EngineService.CurrentTimeInSeconds - this.TimeSeconds);
+                this.AddIncomeForElapsedTime(elapsedSeconds);
             }
             Application.SystemServices.TimerService.Register(new Action<ulong>(this.TimerCallback));
         }
@@ -410,18 +410,18 @@ namespace Sugar.WorldObjects.Items.Specialty
         /// digits, or with non-digits after the first digit, gives 1.
         /// </summary>
         private int ParseLevelFromName(string artAssetName) {
-            int num = 0;
-            while (num < artAssetName.Length)
+            int digitStart = 0;
+            while (digitStart < artAssetName.Length)
             {
-                if (char.IsDigit(artAssetName, num))
+                if (char.IsDigit(artAssetName, digitStart))
                 {
                     break;
                 }
-                num++;
+                digitStart++;
             }
-            string s = artAssetName.Substring(num);
+            string digits = artAssetName.Substring(digitStart);
             int result = 0;
-            if (int.TryParse(s, out result))
+            if (int.TryParse(digits, out result))
             {
                 return result;
             }
