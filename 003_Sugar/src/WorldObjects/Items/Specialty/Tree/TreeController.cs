@@ -95,7 +95,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
 
         protected override void InteractiveStateChangeHandler(object sender) {
             base.InteractiveStateChangeHandler(sender);
-            IndicatorCanvasScript uIManager = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
+            IndicatorCanvasScript indicatorCanvas = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
             string current;
             if ((current = this.InteractiveState.Current) != null) {
                 if (current == "Selected"){
@@ -105,11 +105,11 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
                 if (current == "NotSelected") {
                     this.Taps = 0;
                     if (this.TapTimer != null) { this.TapTimer.Set("Stop"); }
-                    uIManager.Remove(base.RenderedItem);
+                    indicatorCanvas.Remove(base.RenderedItem);
                     return;
                 }
             }
-            uIManager.Remove(base.RenderedItem);
+            indicatorCanvas.Remove(base.RenderedItem);
         }
 
         private void TapTree() {
@@ -132,10 +132,10 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
                         this.SpawnChop();
                     }
 
-                    IndicatorCanvasScript uIManager = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
+                    IndicatorCanvasScript indicatorCanvas = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
                     // The tree window opens only for ordinary, non-plot, non-seedling trees.
                     if (!base.PlotObject && !ToolData.Seedling && ToolData.Name != "tree0001" && ToolData.Name != "tree0002") {
-                        SelectedTreeWindowScript control = uIManager.CreateControl<SelectedTreeWindowScript>(this) as SelectedTreeWindowScript;
+                        SelectedTreeWindowScript control = indicatorCanvas.CreateControl<SelectedTreeWindowScript>(this) as SelectedTreeWindowScript;
                         control.Open(true);
                     }
 
