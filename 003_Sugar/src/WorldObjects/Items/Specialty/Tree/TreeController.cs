@@ -96,8 +96,8 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
         protected override void InteractiveStateChangeHandler(object sender) {
             base.InteractiveStateChangeHandler(sender);
             IndicatorCanvasScript indicatorCanvas = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
-            string current;
-            if ((current = this.InteractiveState.Current) != null) {
+            string current = this.InteractiveState.Current;
+            if (current != null) {
                 if (current == "Selected"){
                     return;
                 }
