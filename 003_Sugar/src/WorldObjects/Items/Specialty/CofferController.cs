@@ -85,7 +85,7 @@ namespace Sugar.WorldObjects.Items.Specialty
             get
             {
                 // With income 5 and 20 ticks per generation this gives 5*60/20 = 15.
-                return Mathf.RoundToInt((this.income * 60f) / ((float) ticksPerIncomeGeneration)).ToString();
+                return Mathf.RoundToInt((this.income * 60f) / ticksPerIncomeGeneration).ToString();
             }
         }
 
@@ -188,7 +188,7 @@ namespace Sugar.WorldObjects.Items.Specialty
         private void ConfigureAsSelected() {
             IndicatorCanvasScript indicatorCanvas = Application.SystemServices.SceneResources.UIManager.IndicatorCanvas as IndicatorCanvasScript;
             if (Application.SystemServices.GlobalData.GameState.Current != "Design") {
-                CofferRotatePanelScript rotatePanel = (CofferRotatePanelScript)indicatorCanvas.CreateControl<CofferRotatePanelScript>(this);
+                IndicatorCanvasControl rotatePanel = indicatorCanvas.CreateControl<CofferRotatePanelScript>(this);
                 rotatePanel.Hide();
                 // Levels 5 and above show no upgrade panel.
                 if (this.Level < 5) {
@@ -380,11 +380,11 @@ namespace Sugar.WorldObjects.Items.Specialty
                 long elapsedSeconds = Math.Abs((long) Application.SystemServices.EngineService.CurrentTimeInSeconds - this.TimeSeconds);
                 this.AddIncomeForElapsedTime(elapsedSeconds);
             }
-            Application.SystemServices.TimerService.Register(new Action<ulong>(this.TimerCallback));
+            Application.SystemServices.TimerService.Register(this.TimerCallback);
         }
 
         public void StopIncomeGeneration() {
-            Application.SystemServices.TimerService.UnRegister(new Action<ulong>(this.TimerCallback));
+            Application.SystemServices.TimerService.UnRegister(this.TimerCallback);
         }
 
         public void AddIncomeForElapsedTime(long elapsedTime) {
@@ -392,7 +392,7 @@ namespace Sugar.WorldObjects.Items.Specialty
             this.TimeSeconds = 0L;
             // Integer division drops partial periods: 59 seconds at 20 ticks gives 2 periods, so
             // income times 2.
-            int number = (int) (this.Income * (elapsedTime / ((long) ticksPerIncomeGeneration)));
+            int number = (int) (this.Income * (elapsedTime / ticksPerIncomeGeneration));
             this.Add(number);
         }
 
