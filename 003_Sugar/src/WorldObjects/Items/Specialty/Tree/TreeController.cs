@@ -82,11 +82,11 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
             ICommand seedTappedCommand = this.SeedTappedCommand;
             // The seed command fires only for tree0001 and the wood pile command only for
             // tree0002.
-            seedTappedCommand.CanExecute = (Func<bool>)(() => this.ToolData.Name == "tree0001");
+            seedTappedCommand.CanExecute = () => this.ToolData.Name == "tree0001";
             ICommand woodPileTappedCommand = this.WoodPileTappedCommand;
-            woodPileTappedCommand.CanExecute = (Func<bool>)(() => this.ToolData.Name == "tree0002");
-            this.TapTimerExpiredCommand.AddHandler(new Action<object>(this.TapTimerExpiredHandler));
-            this.ChoppedDownCommand.AddHandler(new Action<object>(this.ChoppedDownHandler));
+            woodPileTappedCommand.CanExecute = () => this.ToolData.Name == "tree0002";
+            this.TapTimerExpiredCommand.AddHandler(this.TapTimerExpiredHandler);
+            this.ChoppedDownCommand.AddHandler(this.ChoppedDownHandler);
         }
 
         public TreeController(TreeRuntime data) : this() {
