@@ -79,12 +79,10 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
             this.TapTimerExpiredCommand = new Command(this);
             this.SeedTappedCommand = new Command(this);
             this.WoodPileTappedCommand = new Command(this);
-            ICommand seedTappedCommand = this.SeedTappedCommand;
             // The seed command fires only for tree0001 and the wood pile command only for
             // tree0002.
-            seedTappedCommand.CanExecute = () => this.ToolData.Name == "tree0001";
-            ICommand woodPileTappedCommand = this.WoodPileTappedCommand;
-            woodPileTappedCommand.CanExecute = () => this.ToolData.Name == "tree0002";
+            this.SeedTappedCommand.CanExecute = () => this.ToolData.Name == "tree0001";
+            this.WoodPileTappedCommand.CanExecute = () => this.ToolData.Name == "tree0002";
             this.TapTimerExpiredCommand.AddHandler(this.TapTimerExpiredHandler);
             this.ChoppedDownCommand.AddHandler(this.ChoppedDownHandler);
         }
