@@ -184,10 +184,6 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
         }
 
         private void SpawnChop() {
-            Camera worldCamera = Application.SystemServices.SceneResources.WorldCamera.Camera;
-            Vector3 position = Application.SystemServices.SceneResources.InputManagerScript.LastTouchPosition + new Vector3(0f, 0f, 10f);
-            // The result is discarded; the burst is placed at the object's centre instead.
-            worldCamera.ScreenToWorldPoint(position);
             Vector3 worldCenter = (base.RenderedObject as RenderedObject2DScript).GetWorldCenter();
             // Raises the burst by one eighth of the item's height.
             Vector3 splatOffset = new Vector3(0f, base.RenderedItem.Bounds.y * 0.125f, 0f);
