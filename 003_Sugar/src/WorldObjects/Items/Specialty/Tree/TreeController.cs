@@ -114,15 +114,15 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
             if (Application.SystemServices.GlobalData.SelectedItem == this) {
                 // Each tap restarts the five-second window. The fifth tap fells the tree; taps two
                 // to four play a chop.
-                if (this.Taps < 5) {
-                    this.TapTimer.TimeRemaining = 5L;
+                if (this.Taps < REQUIRED_TAPS) {
+                    this.TapTimer.TimeRemaining = TAPS_EXPIRATION_SECONDS;
                     // The tap timer is started only during tutorial B, so outside it the window
                     // never expires.
                     if (Application.SystemServices.GlobalData.RunningTutorial == TutorialModeEnum.B.ToString()) {
                         this.TapTimer.State.Set("Start");
                     }
                     this.Taps++;
-                    if (this.taps == 5) {
+                    if (this.taps == REQUIRED_TAPS) {
                         this.ChoppedDownCommand.Execute();
                         return;
                     } else if (this.Taps > 1) {
@@ -139,7 +139,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
 
                 }
             } else if (this.TapTimer.State.Current != "Start") {
-                this.TapTimer.TimeRemaining = 5L;
+                this.TapTimer.TimeRemaining = TAPS_EXPIRATION_SECONDS;
                 if (Application.SystemServices.GlobalData.RunningTutorial == TutorialModeEnum.B.ToString()) {
                     this.TapTimer.State.Set("Start");
                 }
@@ -271,7 +271,7 @@ namespace Sugar.WorldObjects.Items.Specialty.Tree
                 // Seedlings and tree0001 have no tap timer; TapTree and the handlers dereference
                 // it without a null check.
                 if (!ToolData.Seedling && ToolData.Name != "tree0001") {
-                    this.TapTimer = new Timer(5L, this.TapTimerExpiredCommand, "NotStarted");
+                    this.TapTimer = new Timer(TAPS_EXPIRATION_SECONDS, this.TapTimerExpiredCommand, "NotStarted");
                     this.TapTimer.Name = "TapTimer";
                 }
 
