@@ -308,7 +308,7 @@ namespace Sugar.WorldObjects.Items.Specialty
             {
                 return;
             }
-            Bank bank = null;
+            Bank bank;
             if (this.UpgradeCostsGold) {
                 bank = Application.SystemServices.GlobalData.Bank1;
             } else {
@@ -420,7 +420,7 @@ namespace Sugar.WorldObjects.Items.Specialty
                 digitStart++;
             }
             string digits = artAssetName.Substring(digitStart);
-            int result = 0;
+            int result;
             if (int.TryParse(digits, out result))
             {
                 return result;
