@@ -114,7 +114,7 @@ namespace Sugar.WorldObjects.Items.Specialty
                 // Upgrading to level 2 or below is paid from Bank1; higher levels are paid from
                 // Bank2.
                 int nextLevel = this.Level + 1;
-                if (nextLevel > 2) {
+                if (nextLevel > MAX_LEVEL_COSTING_GOLD) {
                     costsGold = false;
                 }
                 return costsGold;
@@ -455,6 +455,6 @@ namespace Sugar.WorldObjects.Items.Specialty
         private string incomePerMinuteText;
         private string balanceText;
         private int level = 1;
-        private int capacity = 0x64;
+        private int capacity = 100;
     }
 }
