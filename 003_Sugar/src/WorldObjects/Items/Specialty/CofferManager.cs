@@ -28,11 +28,11 @@ namespace Sugar.WorldObjects.Items.Specialty
         }
 
         public IEnumerator Load() {
-            CoroutineTryCatch<int> tryCoroutine = Application.SystemServices.RunAsCoroutine<int>(new Func<IEnumerator>(this.manager.Load));
+            CoroutineTryCatch<int> tryCoroutine = Application.SystemServices.RunAsCoroutine<int>(this.manager.Load);
             yield return tryCoroutine.CoCoroutine;
             // Rethrows any exception caught during loading before controllers are used.
             tryCoroutine.GetValue();
-            this.manager.Controllers.ForEach(new Action<CofferController>(this.SubscribeForNotifications));
+            this.manager.Controllers.ForEach(this.SubscribeForNotifications);
             this.manager.Controllers.ForEach(x => {
                 x.StartIncomeGeneration();
             });
@@ -155,7 +155,7 @@ namespace Sugar.WorldObjects.Items.Specialty
         }
 
         private void SubscribeForNotifications(CofferController controller) {
-            controller.CofferLevelUpCommand.AddHandler(new Action<object>(this.CofferLevelUpHandler));
+            controller.CofferLevelUpCommand.AddHandler(this.CofferLevelUpHandler);
         }
 
         /// <summary>
