@@ -201,7 +201,7 @@ namespace Sugar.WorldObjects.Items.Specialty
             get {
                 // Returns a copy so callers can iterate while controllers are created or
                 // destroyed.
-                return new List<CofferController>(from CofferController x in this.manager.Controllers select x);
+                return this.manager.Controllers;
             }
         }
     }
