@@ -25,7 +25,7 @@ namespace Sugar.WorldObjects.Items.Specialty
 
         public List<TreeController> Controllers
         {
-            get { return new List<TreeController>(this.manager.Controllers.Cast<TreeController>()); }
+            get { return this.manager.Controllers; }
         }
 
         public TreeManager(IRenderedObject2DFactory renderedFactory)
