@@ -102,7 +102,6 @@ namespace Sugar.WorldObjects.Items.Specialty
 
         private void CreateSeed(TreeController controller)
         {
-            Vector3 originalPosition = controller.RenderedObject.LocalPosition;
             int originalOrientation = controller.RenderedItem.GetLocalOrientation();
             TreeController seedController = this.Create("tree0001");
             seedController.CustomGrowInto = controller.CustomGrowInto;
@@ -113,7 +112,6 @@ namespace Sugar.WorldObjects.Items.Specialty
 
         private void CreateWoodPile(TreeController controller, string growInto)
         {
-            Vector3 originalPosition = controller.RenderedObject.LocalPosition;
             int originalOrientation = controller.RenderedItem.GetLocalOrientation();
             TreeController woodPileController = this.Create("tree0002");
             woodPileController.CustomReplantable = controller.ToolData.Replantable;
@@ -147,7 +145,6 @@ namespace Sugar.WorldObjects.Items.Specialty
                 treeName = controller.ToolData.GrowInto;
             }
 
-            Vector3 originalPosition = controller.RenderedObject.LocalPosition;
             int originalOrientation = controller.RenderedItem.GetLocalOrientation();
             TreeController tree = this.Create(treeName);
             tree.RenderedItem.SetLocalOrientation(originalOrientation);
