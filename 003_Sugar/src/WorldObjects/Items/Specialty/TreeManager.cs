@@ -126,7 +126,7 @@ namespace Sugar.WorldObjects.Items.Specialty
             // The wood pile pays out on its own after 5 time units if the player does not tap it
             // first. The timer is created as "NotStarted" and started only after it has been
             // linked to the command.
-            AbstractObjects.Timers.ITimer timer = timerManager.CreateTimer(5, woodPileController.GrowthTimerExpiredCommand, "NotStarted");
+            AbstractObjects.Timers.ITimer timer = timerManager.CreateTimer(TreeController.WOOD_COLLECT_EXPIRATION_SECONDS, woodPileController.GrowthTimerExpiredCommand, "NotStarted");
             timer.Name = woodPileController.ToolData.Name + " TreeController.GrowthTimer";
             woodPileController.GrowthTimer = timer;
             woodPileController.GrowthTimerExpiredCommand.Timer = timer;
