@@ -84,54 +84,54 @@ namespace Sugar
 
         /// <summary>
         /// Smoothly translate the gameworld to the designaged world location
-        /// optical override for speed, designate the length of time it takes to arrive at the location
+        /// optical override for duration, designate the length of time it takes to arrive at the location
         /// </summary>
-        Tween PanTo(Vector3 location, float speed);
+        Tween PanTo(Vector3 location, float duration);
 
         /// <summary>
         /// Smoothly translate the gameworld to the designaged world location
-        /// optical override for speed, designate the length of time it takes to arrive at the location
+        /// optical override for duration, designate the length of time it takes to arrive at the location
         /// optical override for easing
         /// </summary>
-        Tween PanTo(Vector3 location, float speed, Ease easeType);
+        Tween PanTo(Vector3 location, float duration, Ease easeType);
 
         /// <summary>
         /// Smoothly translate the gameworld to the designaged world location
-        /// optical override for speed, designate the length of time it takes to arrive at the location
+        /// optical override for duration, designate the length of time it takes to arrive at the location
         /// optical override for easing
         /// optical override for zoom, include zoom or zoomout in translate
         /// opticla override for zoom ease type
         /// </summary>
-        Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, Ease zoomEase);
+        Tween PanTo(Vector3 location, float duration, Ease easeType, float zoom, Ease zoomEase);
 
         /// <summary>
         /// Smoothly translate the gameworld to the designaged world location
-        /// optical override for speed, designate the length of time it takes to arrive at the location
+        /// optical override for duration, designate the length of time it takes to arrive at the location
         /// optical override for easing
         /// optical override for zoom, include zoom or zoomout in translate
         /// opticla override for zoom ease type
         /// optical override for zoom overshoot, designate the overshoot of the zoom level
         /// optical override for zoom midpoint, designate the percentage of time at which zoom reaches a maximum, bug
         /// </summary>
-        Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, float zoomOvershoot, float zoomMidpoint);
+        Tween PanTo(Vector3 location, float duration, Ease easeType, float zoom, float zoomOvershoot, float zoomMidpoint);
 
         /// <summary>
         /// Zoom the camera out to a desired zoom  level (some more zoomed out that default)
         /// </summary>
-        Tween ZoomOut(float z);
+        Tween ZoomOut(float zoom);
 
         /// <summary>
         /// Zoom the camera out to a desired zoom  level (some more zoomed out that default)
-        /// with a speed override
+        /// with a duration override
         /// </summary>
-        Tween ZoomOut(float z, float speed);
+        Tween ZoomOut(float zoom, float duration);
 
         /// <summary>
         /// Zoom the camera out to a desired zoom  level (some more zoomed out that default)
-        /// with a speed override
+        /// with a duration override
         /// with an easing override
         /// </summary>
-        Tween ZoomOut(float z, float speed, Ease easeType);
+        Tween ZoomOut(float zoom, float duration, Ease easeType);
 
     }
 }

@@ -144,55 +144,55 @@ namespace Sugar
             return PanTo(location, DefaultPanDuration);
         }
 
-        public Tween PanTo(Vector3 location, float speed)
+        public Tween PanTo(Vector3 location, float duration)
         {
-            return PanTo(location, speed, Ease.InOutSine);
+            return PanTo(location, duration, Ease.InOutSine);
         }
 
         /// <summary>
-        /// Speed is the pan's duration in seconds.
+        /// The duration is in seconds.
         /// </summary>
-        public Tween PanTo(Vector3 location, float speed, Ease easeType)
+        public Tween PanTo(Vector3 location, float duration, Ease easeType)
         {
-            return DOTween.To(() => Position, v => Position = v, location, speed).SetEase(easeType);
+            return DOTween.To(() => Position, v => Position = v, location, duration).SetEase(easeType);
         }
 
-        public Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, Ease zoomEase)
+        public Tween PanTo(Vector3 location, float duration, Ease easeType, float zoom, Ease zoomEase)
         {
             return DOTween.Sequence()
-                .Insert(0, PanTo(location, speed, easeType))
-                .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom, speed).SetEase(zoomEase));
+                .Insert(0, PanTo(location, duration, easeType))
+                .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom, duration).SetEase(zoomEase));
         }
 
         /// <summary>
         /// The zoom reaches zoom * zoomOvershoot at zoomMidpoint (a fraction of the pan's time) and settles on
         /// zoom at the end.
         /// </summary>
-        public Tween PanTo(Vector3 location, float speed, Ease easeType, float zoom, float zoomOvershoot, float zoomMidpoint)
+        public Tween PanTo(Vector3 location, float duration, Ease easeType, float zoom, float zoomOvershoot, float zoomMidpoint)
         {
-            float peak = speed * Mathf.Clamp01(zoomMidpoint);
+            float peak = duration * Mathf.Clamp01(zoomMidpoint);
             return DOTween.Sequence()
-                .Insert(0, PanTo(location, speed, easeType))
+                .Insert(0, PanTo(location, duration, easeType))
                 .Insert(0, DOTween.To(() => Zoom, z => Zoom = z, zoom * zoomOvershoot, peak).SetEase(Ease.OutSine))
-                .Insert(peak, DOTween.To(() => Zoom, z => Zoom = z, zoom, speed - peak).SetEase(Ease.InOutSine));
+                .Insert(peak, DOTween.To(() => Zoom, z => Zoom = z, zoom, duration - peak).SetEase(Ease.InOutSine));
         }
 
-        public Tween ZoomOut(float z)
+        public Tween ZoomOut(float zoom)
         {
-            return ZoomOut(z, DefaultZoomDuration);
+            return ZoomOut(zoom, DefaultZoomDuration);
         }
 
-        public Tween ZoomOut(float z, float speed)
+        public Tween ZoomOut(float zoom, float duration)
         {
-            return ZoomOut(z, speed, Ease.InOutQuad);
+            return ZoomOut(zoom, duration, Ease.InOutQuad);
         }
 
         /// <summary>
-        /// Speed is the zoom's duration in seconds.
+        /// The duration is in seconds.
         /// </summary>
-        public Tween ZoomOut(float z, float speed, Ease easeType)
+        public Tween ZoomOut(float zoom, float duration, Ease easeType)
         {
-            return DOTween.To(() => Zoom, v => Zoom = v, z, speed).SetEase(easeType);
+            return DOTween.To(() => Zoom, v => Zoom = v, zoom, duration).SetEase(easeType);
         }
     }
 }
