@@ -86,10 +86,10 @@ namespace Sugar.WorldObjects.Plots
 
 		public override void RemoveAll()
 		{
-			var tmp = Children.ToArray();
+			var formerChildren = Children.ToArray();
 			Children.Clear();
 			
-			foreach (var child in tmp)
+			foreach (var child in formerChildren)
 			{
 				if (child != null)
 				{
@@ -131,20 +131,20 @@ namespace Sugar.WorldObjects.Plots
 		
 		public static int GetNextPlotCost()
 		{
-			var subplotlevel = Application.SystemServices.Repositories.Balancing.PlotLevels;
+			var plotLevels = Application.SystemServices.Repositories.Balancing.PlotLevels;
 			int count = Application.SystemServices.GlobalData.UnlockedPlotCount;
 			
 			// PlotLevels is indexed by how many plots are unlocked, so with 3 unlocked the cost is
 			// read from entry 3. This needs more entries than unlocked plots.
-			var res = subplotlevel[count];
+			var nextPlotLevel = plotLevels[count];
 
 			// The text is only rebuilt when the cost changes. It stays null until GetNextPlotCost
 			// has run at least once.
-			if (nextPlotCost != res.Cost) {
-				nextPlotCost = res.Cost;
+			if (nextPlotCost != nextPlotLevel.Cost) {
+				nextPlotCost = nextPlotLevel.Cost;
 				nextPlotCostText = nextPlotCost.ToString();
 			}
-			return res.Cost;
+			return nextPlotLevel.Cost;
 		}
 
 		public static string GetNextPlotCostAsText()
@@ -154,31 +154,31 @@ namespace Sugar.WorldObjects.Plots
 
 		private static int NumberOfPlotsCanUnlock()
 		{
-			var curLevl = GetCurrentLevel();
+			var currentLevel = GetCurrentLevel();
 			
 			int count =  Application.SystemServices.GlobalData.UnlockedPlotCount;
 
 				// For example, a level allowing 4 plots with 3 unlocked leaves 1. Zero or less
 				// means the level blocks any more unlocks.
-				int num = curLevl.Number - count;
+				int unlocksLeft = currentLevel.Number - count;
 			
-			return num; 
+			return unlocksLeft; 
 		}
 
 		public bool CheckFirstConstrained()
 		{
-			var connected = false;
+			var otherPlotIsFirst = false;
 			// True when any other plot is marked First, in which case this plot is treated as
 			// level-constrained.
 			var others = Application.SystemServices.SystemManager.PlotsManager.Controllers.Where(c=>c!=this);
-			foreach(var sp in others)
+			foreach(var plot in others)
 			{ 
-				if(sp.First)
+				if(plot.First)
 				{
-					connected = true;
+					otherPlotIsFirst = true;
 				}
 			}
-			return connected;
+			return otherPlotIsFirst;
 			 
 		}
 
