@@ -91,36 +91,36 @@ namespace Sugar.WorldObjects.Spaces
 
 		public SpaceRuntime GetData()
 		{
-			SpaceRuntime wrd = new SpaceRuntime();
-			wrd.Id = Id;
+			SpaceRuntime data = new SpaceRuntime();
+			data.Id = Id;
 			if (Parent != null)
 			{
-				wrd.ParentId = Parent.Id;
-				wrd.ParentType = Parent.StorageClass;
+				data.ParentId = Parent.Id;
+				data.ParentType = Parent.StorageClass;
 			}
-			wrd.Name = Name;
+			data.Name = Name;
 			// RenderedObject must be set before saving; GetData dereferences it without a check.
-			wrd.LocalPosition = RenderedObject.LocalPosition;
-			wrd.LocalOrientation = RenderedSpace.LocalOrientation;
-			wrd.CompletedTasks = CompletedTasks;
+			data.LocalPosition = RenderedObject.LocalPosition;
+			data.LocalOrientation = RenderedSpace.LocalOrientation;
+			data.CompletedTasks = CompletedTasks;
 			// A floor that does not implement IGameData is left out of the saved data, and FloorId
 			// stays unset.
 			var floorData = Floor as IGameData<FloorRuntime>;
 			if (floorData != null)
 			{
-				wrd.Floor = floorData.GetData();
-				wrd.FloorId = wrd.Floor.Id;
+				data.Floor = floorData.GetData();
+				data.FloorId = data.Floor.Id;
 			}
-			wrd.Shape = Shape;
-			wrd.ShapeId = Shape.Id;
-			wrd.State = this.State.Current;
+			data.Shape = Shape;
+			data.ShapeId = Shape.Id;
+			data.State = this.State.Current;
 			if (DeliveryTimer != null)
 			{
 				// Assumes the delivery timer is the concrete Timer type; any other ITimer makes
 				// this cast throw.
-				wrd.TimerState = ((Timer)DeliveryTimer).Current;
+				data.TimerState = ((Timer)DeliveryTimer).Current;
 			}
-			return wrd;
+			return data;
 		}
 
 		/// <summary>
