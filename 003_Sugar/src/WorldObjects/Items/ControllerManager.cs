@@ -146,13 +146,13 @@ namespace Sugar.WorldObjects.Items
 
         public void Destroy(TControllerType controller)
         {
-            var controllerMixin = controller as Object2DController;
-            if (controllerMixin != null)
+            var object2D = controller as Object2DController;
+            if (object2D != null)
             {
                 // The id is queued for deletion even if the item never got past its initial state;
                 // only items in "Normal" state give back their prestige.
-                deletedRecords.Add(controllerMixin.Id);
-                if (controllerMixin.State.Current == "Normal")
+                deletedRecords.Add(object2D.Id);
+                if (object2D.State.Current == "Normal")
                 {
                     Application.SystemServices.GlobalData.SubstractPrestige(controller.ToolData.Quality);
                 }
@@ -167,8 +167,8 @@ namespace Sugar.WorldObjects.Items
         /// </summary>
         public void ShallowDestroy(TControllerType controller)
         {
-            var controllerMixin = controller as Object2DController;
-            if (controllerMixin != null)
+            var object2D = controller as Object2DController;
+            if (object2D != null)
             {
                 controller.Destroyed = true;
                 // Clears the global selection first so nothing keeps pointing at the removed item.
@@ -177,20 +177,20 @@ namespace Sugar.WorldObjects.Items
                     Application.SystemServices.GlobalData.SetSelectedItem(null);
                 }
 
-                controllerMixin.RemoveAll();
-                controllerMixin.Parent = null;
+                object2D.RemoveAll();
+                object2D.Parent = null;
                 // The second check handles Unity objects that are destroyed but still non-null as
                 // C# references.
-                if (controllerMixin.RenderedObject != null && !controllerMixin.RenderedObject.Equals(null))
+                if (object2D.RenderedObject != null && !object2D.RenderedObject.Equals(null))
                 {
-                    Application.SystemServices.SceneResources.UIManager.RemoveParentedWindows(controllerMixin.RenderedItem);
-                    Application.SystemServices.SystemManager.RenderOrderManager.RemoveObject2DNode(controllerMixin.RenderedItem);
-                    controllerMixin.RenderedObject.Destroy();
+                    Application.SystemServices.SceneResources.UIManager.RemoveParentedWindows(object2D.RenderedItem);
+                    Application.SystemServices.SystemManager.RenderOrderManager.RemoveObject2DNode(object2D.RenderedItem);
+                    object2D.RenderedObject.Destroy();
                 }
                 
                 // Handlers are cleared last, after the rendered object and the dictionary entry
                 // are gone.
-                ControllersDictionary.Remove(controllerMixin.Id);
+                ControllersDictionary.Remove(object2D.Id);
 
                 controller.ClickCommand.ClearHandlers();
                 controller.CreatedCommand.ClearHandlers();
