@@ -449,9 +449,9 @@ namespace Sugar.Common
 		}
 		
 		/// <summary>
-		/// Despite the name, this returns the path of the manifest file itself, not a folder.
+		/// Returns the path of the manifest file itself, not a folder.
 		/// </summary>
-		public static string GetManifestDirectory()
+		public static string GetManifestPath()
 		{
 			string path = Path.Combine(PathUtility.GetPackagesDirectory(), "PackageManifest");
 			return path;
@@ -462,7 +462,7 @@ namespace Sugar.Common
 			// Called only for its side effect of creating the Packages folder before the file is
 			// opened.
 			PathUtility.GetPackagesDirectory();
-			string path = PathUtility.GetManifestDirectory();
+			string path = PathUtility.GetManifestPath();
 			
 			// OpenOrCreate makes a missing manifest read as an empty string and leaves an empty
 			// file behind.
@@ -481,7 +481,7 @@ namespace Sugar.Common
 		public static void AddPackageToManifest(string name)
 		{
 			PathUtility.GetPackagesDirectory();
-			string path = PathUtility.GetManifestDirectory();
+			string path = PathUtility.GetManifestPath();
 			
 			using(FileStream stream = System.IO.File.Open(path, FileMode.Append))
 			{
@@ -495,7 +495,7 @@ namespace Sugar.Common
 		public static void DeletePackageManifest()
 		{
 			PathUtility.GetPackagesDirectory();
-			System.IO.File.Delete(PathUtility.GetManifestDirectory());
+			System.IO.File.Delete(PathUtility.GetManifestPath());
 		}
 		
 		/// <summary>
