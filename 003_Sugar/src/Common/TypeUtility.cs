@@ -39,10 +39,10 @@ namespace Sugar.Common
         }
 
         /// <summary>
-        /// Despite the name, this returns the declared type of the first property that has
+        /// Returns the declared type of the first property that has
         /// attribute T, or null when none has it.
         /// </summary>
-        public static Type GetPropertyAttributeFromType<T>(Type provider) where T : Attribute
+        public static Type GetTypeOfPropertyWithAttribute<T>(Type provider) where T : Attribute
         {
             var propertyWithAttributeQuery = from prop in provider.GetProperties()
                                              let attrs = prop.GetCustomAttributes(typeof(T), true)
