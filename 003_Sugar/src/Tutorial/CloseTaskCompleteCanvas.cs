@@ -31,7 +31,7 @@ namespace Sugar.Tutorial
         /// Searches every child, inactive ones included (the true argument), and matches by
         /// GameObject name. When several children share the name, the first match wins.
         /// </summary>
-        protected override void SetupButton(string guisetComponent, string buttonName)
+        protected override void SetupButton(string panelName, string buttonName)
         {
             IWindow window = Application.SystemServices.SceneResources.UIManager.GetCurrentQueuedWindow();
             TutorialManager tutorialManager = Application.SystemServices.SystemManager.TutorialManager;

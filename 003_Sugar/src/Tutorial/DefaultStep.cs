@@ -111,9 +111,9 @@ namespace Sugar.Tutorial
         /// Lifts the button above the tutorial's block and marks the step clicked when it is
         /// pressed.
         /// </summary>
-        protected virtual void SetupButton(string guisetComponent, string buttonName)
+        protected virtual void SetupButton(string panelName, string buttonName)
         {
-            notifyTutorial = Manager.MoveToUILayer(guisetComponent, buttonName);
+            notifyTutorial = Manager.MoveToUILayer(panelName, buttonName);
             if (notifyTutorial != null)
             {
                 notifyTutorial.Notify = o =>

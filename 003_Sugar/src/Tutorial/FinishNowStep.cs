@@ -65,7 +65,7 @@ namespace Sugar.Tutorial
             Evaluate();
         }
 
-        protected override void SetupButton(string guisetComponent, string buttonName)
+        protected override void SetupButton(string panelName, string buttonName)
 		{			
 			Sugar.UI.ICanvas canvas = Application.SystemServices.SceneResources.UIManager.MerchantCanvas;
 			Tutorial.TutorialManager tutorialManager = Application.SystemServices.SystemManager.TutorialManager;

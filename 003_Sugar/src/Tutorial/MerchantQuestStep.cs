@@ -20,9 +20,9 @@ namespace Sugar.Tutorial
         /// <summary>
         /// Setups the button from the merchant canvas by looking for button with the name from file Tutorial.xml and setting up raycaster and notifier (to go to next step)
         /// </summary>
-        /// <param name="guisetComponent">irrelevant</param>
+        /// <param name="panelName">not used: the button is looked for on the merchant canvas</param>
         /// <param name="buttonName">the button to find</param>
-        protected override void SetupButton(string guisetComponent, string buttonName)
+        protected override void SetupButton(string panelName, string buttonName)
         {
             var merchantCanvas = Application.SystemServices.SceneResources.UIManager.MerchantCanvas;
             var tutorialManager = Application.SystemServices.SystemManager.TutorialManager;

@@ -27,10 +27,10 @@ namespace Sugar.Tutorial
 		    base.Setup();
 		}
 
-        protected override void SetupButton(string guisetComponent, string buttonName)
+        protected override void SetupButton(string panelName, string buttonName)
         {
 			notifyTutorial = Application.SystemServices.SystemManager.TutorialManager.MoveToUILayer
-                (guisetComponent, buttonName);
+                (panelName, buttonName);
         }
 				
 		void TimerExpired(object obj)

@@ -30,7 +30,7 @@ namespace Sugar.Tutorial
             }
         }
 
-        protected override void SetupButton( string guisetComponent, string buttonName )
+        protected override void SetupButton( string panelName, string buttonName )
         {
             var tutorialManager = Application.SystemServices.SystemManager.TutorialManager;
 
