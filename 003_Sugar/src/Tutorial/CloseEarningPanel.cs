@@ -24,15 +24,15 @@ public class CloseEarningPanel : DialogOnlyStep
 		tutorialImage = TutorialImageScript.CreateCircle ();
 		tutorialImage.GetWindow().Open (true);
 		
-		HudMainCanvasScript scripty = Application.SystemServices.SceneResources.UIManager.HudMainCanvas as HudMainCanvasScript;
-		scripty.ShowEarningPanel (true);
+		HudMainCanvasScript hudMainCanvas = Application.SystemServices.SceneResources.UIManager.HudMainCanvas as HudMainCanvasScript;
+		hudMainCanvas.ShowEarningPanel (true);
 	}
 	
 	public override string Cleanup ()
 	{
-		HudMainCanvasScript scripty = Application.SystemServices.SceneResources.UIManager.HudMainCanvas as HudMainCanvasScript;
+		HudMainCanvasScript hudMainCanvas = Application.SystemServices.SceneResources.UIManager.HudMainCanvas as HudMainCanvasScript;
 		// Hides the earning panel that Setup opened, before base cleanup runs.
-		scripty.ShowEarningPanel (false);
+		hudMainCanvas.ShowEarningPanel (false);
 		
 		tutorialImage.GetWindow ().Close (true);
 		
