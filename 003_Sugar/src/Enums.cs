@@ -19,23 +19,23 @@ namespace Sugar
         {
             // A null path throws here. An empty path yields one empty part and falls through to
             // String.Empty.
-            string[] twople = path.Split('.');
+            string[] parts = path.Split('.');
 
-            string innerString = twople[0];
-            string fieldString = twople.Length > 1 ? twople[1] : null;
+            string className = parts[0];
+            string fieldName = parts.Length > 1 ? parts[1] : null;
 
             // Anything other than exactly two non-empty parts returns String.Empty. For example,
             // "GameStates", ".Normal" and "A.B.C" all do.
-            if (twople.Length == 2 && !String.IsNullOrEmpty(innerString) && !String.IsNullOrEmpty(fieldString))
+            if (parts.Length == 2 && !String.IsNullOrEmpty(className) && !String.IsNullOrEmpty(fieldName))
             {
                 Type enumType = typeof(Sugar.Enums);
-                Type embeddedType = enumType.GetNestedType(innerString);
-                FieldInfo field = embeddedType.GetField(fieldString);
-                object val = field.GetValue(null); // Since we're referring to constants they're all static, so we pass null
+                Type embeddedType = enumType.GetNestedType(className);
+                FieldInfo field = embeddedType.GetField(fieldName);
+                object value = field.GetValue(null); // Since we're referring to constants they're all static, so we pass null
 
                 // A field that is not a string gives null. Every constant here is currently a
                 // string.
-                string str = val as string;
+                string str = value as string;
 
                 return str;
             }
