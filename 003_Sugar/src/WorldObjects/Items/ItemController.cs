@@ -81,10 +81,10 @@ namespace Sugar.WorldObjects.Items
 		{
 			// Takes a copy before clearing so each former child can be reparented while the loop
 			// runs.
-			var tmp = Children.ToArray();
+			var formerChildren = Children.ToArray();
 			Children.Clear();
 
-			foreach (var controller in tmp)
+			foreach (var controller in formerChildren)
 			{
 				var child = controller as Object2DController;
 				
@@ -103,7 +103,7 @@ namespace Sugar.WorldObjects.Items
 		{
 			if (!base.CanClick()) { return false; }
 
-			var res = false;
+			var canClick = false;
 
 			var gameState = Application.SystemServices.GlobalData.GameState.Current;
 
@@ -111,18 +111,18 @@ namespace Sugar.WorldObjects.Items
 			// other click there clears the selection.
 			if ( (gameState == "Design")  || (gameState == "Tool") ) {
 
-				res = true;
+				canClick = true;
 
 			} else if ((gameState == "Normal" && State.Current == "Accept") || (gameState == "Normal" && State.Current == "Delivery")) {
 			
-				res = true;
+				canClick = true;
 			
 			} else if (gameState == "Normal") {
 				//I.E if the above condition is not satisfied, then unset selected items when gamestate is normal
 				Application.SystemServices.GlobalData.SetSelectedItem(null);
 			}
 
-			return res;
+			return canClick;
 		}
 
 		protected override void CreatedHandler(object sender)
