@@ -35,14 +35,14 @@ namespace Sugar.Tutorial
             }
 		}
 
-	    void HandleDeliveryTimeExpired(object obj)
+	    void HandleDeliveryTimeExpired(object sender)
 	    {
 	        if (notifyTutorial != null)
 	        {
 	            // On expiry the tutorial is rerouted to step "15b", and the step then completes
 	            // through the existing notify handler.
 	            StepInfo.NextStep = "15b";
-                notifyTutorial.Notify(obj);
+                notifyTutorial.Notify(sender);
 	        }
 	    }
 	}

@@ -54,7 +54,7 @@ namespace Sugar.Tutorial
         /// The handler unhooks itself so the expiry is handled once. Evaluation happens here, not
         /// on the click.
         /// </summary>
-        void TimerExpired(object obj)
+        void TimerExpired(object sender)
         {
             if (questController != null)
             {

@@ -33,7 +33,7 @@ namespace Sugar.Tutorial
                 (panelName, buttonName);
         }
 				
-		void TimerExpired(object obj)
+		void TimerExpired(object sender)
 		{
             if (questController != null)
 		    {

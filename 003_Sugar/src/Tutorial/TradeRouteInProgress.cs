@@ -41,7 +41,7 @@ namespace Sugar.Tutorial
             return base.Cleanup();
 		}
 
-        void TimerExpired(object obj)
+        void TimerExpired(object sender)
         {
             timerExpired = true;
 

@@ -61,7 +61,7 @@ namespace Sugar.UI
             }
         }
 
-        public override void OnGameStateChangedHandler(object obj)
+        public override void OnGameStateChangedHandler(object sender)
         {
             this.UpdateState();
         }

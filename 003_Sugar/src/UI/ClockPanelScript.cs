@@ -185,7 +185,7 @@ namespace Sugar.UI
         /// Called when [game state changed handler].
         /// </summary>
         /// <param name="obj">The object.</param>
-        public override void OnGameStateChangedHandler(object obj)
+        public override void OnGameStateChangedHandler(object sender)
         {
             this.UpdateState();
         }

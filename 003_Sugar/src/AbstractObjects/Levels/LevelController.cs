@@ -226,12 +226,12 @@ namespace Sugar.AbstractObjects.Levels
             return expForNextLevel;
         }
 
-        private void LevelUpHandler(object obj)
+        private void LevelUpHandler(object sender)
         {
             CheckGeneralTasks();
         }
 
-        private void ExperienceChangedHandler(object obj)
+        private void ExperienceChangedHandler(object sender)
         {
         }
 

@@ -61,7 +61,7 @@ namespace Sugar.Services.Player
             }
         }
 
-        private void GameStateChangedHandler(System.Object obj)
+        private void GameStateChangedHandler(System.Object sender)
         {
             Save();
         }

@@ -267,7 +267,7 @@ namespace Sugar.UI.SelectRoom
             Application.SystemServices.SystemManager.BuildModeManager.CreateNewSpace(roomDetails);
         }
 
-        void HandleLevelUpCommand(object obj)
+        void HandleLevelUpCommand(object sender)
         {
         }
     }

@@ -463,9 +463,9 @@ namespace Sugar.WorldObjects.Camps
         /// new one from the next level's file at the same position and orientation. It then spawns
         /// one knight or merchant.
         /// </summary>
-        private void CampLevelUpCommandHandler(object obj)
+        private void CampLevelUpCommandHandler(object sender)
         {
-            var command = obj as ICommand;
+            var command = sender as ICommand;
             var camp = command.Owner as CampController;
 
             var currentLevel = camp.Level;

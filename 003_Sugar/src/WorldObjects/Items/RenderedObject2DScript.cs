@@ -140,7 +140,7 @@ namespace Sugar.WorldObjects.Items
             Application.SystemServices.GlobalData.GameStateChangeCommand.AddHandler(OnGameStateChangedCommandHandler);
         }
 
-        private void OnGameStateChangedCommandHandler(object obj)
+        private void OnGameStateChangedCommandHandler(object sender)
         {
             // Leaving design mode puts an invalidly placed item back where it was last valid.
             if (Application.SystemServices.GlobalData.GameState.Current != "Design")
@@ -149,7 +149,7 @@ namespace Sugar.WorldObjects.Items
             }
         }
 
-        private void InteractiveStateChangedHandler(object obj)
+        private void InteractiveStateChangedHandler(object sender)
         {
             // On deselection, an item that was never valid is sent to storage instead; destroyed
             // items are skipped.

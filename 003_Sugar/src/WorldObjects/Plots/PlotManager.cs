@@ -413,7 +413,7 @@ namespace Sugar.WorldObjects.Plots
         /// Called when [level up].
         /// </summary>
         /// <param name="obj">The object.</param>
-        private void LevelUpCommand(object obj)
+        private void LevelUpCommand(object sender)
         {
             this.UpdateAvailability();
         }
