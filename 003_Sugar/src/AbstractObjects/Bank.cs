@@ -120,14 +120,14 @@ namespace Sugar.AbstractObjects
 
         void CreateListeners()
         {
-            Messages.Listen(MessageType.Bank, (Enum)BankMessage.LockDisplay, LockDisplay);
-            Messages.Listen(MessageType.Bank, (Enum)BankMessage.UnlockDisplay, UnlockDisplay);
+            Messages.Listen(MessageType.Bank, BankMessage.LockDisplay, LockDisplay);
+            Messages.Listen(MessageType.Bank, BankMessage.UnlockDisplay, UnlockDisplay);
         }
 
         void RemoveListeners()
         {
-            Messages.Remove(MessageType.Bank, (Enum)BankMessage.LockDisplay, LockDisplay);
-            Messages.Remove(MessageType.Bank, (Enum)BankMessage.UnlockDisplay, UnlockDisplay);
+            Messages.Remove(MessageType.Bank, BankMessage.LockDisplay, LockDisplay);
+            Messages.Remove(MessageType.Bank, BankMessage.UnlockDisplay, UnlockDisplay);
         }
 
         void LockDisplay()

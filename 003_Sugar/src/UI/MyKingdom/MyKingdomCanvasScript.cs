@@ -123,8 +123,8 @@ namespace Sugar.UI.MyKingdom
 
         private void CreateListeners()
         {
-            Messages.Listen<List<IdNamePair>>(MessageType.CloudMine, (System.Enum)CloudMineMessage.FavoritesUpdated, FavoritesUpdated);
-            Messages.Listen<List<IdNamePair>>(MessageType.CloudMine, (System.Enum)CloudMineMessage.FollowersUpdated, FollowersUpdated);
+            Messages.Listen<List<IdNamePair>>(MessageType.CloudMine, CloudMineMessage.FavoritesUpdated, FavoritesUpdated);
+            Messages.Listen<List<IdNamePair>>(MessageType.CloudMine, CloudMineMessage.FollowersUpdated, FollowersUpdated);
         }
 
         private void GetFollowers()

@@ -42,7 +42,7 @@ namespace Sugar.UI.MyKingdom
         {
             Close();
             CompleteVisitRandomTask();
-            Messages.Post(MessageType.Visit, (System.Enum)VisitMessage.VisitRandom);
+            Messages.Post(MessageType.Visit, VisitMessage.VisitRandom);
         }
 
         private void CompleteVisitRandomTask()
