@@ -53,8 +53,8 @@ namespace Sugar.Common {
 		/// Example: height 1024, y 0, h 256 gives minY 0.75.
 		/// </summary>
 		void SetMinUV() {
-			float minX = (float)AtlasRect.x / (float)SourceTexture.width;
-			float minY = 1f - ((float)(AtlasRect.h + AtlasRect.y) / (float)SourceTexture.height);
+			float minX = (float)AtlasRect.x / SourceTexture.width;
+			float minY = 1f - ((float)(AtlasRect.h + AtlasRect.y) / SourceTexture.height);
 
 			minUV = new Vector2(minX, minY);
 			minUVSet = true;
@@ -64,8 +64,8 @@ namespace Sugar.Common {
 		/// With the same rect (height 1024, y 0), maxY is 1.
 		/// </summary>
 		void SetMaxUV() {
-			float maxX = (float)(AtlasRect.w + AtlasRect.x) / (float)SourceTexture.width;
-			float maxY = 1f - ( (float)AtlasRect.y / (float)SourceTexture.height );
+			float maxX = (float)(AtlasRect.w + AtlasRect.x) / SourceTexture.width;
+			float maxY = 1f - ( (float)AtlasRect.y / SourceTexture.height );
 
 			maxUV = new Vector2(maxX, maxY);
 			maxUVSet = true;
@@ -76,8 +76,8 @@ namespace Sugar.Common {
 		/// gives 0.25.
 		/// </summary>
 		void SetUVLength() {
-			float lengthX = (float)AtlasRect.w / (float)SourceTexture.width;
-			float lengthY = (float)AtlasRect.h / (float)SourceTexture.height;
+			float lengthX = (float)AtlasRect.w / SourceTexture.width;
+			float lengthY = (float)AtlasRect.h / SourceTexture.height;
 	
 			uvLength = new Vector2(lengthX, lengthY);
 			uvLengthSet = true;

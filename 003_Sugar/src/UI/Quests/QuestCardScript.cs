@@ -182,7 +182,7 @@ namespace Sugar.UI.Quests
                 int secondsSkipped = (int)this.quest.QuestTimer.TimeRemaining;
                 // The percentage is the share of the duration already elapsed. For example, a
                 // duration of 3600 seconds with 900 remaining gives 75.
-                int percent = Mathf.RoundToInt((1f - (float)secondsSkipped / (float)this.quest.DurationSeconds) * 100f);
+                int percent = Mathf.RoundToInt((1f - (float)secondsSkipped / this.quest.DurationSeconds) * 100f);
                 
                 // Analytics are recorded with the pre-rush figures, before the balance is reduced
                 // and the timer is skipped.

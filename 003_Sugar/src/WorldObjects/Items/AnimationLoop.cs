@@ -87,7 +87,7 @@ namespace Sugar.WorldObjects.Items
 
 		public float GetProgress()
 		{
-			return (float)CurrentFrame / (float)FrameCount;
+			return (float)CurrentFrame / FrameCount;
 		}
 
 		public void AddSprite(ItemSprite sprite)
