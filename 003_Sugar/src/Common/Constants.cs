@@ -38,15 +38,15 @@ namespace Sugar.Common {
 		/// <summary>
 		/// 25 / 11 is about 2.273 m. The cast keeps the division in floating point.
 		/// </summary>
-		public static readonly float WallHeight = (float)WallHeightTiles / TilesPerMeter;
+		public static readonly float WallHeight = WallHeightTiles / TilesPerMeter;
 		/// <summary>
 		/// 2 / 11 is about 0.182 m.
 		/// </summary>
-		public static readonly float WallCollapsedHeight = (float)WallCollapsedHeightTiles / TilesPerMeter;
+		public static readonly float WallCollapsedHeight = WallCollapsedHeightTiles / TilesPerMeter;
 		/// <summary>
 		/// 2 / 11 is about 0.182 m, the same value the length extensions add or remove.
 		/// </summary>
-		public static readonly float WallDepth = (float)WallDepthTiles / TilesPerMeter;
+		public static readonly float WallDepth = WallDepthTiles / TilesPerMeter;
 
 		public const string DefaultWallTexture = "wall0010";
 		public const string DefaultFloorTexture = "floor0011";
@@ -188,7 +188,7 @@ namespace Sugar.Common {
 		}
 		
 		public static float ToMeters(this int tiles) {
-			return (float)tiles / TilesPerMeter;
+			return tiles / TilesPerMeter;
 		}
 		
 		/// <summary>
