@@ -530,8 +530,8 @@ namespace Sugar.Common
 		/// </summary>
 		private static int[,] GenerateTestCircle()
 		{
-			var xOrigin = Mathf.RoundToInt((float)CLICK_TEST_TEXTURE_SIZE / 2f);
-			var yOrigin = Mathf.RoundToInt((float)CLICK_TEST_TEXTURE_SIZE / 2f);
+			var xOrigin = Mathf.RoundToInt(CLICK_TEST_TEXTURE_SIZE / 2f);
+			var yOrigin = Mathf.RoundToInt(CLICK_TEST_TEXTURE_SIZE / 2f);
 			var pointCount = 12;
 
 			var result = new int[pointCount + 1, 2];
