@@ -78,7 +78,7 @@ namespace Sugar.UI
                 // 0.6.
                 timeRemaining = itemController.DeliveryTimer.TimeRemaining;
                 // The Delivery timer TimeRemaining should be accurate and the source of Truth.
-                progress = 1 - (timeRemaining / (float)itemController.ToolData.DeliveryTime); // (0-1).  It's in seconds so the Time remaining is most acurrate.
+                progress = 1 - (timeRemaining / itemController.ToolData.DeliveryTime); // (0-1).  It's in seconds so the Time remaining is most acurrate.
             }
 
             // A time remaining above DeliveryTime would give a negative value; clamping keeps it
