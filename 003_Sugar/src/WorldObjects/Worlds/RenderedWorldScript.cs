@@ -125,7 +125,7 @@ namespace Sugar.WorldObjects.Worlds {
 		public void UpdateMesh() {
 			RenderedWorldScriptFactory worldFactory = Application.SystemServices.SystemManager.WorldsManager.RenderedWorldFactory;
 
-			WorldController.Bounds = new Vector3((float)width, 0f, (float)height);
+			WorldController.Bounds = new Vector3(width, 0f, height);
 
 			CreateEdges();
 
