@@ -121,7 +121,7 @@ namespace Sugar.WorldObjects.Items.Specialty
 			var cost = 0;
 			if (this.RemovalTimer.State.Current == TimerStates.Start)
 			{
-				var remainingTime = (long)this.RemovalTimer.TimeRemaining;
+				var remainingTime = this.RemovalTimer.TimeRemaining;
 				var balancingData = Application.SystemServices.Repositories.Balancing;
 				var itemRushCosts = balancingData.RushConfig.ItemRushCosts;
 				cost = Common.Utility.GetRushCost(remainingTime, itemRushCosts);
