@@ -28,7 +28,7 @@ namespace Sugar.WorldObjects.Camps
 		public int LocalOrientation {
 			get {
 				var currentAngle = transform.localEulerAngles.y;
-				var abstractOrientation = (int)Mathf.RoundToInt (currentAngle / 90);
+				var abstractOrientation = Mathf.RoundToInt (currentAngle / 90);
 				return abstractOrientation % 4;
 			}
 		}
