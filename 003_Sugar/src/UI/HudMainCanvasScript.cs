@@ -180,21 +180,21 @@ namespace Sugar.UI
         public Vector3 GetStandardBalanceScreenPosition()
         {
             var screenPosition = Common.Utility.UiToScreenPosition(AddGoldButton.gameObject);
-            screenPosition = screenPosition - (Vector2)AddGoldButton.sizeDelta / 2;
+            screenPosition = screenPosition - AddGoldButton.sizeDelta / 2;
             return screenPosition;
         }
 
         public Vector3 GetPremiumBalanceScreenPosition()
         {
             var screenPosition = Common.Utility.UiToScreenPosition(AddJewelsButton.gameObject);
-            screenPosition = screenPosition - (Vector2)AddJewelsButton.sizeDelta / 2;
+            screenPosition = screenPosition - AddJewelsButton.sizeDelta / 2;
             return screenPosition;
         }
 
         public Vector3 GetWoodBalanceScreenPosition()
         {
             var screenPosition = Common.Utility.UiToScreenPosition(AddWoodButton.gameObject);
-            screenPosition = screenPosition - (Vector2)AddWoodButton.sizeDelta / 2;
+            screenPosition = screenPosition - AddWoodButton.sizeDelta / 2;
             return screenPosition;
         }
 
