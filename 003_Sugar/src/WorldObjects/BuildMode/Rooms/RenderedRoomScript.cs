@@ -305,7 +305,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
                 result.ValidLocation = !this.CheckCollision();
                 if (result.ValidLocation)
                 {
-                    Bounds bounds = ((BoxCollider)this.UnityGameObject.GetComponent<BoxCollider>()).bounds;
+                    Bounds bounds = this.UnityGameObject.GetComponent<BoxCollider>().bounds;
                     result.ValidLocation = Application.SystemServices.SystemManager.WorldsManager.WorldController.RenderedObject.LocalGrid.CheckAgainstBounds(bounds) == Rectangle.BoundsCheck.Inside;
                 }
 
@@ -485,7 +485,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
         public bool CheckCollision()
         {
             bool collisionHappened = false;
-            Bounds myBounds = ((BoxCollider)this.UnityGameObject.GetComponent<BoxCollider>()).bounds;
+            Bounds myBounds = this.UnityGameObject.GetComponent<BoxCollider>().bounds;
 
             foreach (var collider in this.GenerateCollisionTestList())
             {
@@ -706,7 +706,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
                 // World-bounds testing after a rotation uses a collider box widened by this amount
                 // on both horizontal axes. A drag tests against the unwidened box.
                 float wallOffset = 0.36363637f;
-                Bounds roomBounds = ((BoxCollider)this.GetComponent<BoxCollider>()).bounds;
+                Bounds roomBounds = this.GetComponent<BoxCollider>().bounds;
                 roomBounds.size += new Vector3(wallOffset, 0, wallOffset);
                 validRotation = Application.SystemServices.SystemManager.WorldsManager.WorldController.RenderedObject.LocalGrid.CheckAgainstBounds(roomBounds) == Rectangle.BoundsCheck.Inside;
             }
