@@ -713,7 +713,7 @@ namespace Sugar.UI
       var sortingOrder = 5 + orderOffset;
       if (!canvases.ContainsKey(typeof(TCanvas)))
       {
-        var canvas = (ICanvas) CreateCanvas<TCanvas> (layer, sortingOrder);
+        var canvas = CreateCanvas<TCanvas> (layer, sortingOrder);
         canvases.Add (typeof(TCanvas), canvas);
       }
       //Else this canvas should be using the Get/ReturnCanvas so, we should not use the standard Create method.  Create is a singleton and should only ever be one instance created.
@@ -792,7 +792,7 @@ namespace Sugar.UI
       }
       else
       {
-        canvas = (ICanvas) CreateCanvas<TCanvas> (layer, sortingOrder);
+        canvas = CreateCanvas<TCanvas> (layer, sortingOrder);
       }
 
       return canvas;
