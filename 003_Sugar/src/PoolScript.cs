@@ -23,7 +23,7 @@ namespace Sugar {
 					newItem = this.stack.Pop();
 				} else {
 					// When the stack is empty, a new instance is made with no parent.
-					newItem = (GameObject)GameObject.Instantiate(this.Prefab);
+					newItem = GameObject.Instantiate(this.Prefab);
 				}
 
 				return newItem;

@@ -122,7 +122,7 @@ namespace Sugar
         /// </summary>
         public static T CreateSceneObject<T>(string name) where T : Component
         {
-            var sceneObject = (GameObject)Instantiate(Resources.Load<GameObject>("Scene/" + name));
+            var sceneObject = Instantiate(Resources.Load<GameObject>("Scene/" + name));
             sceneObject.name = name;
             DontDestroyOnLoad(sceneObject);
             return sceneObject.GetComponent<T>();

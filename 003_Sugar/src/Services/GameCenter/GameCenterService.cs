@@ -115,7 +115,7 @@ namespace Sugar.Services.GameCenter
             this.currentUserId = id;
 
             var prefab = Resources.Load<GameObject>("MockGameCenterCanvas/MockGameCenterCanvas");
-            var canvas = GameObject.Instantiate(prefab) as GameObject;
+            var canvas = GameObject.Instantiate(prefab);
             var script = canvas.GetComponent<MockGameCenterCanvasScript>();
             script.SetResponseHandler(this.AuthenticateResponse);
         }
