@@ -135,7 +135,7 @@ namespace Sugar.DailyRewards
         public void CheckForRewards()
         {
             var globalData = Application.SystemServices.GlobalData;
-            var engineService = Application.SystemServices.EngineService as EngineService;
+            var engineService = Application.SystemServices.EngineService;
 
             var dailyConfig = Application.SystemServices.Repositories.Balancing.DailyConfig;
             if (dailyConfig != null)
@@ -158,7 +158,7 @@ namespace Sugar.DailyRewards
         /// </summary>
         private void SetNextRewardTime()
         {
-            var engineService = Application.SystemServices.EngineService as EngineService;
+            var engineService = Application.SystemServices.EngineService;
             var config = Application.SystemServices.Repositories.Balancing.DailyConfig;
 
             var currentTime = Convert.ToInt64(engineService.CurrentTimeInMilliseconds);
