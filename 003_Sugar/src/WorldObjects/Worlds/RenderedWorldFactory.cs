@@ -10,10 +10,8 @@ namespace Sugar.WorldObjects.Worlds {
 	/// </summary>
 	public class RenderedWorldFactory : RenderedWorldScriptFactory {
 		public RenderedWorldScript CreateRenderedWorld(WorldController worldController) {
-			// The cast can only fail here on a null argument, so a null controller is logged and
-			// returns null instead of throwing further down.
-			WorldController worldControllerCasted = worldController as WorldController;
-			if (worldControllerCasted == null) {
+			// A null controller is logged and returns null instead of throwing further down.
+			if (worldController == null) {
 				Application.LogError("Error", "CreateRenderedWorld", "Parameter 'worldController' expected to be of type WorldController");
 				return null;
 			}
@@ -26,7 +24,7 @@ namespace Sugar.WorldObjects.Worlds {
 
 			// Four meshes are built, one per camera orientation, and SetMeshes shows the one for
 			// the current orientation.
-			Mesh[] meshes = CreateMeshes(worldControllerCasted.Bounds);
+			Mesh[] meshes = CreateMeshes(worldController.Bounds);
 			MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
 			renderedWorld.SetMeshes(meshes);
 
@@ -41,8 +39,8 @@ namespace Sugar.WorldObjects.Worlds {
 
 			gameObject.AddComponent<BoxCollider>();
 
-			renderedWorld.SetOverlayGrid(CreateOverlayGrid(worldControllerCasted.Bounds));
-			renderedWorld.SetDarkeningMask(CreateDarkeningMask(worldControllerCasted.Bounds));
+			renderedWorld.SetOverlayGrid(CreateOverlayGrid(worldController.Bounds));
+			renderedWorld.SetDarkeningMask(CreateDarkeningMask(worldController.Bounds));
 			// Terrain detail has to exist before SetCameraOrientation is called on the world,
 			// because that call passes the orientation on to it.
 			renderedWorld.TerrainDetail = CreateTerrainDetailComponent(gameObject);

@@ -44,11 +44,11 @@ namespace Sugar.WorldObjects.Items.Components
 
 			if (collisionTargets != null)
 			{
-				// A hit whose controller is not a BaseController counts as no hit and falls
+				// A hit with no controller counts as no hit and falls
 				// through to the ceiling and forest checks.
 				IRenderedObject check = Utility.CheckCollision((collisionTargets), testCollider.bounds);
 				if (check != null)
-					collidingObject = check.Controller as BaseController;
+					collidingObject = check.Controller;
 			}
 
 			if (collidingObject == null)
