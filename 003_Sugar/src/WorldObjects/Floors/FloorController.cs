@@ -126,7 +126,7 @@ namespace Sugar.WorldObjects.Floors
             // selection unless the floor is the selected item.
             if (gameSubState == "D_Place" || gameSubState=="NotSet")
             {
-                if (Application.SystemServices.GlobalData.SelectedItem != (object)this)
+                if (Application.SystemServices.GlobalData.SelectedItem != this)
                 {
                     Application.SystemServices.GlobalData.SetSelectedItem(null);
                 }

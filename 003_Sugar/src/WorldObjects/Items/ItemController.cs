@@ -478,7 +478,7 @@ namespace Sugar.WorldObjects.Items
 		{
 			// Compares references, so a stale linker that has already been replaced can't clear
 			// the current link.
-			if ((object)LinkedRoomObjective == (object)objective) {
+			if (LinkedRoomObjective == objective) {
 				LinkedRoomObjective = null;
 			}
 		}
