@@ -117,7 +117,7 @@ namespace Sugar.Services.Startup
 		{
 			// The cast gives null if the canvas is another type, and the next line would then
 			// throw.
-			LoadingScreenCanvasScript loadingScreenCanvasScript = (object)Application.SystemServices.SceneResources.UIManager.LoadingScreenCanvas as LoadingScreenCanvasScript;
+			LoadingScreenCanvasScript loadingScreenCanvasScript = Application.SystemServices.SceneResources.UIManager.LoadingScreenCanvas as LoadingScreenCanvasScript;
 			loadingScreenCanvasScript.ProgressBar.SetValue(loadingScreenCanvasScript.ProgressBar.MaxValue);
 			loadingScreenCanvasScript.GetWindow().Close(true);
 		}
