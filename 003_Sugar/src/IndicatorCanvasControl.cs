@@ -3,6 +3,7 @@ using Sugar.UI;
 using UnityEngine;
 using Sugar.WorldObjects;
 using Sugar.Services.Engine;
+using Sugar.Common;
 
 namespace Sugar
 {
@@ -46,9 +47,9 @@ namespace Sugar
 				// The controller bounds are divided by 11 before use, so the box corners are in
 				// the object's local units at that scale. For example, bounds of 22 give a local
 				// box edge of 2.
-				bounds.x /= 11.0f;
-				bounds.y /= 11.0f;
-				bounds.z /= 11.0f;
+				bounds.x /= Constants.TilesPerMeter;
+				bounds.y /= Constants.TilesPerMeter;
+				bounds.z /= Constants.TilesPerMeter;
 				Vector3[] vertices = new Vector3[8];
 
 				// a

@@ -50,7 +50,7 @@ namespace Sugar.WorldObjects.Camps
 			get {
 				var worldBoundsWithYZero = Controller.Bounds;
 				worldBoundsWithYZero.y = 0f;
-				var localBoundsWithYZero = worldBoundsWithYZero / 11f;
+				var localBoundsWithYZero = worldBoundsWithYZero / Constants.TilesPerMeter;
 				var center = localBoundsWithYZero / 2;
 				return LocalGrid.SnapToGrid (center);
 			}
@@ -231,7 +231,7 @@ namespace Sugar.WorldObjects.Camps
 			// The collider is sized in local units (/11) with a 0.25 height. It is shrunk by
 			// Constants.Shrink so neighbouring camps that touch do not overlap, and its center is
 			// set to half-size so it starts at the local origin.
-			var campBounds = new Vector3 (width, 0.25f, height) / 11f;
+			var campBounds = new Vector3 (width, 0.25f, height) / Constants.TilesPerMeter;
 			collider.size = campBounds - Constants.Shrink;
 			collider.center = campBounds / 2;
 		}

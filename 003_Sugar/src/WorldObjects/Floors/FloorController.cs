@@ -37,7 +37,7 @@ namespace Sugar.WorldObjects.Floors
                 
                 // Scales the shape by 11 in x and z, e.g. a width of 2 and height of 3 give bounds
                 // of 22 by 33, with 0 for y.
-                Bounds = new Vector3(shape.Width * 11f, 0, shape.Height * 11f);
+                Bounds = new Vector3(shape.Width * Constants.TilesPerMeter, 0, shape.Height * Constants.TilesPerMeter);
                 if (RenderedFloor != null)
                 {
                     RenderedFloor.SetShape(shape);

@@ -2,6 +2,7 @@ using Sugar.AbstractObjects;
 using Sugar.WorldObjects.Items;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Sugar.Common;
 
 namespace Sugar.WorldObjects.Floors
 {
@@ -77,7 +78,7 @@ namespace Sugar.WorldObjects.Floors
 			//Update texture
 			UpdateTextureScale();
 
-			LocalGrid.MovementBounds = new Vector3(size.x * 11, 0, size.z * 11);
+			LocalGrid.MovementBounds = new Vector3(size.x * Constants.TilesPerMeter, 0, size.z * Constants.TilesPerMeter);
 		}
 
 		public void SetShape(ShapeRuntime shape)
@@ -102,7 +103,7 @@ namespace Sugar.WorldObjects.Floors
 		/// </summary>
 		void UpdateTextureScale()
 		{
-			Vector3 worldFloorSize = floorSize * 11;
+			Vector3 worldFloorSize = floorSize * Constants.TilesPerMeter;
 			Vector2 textureScale = new Vector2(worldFloorSize.x / textureSize.x, worldFloorSize.z / textureSize.y);
 			Vector2 colorMapScale = new Vector2(worldFloorSize.x / 50.5f, worldFloorSize.z / 50.5f);
 			if (Renderer != null)

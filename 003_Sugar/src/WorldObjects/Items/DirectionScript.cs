@@ -130,13 +130,13 @@ namespace Sugar.WorldObjects.Items {
       // so a bounds X of 22 gives a local X of 2.
       switch (rotationOffset) {
         case 3:
-          transform.localPosition = new Vector3(toolData.Bounds.X/11, 0, 0);
+          transform.localPosition = new Vector3(toolData.Bounds.X/Constants.TilesPerMeter, 0, 0);
           break;
         case 2:
-          transform.localPosition = new Vector3(toolData.Bounds.X/11, 0, toolData.Bounds.Z/11);
+          transform.localPosition = new Vector3(toolData.Bounds.X/Constants.TilesPerMeter, 0, toolData.Bounds.Z/Constants.TilesPerMeter);
           break;
         case 1:
-          transform.localPosition = new Vector3(0, 0, toolData.Bounds.Z/11);
+          transform.localPosition = new Vector3(0, 0, toolData.Bounds.Z/Constants.TilesPerMeter);
           break;
         default:
           transform.localPosition = Vector3.zero;

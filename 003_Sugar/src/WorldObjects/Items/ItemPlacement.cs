@@ -54,7 +54,7 @@ namespace Sugar.WorldObjects.Items
             }
         }
 
-        private static float tileLength = 1f/11f;
+        private static float tileLength = Constants.OneTileInMeters;
         public static event Action<Object2DController> ItemPlacedDelegate;
 
         public static INotifyTutorial NotifyTutorial { get; set; }
@@ -322,13 +322,13 @@ namespace Sugar.WorldObjects.Items
             {
                 // Windows start at their south offset, converted from tiles to world units at 11
                 // per unit, then flipped by the sign of the grid's movement normal.
-                verticalOffset = new Vector3(boundsCenter.x, 0f, artObj.SouthOffset/11f)*newItemGrid.LocalMovementNormal.z;
+                verticalOffset = new Vector3(boundsCenter.x, 0f, artObj.SouthOffset/Constants.TilesPerMeter)*newItemGrid.LocalMovementNormal.z;
             }
             else if ( artObj.Door )
             {
                 // Doors take half of their height less two tiles, in world units; for example a Z
                 // bound of 8 gives (8-2)/2/11, about 0.27.
-                verticalOffset = new Vector3(boundsCenter.x, 0f, (artObj.Bounds.Z - 2f)/2f / 11f) * newItemGrid.LocalMovementNormal.z;
+                verticalOffset = new Vector3(boundsCenter.x, 0f, (artObj.Bounds.Z - 2f)/2f / Constants.TilesPerMeter) * newItemGrid.LocalMovementNormal.z;
             }
             else
             {
@@ -582,7 +582,7 @@ namespace Sugar.WorldObjects.Items
             // Bounds come in tiles at 11 per world unit; the absolute value keeps the size
             // positive when a bound is negative, and the shrink stops touching neighbours from
             // counting as overlaps.
-            var unscaledBounds = boundsTiles/11;
+            var unscaledBounds = boundsTiles/Constants.TilesPerMeter;
 
             unscaledBounds.x = Mathf.Abs( unscaledBounds.x );
             unscaledBounds.y = Mathf.Abs( unscaledBounds.y );
@@ -593,7 +593,7 @@ namespace Sugar.WorldObjects.Items
             collider.size = unscaledBounds;
             // The centre uses the signed bounds, so the box spans from the pivot to the far corner
             // rather than being centred on it.
-            collider.center = boundsTiles/11/2f;
+            collider.center = boundsTiles/Constants.TilesPerMeter/2f;
 
             ICamera wc = Application.SystemServices.SceneResources.WorldCamera;
             float angle = 90f*wc.Orientation;

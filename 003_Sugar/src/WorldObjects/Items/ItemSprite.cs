@@ -110,7 +110,7 @@ namespace Sugar.WorldObjects.Items {
 			bounds = toolData.Bounds.ToVector3();
 			// Bounds are divided by 11 to get mesh units. For example, Bounds (22, 33, 11) give
 			// (2, 3, 1), and the x negation below turns that into (-2, 3, 1).
-			boundsMeters = bounds / 11f;
+			boundsMeters = bounds / Constants.TilesPerMeter;
 			isDestroyed = false;
 
 			// Width offsets use -boundsMeters.x, so after this negation a bounds x of 11 gives

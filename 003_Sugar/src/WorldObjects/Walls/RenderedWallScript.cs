@@ -194,9 +194,9 @@ namespace Sugar.WorldObjects.Walls
         {
             // The factor 11 turns wall units into grid units. For example, Length 4 with depth 0.5
             // gives an interior width of 3.5 * 11 = 38.5.
-            LocalGrid.MovementBounds = new Vector3(WallController.Length - Constants.WallDepth, Constants.WallHeight, 0) * 11f;
+            LocalGrid.MovementBounds = new Vector3(WallController.Length - Constants.WallDepth, Constants.WallHeight, 0) * Constants.TilesPerMeter;
             LocalGrid.OriginToMovementPlaneOffset = new Vector3((WallController.Length - Constants.WallDepth) / -2, 0, -1 * (Constants.WallDepth) / 2);
-            ExteriorLocalGrid.MovementBounds = new Vector3(WallController.Length + Constants.WallDepth, Constants.WallHeight, 0) * 11f;
+            ExteriorLocalGrid.MovementBounds = new Vector3(WallController.Length + Constants.WallDepth, Constants.WallHeight, 0) * Constants.TilesPerMeter;
             // The exterior plane uses Length plus one depth and an offset of half a depth toward the
             // outside, mirroring the interior plane.
             ExteriorLocalGrid.OriginToMovementPlaneOffset = new Vector3((WallController.Length + Constants.WallDepth) / -2, 0, (Constants.WallDepth) / 2);
@@ -219,7 +219,7 @@ namespace Sugar.WorldObjects.Walls
             // Absolute values keep a negative size from flipping the tiling.
             textureSize = new Vector2(Mathf.Abs(textureSize.x), Mathf.Abs(textureSize.y));
 
-            Vector2 wallSize = new Vector2(Mathf.Abs(WallController.Length) * 11f, 25f);
+            Vector2 wallSize = new Vector2(Mathf.Abs(WallController.Length) * Constants.TilesPerMeter, 25f);
             if (isInterior)
             {
 

@@ -58,11 +58,11 @@ namespace Sugar.WorldObjects.Worlds
             }
 	        // Bounds are divided by 11 to get collider units. The ceiling extends 300/11 past the
 	        // world in X and Z and sits a half-thickness above wall height.
-	        Vector3 size = Bounds/11.0f;
+	        Vector3 size = Bounds/Constants.TilesPerMeter;
             Vector3 colliderSize = new Vector3();
-		    colliderSize.x = Mathf.Abs(size.x) + 300.0f / 11;
+		    colliderSize.x = Mathf.Abs(size.x) + 300.0f / Constants.TilesPerMeter;
             colliderSize.y = .1f;
-            colliderSize.z = Mathf.Abs(size.z) + 300.0f / 11;
+            colliderSize.z = Mathf.Abs(size.z) + 300.0f / Constants.TilesPerMeter;
 		    Vector3 position = size/2;
 		    position.y = Constants.WallHeight + colliderSize.y/2;
 		    CeilingCollider = ColliderObject.Create("Ceiling", colliderSize, position, this);
@@ -74,9 +74,9 @@ namespace Sugar.WorldObjects.Worlds
             {
                 KingsForestCollider.Close();
             }
-            Vector3 size = Bounds / 11.0f;
+            Vector3 size = Bounds / Constants.TilesPerMeter;
             // A strip across the full world width, 80/11 deep, placed against the far Z edge.
-            Vector3 colSize = new Vector3(size.x, 0.1f, 80f / 11);
+            Vector3 colSize = new Vector3(size.x, 0.1f, 80f / Constants.TilesPerMeter);
             Vector3 position = Vector3.zero;
             position.x = size.x / 2;
             position.z = size.z - colSize.z / 2;

@@ -2,6 +2,7 @@ using Sugar.WorldObjects.BuildMode.Blueprints;
 using Sugar.WorldObjects.BuildMode.Rooms;
 using Sugar.WorldObjects.Worlds;
 using UnityEngine;
+using Sugar.Common;
 
 namespace Sugar.WorldObjects.BuildMode.Blueprints
 {
@@ -172,10 +173,10 @@ namespace Sugar.WorldObjects.BuildMode.Blueprints
 				0, 2, 3
 			};
 			
-			vertices[0] = new Vector3(0, 0, 0) / 11;
-			vertices[1] = new Vector3(0, 0, controllerBounds.z) / 11;
-			vertices[2] = new Vector3(controllerBounds.x, 0, controllerBounds.z) / 11;
-			vertices[3] = new Vector3(controllerBounds.x, 0, 0) / 11;
+			vertices[0] = new Vector3(0, 0, 0) / Constants.TilesPerMeter;
+			vertices[1] = new Vector3(0, 0, controllerBounds.z) / Constants.TilesPerMeter;
+			vertices[2] = new Vector3(controllerBounds.x, 0, controllerBounds.z) / Constants.TilesPerMeter;
+			vertices[3] = new Vector3(controllerBounds.x, 0, 0) / Constants.TilesPerMeter;
 
 			uvs[0] = new Vector2(0, 0);
 			uvs[1] = new Vector2(0, 1);

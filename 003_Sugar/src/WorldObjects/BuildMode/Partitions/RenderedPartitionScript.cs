@@ -81,13 +81,13 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
             // The arrow mesh starts at its local origin, so shifting it back by half its width
             // centres it on the wall. The forward offset of half its depth moves it out from the
             // wall line.
-            UpArrow.transform.Translate(new Vector3(-arrowWidthTiles/2/11, 0, Constants.ToMeters(arrowDepthTiles/2)));
+            UpArrow.transform.Translate(new Vector3(-arrowWidthTiles/2/Constants.TilesPerMeter, 0, Constants.ToMeters(arrowDepthTiles/2)));
 
             DownArrow = CreateArrow();
             // The down arrow is the up arrow turned 180 degrees about Y, so the same translate
             // puts it on the opposite side.
             DownArrow.transform.Rotate(Vector3.up, 180);
-            DownArrow.transform.Translate(new Vector3(-arrowWidthTiles/2/11, 0, Constants.ToMeters(arrowDepthTiles/2)));
+            DownArrow.transform.Translate(new Vector3(-arrowWidthTiles/2/Constants.TilesPerMeter, 0, Constants.ToMeters(arrowDepthTiles/2)));
 
             SetArrowState(ArrowState.Disabled);
             UpdateMesh();
@@ -102,9 +102,9 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
             MeshRenderer renderer = script.gameObject.AddComponent<MeshRenderer>();
             script.RenderedPartitionScript = this;
 
-            float width = arrowWidthTiles/11;
-            float height = 1/11.0f;
-            float depth = arrowDepthTiles/11;
+            float width = arrowWidthTiles/Constants.TilesPerMeter;
+            float height = Constants.OneTileInMeters;
+            float depth = arrowDepthTiles/Constants.TilesPerMeter;
 
             var collider = go.AddComponent<BoxCollider>();
             // The collider is 1.3 times the arrow's size so the arrow is easier to hit. Its centre
@@ -325,7 +325,7 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
             float length = PartitionController.Length - Constants.WallDepth;
             // The length is stored in tiles, at 11 per metre-unit as used elsewhere in this file.
             // For example, 2.0 gives 22 tiles.
-            LengthTiles = Convert.ToInt32(PartitionController.Length*11);
+            LengthTiles = PartitionController.Length.ToTiles();
             float depth = Constants.WallDepth/2;
             MeshFilter meshFilter = gameObject.GetComponent<MeshFilter>();
             meshFilter.mesh = CreateMesh(length, depth);
@@ -351,7 +351,7 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
             float width = Constants.WallDepth*2;
 
             BoxCollider collider = go.GetComponent<BoxCollider>();
-            collider.size = new Vector3(length, 1/11.0f, width);
+            collider.size = new Vector3(length, Constants.OneTileInMeters, width);
         }
 
         public void SetArrowState(ArrowState state)

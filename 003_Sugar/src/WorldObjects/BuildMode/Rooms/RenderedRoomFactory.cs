@@ -239,7 +239,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
             floorObject.transform.localPosition = new Vector3(0, 0.008f, 0);
             // The "WallTexture" given here is always replaced by ApplyPreviewTexture when the
             // floor is built through CreatePreview.
-            Utility.AddMesh(floorObject, areaSize.x / 11, areaSize.y / 11, "WallTexture");
+            Utility.AddMesh(floorObject, areaSize.x / Constants.TilesPerMeter, areaSize.y / Constants.TilesPerMeter, "WallTexture");
 
             return floorObject;
         }

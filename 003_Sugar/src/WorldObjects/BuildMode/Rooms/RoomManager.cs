@@ -129,7 +129,7 @@ namespace Sugar.WorldObjects.BuildMode.Rooms
 
             // The edited room's size is scaled down by 11 before it becomes the space's shape; for
             // example a rendered size of 44 x 33 gives a shape of 4 x 3.
-            var size = (Vector3)(roomController.RenderedRoom.GetSize() / 11f);
+            var size = (Vector3)(roomController.RenderedRoom.GetSize() / Constants.TilesPerMeter);
             var width = size.x;
             var height = size.y;
 

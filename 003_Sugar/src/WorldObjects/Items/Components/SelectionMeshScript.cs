@@ -63,7 +63,7 @@ namespace Sugar.WorldObjects.Items.Components
 			//create selection mesh
 
 			//bounds are in millimeters, and selection mesh is size 1
-			Vector3 size = toolData.Bounds.ToVector3() / 11f;
+			Vector3 size = toolData.Bounds.ToVector3() / Constants.TilesPerMeter;
 
 			//here going to create a new gameobject right at the same position as our tool so when rotating the mesh around
 			//it won't swing around wildly in every direction.
@@ -89,9 +89,9 @@ namespace Sugar.WorldObjects.Items.Components
 				if (isWindow)
 				{
 					if(inverted)
-						newPosition = new Vector3(0, 0, size.z - (toolData.SouthOffset / 11f));
+						newPosition = new Vector3(0, 0, size.z - (toolData.SouthOffset / Constants.TilesPerMeter));
 					else
-						newPosition = new Vector3(0, 0, toolData.SouthOffset / 11f);
+						newPosition = new Vector3(0, 0, toolData.SouthOffset / Constants.TilesPerMeter);
 					RenderOnTop = false;
 				}
 				else

@@ -36,7 +36,7 @@ namespace Sugar.WorldObjects.Items.Specialty.TextureItem {
             RenderedTextureItemScript renderedItemScript = renderGameObject.AddComponent<RenderedTextureItemScript>();
             // Uses the same 1/11 scale as ItemSprite, without the x negation: Bounds (22, 11, 33)
             // become (2, 1, 3).
-            renderedItemScript.Bounds = toolData.Bounds.ToVector3() / 11f;
+            renderedItemScript.Bounds = toolData.Bounds.ToVector3() / Constants.TilesPerMeter;
             return renderedItemScript;
         }
     }
