@@ -238,7 +238,7 @@ namespace Sugar.WorldObjects.Items {
 			UpdateItemMesh();
 		}
 
-		// THe constants 256 are a constant of the block sprites used in the game.
+		// Constants.PixelsPerMeter (256) is a constant of the block sprites used in the game.
 		private void UpdateRugMesh() {
 			// get the mesh
 			mesh = meshFilter.sharedMesh;
@@ -281,8 +281,8 @@ namespace Sugar.WorldObjects.Items {
 			// Offsets are scaled by 256 and divided by the atlas rect size. For example,
 			// boundsMeters.x of -2 with a rect width of 512 and scale 1 gives a u offset of 1.414
 			// × 256 / 512 ≈ 0.707.
-			Vector2 verticiesWidth = new Vector2(-boundsMeters.x * SQRT_2 / 2 * 256 / atlasTexture.AtlasRect.w, boundsMeters.x * SQRT_2 / 4 * 256 / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
-			Vector2 verticiesLength = new Vector2(boundsMeters.z * SQRT_2 / 2 * 256 / atlasTexture.AtlasRect.w, boundsMeters.z * SQRT_2 / 4 * 256 / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
+			Vector2 verticiesWidth = new Vector2(-boundsMeters.x * SQRT_2 / 2 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.w, boundsMeters.x * SQRT_2 / 4 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
+			Vector2 verticiesLength = new Vector2(boundsMeters.z * SQRT_2 / 2 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.w, boundsMeters.z * SQRT_2 / 4 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
 
 			uv[0] = verticiesSpace;
 			uv[1] = verticiesSpace + verticiesWidth;
@@ -377,7 +377,7 @@ namespace Sugar.WorldObjects.Items {
 			meshFilter.sharedMesh = mesh;
 		}
 
-		// THe constants 256 are a constant of the block sprites used in the game.
+		// Constants.PixelsPerMeter (256) is a constant of the block sprites used in the game.
 		private void UpdateItemMesh() {
 			// get the mesh
 			mesh = meshFilter.sharedMesh;
@@ -413,9 +413,9 @@ namespace Sugar.WorldObjects.Items {
 			Vector2 verticiesTopSpace = new Vector2 (position.x / atlasTexture.AtlasRect.w, position.y / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
 			// Position is the atlas point for vertex 0. Each UV adds the same offsets as its
 			// vertex, with v decreasing for height.
-			Vector2 verticiesWidth = new Vector2 (-boundsMeters.x * SQRT_2 / 2 * 256 / atlasTexture.AtlasRect.w, boundsMeters.x * SQRT_2 / 4 * 256 / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
-			Vector2 verticiesHeight = new Vector2(0, -boundsMeters.y * SQRT_3 / 2 * 256 / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
-			Vector2 verticiesLength = new Vector2 (boundsMeters.z * SQRT_2 / 2 * 256 / atlasTexture.AtlasRect.w, boundsMeters.z * SQRT_2 / 4 * 256 / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
+			Vector2 verticiesWidth = new Vector2 (-boundsMeters.x * SQRT_2 / 2 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.w, boundsMeters.x * SQRT_2 / 4 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
+			Vector2 verticiesHeight = new Vector2(0, -boundsMeters.y * SQRT_3 / 2 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
+			Vector2 verticiesLength = new Vector2 (boundsMeters.z * SQRT_2 / 2 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.w, boundsMeters.z * SQRT_2 / 4 * Constants.PixelsPerMeter / atlasTexture.AtlasRect.h) * atlasTexture.AtlasScale;
 
 
 			// UV i matches vertex i. For example, vertex 2 (width) maps to top + width + height,

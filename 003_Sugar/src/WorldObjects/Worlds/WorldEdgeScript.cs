@@ -55,13 +55,13 @@ namespace Sugar.WorldObjects.Worlds
             var texture = treeTexture;
 
             // texture needs to be scaled appropriately. not sure why.
-            var width = widthMeters * 256f;
+            var width = widthMeters * Constants.PixelsPerMeter;
             // Tiles the texture along the edge at 256 pixels per metre, e.g. 10 m over a
             // 512-pixel-wide texture gives 5, divided by 1.3 is about 3.85.
             var scale = (width / texture.width) / SCALING_FUDGE_FACTOR;
 
             // height will tell us total swing away from pivot point
-            var height = (texture.height / 256.0f) * SCALING_FUDGE_FACTOR;
+            var height = (texture.height / Constants.PixelsPerMeter) * SCALING_FUDGE_FACTOR;
             worldEdge.SingleRowDepth = height;
 
             // until we get a multi-quad object that needs a pivot point, its seems like this is what we need
