@@ -37,7 +37,7 @@ namespace Sugar.WorldObjects.Walls
             RenderResult result = new RenderResult();
             if(composite==null){
                 composite = new List<Segment>();
-                composite.Add(new Segment(SegmentType.Solid, 0, Constants.ToTiles(Constants.ToInteriorLength(length)), 25));
+                composite.Add(new Segment(SegmentType.Solid, 0, Constants.ToTiles(Constants.ToInteriorLength(length)), Constants.WallHeightTiles));
             }
 
             GameObject full = new GameObject("Full");
@@ -73,7 +73,7 @@ namespace Sugar.WorldObjects.Walls
         private static List<Segment> BuildComposite(WallController wallController)
         {
             List<Segment> composite = new List<Segment>();
-            composite.Add(new Segment(SegmentType.Solid, 0, Constants.ToTiles(Constants.ToInteriorLength(wallController.Length)), 25));
+            composite.Add(new Segment(SegmentType.Solid, 0, Constants.ToTiles(Constants.ToInteriorLength(wallController.Length)), Constants.WallHeightTiles));
 
             AddSharedWalls(composite, wallController);
             AddDoors(composite, wallController);
@@ -93,7 +93,7 @@ namespace Sugar.WorldObjects.Walls
                     int adjustedOverlapLength = Constants.ToTiles(overlap.Length) - 2;
                     Segment newSegment = new Segment();
                     newSegment.Type =  SegmentType.SharedWall;
-                    newSegment.HeightTiles = 25;
+                    newSegment.HeightTiles = Constants.WallHeightTiles;
                     newSegment.LengthTiles = adjustedOverlapLength;
                     newSegment.OffsetTiles = Constants.ToTiles(overlap.Start);
                     Merge(composite, newSegment);

@@ -219,7 +219,7 @@ namespace Sugar.WorldObjects.Walls
             // Absolute values keep a negative size from flipping the tiling.
             textureSize = new Vector2(Mathf.Abs(textureSize.x), Mathf.Abs(textureSize.y));
 
-            Vector2 wallSize = new Vector2(Mathf.Abs(WallController.Length) * Constants.TilesPerMeter, 25f);
+            Vector2 wallSize = new Vector2(Mathf.Abs(WallController.Length) * Constants.TilesPerMeter, Constants.WallHeightTiles);
             if (isInterior)
             {
 
