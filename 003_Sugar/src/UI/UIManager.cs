@@ -708,9 +708,9 @@ namespace Sugar.UI
     /// <typeparam name="TCanvas">The 1st type parameter.</typeparam>
     public ICanvas Create<TCanvas> (string layer, int orderOffset = 0)
     {
-      // The base sorting order is 5 plus the offset. For example, an offset of 2 gives order 12?
-      // No: an offset of 2 gives order 7.
-      var sortingOrder = 5 + orderOffset;
+      // The sorting order is Constants.BASE_LAYER_ORDER (5) plus the offset, so an offset of 2
+      // gives order 7.
+      var sortingOrder = Constants.BASE_LAYER_ORDER + orderOffset;
       if (!canvases.ContainsKey(typeof(TCanvas)))
       {
         var canvas = CreateCanvas<TCanvas> (layer, sortingOrder);
@@ -770,7 +770,7 @@ namespace Sugar.UI
     public ICanvas GetCanvas<TCanvas>(string layer, int orderOffset = 0)
     {
       ICanvas canvas = null;
-      var sortingOrder = 5 + orderOffset;
+      var sortingOrder = Constants.BASE_LAYER_ORDER + orderOffset;
       
       if (!canvasPool.ContainsKey (typeof(TCanvas)))
       {
