@@ -257,8 +257,7 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
 
             float distance = oppositeLocalPosition.z + amount;
             
-            const int min = 22;
-            float minMeters = Constants.ToMeters(min);
+            float minMeters = Constants.ToMeters(Constants.MinimumWallDistanceTiles);
             int maxTiles = PartitionController.RoomController.MaximumWallDistanceTiles;
 
             // A maximum of 0 or less means there is no upper limit.
