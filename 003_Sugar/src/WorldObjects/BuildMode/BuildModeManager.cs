@@ -202,10 +202,10 @@ namespace Sugar.WorldObjects.BuildMode
 
             // update the base cost for the room - this is the cost to add our room, not including + or - amounts due to partitions
             var priceMultiplier = 1 +
-                0.15f * Mathf.Pow(systemManager.SpacesManager.Controllers.Count - 1, 1.5f);
+                Constants.RoomBaseCostModifier * Mathf.Pow(systemManager.SpacesManager.Controllers.Count - 1, 1.5f);
             // Integer division by 10 then times 10 rounds down to a multiple of 10, so 1234
             // becomes 1230.
-            roomController.BaseCost = Mathf.RoundToInt(roomType.Cost * priceMultiplier) / 10 * 10; // round to the nearest 10.
+            roomController.BaseCost = Mathf.RoundToInt(roomType.Cost * priceMultiplier) / 10 * 10; // round down to a multiple of 10.
             roomController.Cost = roomController.BaseCost;
             // The space itself is hidden; the room controller stands in for it on the blueprint.
             spaceController.RenderedObject.UnityGameObject.SetVisible(false);
