@@ -65,23 +65,15 @@ namespace Sugar.WorldObjects.Items {
     }
 
     /// <summary>
-    /// Validity comes from CheckValidity. The local invalid flag computed below does not change the
-    /// flag that is applied.
+    /// Validity comes from CheckValidity. The parent grid bounds check only moves the test object;
+    /// its result does not change the flag that is applied.
     /// </summary>
     protected override void HandleNewPosition(Vector3 newPosition) {
       transform.position = SnapToParentGrid(trueWorldPosition);
 
       RenderedObject2D.CheckValidity(false);
-      bool invalid = !LocationValid;
-      if (HasBeenValid) {
-        HasBeenValid = true;
-      }
 
-      var boundsCheck = CheckParentLocalGrid(newPosition);
-      if (invalid || (boundsCheck == BoundsCheck.PartiallyInside || boundsCheck == BoundsCheck.Outide) &&
-          Application.SystemServices.GlobalData.GameState.Current != "Tool") {
-        invalid = true;
-      }
+      CheckParentLocalGrid(newPosition);
 
       RenderedObject2D.SetInvalidLocationFlag(!LocationValid);
     }
