@@ -275,7 +275,6 @@ namespace Sugar.Quests
 
                 // Start state machine last
                 State = new State(data.State, StateChangeCommand);
-                var subState = Application.SystemServices.GlobalData.GameSubState.Current;
                 // quest timer does not get restarted as fast as the StateChangeCommand is called
                 if (!Application.SystemServices.VisitService.Visiting && State.Current == "InProgress")
                 {
@@ -1140,11 +1139,11 @@ namespace Sugar.Quests
         {
             if (ToolData.Type == "Knight")
             {
-                CampController knightCamp = Application.SystemServices.SystemManager.CampManager.GetKnightCamp();
+                Application.SystemServices.SystemManager.CampManager.GetKnightCamp();
             }
             else
             {
-                CampController merchantCamp = Application.SystemServices.SystemManager.CampManager.GetMerchantCamp();
+                Application.SystemServices.SystemManager.CampManager.GetMerchantCamp();
             }
         }
 

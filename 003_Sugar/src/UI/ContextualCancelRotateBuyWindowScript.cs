@@ -49,7 +49,6 @@ namespace Sugar.UI
             // The selected item is captured before DeselectItem clears the selection, so it can
             // still be destroyed below.
             var item = Application.SystemServices.GlobalData.SelectedItem;
-            var selectedItem = Application.SystemServices.GlobalData.SelectedItem;
 			Close();
 
 			DeselectItem();

@@ -27,7 +27,6 @@ namespace Sugar.Services.GameCenter
 
         private void LogInResponse( CMUserResponse< DorrivioUserProfile > response )
         {
-            bool result = response.IsSuccess;
         }
     }
 }

@@ -55,14 +55,12 @@ namespace Sugar.UI.Quests
             switch (QuestController.ToolData.Type)
             {
                 case "Knight":
-                    var knightCount = npcManager.KnightCount;
                     availableAdventurers = npcManager.AvailableKnights;
                     KnightContainer.SetActive(true);
                     MerchantContainer.SetActive(false);
                     break;
 
                 case "Merchant":
-                    var merchantCount = npcManager.MerchantCount;
                     availableAdventurers = npcManager.AvailableMerchants;
                     KnightContainer.SetActive(false);
                     MerchantContainer.SetActive(true);

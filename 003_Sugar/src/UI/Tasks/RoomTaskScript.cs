@@ -126,9 +126,7 @@ namespace Sugar.UI.Tasks
 		
 		protected Vector3 GetVisibleLeft()
 		{
-			Camera worldCamera = Application.SystemServices.SceneResources.WorldCamera.Camera;
 			var canvas = Application.SystemServices.SceneResources.UIManager.TaskCanvas as TaskCanvasScript;
-			LayerMask terrain = LayerMask.NameToLayer("World");
 			var width = canvas.TaskPanel.sizeDelta.x;
 			var midY = Screen.height / 2.0f;
 			
@@ -144,12 +142,8 @@ namespace Sugar.UI.Tasks
 		protected Vector3 GetVisibleCenter()
 		{
 			var pivotPos = Vector3.zero;
-			Camera worldCamera = Application.SystemServices.SceneResources.WorldCamera.Camera;
 			var canvas = Application.SystemServices.SceneResources.UIManager.TaskCanvas as TaskCanvasScript;
 			
-			LayerMask terrain = LayerMask.NameToLayer("World");
-			
-
 			var width = canvas.TaskPanel.sizeDelta.x;
 			var rightWidth = Screen.width - width;
 			

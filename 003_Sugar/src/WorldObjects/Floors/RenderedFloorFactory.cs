@@ -18,7 +18,7 @@ namespace Sugar.WorldObjects.Floors
 			floorObject.layer = LayerMask.NameToLayer("Floor");
 			floorObject.transform.localScale = Vector3.one;
 			floorObject.transform.position = Vector3.zero;
-			MeshFilter meshFilter = floorObject.AddComponent<MeshFilter>();
+			floorObject.AddComponent<MeshFilter>();
 			MeshRenderer meshRenderer = floorObject.AddComponent<MeshRenderer>();
 
 			Material material = new Material(Common.Shaders.FloorUnlitLayered);

@@ -53,8 +53,6 @@ namespace Sugar.WorldObjects.Items
 
 			var gameState = Application.SystemServices.GlobalData.GameState.Current;
 
-			var renderedItemState = RenderedItem.Controller.State.Current;
-
 			if (gameState == "Tool" || gameState == "Design") {
 				return true;
 			}

@@ -14,7 +14,7 @@ namespace Sugar.WorldObjects.Spaces
 			gameObject.layer = LayerMask.NameToLayer("Space");
 			RenderedSpaceScript renderedSpace = gameObject.AddComponent<RenderedSpaceScript>();
 
-			BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
+			gameObject.AddComponent<BoxCollider>();
 
 			gameObject.transform.localPosition = Vector3.zero;
 			gameObject.transform.localEulerAngles = Vector3.zero;

@@ -356,7 +356,6 @@ namespace Sugar.WorldObjects.Walls
 
             // End last segment
             EndQuad(halfLength, numSegments, halfWidth, height, wallLengthMeters, ref vertices, ref uvs, ref triangles);
-            numSegments++;
 
             mesh.vertices = vertices.ToArray();
             mesh.uv = uvs.ToArray();

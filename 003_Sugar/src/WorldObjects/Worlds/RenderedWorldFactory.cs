@@ -25,7 +25,7 @@ namespace Sugar.WorldObjects.Worlds {
 			// Four meshes are built, one per camera orientation, and SetMeshes shows the one for
 			// the current orientation.
 			Mesh[] meshes = CreateMeshes(worldController.Bounds);
-			MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
+			gameObject.AddComponent<MeshFilter>();
 			renderedWorld.SetMeshes(meshes);
 
 			MeshRenderer meshRenderer = gameObject.AddComponent<MeshRenderer>();

@@ -253,7 +253,6 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
             var partitionController = PartitionController.RoomController.GetOppositePartition(PartitionController.Direction);
             Vector3 oppositePosition = partitionController.RenderedObject.UnityGameObject.transform.position;
             Vector3 oppositeLocalPosition = transform.InverseTransformPoint(oppositePosition);
-            Vector3 localPosition = transform.InverseTransformPoint(oppositePosition);
 
             float distance = oppositeLocalPosition.z + amount;
             
@@ -267,7 +266,7 @@ namespace Sugar.WorldObjects.BuildMode.Partitions
 
                 if (Constants.ToTiles(distance) >= maxTiles)
                 {
-                    result = maxMeters - localPosition.z;
+                    result = maxMeters - oppositeLocalPosition.z;
                     draggableScript.ForceStopDragging(true);
                     SelectWall(false);
                     SelectCorners(false);

@@ -559,7 +559,6 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
             // Guarded so an NPC is queued only once even if placement fails repeatedly.
             if (!storedNpcs.Contains(npc))
             {
-                var gameObject = npc.RenderedObject.UnityGameObject;
                 storedNpcs.Add(npc);
                 npc.Hidden = true;
             }
@@ -569,7 +568,6 @@ namespace Sugar.WorldObjects.Items.Specialty.Npc
         {
             if (storedNpcs.Contains(npc))
             {
-                var gameObject = npc.RenderedObject.UnityGameObject;
                 storedNpcs.Remove(npc);
                 npc.Hidden = false;
             }
