@@ -1438,7 +1438,7 @@ namespace Sugar
 
         public ICanvas ShowInsufficientResourcesUI(string currencyType)
         {
-            ICanvas iUICoreCanvas = null;
+            ICanvas iUICoreCanvas;
             // The dedicated gold dialog appears only for the first two standard-currency
             // shortfalls. The count is then at 2 and later shortfalls use the generic canvas.
             if (currencyType == "Standard" && NeedMoreGoldFirstTime < 2)

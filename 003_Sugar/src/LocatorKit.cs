@@ -52,12 +52,12 @@ public class LocatorKit
     /// </summary>
     public static T resolve<T>() where T : class
     {
-        Type concreteType = null;
+        Type concreteType;
         Type t = typeof(T);
 
         if (_singletons.TryGetValue(t, out concreteType))
         {
-            object instance = null;
+            object instance;
             if (!_singletonInstances.TryGetValue(t, out instance))
             {
                 if (concreteType.IsSubclassOf(typeof(MonoBehaviour)))

@@ -18,7 +18,7 @@ namespace Sugar {
 			}
 
 			public GameObject Get () {
-				GameObject newItem = null;
+				GameObject newItem;
 				if (this.stack.Count > 0) {
 					newItem = this.stack.Pop();
 				} else {

@@ -936,8 +936,7 @@ namespace Sugar.Quests
 
         private int GetStandardCurencyReward()
         {
-            int standardCurrencyReward = 0;
-            standardCurrencyReward =  GetReward(new List<Reward.Chance>
+            int standardCurrencyReward = GetReward(new List<Reward.Chance>
             {
                 ToolData.Rewards.Standard1,
                 ToolData.Rewards.Standard2,
@@ -949,8 +948,7 @@ namespace Sugar.Quests
 
         private int GetPremiumCurencyReward()
         {
-            int premiumCurrencyReward = 0;
-            premiumCurrencyReward = GetReward(new List<Reward.Chance>
+            int premiumCurrencyReward = GetReward(new List<Reward.Chance>
             {
                 ToolData.Rewards.Premium1,
                 ToolData.Rewards.Premium2,
@@ -962,8 +960,7 @@ namespace Sugar.Quests
 
         private int GetExperienceReward()
         {
-            int ExperienceReward = 0;
-            ExperienceReward = GetReward(new List<Reward.Chance>
+            int ExperienceReward = GetReward(new List<Reward.Chance>
             {
                 ToolData.Rewards.Experience1,
                 ToolData.Rewards.Experience2,

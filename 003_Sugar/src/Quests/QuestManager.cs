@@ -50,7 +50,7 @@ namespace Sugar.Quests
 		/// </summary>
 		public QuestController Find(int questId)
 		{
-			QuestController controller = null;
+			QuestController controller;
 
 			if (quests.ContainsKey(questId))
 			{

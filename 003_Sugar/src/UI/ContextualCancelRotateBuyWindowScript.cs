@@ -126,7 +126,7 @@ namespace Sugar.UI
                     // Deduct from respective currency
                     int standardDelta = 0;
                     int premiumDelta = 0;
-                    int woodDelta = 0;
+                    int woodDelta;
                     // The price is charged in one currency only: Premium, or standard for any
                     // other value. Wood is deducted in addition, whatever the currency.
                     var currency = selectedItem.ToolData.Currency;

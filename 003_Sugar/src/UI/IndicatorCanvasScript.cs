@@ -35,7 +35,7 @@ namespace Sugar.UI
     public IndicatorCanvasControl CreateControl<TControl>(BaseController parentController) 
       where TControl : IndicatorCanvasControl
     {
-      IndicatorCanvasControl control = null;
+      IndicatorCanvasControl control;
 
       var name = typeof(TControl).Name.Replace("Script", string.Empty);
       control = Find(name);

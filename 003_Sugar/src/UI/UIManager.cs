@@ -769,7 +769,7 @@ namespace Sugar.UI
     /// </summary>
     public ICanvas GetCanvas<TCanvas>(string layer, int orderOffset = 0)
     {
-      ICanvas canvas = null;
+      ICanvas canvas;
       var sortingOrder = Constants.BASE_LAYER_ORDER + orderOffset;
       
       if (!canvasPool.ContainsKey (typeof(TCanvas)))

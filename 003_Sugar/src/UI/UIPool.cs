@@ -18,7 +18,7 @@ namespace Sugar.UI
 		}
 
 		public T Get() {
-			T item = null;
+			T item;
 			if (stack.Count > 0) {
 				item = stack.Pop();
 			} else {

@@ -176,7 +176,7 @@ namespace Sugar.AbstractObjects.Storages
             // HACK: while I make the ghost game object point to the button and not the object it will copy the world position of the button and not the item (to the worlds transform)
             ghostGameObject.transform.position = item.RenderedItem.UnityGameObject.transform.position;
 
-            var ghostOrientation = 0;
+            int ghostOrientation;
             if (item.ToolData.Door || item.ToolData.Window)
             {
                 // Doors and windows follow their parent's yaw in 90-degree steps, e.g. 270 degrees

@@ -26,7 +26,7 @@ namespace Sugar.UI.Quests
         {
 
             IEnumerable<NpcController> npcControllers;
-            var showAddButton = false;
+            bool showAddButton;
             Sugar.WorldObjects.Camps.CampController campController = null;
             // For an unsupported type campController stays null, so the locked-card loop below
             // throws after the warning.

@@ -112,7 +112,7 @@ namespace Sugar.UI.Store
             {
                 var item = allAssets[index];
 
-                GameObject obj = null;
+                GameObject obj;
                 if (!IsLocked(item))
                 {
                     obj = ItemPool.Get();

@@ -33,7 +33,7 @@ namespace Sugar.UI.TaskComplete
                 // Set by TaskCompleteCanvasScript.Create, and taskData must have been set through
                 // SetTask before the window closes.
                 TaskData task = canvasScript.taskData;
-                string objectiveDetails = "";
+                string objectiveDetails;
 
                 // The description is left out when empty, so the details have no trailing space.
                 if (string.IsNullOrEmpty(task.Description))

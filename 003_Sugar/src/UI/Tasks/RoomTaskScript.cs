@@ -141,7 +141,7 @@ namespace Sugar.UI.Tasks
 		
 		protected Vector3 GetVisibleCenter()
 		{
-			var pivotPos = Vector3.zero;
+			Vector3 pivotPos;
 			var canvas = Application.SystemServices.SceneResources.UIManager.TaskCanvas as TaskCanvasScript;
 			
 			var width = canvas.TaskPanel.sizeDelta.x;

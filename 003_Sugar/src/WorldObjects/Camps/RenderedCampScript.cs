@@ -69,7 +69,7 @@ namespace Sugar.WorldObjects.Camps
 		/// </summary>
 		public bool IsAvailable {
 			get {
-				var isAvailable = false;
+				bool isAvailable;
 
 				var center = transform.TransformPoint (Center);
 

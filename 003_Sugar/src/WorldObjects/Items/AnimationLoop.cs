@@ -46,8 +46,7 @@ namespace Sugar.WorldObjects.Items
 
 			//Determine frames we need to go through
 			int frameIndex = CurrentFrame;
-			float frameTime = 0;
-			frameTime = Frames[CurrentFrame].DisplayTime;
+			float frameTime = Frames[CurrentFrame].DisplayTime;
 
 			//We are looping forward
 			int count = 0;

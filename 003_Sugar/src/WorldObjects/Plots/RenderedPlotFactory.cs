@@ -96,9 +96,9 @@ namespace Sugar.WorldObjects.Plots
 					     5f / 6,
 					    1f };
 
-			int i = 0;
-			int j = 0;
-			int phase = 0;
+			int i;
+			int j;
+			int phase;
 			// loop to create the 4x4 vertices per plot
 			for (i = 0; i < 4; i++) { // x direction
 				for (j = 0; j < 4; j++) { // z direction
@@ -109,9 +109,9 @@ namespace Sugar.WorldObjects.Plots
 			}
 
 			// the 16 vertices are connected by 9 squares, each made of two triangles (6 indices)
-			int s = 0;
-			int x = 0; 
-			int y = 0;
+			int s;
+			int x; 
+			int y;
 
 			for( x = 0; x < 3; x ++ ){
 				for( y = 0; y < 3; y ++ ){

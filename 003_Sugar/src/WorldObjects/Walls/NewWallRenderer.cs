@@ -319,7 +319,7 @@ namespace Sugar.WorldObjects.Walls
             List<Vector2> uvs = new List<Vector2>();
 
             int numSegments = 0;
-            float start = 0, end = 0;
+            float start, end = 0;
 
             bool solidQuadStarted = true;
             bool isDoor;

@@ -245,9 +245,9 @@ namespace Sugar.WorldObjects.Worlds {
 			// on each side covers the padding bands.
 			float[] u = new [] { 0, 0.4f, 0.6f, 1 };
 
-			int i = 0;
-			int j = 0;
-			int phase = 0;
+			int i;
+			int j;
+			int phase;
 			for (i = 0; i <= 3; i++) {
 				for (j = 0; j <= 3; j++) {
 					// Index = j + 4i, so +1 steps along z and +4 steps along x. The triangle list

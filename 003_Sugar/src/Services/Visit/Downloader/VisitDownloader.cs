@@ -53,7 +53,7 @@ namespace Sugar.Services.Visit.Downloader
                 string visitingCastlePath = GetVisitingCastlePath();
 
                 // Decompress and write castle to file
-                byte[] compressedByteArray = null;
+                byte[] compressedByteArray;
                 try
                 {
                     compressedByteArray = System.Convert.FromBase64String(result.Data);

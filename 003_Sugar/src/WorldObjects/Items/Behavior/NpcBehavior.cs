@@ -167,7 +167,7 @@ namespace Sugar.WorldObjects.Items.Behavior
 		{
 			// Specialised behaviours are picked by catalogue Name; every other name gets the plain
 			// behaviour.
-			NpcBehavior behavior = null;
+			NpcBehavior behavior;
 			switch (toolData.Name)
 			{
 				case "npc0001":

@@ -176,9 +176,9 @@ namespace Sugar.WorldObjects.Items.Components
 
 
 			//FILL VERTS AND UVS
-			int x = 0;
-			int y = 0;
-			int index = 0;
+			int x;
+			int y;
+			int index;
 			for (x = 0; x < 4; x++)
 			{
 				for (y = 0; y < 4; y++)
