@@ -20,9 +20,9 @@ static class Program
     static void Main()
     {
         var repo = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(repo, "003_Sugar"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+        while (!Directory.Exists(Path.Combine(repo, "Sugar"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
         var save = Path.Combine(Environment.CurrentDirectory, "save");
-        SetDefault("UNITY_DATA_PATH", Path.Combine(repo, "003_Sugar"));
+        SetDefault("UNITY_DATA_PATH", Path.Combine(repo, "Sugar"));
         SetDefault("UNITY_PERSISTENT_DATA_PATH", Path.Combine(save, "Persistent"));
         SetDefault("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(save, "Cache"));
         SetDefault("CLOUDMINE_DATA_PATH", Path.Combine(save, "CloudMineServer"));

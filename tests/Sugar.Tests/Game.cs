@@ -28,9 +28,9 @@ namespace Sugar.Tests
         public static void Start(string folder = null, bool acceptTerms = true, string server = null, int frames = 3000)
         {
             var repo = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(repo, "003_Sugar"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+            while (!Directory.Exists(Path.Combine(repo, "Sugar"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
             Folder = folder ?? Path.Combine(Path.GetTempPath(), "sugar-test-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(repo, "003_Sugar"));
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(repo, "Sugar"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Folder, "Persistent"));
             Environment.SetEnvironmentVariable("UNITY_TEMPORARY_CACHE_PATH", Path.Combine(Folder, "Cache"));
             Environment.SetEnvironmentVariable("CLOUDMINE_DATA_PATH", server ?? Path.Combine(Folder, "CloudMineServer"));

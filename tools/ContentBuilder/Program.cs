@@ -1,9 +1,9 @@
-// Builds the game's embedded content from the readable sources in 003_Sugar/Resources/Source, through the game's
+// Builds the game's embedded content from the readable sources in Sugar/Resources/Source, through the game's
 // own serializer (ProtoSerializerService) and database classes (PlayerDatabaseConnection, GameDataManager, row types):
 //   metadata.json                -> Packages/DORRIVIO_Core_1.0.8_0_METADATA.bytes  (MetadataPackage)
 //   Files/*.png, Files/Portraits -> Packages/DORRIVIO_Core_1.0.8_0_FILES.bytes     (FilePackage: item files, portraits)
 //   default.json                 -> DefaultData/default.bytes                       (the new player's SQLite save)
-// usage: dotnet run --project tools/ContentBuilder [path of 003_Sugar/Resources]
+// usage: dotnet run --project tools/ContentBuilder [path of Sugar/Resources]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,8 +43,8 @@ static class Program
     static string FindResources()
     {
         string dir = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(dir, "003_Sugar"))) dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
-        return Path.Combine(dir, "003_Sugar", "Resources");
+        while (!Directory.Exists(Path.Combine(dir, "Sugar"))) dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+        return Path.Combine(dir, "Sugar", "Resources");
     }
 
     static void Write(string path, byte[] bytes)
