@@ -28,7 +28,6 @@ namespace Sugar.WorldObjects.Worlds {
 		private WorldEdgeScript eastEdge;
 		private WorldEdgeScript westEdge;
 		private int edgeWidth, edgeHeight;
-		private int? edgeOrientation;
 
 		private bool overlayGridEnabled;
 
@@ -182,9 +181,6 @@ namespace Sugar.WorldObjects.Worlds {
 			EastEdge.transform.position = new Vector3(xDim + EastEdge.TotalDepth - EastEdge.SingleRowDepth / 2, 0, zDim / 2);
 			WestEdge.transform.eulerAngles = new Vector3(0, -90, 0);
 			WestEdge.transform.position = new Vector3(-WestEdge.SingleRowDepth / 2, 0, zDim / 2);
-
-			if (resized && edgeOrientation.HasValue)
-				UpdateEdgeOrientations(edgeOrientation.Value);
 		}
 
 		private void DestroyEdge(ref WorldEdgeScript edge) {
@@ -199,7 +195,6 @@ namespace Sugar.WorldObjects.Worlds {
 			SetCurrentMesh();
 			TerrainDetail.SetCameraOrientation(currentMesh);
 
-			edgeOrientation = orientation;
 			UpdateEdgeOrientations(orientation);
 		}
 		
