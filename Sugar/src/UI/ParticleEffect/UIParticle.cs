@@ -36,5 +36,6 @@ namespace Sugar.UI.ParticleEffect
         public float frameChangeRate;
         public float currentFrameDuration;
         public int currentFrame;
+        public Vector4[] frameUVs;  // One UV rectangle per animation frame
     }
 }
